@@ -1,0 +1,5 @@
+public interface IUIView
+{
+    void Deactivate(bool animated);
+    bool GetActivity();
+}

@@ -1,0 +1,14 @@
+using System;
+using Boo.Lang;
+
+public class CallableDelegate : ICallable {
+    private readonly Func<object[], object> body;
+
+    public CallableDelegate(Func<object[], object> body) {
+        this.body = body;
+    }
+
+    public object Call(object[] args) {
+        return body(args);
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class PollenDefinition: ReleasableDefinition {
+	public PollenDefinition() {
+		
+	}
+}

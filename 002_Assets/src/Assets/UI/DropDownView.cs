@@ -1,0 +1,201 @@
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using Boo.Lang.Runtime.DynamicDispatching;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityScript.Lang;
+using Object = UnityEngine.Object;
+
+[Serializable]
+public class DropDownView : MonoBehaviour
+{
+	public bool active;
+
+	public GameObject collectionObject;
+
+	public GameObject firstItemTemplate;
+
+	public GameObject secondItemTemplate;
+
+	public Text firstItemTextTemplate;
+
+	public Image firstItemIconTemplate;
+
+	public string[] optionLabels;
+
+	public Sprite[] optionIcons;
+
+	public Color hoveredItemColor;
+
+	public Color selectedItemColor;
+
+	public Color markedTextColor;
+
+	public Color markedItemColor;
+
+	[HideInInspector]
+	public string textObjectName;
+
+	[HideInInspector]
+	public string iconObjectName;
+
+	[HideInInspector]
+	public float distanceBetweenItems;
+
+	[HideInInspector]
+	public int indexOfSelectedItem;
+
+	[HideInInspector]
+	public int indexOfHoveredItem;
+
+	[HideInInspector]
+	public HoverToDelegate[] items;
+
+	[HideInInspector]
+	public bool menuHasBeenBuiltUp;
+
+	[HideInInspector]
+	public Color textColor;
+
+	[HideInInspector]
+	public Color iconColor;
+
+	public DropDownView()
+	{
+		indexOfSelectedItem = -1;
+		indexOfHoveredItem = -1;
+	}
+
+	public virtual void Start()
+	{
+		textObjectName = ((Object)((Component)this.firstItemTextTemplate).gameObject).name;
+		iconObjectName = ((Object)((Component)this.firstItemIconTemplate).gameObject).name;
+		textColor = ((Graphic)this.firstItemTextTemplate).color;
+		iconColor = ((Graphic)this.firstItemIconTemplate).color;
+		if (menuHasBeenBuiltUp)
+		{
+			return;
+		}
+		distanceBetweenItems = ((Transform)firstItemTemplate.GetComponent<RectTransform>()).localPosition.y - ((Transform)secondItemTemplate.GetComponent<RectTransform>()).localPosition.y;
+		items = new HoverToDelegate[optionLabels.Length];
+		((Component)this.firstItemTemplate.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = this.optionLabels[0];
+		((Component)this.secondItemTemplate.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = this.optionLabels[1];
+		((Component)this.firstItemTemplate.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = this.optionIcons[0];
+		((Component)this.secondItemTemplate.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = this.optionIcons[1];
+		items[0] = (HoverToDelegate)(object)firstItemTemplate.AddComponent(typeof(HoverToDelegate));
+		items[1] = (HoverToDelegate)(object)secondItemTemplate.AddComponent(typeof(HoverToDelegate));
+		GameObject item = null;
+		for (int i = 0; i < optionLabels.Length - 2; i++)
+		{
+			item = (Object.Instantiate((Object)firstItemTemplate) as GameObject);
+			((Object)item).name = "Item";
+			((Transform)item.GetComponent<RectTransform>()).localPosition = ((Transform)secondItemTemplate.GetComponent<RectTransform>()).localPosition - new Vector3(0f, (i + 1) * distanceBetweenItems, 0f);
+			((Component)item.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = optionLabels[i + 2];
+			((Component)item.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = optionIcons[i + 2];
+			item.transform.SetParent(collectionObject.transform, false);
+			items[i + 2] = item.GetComponent<HoverToDelegate>();
+		}
+		menuHasBeenBuiltUp = true;
+	}
+
+	public virtual void Activate()
+	{
+		collectionObject.SetActive(true);
+		active = true;
+	}
+
+	public virtual void Deactivate()
+	{
+		collectionObject.SetActive(false);
+		active = false;
+	}
+
+	public virtual void ToggleActiveness()
+	{
+		if (active)
+		{
+			Deactivate();
+		}
+		else
+		{
+			Activate();
+		}
+	}
+
+	public virtual void SetHoveredOption(HoverToDelegate hoveredOption)
+	{
+		indexOfHoveredItem = -1;
+		int index = 0;
+		HoverToDelegate[] array = items;
+		for (int i = 0; i < array.Length; i++)
+		{
+			HoverToDelegate item = array[i];
+			if (index == indexOfSelectedItem)
+			{
+				MarkItemWithDarkColor(item, selectedItemColor);
+				if (item == hoveredOption)
+				{
+					indexOfHoveredItem = index;
+				}
+				index++;
+			}
+			else
+			{
+				if (item == hoveredOption)
+				{
+					indexOfHoveredItem = index;
+					MarkItemWithDarkColor(item, hoveredItemColor);
+				}
+				else
+				{
+					RemoveItemMarking(item);
+				}
+				index++;
+			}
+		}
+	}
+
+	public virtual void SelectCurrentlyHoveredItem()
+	{
+		DeselectAll();
+		if (indexOfSelectedItem == indexOfHoveredItem)
+		{
+			RemoveItemMarking(items[indexOfSelectedItem]);
+			indexOfSelectedItem = -1;
+		}
+		else
+		{
+			MarkItemWithDarkColor(items[indexOfHoveredItem], selectedItemColor);
+			indexOfSelectedItem = indexOfHoveredItem;
+		}
+	}
+
+	public virtual void MarkItemWithDarkColor(HoverToDelegate item, Color color)
+	{
+		((Graphic)((Component)item).GetComponent<Image>()).color = color;
+		((Graphic)((Component)((Component)item).transform.Find(textObjectName)).GetComponent<Text>()).color = markedTextColor;
+		((Graphic)((Component)((Component)item).transform.Find(iconObjectName)).GetComponent<Image>()).color = markedItemColor;
+	}
+
+	public virtual void RemoveItemMarking(HoverToDelegate item)
+	{
+		((Graphic)((Component)item).GetComponent<Image>()).color = new Color(0f, 0f, 0f, 0f);
+		((Graphic)((Component)((Component)item).transform.Find(textObjectName)).GetComponent<Text>()).color = textColor;
+		((Graphic)((Component)((Component)item).transform.Find(iconObjectName)).GetComponent<Image>()).color = iconColor;
+	}
+
+	public virtual void DeselectAll()
+	{
+		HoverToDelegate[] array = items;
+		for (int i = 0; i < array.Length; i++)
+		{
+			HoverToDelegate item = array[i];
+			RemoveItemMarking(item);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

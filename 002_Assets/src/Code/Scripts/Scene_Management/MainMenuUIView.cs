@@ -1,0 +1,477 @@
+using System;
+using System.Collections.Generic;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityScript.Lang;
+
+[Serializable]
+public class MainMenuUIView : MonoBehaviour
+{
+    public virtual void Main()
+    {
+    }
+
+    public Image greyBackground;
+
+
+    public Image greyLogo;
+
+
+    public GameObject disclaimerViewCollectionObject;
+
+
+    public GameObject creditsViewCollectionObject;
+
+
+    public GameObject titleViewCollectionObject;
+
+
+    public GameObject mainViewCollectionObject;
+
+
+    public GameObject scenarioViewCollectionObject;
+
+
+    public GameObject scenarioScrollingViewPort;
+
+
+    public GameObject scenarioAreaObject;
+
+
+    public GameObject graphicsCollectionObject;
+
+
+    public GameObject programmingCollectionObject;
+
+
+    public GameObject musicCollectionObject;
+
+
+    public System.Collections.Generic.List<AssetBundle> scenarioBundles;
+
+
+    public Image title;
+
+
+    public Text subtitle;
+
+
+    public HoverToDelegate newGameButton;
+
+
+    public HoverToDelegate loadGameButton;
+
+
+    public HoverToDelegate exitButton;
+
+
+    public HoverToDelegate sandBoxButton;
+
+
+    public HoverToDelegate backButton;
+
+
+    public float spaceBetweenScenarios;
+
+
+    public float spaceBetweenTitleAndDescription;
+
+
+    public float distanceBetweenScenarioAndIcon;
+
+
+    public float scenarioTitleFontSize;
+
+
+    public float scenarioDescriptionFontSize;
+
+
+    public Vector2 textBlockSize;
+
+
+    public float opacityOfMenuItem;
+
+
+    public float opacityOfTitle;
+
+
+    public float opacityOfDescription;
+
+
+    public float disabledScenarioOpacity;
+
+
+    public Vector2 iconSize;
+
+
+    public float introSlowFadeSpeed;
+
+
+    public float introFastFadeSpeed;
+
+
+    public Image blackBackground;
+
+
+    public Text linuxWarningText;
+
+
+    public bool hideCredits;
+
+
+    [HideInInspector]
+    public HoverToDelegate[] scenarioButtons;
+
+    public MainMenuUIView()
+    {
+        spaceBetweenScenarios = 120f;
+        spaceBetweenTitleAndDescription = 45f;
+        distanceBetweenScenarioAndIcon = 40f;
+        scenarioTitleFontSize = 30f;
+        scenarioDescriptionFontSize = 18f;
+        textBlockSize = new Vector2(800f, 50f);
+        opacityOfMenuItem = 0.75f;
+        opacityOfTitle = 0.9f;
+        opacityOfDescription = 0.8f;
+        disabledScenarioOpacity = 0.2f;
+        iconSize = new Vector2(75f, 75f);
+        introSlowFadeSpeed = 3f;
+        introFastFadeSpeed = 1f;
+    }
+
+    public virtual void Start()
+    {
+        Debug.Log(SystemInfo.operatingSystem.Substring(0, 7));
+        if ((!Screen.fullScreen || SystemInfo.operatingSystem.Substring(0, 7) == "Windows"))
+            linuxWarningText.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Changes between main and scenario views.
+    /// </summary>
+    /// <example>
+    /// <code>uiView.SwitchMode(MainMenuMode.Scenario);</code>
+    /// </example>
+    /// <param name="view">MainMenuMode.Main for main view, MainMenuMode.Scenario to switch to scenario selection view</param>
+    public virtual void SwitchMode(MainMenuMode view)
+    {
+        var mainMenuMode = view;
+        if (mainMenuMode == MainMenuMode.Main)
+        {
+            mainViewCollectionObject.SetActive(true);
+            scenarioViewCollectionObject.SetActive(false);
+        }
+        else if (mainMenuMode == MainMenuMode.Scenario)
+        {
+            mainViewCollectionObject.SetActive(false);
+            scenarioViewCollectionObject.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// Shows the load button as available or grayed out
+    /// </summary>
+    /// <example>
+    /// <code>uiView.SetLoadButtonAvailability(true);</code>
+    /// </example>
+    /// <param name="available">True to show load button active, false to gray it out</param>
+    public virtual void SetLoadButtonAvailability(bool available)
+    {
+        if (available)
+        {
+            var color = loadGameButton.gameObject.GetComponent<Text>().color;
+            color.a = opacityOfMenuItem;
+            loadGameButton.gameObject.GetComponent<Text>().color = color;
+        }
+        else
+        {
+            var color2 = loadGameButton.gameObject.GetComponent<Text>().color;
+            color2.a = disabledScenarioOpacity;
+            loadGameButton.gameObject.GetComponent<Text>().color = color2;
+        }
+    }
+
+    public virtual void ShowScenarios(ScenarioDefinition[] scenarios)
+    {
+        var num = 0;
+        var vector3 = scenarioAreaObject.transform.position;
+        RectTransform recttransform = null;
+        Text text = null;
+        Image image = null;
+        var vector31 = new Vector3();
+        RectTransform recttransform1 = null;
+        var array = new UnityScript.Lang.Array();
+        foreach (var scenarioDefinition in scenarios)
+        {
+            float single;
+            float single1;
+            if (scenarioDefinition.unlocked)
+            {
+                single = opacityOfTitle;
+                single1 = opacityOfDescription;
+            }
+            else
+            {
+                single = disabledScenarioOpacity;
+                single1 = disabledScenarioOpacity;
+            }
+            vector31 = vector3 - new Vector3(0f, num * spaceBetweenScenarios, 0f);
+            recttransform = new GameObject("ScenarioButton").AddComponent<RectTransform>();
+            recttransform.gameObject.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
+            recttransform.anchorMin = new Vector2(0.5f, 0f);
+            recttransform.anchorMax = new Vector2(0.5f, 0f);
+            recttransform.position = vector31 -
+                                     new Vector3(distanceBetweenScenarioAndIcon + iconSize.x, 0f, 0f);
+            recttransform.sizeDelta = textBlockSize + new Vector2(0f, textBlockSize.y);
+            recttransform.pivot = new Vector2(0f, 1f);
+            recttransform.SetParent(scenarioScrollingViewPort.transform, true);
+            array.Push(recttransform.gameObject.AddComponent<HoverToDelegate>());
+            text = CreateText("ScenarioTitle", scenarioDefinition.name, vector31,
+                scenarioTitleFontSize, single);
+            text.transform.SetParent(recttransform, true);
+            text = CreateText("ScenarioDescription", scenarioDefinition.description,
+                vector31 - new Vector3(0f, spaceBetweenTitleAndDescription, 0f),
+                scenarioDescriptionFontSize, single1);
+            text.transform.SetParent(recttransform, true);
+            image = new GameObject("ScenarioIcon").AddComponent<Image>();
+            image.sprite =
+                scenarioBundles[num].LoadAsset<Sprite>("icon.png");
+            image.color = new Color(1f, 1f, 1f, single);
+            recttransform1 =
+                image.gameObject.GetComponent<RectTransform>();
+            recttransform1.position = new Vector3(vector3.x - distanceBetweenScenarioAndIcon,
+                vector31.y, 0f);
+            recttransform1.pivot = new Vector2(1f, 1f);
+            recttransform1.sizeDelta = iconSize;
+            recttransform1.SetParent(recttransform, true);
+            num++;
+        }
+        scenarioButtons = (array.ToBuiltin(typeof (HoverToDelegate)) as HoverToDelegate[]);
+        if (sandBoxButton != null)
+            SetSandBoxScenarioActivity(scenarios[1].unlocked);
+    }
+
+    public virtual void SetSandBoxScenarioActivity(bool active)
+    {
+        var component =
+            sandBoxButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
+        var text =
+            sandBoxButton.gameObject.transform.GetChild(1).gameObject.GetComponent<Text>();
+        var image =
+            sandBoxButton.gameObject.transform.GetChild(2)
+                .gameObject.GetComponent<Image>();
+        if (active)
+        {
+            var color = component.color;
+            color.a = opacityOfTitle;
+            component.color = color;
+            var color2 = text.color;
+            color2.a = opacityOfDescription;
+            text.color = color2;
+            var color4 = image.color;
+            color4.a = 1f;
+            image.color = color4;
+        }
+        else
+        {
+            var color6 = component.color;
+            color6.a = disabledScenarioOpacity;
+            component.color = color6;
+            var color8 = text.color;
+            color8.a = disabledScenarioOpacity;
+            text.color = color8;
+            var color10 = image.color;
+            color10.a = disabledScenarioOpacity;
+            image.color = color10;
+        }
+    }
+
+    public virtual Text CreateText(string name, string text, Vector3 position, float fontSize, object opacity)
+    {
+        var gameObject = new GameObject(name);
+        Text text2 = null;
+        RectTransform recttransform = null;
+        recttransform = gameObject.AddComponent<RectTransform>();
+        recttransform.anchorMin = new Vector2(0.5f, 0f);
+        recttransform.anchorMax = new Vector2(0.5f, 0f);
+        recttransform.position = position;
+        recttransform.sizeDelta = textBlockSize;
+        recttransform.pivot = new Vector2(0f, 1f);
+        text2 = gameObject.AddComponent<Text>();
+        text2.text = text;
+        text2.font = Resources.Load("Fonts/Muli") as Font;
+        text2.fontSize = (int) fontSize;
+        text2.color = new Color(1f, 1f, 1f,
+            RuntimeServices.UnboxSingle(opacity));
+        return text2;
+    }
+
+    public virtual void ShowIntro()
+    {
+        greyBackground.gameObject.SetActive(true);
+        disclaimerViewCollectionObject.SetActive(true);
+        ChangeOpacityOfCollectionObject(0f, disclaimerViewCollectionObject, 0f);
+        greyLogo.GetComponent<CanvasRenderer>().SetAlpha(0f);
+        title.GetComponent<CanvasRenderer>().SetAlpha(0f);
+        subtitle.GetComponent<CanvasRenderer>().SetAlpha(0f);
+        Invoke("FadeInDisclaimer", 1f);
+        Invoke("FadeOutDisclaimer", 8f);
+        Invoke("FadeOutLogo", 10f);
+        Invoke("FadeInCredits", 12f);
+        Invoke("FadeInGraphics", 12f);
+        Invoke("FadeOutGraphics", 14f);
+        Invoke("FadeInProgramming", 15f);
+        Invoke("FadeOutProgramming", 17f);
+        Invoke("FadeInMusic", 18f);
+        Invoke("FadeOutMusic", 20f);
+        Invoke("FadeOutCredits", 20f);
+        Invoke("FadeInTitleScreen", 22f);
+        Invoke("FadeInTitle", 26f);
+        Invoke("FadeInSubtitle", 29f);
+        Invoke("FadeOutTitleScreen", 33f);
+        Invoke("FadeOutTitle", 35f);
+        Invoke("DisableAllScreens", 36f);
+    }
+
+    public virtual void ChangeOpacityOfCollectionObject(float goalOpacity, GameObject collectionObject, float speed)
+    {
+        foreach (Transform child in collectionObject.transform)
+        {
+            var canvasRenderer = child.GetComponent<CanvasRenderer>();
+            if (canvasRenderer != null)
+            {
+                canvasRenderer.SetAlpha(-goalOpacity + 1f);
+                var image = child.gameObject.GetComponent<Image>();
+                if (image != null)
+                {
+                    image.CrossFadeAlpha(goalOpacity, speed, false);
+                }
+                else
+                {
+                    var text = child.gameObject.GetComponent<Text>();
+                    text.CrossFadeAlpha(goalOpacity, speed, false);
+                }
+            }
+        }
+    }
+
+    public virtual void FadeInDisclaimer()
+    {
+        greyLogo.gameObject.SetActive(true);
+        greyLogo.CrossFadeAlpha(1f, 1f, false);
+        ChangeOpacityOfCollectionObject(1f, disclaimerViewCollectionObject,
+            introSlowFadeSpeed);
+    }
+
+    public virtual void FadeOutDisclaimer()
+    {
+        ChangeOpacityOfCollectionObject(0f, disclaimerViewCollectionObject, introSlowFadeSpeed);
+    }
+
+    public virtual void FadeOutLogo()
+    {
+        greyLogo.CrossFadeAlpha(0f, 1f, false);
+    }
+
+    public virtual void FadeInCredits()
+    {
+        greyLogo.gameObject.SetActive(false);
+        if (!hideCredits)
+        {
+            creditsViewCollectionObject.SetActive(true);
+            ChangeOpacityOfCollectionObject(1f, creditsViewCollectionObject,
+                introFastFadeSpeed);
+        }
+    }
+
+    public virtual void FadeInGraphics()
+    {
+        ChangeOpacityOfCollectionObject(1f, graphicsCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeOutGraphics()
+    {
+        ChangeOpacityOfCollectionObject(0f, graphicsCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeInProgramming()
+    {
+        programmingCollectionObject.SetActive(true);
+        ChangeOpacityOfCollectionObject(1f, programmingCollectionObject,
+            introFastFadeSpeed);
+    }
+
+    public virtual void FadeOutProgramming()
+    {
+        ChangeOpacityOfCollectionObject(0f, programmingCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeInMusic()
+    {
+        musicCollectionObject.SetActive(true);
+        ChangeOpacityOfCollectionObject(1f, musicCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeOutMusic()
+    {
+        ChangeOpacityOfCollectionObject(0f, musicCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeOutCredits()
+    {
+        ChangeOpacityOfCollectionObject(0f, creditsViewCollectionObject, introFastFadeSpeed);
+    }
+
+    public virtual void FadeInTitleScreen()
+    {
+        titleViewCollectionObject.SetActive(true);
+        ChangeOpacityOfCollectionObject(1f, titleViewCollectionObject, introSlowFadeSpeed);
+    }
+
+    public virtual void FadeInTitle()
+    {
+        greyBackground.gameObject.SetActive(false);
+        title.CrossFadeAlpha(1f, introSlowFadeSpeed * 2f, false);
+    }
+
+    public virtual void FadeInSubtitle()
+    {
+        subtitle.CrossFadeAlpha(1f, introFastFadeSpeed, false);
+    }
+
+    public virtual void FadeOutTitleScreen()
+    {
+        ChangeOpacityOfCollectionObject(0f, titleViewCollectionObject, introSlowFadeSpeed);
+        subtitle.CrossFadeAlpha(0f, introSlowFadeSpeed, false);
+    }
+
+    public virtual void FadeOutTitle()
+    {
+        title.CrossFadeAlpha(0f, introFastFadeSpeed, false);
+    }
+
+    public virtual void DisableAllScreens()
+    {
+        foreach (var gameObject in new[]
+        {
+            creditsViewCollectionObject, musicCollectionObject,
+            programmingCollectionObject, titleViewCollectionObject,
+            disclaimerViewCollectionObject
+        })
+            gameObject.SetActive(false);
+    }
+
+    public virtual void FadeIn()
+    {
+        if (blackBackground != null)
+            UITools.FadeInScene(blackBackground);
+    }
+
+    public virtual void FadeOut()
+    {
+        if (blackBackground != null)
+            UITools.FadeOutScene(blackBackground);
+    }
+}

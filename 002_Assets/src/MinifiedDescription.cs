@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MinifiedDescription : MonoBehaviour 
+{
+    public MinifiedDescription () 
+    {    
+    }
+
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public class AbstractNotification
+{
+
+    public virtual string GetTextualForm()
+    {
+        return null;
+    }
+}

@@ -1,0 +1,6 @@
+#pragma warning disable 1591
+
+	[System.Serializable]
+	public class ObjectiveImporter
+	{
+	}

@@ -1,0 +1,49 @@
+using System;
+using Boo.Lang;
+using System.IO;
+using UnityEngine;
+
+[System.Serializable]
+public class ArmatureExporter
+{
+    public string result = "[";
+    public StreamWriter streamWriter;
+
+    public virtual string Export(GameObject obj, string path)
+    {
+        var rootBone = obj.transform.Find("RootBone:0:N:0");
+        AddBoneToJson(rootBone, true);
+        ProcessChildrenOfBone(rootBone);
+
+        result = result + "]";
+        if (path != string.Empty)
+        {
+            streamWriter = File.CreateText(path);
+            streamWriter.WriteLine(result);
+            streamWriter.Close();
+        }
+        return result;
+    }
+
+    public virtual void ProcessChildrenOfBone(Transform bone)
+    {
+        foreach (Transform currentChild in bone)
+        {
+            AddBoneToJson(currentChild, false);
+            ProcessChildrenOfBone(currentChild);
+        }
+    }
+
+    public virtual void AddBoneToJson(Transform bone, bool first)
+    {
+        if (!first)
+        {
+            result = result + ", ";
+        }
+        this.result += "[\"" + bone.gameObject.name + "\"," + "[" + 
+            bone.position.x.ToString("F2") + "," +
+            bone.position.y.ToString("F2") + "," +
+            bone.position.z.ToString("F2") + "]," + 
+            "\"" + bone.parent.gameObject.name + "\"]";
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Boo.Lang;
+
+public class TestCallable : ICallable
+{
+	private readonly Func<bool> test;
+
+	public TestCallable(Func<bool> test) {
+		this.test = test;
+	}
+
+	public object Call(object[] args) {
+		return test();
+	}
+}
