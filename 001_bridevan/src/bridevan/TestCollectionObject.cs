@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Reflection;
 using UnityScript.Lang;
 using Boo.Lang;
+using Boo.Lang.Runtime;
 [System.Serializable]
 public class TestCollectionObject : MonoBehaviour {
 	public bool verbose = true;
@@ -28,14 +29,14 @@ public class TestCollectionObject : MonoBehaviour {
 
 	//Asserts provided variables are equal
 	virtual public void AssertEquals(object retrievedValue, object expectedValue) {
-		if (!object.Equals(expectedValue, retrievedValue)) {
+		if (!RuntimeServices.EqualityOperator(expectedValue, retrievedValue)) {
 			failedAssertions.Push(new FailedAssertion(assertionIndex, expectedValue, retrievedValue, false));
 			}
 		assertionIndex+=1;
 	}
 
 	virtual public void AssertNotEquals(object retrievedValue, object expectedValue) {
-		if (object.Equals(expectedValue, retrievedValue)) {
+		if (RuntimeServices.EqualityOperator(expectedValue, retrievedValue)) {
 			failedAssertions.Push(new FailedAssertion(assertionIndex, expectedValue, retrievedValue, true));
 			}
 		assertionIndex+=1;

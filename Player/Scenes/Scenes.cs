@@ -1,0 +1,8 @@
+// The scenes of the build, in build order. Each builder creates the objects that the scene holds.
+using UnityEngine;
+
+static partial class Scenes {
+	public static void RegisterAll() {
+		Engine.RegisterScene("Tests", Tests);
+	}
+}
