@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.TextAsset (Unity engine, not available here): a text file loaded as an asset.
+using System.Text;
+
+namespace UnityEngine {
+	public class TextAsset : Object {
+		readonly string content;
+
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { content = text ?? ""; }
+
+		public string text { get { return content; } }
+		public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
+		public override string ToString() { return content; }
+	}
+}
