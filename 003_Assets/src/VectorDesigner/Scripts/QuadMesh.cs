@@ -45,20 +45,20 @@ public class QuadMesh {
 
 		// // // // // // adding vertices
 
-		var vertexOne = face.vertices[3], vertexTwo = face.vertices[0], vertexThree = face.vertices[1], vertexFour = face.vertices[2];
-		var addedVertexOne = new QuadMeshVertex(vertexOne.position), addedVertexTwo = new QuadMeshVertex(vertexTwo.position), addedVertexThree = new QuadMeshVertex(vertexThree.position), addedVertexFour = new QuadMeshVertex(vertexFour.position);
+		QuadMeshVertex vertexOne = face.vertices[3], vertexTwo = face.vertices[0], vertexThree = face.vertices[1], vertexFour = face.vertices[2];
+		QuadMeshVertex addedVertexOne = new QuadMeshVertex(vertexOne.position), addedVertexTwo = new QuadMeshVertex(vertexTwo.position), addedVertexThree = new QuadMeshVertex(vertexThree.position), addedVertexFour = new QuadMeshVertex(vertexFour.position);
 		addedVertexOne.uv = vertexOne.uv; addedVertexTwo.uv = vertexTwo.uv; addedVertexThree.uv = vertexThree.uv; addedVertexFour.uv = vertexFour.uv;
 
 		var allMyVertices = vertices.ToList(); allMyVertices.Add(addedVertexOne); allMyVertices.Add(addedVertexTwo); allMyVertices.Add(addedVertexThree); allMyVertices.Add(addedVertexFour);
 		vertices = allMyVertices.ToArray();
 		
 		// existing edges of the face
-		var oldEdgeOne = FindEdgeForVertices(vertexOne, vertexTwo), oldEdgeTwo = FindEdgeForVertices(vertexTwo, vertexThree), oldEdgeThree = FindEdgeForVertices(vertexThree, vertexFour), oldEdgeFour = FindEdgeForVertices(vertexFour, vertexOne);
+		QuadMeshEdge oldEdgeOne = FindEdgeForVertices(vertexOne, vertexTwo), oldEdgeTwo = FindEdgeForVertices(vertexTwo, vertexThree), oldEdgeThree = FindEdgeForVertices(vertexThree, vertexFour), oldEdgeFour = FindEdgeForVertices(vertexFour, vertexOne);
 
 		// new edges
-		var newEdgeOne = new QuadMeshEdge(addedVertexOne, addedVertexTwo), newEdgeTwo = new QuadMeshEdge(addedVertexTwo, addedVertexThree), newEdgeThree = new QuadMeshEdge(addedVertexThree, addedVertexFour), newEdgeFour = new QuadMeshEdge(addedVertexFour, addedVertexOne);
+		QuadMeshEdge newEdgeOne = new QuadMeshEdge(addedVertexOne, addedVertexTwo), newEdgeTwo = new QuadMeshEdge(addedVertexTwo, addedVertexThree), newEdgeThree = new QuadMeshEdge(addedVertexThree, addedVertexFour), newEdgeFour = new QuadMeshEdge(addedVertexFour, addedVertexOne);
 
-		var newStraightEdgeOne = new QuadMeshEdge(vertexOne, addedVertexOne), newStraightEdgeTwo = new QuadMeshEdge(vertexTwo, addedVertexTwo), newStraightEdgeThree = new QuadMeshEdge(vertexThree, addedVertexThree), newStraightEdgeFour = new QuadMeshEdge(vertexFour, addedVertexFour);
+		QuadMeshEdge newStraightEdgeOne = new QuadMeshEdge(vertexOne, addedVertexOne), newStraightEdgeTwo = new QuadMeshEdge(vertexTwo, addedVertexTwo), newStraightEdgeThree = new QuadMeshEdge(vertexThree, addedVertexThree), newStraightEdgeFour = new QuadMeshEdge(vertexFour, addedVertexFour);
 
 		var allMyEdges = edges.ToList(); allMyEdges.Add(newEdgeOne); allMyEdges.Add(newEdgeTwo); allMyEdges.Add(newEdgeThree); allMyEdges.Add(newEdgeFour); allMyEdges.Add(newStraightEdgeOne); allMyEdges.Add(newStraightEdgeTwo); allMyEdges.Add(newStraightEdgeThree); allMyEdges.Add(newStraightEdgeFour);
 
@@ -361,11 +361,11 @@ public class QuadMesh {
 
 
 		// edges lining the sides
-		var edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
-		var edgeFive = new QuadMeshEdge(vertexFive, vertexSix), edgeSix = new QuadMeshEdge(vertexSix, vertexSeven), edgeSeven = new QuadMeshEdge(vertexSeven, vertexEight), edgeEight = new QuadMeshEdge(vertexEight, vertexFive);
+		QuadMeshEdge edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
+		QuadMeshEdge edgeFive = new QuadMeshEdge(vertexFive, vertexSix), edgeSix = new QuadMeshEdge(vertexSix, vertexSeven), edgeSeven = new QuadMeshEdge(vertexSeven, vertexEight), edgeEight = new QuadMeshEdge(vertexEight, vertexFive);
 
 		// edges coming out
-		var edgeNine = new QuadMeshEdge(vertexOne, vertexFive), edgeTen = new QuadMeshEdge(vertexTwo, vertexSix), edgeEleven = new QuadMeshEdge(vertexThree, vertexSeven), edgeTwelve = new QuadMeshEdge(vertexFour, vertexEight);
+		QuadMeshEdge edgeNine = new QuadMeshEdge(vertexOne, vertexFive), edgeTen = new QuadMeshEdge(vertexTwo, vertexSix), edgeEleven = new QuadMeshEdge(vertexThree, vertexSeven), edgeTwelve = new QuadMeshEdge(vertexFour, vertexEight);
 
 
 		result.edges = new QuadMeshEdge[]{edgeOne, edgeTwo, edgeThree, edgeFour, edgeFive, edgeSix, edgeSeven, edgeEight, edgeNine, edgeTen, edgeEleven, edgeTwelve};
@@ -549,8 +549,8 @@ public class QuadMesh {
 
 		var result = new QuadMesh(new QuadMeshVertex[]{vertexOne, vertexTwo, vertexThree, vertexFour, vertexFive, vertexSix});
 
-		var edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
-		var edgeFive = new QuadMeshEdge(vertexTwo, vertexFive), edgeSix = new QuadMeshEdge(vertexFive, vertexSix), edgeSeven = new QuadMeshEdge(vertexThree, vertexSix);
+		QuadMeshEdge edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
+		QuadMeshEdge edgeFive = new QuadMeshEdge(vertexTwo, vertexFive), edgeSix = new QuadMeshEdge(vertexFive, vertexSix), edgeSeven = new QuadMeshEdge(vertexThree, vertexSix);
 		result.edges = new QuadMeshEdge[]{edgeOne, edgeTwo, edgeThree, edgeFour, edgeFive, edgeSix, edgeSeven};
 
 		var faceOne = new QuadMeshFace(new QuadMeshEdge[]{edgeFour, edgeThree, edgeTwo, edgeOne});
@@ -577,9 +577,9 @@ public class QuadMesh {
 
 		var result = new QuadMesh(new QuadMeshVertex[]{vertexOne, vertexTwo, vertexThree, vertexFour, vertexFive, vertexSix, vertexSeven, vertexEight, vertexNine});
 
-		var edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
-		var edgeFive = new QuadMeshEdge(vertexTwo, vertexFive), edgeSix = new QuadMeshEdge(vertexFive, vertexSix), edgeSeven = new QuadMeshEdge(vertexThree, vertexSix), edgeEight = new QuadMeshEdge(vertexSix, vertexSeven);
-		var edgeNine = new QuadMeshEdge(vertexSeven, vertexEight), edgeTen = new QuadMeshEdge(vertexThree, vertexEight), edgeEleven = new QuadMeshEdge(vertexNine, vertexEight), edgeTwelve = new QuadMeshEdge(vertexFour, vertexNine);
+		QuadMeshEdge edgeOne = new QuadMeshEdge(vertexOne, vertexTwo), edgeTwo = new QuadMeshEdge(vertexTwo, vertexThree), edgeThree = new QuadMeshEdge(vertexThree, vertexFour), edgeFour = new QuadMeshEdge(vertexFour, vertexOne);
+		QuadMeshEdge edgeFive = new QuadMeshEdge(vertexTwo, vertexFive), edgeSix = new QuadMeshEdge(vertexFive, vertexSix), edgeSeven = new QuadMeshEdge(vertexThree, vertexSix), edgeEight = new QuadMeshEdge(vertexSix, vertexSeven);
+		QuadMeshEdge edgeNine = new QuadMeshEdge(vertexSeven, vertexEight), edgeTen = new QuadMeshEdge(vertexThree, vertexEight), edgeEleven = new QuadMeshEdge(vertexNine, vertexEight), edgeTwelve = new QuadMeshEdge(vertexFour, vertexNine);
 
 		result.edges = new QuadMeshEdge[]{edgeOne, edgeTwo, edgeThree, edgeFour, edgeFive, edgeFive, edgeSix, edgeSeven, edgeEight, edgeNine, edgeTen, edgeEleven, edgeTwelve};
 
