@@ -16,23 +16,23 @@ public class HandleController{
 		this.view = view;
 		
 		HoverToDelegate hoverDetector = this.view.gameObject.GetComponent<HoverToDelegate>();
-		hoverDetector.cursorEntered = delegate(object sender) { 
+		hoverDetector.cursorEntered = new CallableDelegate(delegate(object sender) { 
 			this.hovered = true;
 			
 			if(this.state == HandleControllerState.Rest)
 			{
 				SetState(HandleControllerState.Hovered);
 			}
-		};
+		});
 		
-		hoverDetector.cursorLeft = delegate(object sender) { 
+		hoverDetector.cursorLeft = new CallableDelegate(delegate(object sender) { 
 			this.hovered = false;
 			
 			if(this.state == HandleControllerState.Hovered)
 			{
 				SetState(HandleControllerState.Rest);
 			}
-		};
+		});
 	}
 	
 	public virtual void SetState(HandleControllerState state)

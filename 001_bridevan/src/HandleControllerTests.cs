@@ -25,10 +25,10 @@ public class HandleControllerTests : TestCollectionObject{
 		
 		HoverToDelegate hoverDetector = handleView.gameObject.GetComponent<HoverToDelegate>();
 		
-		hoverDetector.cursorEntered(hoverDetector);
+		hoverDetector.cursorEntered.Call(new object[]{ hoverDetector });
 		HandleControllerState stateWhenEntered = handleController.state;
 		
-		hoverDetector.cursorLeft(hoverDetector);
+		hoverDetector.cursorLeft.Call(new object[]{ hoverDetector });
 		HandleControllerState stateWhenLeft = handleController.state;
 		
 		return AssertAndComplete(stateWhenEntered == HandleControllerState.Hovered && stateWhenLeft == HandleControllerState.Rest, MethodBase.GetCurrentMethod());

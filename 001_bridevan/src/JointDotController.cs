@@ -19,22 +19,22 @@ public class JointDotController : HandleController{
 		
 		JointDotView jointDotView = view as JointDotView;
 		HoverToDelegate hoverDetector = jointDotView.hitbox.GetComponent<HoverToDelegate>();
-		hoverDetector.cursorEntered = delegate(object sender) { 
+		hoverDetector.cursorEntered = new CallableDelegate(delegate(object sender) { 
 			hovered = true;
 			
 			if(state == HandleControllerState.Rest)
 			{
 				SetState(HandleControllerState.Hovered);
 			}
-		};
+		});
 		
-		hoverDetector.cursorLeft = delegate(object sender) { 
+		hoverDetector.cursorLeft = new CallableDelegate(delegate(object sender) { 
 			hovered = false;
 			
 			if(state == HandleControllerState.Hovered)
 			{
 				SetState(HandleControllerState.Rest);
 			}
-		};
+		});
 	}
 }

@@ -112,9 +112,11 @@ namespace UnityEngine {
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return AllAlive().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		internal override void OnEngineDestroy() {
-			foreach (Transform child in transform.Children().ToArray()) Engine.DestroyNow(child.gameObject);
-			foreach (Component c in components.ToArray()) if (!c.destroyed) c.OnEngineDestroy();
-			transform.DetachFromParent();
+			Transform ownTransform = transform;
+			foreach (Transform child in ownTransform.Children().ToArray()) Engine.DestroyNow(child.gameObject);
+			foreach (Component c in components.Skip(1).ToArray()) if (!c.destroyed) c.OnEngineDestroy();
+			ownTransform.OnEngineDestroy();
+			ownTransform.DetachFromParent();
 			base.OnEngineDestroy();
 			Forget(this);
 		}

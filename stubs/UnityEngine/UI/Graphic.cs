@@ -13,7 +13,7 @@ namespace UnityEngine {
 
 namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform)), RequireComponent(typeof(CanvasRenderer))]
-	public class Graphic : UIBehaviour {
+	public partial class Graphic : UIBehaviour {
 		public Color color = Color.white;
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
@@ -32,11 +32,11 @@ namespace UnityEngine.UI {
 		}
 	}
 
-	public class Image : Graphic {
+	public partial class Image : Graphic {
 		public Sprite sprite;
 	}
 
-	public class Text : Graphic {
+	public partial class Text : Graphic {
 		public string text = "";
 	}
 }

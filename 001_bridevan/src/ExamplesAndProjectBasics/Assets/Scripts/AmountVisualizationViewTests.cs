@@ -6,8 +6,8 @@ public class AmountVisualizationViewTests : TestCollectionObject{
     public GameObject prefab;
     public GameObject highlightedPrefab;
     
-    public override System.Delegate[] GetTests(){
-        return new System.Delegate[]{new System.Func<bool>(UpdatingTheViewLeadsToTheCorrectAmountOfObjectsOnTheCorrectLocation), new System.Func<bool>(WhenAHighlightedPrefabIsProvidedItIsUsed)};
+    public override Boo.Lang.ICallable[] GetTests(){
+        return new Boo.Lang.ICallable[]{new TestCallable(UpdatingTheViewLeadsToTheCorrectAmountOfObjectsOnTheCorrectLocation), new TestCallable(WhenAHighlightedPrefabIsProvidedItIsUsed)};
     }
     
     public virtual AmountVisualizationView CreateAmountVisualizationView(string name){

@@ -6,8 +6,8 @@ using System.Reflection;
 public class BalloonViewTests : TestCollectionObject{
     public GameObject exampleGameObject;
     
-    public override System.Delegate[] GetTests(){
-        return new System.Delegate[]{new System.Func<bool>(UpdateViewCreatesTheCorrectCreatesTheCorrectPartsInTheCorrectLocations)};
+    public override Boo.Lang.ICallable[] GetTests(){
+        return new Boo.Lang.ICallable[]{new TestCallable(UpdateViewCreatesTheCorrectCreatesTheCorrectPartsInTheCorrectLocations)};
     }
     
     public virtual bool UpdateViewCreatesTheCorrectCreatesTheCorrectPartsInTheCorrectLocations(){

@@ -7,8 +7,8 @@ public class HandleViewTests : TestCollectionObject{
     public GameObject handleViewPrefab;
     public GameObject jointDotPrefab;
     
-    public override System.Delegate[] GetTests(){
-        return new System.Delegate[]{new System.Func<bool>(ShowingAStateShowsTheCorrectMaterial), new System.Func<bool>(ShowingAStateForAJointDotShowsTheCorrectOpacity), new System.Func<bool>(CalculateLocalDistanceBetweenStartPositionAndPointOnMovementLineReturnCorrectDistance), new System.Func<bool>(RotatingToMatchNormalResultsInTheCorrectQuaternion)};
+    public override Boo.Lang.ICallable[] GetTests(){
+        return new Boo.Lang.ICallable[]{new TestCallable(ShowingAStateShowsTheCorrectMaterial), new TestCallable(ShowingAStateForAJointDotShowsTheCorrectOpacity), new TestCallable(CalculateLocalDistanceBetweenStartPositionAndPointOnMovementLineReturnCorrectDistance), new TestCallable(RotatingToMatchNormalResultsInTheCorrectQuaternion)};
     }
     
     public virtual bool ShowingAStateShowsTheCorrectMaterial(){

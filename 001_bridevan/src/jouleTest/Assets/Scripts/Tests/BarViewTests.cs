@@ -6,8 +6,8 @@ using System.Reflection;
 public class BarViewTests : TestCollectionObject {
 	public GameObject exampleGameObject;
 
-	public override Action[] GetTests () {
-		return new Action[] { delegate() { UpdatingABarViewCreatesTheCorrectObjectsInTheCorrectPositions (); } };
+	public override Boo.Lang.ICallable[] GetTests () {
+		return new Boo.Lang.ICallable[] { new TestCallable(UpdatingABarViewCreatesTheCorrectObjectsInTheCorrectPositions) };
 	}
 
 	public virtual BarView PrepareBarView () {

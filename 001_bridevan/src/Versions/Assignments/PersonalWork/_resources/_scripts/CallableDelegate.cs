@@ -8,6 +8,9 @@ public class CallableDelegate : ICallable {
         this.body = body;
     }
 
+    public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }
