@@ -1,11 +1,15 @@
-// Moves the pointer onto an object given by name: OnMouseExit/OnMouseEnter and pointer exit/enter events,
-// as the engine sends them when the mouse moves over a collider or a UI element.
+// Moves the pointer onto an object given by name, sending the events the engine sends when the mouse moves there:
+// OnMouseExit/OnMouseEnter to an object with a collider, and pointer exit/enter to a UI element (an object with a
+// RectTransform) and its parents, each once, exits first, as the event system does for the objects under the pointer.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 static class Pointer {
 	static GameObject hovered;
+	static List<GameObject> entered = new List<GameObject>();
 
 	public static void Hover(string name) {
 		GameObject target = name.Length == 0 || name == "-" ? null : GameObject.Find(name);
@@ -13,18 +17,27 @@ static class Pointer {
 		if (hovered == target) return;
 		GameObject previous = hovered;
 		hovered = target;
-		if (previous) Send(previous, false);
-		if (target) {
-			Input.SimulateMouseMove(target.transform.position);
-			Send(target, true);
-		}
+		if (target) Input.SimulateMouseMove(target.transform.position);
+		if (previous && HasCollider(previous)) SendMouse(previous, "OnMouseExit");
+		var chain = new List<GameObject>();
+		if (target && target.transform is RectTransform)
+			for (Transform t = target.transform; t != null; t = t.parent) chain.Add(t.gameObject);
+		foreach (GameObject go in entered.Where(g => !chain.Contains(g))) if (go) SendPointer(go, false);
+		foreach (GameObject go in chain.Where(g => !entered.Contains(g))) SendPointer(go, true);
+		entered = chain;
+		if (target && HasCollider(target)) SendMouse(target, "OnMouseEnter");
 	}
 
-	static void Send(GameObject target, bool enter) {
+	static bool HasCollider(GameObject go) { return go.GetComponents<Collider>().Any(c => c.enabled); }
+
+	static void SendMouse(GameObject target, string message) {
+		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>()) if (b) Engine.SendMessage(b, message);
+	}
+
+	static void SendPointer(GameObject target, bool enter) {
 		var data = new PointerEventData(EventSystem.current);
 		foreach (Component c in target.GetComponents<Component>()) {
-			if (!c) continue;
-			if (c is MonoBehaviour) Engine.SendMessage(c, enter ? "OnMouseEnter" : "OnMouseExit");
+			if (!(c is Behaviour b) || !b.isActiveAndEnabled) continue;
 			if (enter && c is IPointerEnterHandler e) e.OnPointerEnter(data);
 			if (!enter && c is IPointerExitHandler x) x.OnPointerExit(data);
 		}
