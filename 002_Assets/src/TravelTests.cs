@@ -26,7 +26,7 @@ public class TravelTests : TestCollectionObject
     // Methods
     public override Boo.Lang.ICallable[] GetTests() { return new Boo.Lang.ICallable[] {new TestCallable(TravelsKnowTheirDirections), new TestCallable(ProgressOfYesterdayIsCorrectlyCalculated)}; }
     
-    public override LivingAnimal CreateAnimal() {
+    public virtual LivingAnimal CreateAnimal() {
         AnimalDefinition animalDef = new AnimalDefinition();
         animalDef.torso = new TorsoPartDefinition[3] {new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2)};
         animalDef.torso[0].children[TorsoPartSide.Side] = new LimbDefinition(0, "slow");
@@ -39,7 +39,7 @@ public class TravelTests : TestCollectionObject
         return animal;
     }
     
-    public override bool @TravelsKnowTheirDirections() {
+    public virtual bool @TravelsKnowTheirDirections() {
         AssertEquals(Travel.FigureOutTravelDirectionFromCellIndices(1, 2), WindDirection.North);
         AssertEquals(Travel.FigureOutTravelDirectionFromCellIndices(2, 1), WindDirection.South);
 
@@ -51,7 +51,7 @@ public class TravelTests : TestCollectionObject
         AssertEquals(Travel.FigureOutTravelDirectionFromCellIndices(44, 35), WindDirection.NorthEast);
         return Complete(MethodBase.GetCurrentMethod());
     }
-    public override bool @ProgressOfYesterdayIsCorrectlyCalculated() {
+    public virtual bool @ProgressOfYesterdayIsCorrectlyCalculated() {
         Travel travel = new Travel(CreateAnimal(), 15, 16);
         travel.Progress();
         AssertEquals(travel.GetProgressOfYesterday(), 0);

@@ -282,10 +282,12 @@ public class WorldArea : IWorldCellContent
         return (int)Mathf.Floor(row / 2) * 5 + (int)Mathf.Floor(column / 2);
     }
     
-    public static WorldArea JsonToWorldArea(JSONArray jsonContent, ScenarioDefinition scenario, Hashtable bodyPartBundles, string bodyPartFolder) {
+    public static WorldArea JsonToWorldArea(JSONArray jsonContent, ScenarioDefinition scenario, Hashtable bodyPartBundles, string bodyPartFolder, int areaIndex = 0) {
         WorldArea worldArea = new WorldArea();
         worldArea.FillCells();
-        worldArea.FillCellsWithValues(scenario.softness0, scenario.shallowGroundWater0, scenario.deepGroundWater0, scenario.temperature0, scenario.windStrength0);
+        if (areaIndex == 1) worldArea.FillCellsWithValues(scenario.softness1, scenario.shallowGroundWater1, scenario.deepGroundWater1, scenario.temperature1, scenario.windStrength1);
+        else if (areaIndex == 2) worldArea.FillCellsWithValues(scenario.softness2, scenario.shallowGroundWater2, scenario.deepGroundWater2, scenario.temperature2, scenario.windStrength2);
+        else worldArea.FillCellsWithValues(scenario.softness0, scenario.shallowGroundWater0, scenario.deepGroundWater0, scenario.temperature0, scenario.windStrength0);
         int i = 0;
         foreach(JSONClass cellJsonContent in jsonContent) {
             JSONClass plantJson = cellJsonContent["plant"] as JSONClass;
@@ -293,9 +295,9 @@ public class WorldArea : IWorldCellContent
             WorldCell cell = worldArea.cells[i];
             if (body != null) {
                 int age = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["age"]);
-                int health = (int) UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["health"]);
+                float health = UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["health"]);
                 int maximumAge = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["maximumAge"]);
-                int maximumHealth = (int) UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["maximumHealth"]);
+                float maximumHealth = UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["maximumHealth"]);
                 bool manuallyAdded = JSONTools.JSONToBool(plantJson["manuallyAdded"]);
                 LivingPlant plant = new LivingPlant(MinifiedDescription.MinifiedDescriptionToPlant(body, bodyPartBundles, bodyPartFolder), cell.windStrength, cell.temperature, cell.shallowGroundWater, cell.deepGroundWater, worldArea.sunLightFactor, false);
                 plant.age = age;
@@ -313,11 +315,11 @@ public class WorldArea : IWorldCellContent
             string animalBody = animalJson["description"];
             if (animalBody != null) {
                 int age = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["age"]);
-                int health = (int) UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["health"]);
+                float health = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["health"]);
                 int maximumAge = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["maximumAge"]);
-                int maximumHealth = (int) UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["maximumHealth"]);
+                float maximumHealth = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["maximumHealth"]);
                 bool manuallyAdded = JSONTools.JSONToBool(animalJson["manuallyAdded"]);
-                int energy = (int) UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["energy"]);
+                float energy = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["energy"]);
                 LivingAnimal animal = new LivingAnimal(MinifiedDescription.MinifiedDescriptionToAnimal(animalBody, bodyPartBundles, bodyPartFolder), false);
                 animal.age = age;
                 animal.health = health;

@@ -39,7 +39,7 @@ public class TimeLineTests : TestCollectionObject {
 		};
 	}
 	
-	public override PlantDefinition CreateSimplePlantDefinition() {
+	public virtual PlantDefinition CreateSimplePlantDefinition() {
 		var basicLeaf = new LeafDefinition(0, "basicLeaf");
 		basicLeaf.sunLightCaught = 2;
 		basicLeaf.minimumTemperature = -100;
@@ -61,7 +61,7 @@ public class TimeLineTests : TestCollectionObject {
 		return definition;
 	}
 	
-	public override PlantDefinition CreateAlternativePlantDefinition() {
+	public virtual PlantDefinition CreateAlternativePlantDefinition() {
 		var basicLeaf = new LeafDefinition(0, "basicLeaf");
 		basicLeaf.sunLightCaught = 2;
 		var basicOvule = new OvuleDefinition("basicOvule");
@@ -75,7 +75,7 @@ public class TimeLineTests : TestCollectionObject {
 		return definition;
 	}
 	
-	public override PlantDefinition CreatePlantDefinitionWithSexualOrgans() {
+	public virtual PlantDefinition CreatePlantDefinitionWithSexualOrgans() {
 		var basicLeaf = new LeafDefinition(0, "basicLeaf");
 		basicLeaf.sunLightCaught = 2;
 		var basicOvule = new OvuleDefinition("basicOvule");
@@ -98,7 +98,7 @@ public class TimeLineTests : TestCollectionObject {
 		return definition;
 	}
 	
-	public override AnimalDefinition CreateSimpleAnimalDefinition(float stepLoudness) {
+	public virtual AnimalDefinition CreateSimpleAnimalDefinition(float stepLoudness) {
 		var animaldef = new AnimalDefinition();
 		animaldef.torso = new TorsoPartDefinition[] { new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2) };
 		var limb = new LimbDefinition(0, "basiclimb");
@@ -117,7 +117,7 @@ public class TimeLineTests : TestCollectionObject {
 		return animaldef;
 	}
 	
-	public override TimeLine CreateSimpleTimeLine(bool twoAreas, bool addSpecies) {
+	public virtual TimeLine CreateSimpleTimeLine(bool twoAreas, bool addSpecies) {
 		var plantdef1 = this.CreateSimplePlantDefinition();
 		var livingPlant = new LivingPlant(plantdef1, 0, 0.7f, 1, 1, 1, false);
 		
@@ -141,7 +141,7 @@ public class TimeLineTests : TestCollectionObject {
 		return timeline;
 	}
 	
-	public override bool LivingANumberOfDaysLeadsToTheCorrectNumberOfPlantsAndParticles() {
+	public virtual bool LivingANumberOfDaysLeadsToTheCorrectNumberOfPlantsAndParticles() {
 		SpeciesDefinition speciesOfFirstPlant = null;
 		
 		UnityEngine.Random.seed = 1;
@@ -194,7 +194,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ParticlesMoveLongerWithHarderWinds() {
+	public virtual bool ParticlesMoveLongerWithHarderWinds() {
 		UnityEngine.Random.seed = 10;
 		var timeline = new TimeLine(new WorldArea[]{new WorldArea()});
 		timeline.evolution = false;
@@ -240,7 +240,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool JumpingAheadLeadsToTheCorrectNumberOfDays() {
+	public virtual bool JumpingAheadLeadsToTheCorrectNumberOfDays() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		timeline.JumpAhead(20);
 		var aftertwentyJumps = timeline.line.length;
@@ -249,7 +249,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(aftertwentyJumps == 21 && aftertwelveJumps == 33, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ThePlantDefinitionInAFruitIsACloneOfAnExistingFruit() {
+	public virtual bool ThePlantDefinitionInAFruitIsACloneOfAnExistingFruit() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		var currentPlant = timeline.today.areas[0].cells[55].plant as LivingPlant;
 		currentPlant.FillStats();
@@ -261,7 +261,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(generatedFruit.plantDefinition != currentPlant.definition && generatedFruit.plantDefinition.CreateMinifiedDescription() == currentPlant.definition.CreateMinifiedDescription(), MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool SeedsDontFallOffTheGridWhenThereAreFewSeeds() {
+	public virtual bool SeedsDontFallOffTheGridWhenThereAreFewSeeds() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		timeline.climate.getRandomWindDirection = new Callable(() => WindDirection.East);
 		
@@ -277,7 +277,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool IfASeedLandsOnATakenSpaceItKeepsGoing() {
+	public virtual bool IfASeedLandsOnATakenSpaceItKeepsGoing() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		timeline.climate.getRandomWindDirection = new Callable(() => WindDirection.East);
@@ -290,7 +290,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(timeline.today.areas[0].cells[55].particles.Length == 0 && timeline.today.areas[0].cells[56].particles.Length == 1 && timeline.today.areas[0].cells[65].particles.Length == 0 && timeline.today.areas[0].cells[66].particles == null, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool CloningTheWorldStateReturnsANewIdenticalWorldState() {
+	public virtual bool CloningTheWorldStateReturnsANewIdenticalWorldState() {
 		var speciesDef1 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
 		speciesDef1.numberOfLivingOrganisms = 5;
 		
@@ -314,7 +314,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(worldState2.areas[0].cells[55].plant.GetType() == typeof(LivingPlant) && cloneSpeciesDef1.numberOfLivingOrganisms == 5 && cloneSpeciesDef2.numberOfLivingOrganisms == 10 && object.Equals(worldState2.speciesIndexPerMinifiedDescription["abc"], 0) && object.Equals(worldState2.speciesIndexPerMinifiedDescription["def"], 1), MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PlantBelongsToSpeciesReturnsTheCorrectSpecies() {
+	public virtual bool PlantBelongsToSpeciesReturnsTheCorrectSpecies() {
 		var speciesDef1 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
 		
 		var plantDef2 = this.CreateSimplePlantDefinition();
@@ -336,7 +336,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(timeline.PlantBelongsToSpecies(this.CreateSimplePlantDefinition(), false) == speciesDef1 && timeline.PlantBelongsToSpecies(plantDef2, false) == speciesDef2 && numberOfSpecies == 3, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool TheDeterminedSpeciesStatusesAreCorrect() {
+	public virtual bool TheDeterminedSpeciesStatusesAreCorrect() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		WorldState worldState = null;
@@ -370,7 +370,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(speciesDef1.status == SpeciesStatus.Extinct && speciesDef2.status == SpeciesStatus.Stable && speciesDef3.status == SpeciesStatus.Growing && speciesDef4.status == SpeciesStatus.Endangered && speciesDef5.status == SpeciesStatus.JustEmerged, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool GetSpeciesOfPlantWithIndexReturnsTheCorrectSpecies() {
+	public virtual bool GetSpeciesOfPlantWithIndexReturnsTheCorrectSpecies() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		var plant = timeline.today.areas[0].cells[55].plant as LivingPlant;
@@ -379,7 +379,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(timeline.today.GetSpeciesOfPlantWithIndex(0, 55) == species && timeline.today.GetSpeciesOfPlantWithIndex(0, 10) == null, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool GetDemographicalDataForSpeciesWithIndexReturnsTheCorrectData() {
+	public virtual bool GetDemographicalDataForSpeciesWithIndexReturnsTheCorrectData() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		WorldState worldState = null;
@@ -400,7 +400,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(firstHalfOfTimeLine[2] == 92 && middleHalfOfTimeLine[2] == 64 && lastHalfOfTimeLine[2] == 28 && firstHalfOfTimeLine[8] == 98 && middleHalfOfTimeLine[8] == 94 && lastHalfOfTimeLine[8] == 88, MethodBase.GetCurrentMethod());
 	}
 
-	public override bool GetAveragedDemographicalDataForSpeciesAroundTimeReturnsTheCorrectData() {
+	public virtual bool GetAveragedDemographicalDataForSpeciesAroundTimeReturnsTheCorrectData() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		WorldState worldState = null;
@@ -417,7 +417,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(timeline.GetAveragedDemographicalDataForSpeciesAroundTime(0, 1, 5) == 0 && timeline.GetAveragedDemographicalDataForSpeciesAroundTime(0, 10, 25) == 10 && timeline.GetAveragedDemographicalDataForSpeciesAroundTime(0, 50, 50) == 48 && timeline.GetAveragedDemographicalDataForSpeciesAroundTime(0, 75, 50) == 74, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ManuallyPlacingPlantsKillsPlantsThatAlreadyWhereThere() {
+	public virtual bool ManuallyPlacingPlantsKillsPlantsThatAlreadyWhereThere() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		
 		var plant = timeline.today.areas[0].cells[55].plant as LivingPlant;
@@ -429,7 +429,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.AssertAndComplete(speciesDef.numberOfLivingOrganisms == 10, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool GetNumberOfSpeciesWithAgeReturnsTheCorrectNumber() {
+	public virtual bool GetNumberOfSpeciesWithAgeReturnsTheCorrectNumber() {
 		var speciesDef1 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
 		speciesDef1.numberOfYearsNotExtinct = 101;
 		var speciesDef2 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
@@ -453,7 +453,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ExterminateSpeciesRemovesAllPlantsAndParticlesOfASpecies() {
+	public virtual bool ExterminateSpeciesRemovesAllPlantsAndParticlesOfASpecies() {
 		var plantDef1 = this.CreateSimplePlantDefinition();
 		var plantDef2 = this.CreateAlternativePlantDefinition();
 		var animalDef1 = this.CreateSimpleAnimalDefinition(1f);
@@ -518,7 +518,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool TheQueueOfDamagedPlantsIsNicelyFilledAndEmptied() {
+	public virtual bool TheQueueOfDamagedPlantsIsNicelyFilledAndEmptied() {
 		var plant = new LivingPlant(this.CreateSimplePlantDefinition(), 0, 0.7f, 1, 1, 1, false);
 		plant.damageByWind = true;
 		
@@ -539,7 +539,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool SpeciesAreCorrectlyRegisteredPerArea() {
+	public virtual bool SpeciesAreCorrectlyRegisteredPerArea() {
 		var speciesDef1 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
 		var speciesDef2 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
 		var speciesDef3 = new SpeciesDefinition(this.CreateSimplePlantDefinition(), string.Empty, 0);
@@ -573,7 +573,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PreysAreCorrectlyDetected() {
+	public virtual bool PreysAreCorrectlyDetected() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		var animalDef1 = this.CreateSimpleAnimalDefinition(1f);
 		var animalDef2 = this.CreateSimpleAnimalDefinition(1f);
@@ -596,7 +596,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool InstinctsActivateOnCorrectOrganisms() {
+	public virtual bool InstinctsActivateOnCorrectOrganisms() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		var animalDef1 = this.CreateSimpleAnimalDefinition(0.1f);
 		animalDef1.color = 0.5f;
@@ -628,7 +628,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool InstinctsActivateOnCorrectEchos() {
+	public virtual bool InstinctsActivateOnCorrectEchos() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 			
 		var hashtable = new Hashtable();
@@ -646,7 +646,7 @@ public class TimeLineTests : TestCollectionObject {
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool AMeteoriteDecreasesSunLight() {
+	public virtual bool AMeteoriteDecreasesSunLight() {
 		var timeline = this.CreateSimpleTimeLine(false, false);
 		timeline.events = new MeteoriteEvent[] { new MeteoriteEvent(100, 0.2f, false, false, string.Empty) };
 		

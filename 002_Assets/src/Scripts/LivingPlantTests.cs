@@ -31,7 +31,7 @@ public class LifeFormTests : TestCollectionObject
         };
     }
 
-    public override PlantDefinition CreateSimplePlantDefinition(bool sexualOrgans)
+    public virtual PlantDefinition CreateSimplePlantDefinition(bool sexualOrgans)
     {
         LeafDefinition leafDefinition = new LeafDefinition(0, "basicLeaf");
         leafDefinition.scale = 4;
@@ -67,7 +67,7 @@ public class LifeFormTests : TestCollectionObject
         return definition;
     }
 
-    public override AnimalDefinition CreateAnimalDefinition()
+    public virtual AnimalDefinition CreateAnimalDefinition()
     {
         AnimalDefinition animalDefinition = new AnimalDefinition();
         animalDefinition.torso = new TorsoPartDefinition[]
@@ -91,7 +91,7 @@ public class LifeFormTests : TestCollectionObject
         return animalDefinition;
     }
 
-    public override bool CloningALifeFormLeadsToTheSameLifeForm()
+    public virtual bool CloningALifeFormLeadsToTheSameLifeForm()
     {
         PlantDefinition definition = CreateSimplePlantDefinition(false);
 
@@ -117,7 +117,7 @@ public class LifeFormTests : TestCollectionObject
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
 
-    public override bool LivingADayIncreasesAgeAndGrowsFruitWithTheCorrectSpeed()
+    public virtual bool LivingADayIncreasesAgeAndGrowsFruitWithTheCorrectSpeed()
     {
         PlantDefinition definition = CreateSimplePlantDefinition(false);
 
@@ -142,7 +142,7 @@ public class LifeFormTests : TestCollectionObject
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
 
-    public override bool ProducingAFruitCostsEnergy()
+    public virtual bool ProducingAFruitCostsEnergy()
     {
         PlantDefinition definition = CreateSimplePlantDefinition(false);
 
@@ -163,7 +163,7 @@ public class LifeFormTests : TestCollectionObject
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
 
-    public override bool TheStatsOfALifeFormAreCorrectlyCalculated()
+    public virtual bool TheStatsOfALifeFormAreCorrectlyCalculated()
     {
         PlantDefinition definition = CreateSimplePlantDefinition(false);
 
@@ -180,7 +180,7 @@ public class LifeFormTests : TestCollectionObject
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
 
-    public override bool AnimalSpeedIsCorrectlyCalculated()
+    public virtual bool AnimalSpeedIsCorrectlyCalculated()
     {
         LimbDefinition limb1 = new LimbDefinition(0, "slow");
         limb1.stepSize = 1;

@@ -30,8 +30,9 @@ public class Notificator
         this.onlyNotificationsAboveNrOfOrganisms = onlyNotificationsAboveNrOfOrganisms;
     }
 
-    public virtual bool ArrayContains(UnityScript.Lang.Array array, object wantedItem)
+    public virtual bool ArrayContains(System.Collections.IEnumerable array, object wantedItem)
     {
+        if (array == null) return false;
         foreach (object item in array)
             if (object.Equals(item, wantedItem))
                 return true;
@@ -183,18 +184,18 @@ public class Notificator
     {
         System.Collections.Hashtable causesCount = new System.Collections.Hashtable();
 
-        UnityScript.Lang.Array history = null;
+        System.Collections.IEnumerable history = null;
         if (plantSpecies)
-            history = (UnityScript.Lang.Array)recentDeathCausesPlantSpecies[(object)speciesIndex];
+            history = recentDeathCausesPlantSpecies[(object)speciesIndex] as System.Collections.IEnumerable;
         else
-            history = (UnityScript.Lang.Array)recentDeathCausesAnimalSpecies[(object)speciesIndex];
+            history = recentDeathCausesAnimalSpecies[(object)speciesIndex] as System.Collections.IEnumerable;
 
         DeathCause highestCause = default(DeathCause);
         int currentHighest = 0;
 
         int currentCount = 0;
         int deathsCount = 0;
-        foreach (DeathCause cause in (System.Collections.IEnumerable)history)
+        if (history != null) foreach (DeathCause cause in history)
         {
             ++deathsCount;
 

@@ -16,7 +16,7 @@ public class ClimateTests : TestCollectionObject
 			new TestCallable(CloningAWeatherStateLeadsToTheSameWeatherState)
 		};
 	}
-	public override bool CloningAWeatherStateLeadsToTheSameWeatherState ()
+	public virtual bool CloningAWeatherStateLeadsToTheSameWeatherState ()
 	{
 		WeatherState state = new WeatherState(1, 2, WindDirection.SouthEast);
 		WeatherState newState = state.Clone();

@@ -387,6 +387,7 @@
 			if(objective.goalSpeciesRequireLocationWithIndex != -1)
 			{
 				bool seen = false;
+				if(timeLine.today.allIndicesOfSpeciesPerArea[objective.goalSpeciesRequireLocationWithIndex] == null) return false;
 				foreach(object areaSpeciesIndex in (System.Collections.IEnumerable)timeLine.today.allIndicesOfSpeciesPerArea[objective.goalSpeciesRequireLocationWithIndex])
 				{
 					if((int)areaSpeciesIndex == speciesIndex && seen == false)

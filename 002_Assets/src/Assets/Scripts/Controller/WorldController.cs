@@ -409,14 +409,14 @@ public class WorldController : MonoBehaviour {
 		this.timeLine = timeLine;
 		
 		//add callbacks
-		this.timeLine.lockCreation = delegate() {
+		this.timeLine.lockCreation = new CallableDelegate(delegate() {
 			this.lockCreation = true;
 			this.uiView.lockCreation = true;
 			this.speciesListView.lockCreation = true;
 			this.uiView.SetCreatePlantButtonActiveness(false);
 			this.uiView.SetCreateAnimalButtonActiveness(false);
-		};
-		this.timeLine.eventOccurs = delegate(int eventIndex) {
+		});
+		this.timeLine.eventOccurs = new CallableDelegate(delegate(int eventIndex) {
 			this.view.ActivateEventRelatedObjects(eventIndex);
 			MeteoriteEvent meteoriteEvent = this.timeLine.events[eventIndex];
 			this.view.SetSunLightFactor(meteoriteEvent.sunLightFactor);
@@ -426,13 +426,13 @@ public class WorldController : MonoBehaviour {
 			//add notification
 			ShowNotification(new SunLightFactorNotification(meteoriteEvent.sunLightFactor * 100));
 			
-		};
-		this.timeLine.animalGetsEatenCallBack = delegate() {
+		});
+		this.timeLine.animalGetsEatenCallBack = new CallableDelegate(delegate() {
 			if (this.animalGetsEatenCallBack != null) this.animalGetsEatenCallBack.Call(new object[0]);
-		};
-		this.timeLine.playedALongTimeCallBack = delegate() {
+		});
+		this.timeLine.playedALongTimeCallBack = new CallableDelegate(delegate() {
 			if (this.playedALongTimeCallBack != null) this.playedALongTimeCallBack.Call(new object[0]);
-		};
+		});
 		
 		this.view.lastWorldStateWasYesterday = false;
 		

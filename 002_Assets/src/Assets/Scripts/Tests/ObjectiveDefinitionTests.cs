@@ -24,7 +24,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 	{
 		return new Boo.Lang.ICallable[]{new TestCallable(this.ObjectivesAreUpdatedCorrectly), new TestCallable(this.ObjectivesBuildTheCorrectNumberDescriptions), new TestCallable(this.UpdateWhetherCompletedOnlyReturnsTrueWhenSomethingChanges), new TestCallable(this.CorrectTextualDescriptionsAreGiven), new TestCallable(this.GoalSpeciesCheckAcceptsTheCorrectSpecies)};
 	}
-	public override PlantDefinition CreateSimplePlantDefinition()
+	public virtual PlantDefinition CreateSimplePlantDefinition()
 	{
 		LeafDefinition leafDefinition = new LeafDefinition(0, "basicLeaf");
 		leafDefinition.sunLightCaught = 2;
@@ -50,7 +50,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		plantDefinition.rootCoverage = 10;
 		return plantDefinition;
 	}
-	public override TimeLine CreateSimpleTimeLine()
+	public virtual TimeLine CreateSimpleTimeLine()
 	{
 		PlantDefinition definition = this.CreateSimplePlantDefinition();
 		LivingPlant plant = new LivingPlant(definition, 0, 0.7f, 1, 1, 1, false);
@@ -63,7 +63,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		timeLine.today.areas = new WorldArea[]{area, area2};
 		return timeLine;
 	}
-	public override bool ObjectivesAreUpdatedCorrectly()
+	public virtual bool ObjectivesAreUpdatedCorrectly()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
 		objectiveDefinition.requiredNumber = 4;
@@ -98,7 +98,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		}
 		return this.AssertAndComplete(condition, MethodBase.GetCurrentMethod());
 	}
-	public override bool ObjectivesBuildTheCorrectNumberDescriptions()
+	public virtual bool ObjectivesBuildTheCorrectNumberDescriptions()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
 		objectiveDefinition.requiredNumber = 4;
@@ -118,7 +118,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		}
 		return this.AssertAndComplete(condition, MethodBase.GetCurrentMethod());
 	}
-	public override bool UpdateWhetherCompletedOnlyReturnsTrueWhenSomethingChanges()
+	public virtual bool UpdateWhetherCompletedOnlyReturnsTrueWhenSomethingChanges()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
 		objectiveDefinition.currentlyMet = false;
@@ -139,7 +139,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		}
 		return this.AssertAndComplete(condition, MethodBase.GetCurrentMethod());
 	}
-	public override bool CorrectTextualDescriptionsAreGiven()
+	public virtual bool CorrectTextualDescriptionsAreGiven()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
 		objectiveDefinition.currentNumber = 2;
@@ -162,7 +162,7 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		this.AssertEquals(objectiveDefinition.GetFullTextualDescription(), "Make sure that 3 species with leaves are still alive in Seatle in the year 10.");
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
-	public override bool GoalSpeciesCheckAcceptsTheCorrectSpecies()
+	public virtual bool GoalSpeciesCheckAcceptsTheCorrectSpecies()
 	{
 		TimeLine timeLine = this.CreateSimpleTimeLine();
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();

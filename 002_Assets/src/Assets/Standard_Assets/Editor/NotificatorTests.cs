@@ -25,7 +25,7 @@ public class NotificatorTests : TestCollectionObject{
 
     /** Have to override the base class functions to ensure that we get instances of subclasses...*/
 
-    public override Notificator CreateNotificator() {
+    public virtual Notificator CreateNotificator() {
         var not = new Notificator(0);
         not.recentDeathCausesPlantSpecies[0] = new DeathCause[] {
                 DeathCause.DamagedByWind, DeathCause.NotEnoughSpace, DeathCause.OldAge, DeathCause.OldAge,
@@ -38,7 +38,7 @@ public class NotificatorTests : TestCollectionObject{
 
     /** Creates a simple species definition. Will have identical plant definitions for each invocation. */
 
-    public override SpeciesDefinition CreateSpeciesDefinition(String name) {
+    public virtual SpeciesDefinition CreateSpeciesDefinition(String name) {
         var partDef = new BranchPartDefinition(15, Vector2.zero, 0.8f);
         var subPartDef = new BranchPartDefinition(15, Vector2.zero, 0.7f);
         var subPartDef2 = new BranchPartDefinition(15, Vector2.zero, 0.7f);
@@ -48,7 +48,7 @@ public class NotificatorTests : TestCollectionObject{
         return spec;
     }
 
-    public override bool CorrectBirthAndDeathNotificationsAreReturned() {
+    public virtual bool CorrectBirthAndDeathNotificationsAreReturned() {
         var not = CreateNotificator();
         var spec = CreateSpeciesDefinition("a");
         var spec2 = CreateSpeciesDefinition("b");
@@ -80,7 +80,7 @@ public class NotificatorTests : TestCollectionObject{
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
 
-    public override bool CorrectSpeciesRiseNotificationsAreReturned() {
+    public virtual bool CorrectSpeciesRiseNotificationsAreReturned() {
         var not = CreateNotificator();
         not.onlyNotificationsAboveNrOfOrganisms = 3;
         var spec = CreateSpeciesDefinition("a");
@@ -105,7 +105,7 @@ public class NotificatorTests : TestCollectionObject{
 
     }
 
-    public override bool MostCommonDeathCauseIsReturned() {
+    public virtual bool MostCommonDeathCauseIsReturned() {
         var not = CreateNotificator();
         AssertEquals(not.GetMostCommonDeathCauseForSpecies(0, true), DeathCause.NotEnoughSpace);
         AssertEquals(not.GetMostCommonDeathCauseForSpecies(1, true), DeathCause.DamagedByWind);

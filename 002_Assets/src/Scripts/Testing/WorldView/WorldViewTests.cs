@@ -447,10 +447,10 @@ public class WorldViewTests : TestCollectionObject
 		UnityEngine.Random.seed = 1;
 
 		TimeLine timeLine = CreateTimeLineWithThreePlantsCloseToEachOther();
-		timeLine.climate.getRandomWindDirection = () => {
+		timeLine.climate.getRandomWindDirection = new CallableDelegate(() => {
 			timeLine.climate.windDirectionCounter = timeLine.climate.windDirectionCounter + 1;
 			return timeLine.climate.windDirectionCounter % System.Enum.GetValues(typeof(WindDirection)).Length;
-		};
+		});
 		timeLine.JumpAhead(300);
 		
 		WorldView worldView = CreateBasicWorldView();

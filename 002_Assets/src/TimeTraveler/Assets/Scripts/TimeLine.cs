@@ -1184,7 +1184,7 @@ public class TimeLine
 			today.deathCausesPerPlantSpecies[speciesIndex] = deathCauses;
 		}
 		else
-			today.deathCausesPerPlantSpecies[speciesIndex] = new DeathCause[]{ deathCause };
+			today.deathCausesPerPlantSpecies[speciesIndex] = new Array( deathCause );
 	}
 	
 	public void RegisterAnimalDeathCause( AnimalDefinition definition, bool manuallyAdded, DeathCause deathCause )
@@ -1206,7 +1206,7 @@ public class TimeLine
 			today.deathCausesPerAnimalSpecies[speciesIndex] = deathCauses;
 		}
 		else
-			today.deathCausesPerAnimalSpecies[speciesIndex] = new DeathCause[]{ deathCause };
+			today.deathCausesPerAnimalSpecies[speciesIndex] = new Array( deathCause );
 	}
 	
 	public int PreyAvailableInCell( int areaIndexOfBaseCell, int indexOfBaseCell)

@@ -210,7 +210,7 @@ public class WorldState{
 		SimpleJSON.JSONArray areaArray;
 		foreach (object obj in jsonContent["areas"].Childs){
 			areaArray = (SimpleJSON.JSONArray)obj;
-			worldState.areas[i1] = WorldArea.JsonToWorldArea(areaArray, scenario, bodyPartBundles, bodyPartFolder);
+			worldState.areas[i1] = WorldArea.JsonToWorldArea(areaArray, scenario, bodyPartBundles, bodyPartFolder, i1);
 			++i1;
 		}
 

@@ -31,7 +31,7 @@ public class WorldAreaTests : TestCollectionObject {
 		}
 	}
 
-	public override PlantDefinition CreateSimplePlantDefinition() {
+	public virtual PlantDefinition CreateSimplePlantDefinition() {
 		LeafDefinition leaf = new LeafDefinition(0, "basicLeaf");
 		BranchPartDefinition branch1 = new BranchPartDefinition(15, new Vector2(0, 0), 0.8f);
 		BranchPartDefinition branch2 = new BranchPartDefinition(15, new Vector2(0, 0), 0.7f);
@@ -42,7 +42,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return new PlantDefinition(5) {stem = new BranchPartDefinition[]{branch1, branch2, branch3}, rootDepth = 10, rootCoverage = 10};
 	}
 
-	public override AnimalDefinition CreateSimpleAnimal() {
+	public virtual AnimalDefinition CreateSimpleAnimal() {
 		var definition = new AnimalDefinition();
 		definition.torso = new TorsoPartDefinition[]{new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2)};
 		definition.torso[0].children[TorsoPartSide.Side] = new LimbDefinition(0, "slow");
@@ -53,7 +53,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return definition;
 	}
 
-	public override WorldArea CreateSimpleWorldArea() {
+	public virtual WorldArea CreateSimpleWorldArea() {
 		var plantDefinition = CreateSimplePlantDefinition();
 		
 		var livingPlant = new LivingPlant(plantDefinition, 0, 0, 0, 0, 1, false);
@@ -66,7 +66,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return worldArea;
 	}
 
-	public override bool CloningAWorldCellLeadsToTheSameCell(){
+	public virtual bool CloningAWorldCellLeadsToTheSameCell(){
 		var worldCell = new WorldCell(0, 0, 0, 0, 0);
 		var plantDefinition = CreateSimplePlantDefinition();
 		var livingPlant = new LivingPlant(plantDefinition, 0, 0, 0, 0, 1, false);
@@ -78,7 +78,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(newCell.bottomLevel && newCell.plant == livingPlant && worldCell.particles.Length == 2, MethodBase.GetCurrentMethod());
 	}
 
-    public override bool CloningAWorldAreaLeadsToTheSameArea(){
+    public virtual bool CloningAWorldAreaLeadsToTheSameArea(){
     	WorldArea worldArea = CreateSimpleWorldArea();
         worldArea.ownDepth = 3;
         var theClone = worldArea.Clone();
@@ -86,7 +86,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(theClone.ownDepth == 3 && theClone.cells[55].plant != null && theClone.cells[58].plant == null && theClone.cells[60].plant != null, MethodBase.GetCurrentMethod());
     }
 
-	public override bool AfterFillingCellsNoCellsAreEmpty(){
+	public virtual bool AfterFillingCellsNoCellsAreEmpty(){
 		WorldArea worldArea = new WorldArea();
 		WorldArea worldArea2 = new WorldArea(); 
 		worldArea2.FillCells();
@@ -96,7 +96,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(worldArea.cells[20] == null && worldArea.cells[40] == null && worldArea.cells[60] == null && !emptyCellInFilled, MethodBase.GetCurrentMethod());
 	}
 
-	public override bool UpdatingListsLeadsToTheCorrectLists(){
+	public virtual bool UpdatingListsLeadsToTheCorrectLists(){
 		var plantDefinition = CreateSimplePlantDefinition();
 		var livingPlant = new LivingPlant(plantDefinition, 0, 0, 0, 0, 1, false);
 		WorldArea worldArea = new WorldArea();
@@ -110,7 +110,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(worldArea.allPlants.Length == 3 && worldArea.allParticles.Length == 2, MethodBase.GetCurrentMethod());
 	}
 
-	public override bool SteppingInWindDirectionLeadsToTheCorrectIndices(){
+	public virtual bool SteppingInWindDirectionLeadsToTheCorrectIndices(){
 		int eIndex = WorldArea.StepFromCellWithIndexInDirection(1, WindDirection.East);
 		int seIndex = WorldArea.StepFromCellWithIndexInDirection(34, WindDirection.SouthEast);
 		int swIndex = WorldArea.StepFromCellWithIndexInDirection(56, WindDirection.SouthWest);
@@ -118,7 +118,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(eIndex == 2 && seIndex == 45 && swIndex == 65 && nIndex == 34, MethodBase.GetCurrentMethod());
 	}
 
-	public override bool AddingAndRemovingParticlesToWorldCellsLeadsToTheCorrectNumberOfParticles(){
+	public virtual bool AddingAndRemovingParticlesToWorldCellsLeadsToTheCorrectNumberOfParticles(){
 		var worldCell = new WorldCell(0, 0, 0, 0, 0);
 		var plantDefinition = CreateSimplePlantDefinition();
 
@@ -142,7 +142,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return AssertAndComplete(testLength == 2 && testLengthAfterRemove == 1 && testLength2 == 5, MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ConvertingCoordinateSystemLeadsToCorrectCoordinate(){
+	public virtual bool ConvertingCoordinateSystemLeadsToCorrectCoordinate(){
 		AssertEquals(WorldArea.ConvertFromMaxTenCoordinateSystemToMaxFiveCoordinateSystem(33), 6);
 		AssertEquals(WorldArea.ConvertFromMaxTenCoordinateSystemToMaxFiveCoordinateSystem(18), 4);
 		AssertEquals(WorldArea.ConvertFromMaxTenCoordinateSystemToMaxFiveCoordinateSystem(78), 19);
@@ -151,7 +151,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
-	public override bool FindCellWithNoAnimalsReturnsTheCorrectIndex(){
+	public virtual bool FindCellWithNoAnimalsReturnsTheCorrectIndex(){
 		var worldArea = CreateSimpleWorldArea();
         var animal = new LivingAnimal(CreateSimpleAnimal(), false);
         worldArea.cells[44].animal = animal;
@@ -166,7 +166,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
-	public override bool DistanceBetweenTwoCellsIsCorrectlyCalculated(){
+	public virtual bool DistanceBetweenTwoCellsIsCorrectlyCalculated(){
 		AssertApproximately(WorldArea.DistanceBetweenTwoCells(1, 2), 1);
 		AssertApproximately(WorldArea.DistanceBetweenTwoCells(0, 99), 12.72792f);
 		AssertApproximately(WorldArea.DistanceBetweenTwoCells(33, 44), 1.414214f);
@@ -175,7 +175,7 @@ public class WorldAreaTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
-	public override bool MovingToACellActuallyGetsYouCloser(){
+	public virtual bool MovingToACellActuallyGetsYouCloser(){
 		AssertEquals(WorldArea.MoveInDirectionOfCell(1, 3, 1, false), 2);
         AssertEquals(WorldArea.MoveInDirectionOfCell(1, 3, 1, true), 0);
         AssertEquals(WorldArea.MoveInDirectionOfCell(1, 5, 1, false), 2);

@@ -7,17 +7,17 @@ public class ScenarioDefinitionTests : TestCollectionObject
 
 	public override Boo.Lang.ICallable[] GetTests()
 	{
-		return new CompilerGenerated.an[5]
+		return new Boo.Lang.ICallable[5]
 		{
-			new CompilerGenerated.an(GetFirstNonCompletedMilestoneReturnsCorrectMilestone),
-			new CompilerGenerated.an(ScenariosAreCorrectlyImported),
-			new CompilerGenerated.an(ImportsAreDoneFromTheCorrectDirectory),
-			new CompilerGenerated.an(AllScenariosAreWonAtTheCorrectMoments),
-			new CompilerGenerated.an(ObjectiveToFocusOnIsCorrectObjective)
+			new TestCallable(GetFirstNonCompletedMilestoneReturnsCorrectMilestone),
+			new TestCallable(ScenariosAreCorrectlyImported),
+			new TestCallable(ImportsAreDoneFromTheCorrectDirectory),
+			new TestCallable(AllScenariosAreWonAtTheCorrectMoments),
+			new TestCallable(ObjectiveToFocusOnIsCorrectObjective)
 		};
 	}
 
-	public override PlantDefinition CreateSimplePlantDefinition()
+	public virtual PlantDefinition CreateSimplePlantDefinition()
 	{
 		LeafDefinition leafDefinition = new LeafDefinition(0, "basicLeaf");
 		leafDefinition.sunLightCaught = 2;
@@ -45,7 +45,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return obj;
 	}
 
-	public override AnimalDefinition CreateSimpleAnimalWithLegs()
+	public virtual AnimalDefinition CreateSimpleAnimalWithLegs()
 	{
 		AnimalDefinition animalDefinition = new AnimalDefinition();
 		animalDefinition.torso = new TorsoPartDefinition[7]
@@ -69,7 +69,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return animalDefinition;
 	}
 
-	public override TimeLine CreateSimpleTimeLine()
+	public virtual TimeLine CreateSimpleTimeLine()
 	{
 		PlantDefinition plantDefinition = CreateSimplePlantDefinition();
 		LivingPlant livingPlant = new LivingPlant(plantDefinition, 0, 0.7f, 1, 1, 1, false);
@@ -83,7 +83,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return result;
 	}
 
-	public override bool GetFirstNonCompletedMilestoneReturnsCorrectMilestone()
+	public virtual bool GetFirstNonCompletedMilestoneReturnsCorrectMilestone()
 	{
 		MilestoneDefinition milestoneDefinition = new MilestoneDefinition();
 		MilestoneDefinition milestoneDefinition2 = new MilestoneDefinition();
@@ -114,7 +114,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ScenariosAreCorrectlyImported()
+	public virtual bool ScenariosAreCorrectlyImported()
 	{
 		AssetBundleController assetBundleController = new AssetBundleController();
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
@@ -152,7 +152,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ImportsAreDoneFromTheCorrectDirectory()
+	public virtual bool ImportsAreDoneFromTheCorrectDirectory()
 	{
 		AssetBundleController assetBundleController = new AssetBundleController();
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
@@ -163,7 +163,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return AssertAndComplete(num == 2, System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool AllScenariosAreWonAtTheCorrectMoments()
+	public virtual bool AllScenariosAreWonAtTheCorrectMoments()
 	{
 		AssetBundleController assetBundleController = new AssetBundleController();
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
@@ -196,7 +196,7 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ObjectiveToFocusOnIsCorrectObjective()
+	public virtual bool ObjectiveToFocusOnIsCorrectObjective()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
 		MilestoneDefinition obj = new MilestoneDefinition();

@@ -8,6 +8,15 @@ public class CallableDelegate : ICallable {
         this.body = body;
     }
 
+    public CallableDelegate(Action body) : this(args => { body(); return null; }) {
+    }
+
+    public CallableDelegate(Action<int> body) : this(args => { body((int)args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Func<object> body) : this(args => body()) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }
