@@ -4,6 +4,7 @@
 //   --- text NAME from PATH        the text is the file at PATH, relative to the bundle file (shared data)
 //   --- image NAME WIDTH HEIGHT    a blank image: loaded as a Sprite, or as a Texture2D where that class exists
 //   --- prefab NAME                the lines up to the next header describe a GameObject (see PrefabText)
+//   --- mesh NAME                  the lines up to the next header are a Mesh in OBJ form (AssetBundle.Mesh.cs)
 // Lines before the first header are comments. LoadAsset finds an asset by name, ignoring case and a missing
 // extension, and gives null when it is absent or not of the type asked for; each asset is made once.
 // Unload destroys the bundle (it then compares == null and loads nothing), and with true its loaded assets.
@@ -12,7 +13,7 @@ using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine {
-	public sealed class AssetBundle : Object {
+	public sealed partial class AssetBundle : Object {
 		sealed class Entry {
 			public string kind, name, text;
 			public int width, height;
@@ -85,6 +86,8 @@ namespace UnityEngine {
 			switch (entry.kind) {
 				case "text":
 					return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(entry.text) : null;
+				case "mesh":
+					return type.IsAssignableFrom(typeof(Mesh)) ? ReadMesh(entry.text) : null;
 				case "prefab":
 					return type.IsAssignableFrom(typeof(GameObject)) ? PrefabText.Read(entry.text, n => LoadAsset(n)) : null;
 				case "image":
