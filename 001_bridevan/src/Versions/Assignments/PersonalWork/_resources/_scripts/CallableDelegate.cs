@@ -17,6 +17,9 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object> body) : this(args => body()) {
     }
 
+    public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }
