@@ -32,7 +32,7 @@ public class AnimalMutatorTests : TestCollectionObject
         };
     }
 
-    public override AnimalDefinition CreateExampleAnimal() {
+    public virtual AnimalDefinition CreateExampleAnimal() {
         var animal = new AnimalDefinition();
         animal.torso = new TorsoPartDefinition[] {
             new TorsoPartDefinition(0, 2),
@@ -48,7 +48,7 @@ public class AnimalMutatorTests : TestCollectionObject
         return animal;
     }
 
-    public override bool CopyChildCopiesTheCorrectChildToTheCorrectLocation() {
+    public virtual bool CopyChildCopiesTheCorrectChildToTheCorrectLocation() {
         var animal = CreateExampleAnimal();
         var child = animal.GetAllBodyParts()[2];
 
@@ -66,7 +66,7 @@ public class AnimalMutatorTests : TestCollectionObject
         return Complete(MethodBase.GetCurrentMethod());
     }
 
-    public override bool AddChildAddsTheCorrectChildToTheCorrectLocation() {
+    public virtual bool AddChildAddsTheCorrectChildToTheCorrectLocation() {
         var animal = CreateExampleAnimal();
         AssertEquals(animal.torso[0].children.ContainsKey(TorsoPartSide.Side), false);
 
@@ -101,7 +101,7 @@ public class AnimalMutatorTests : TestCollectionObject
         return Complete(MethodBase.GetCurrentMethod());
     }
 
-    public override bool DeleteChildRemovesTheCorrectChild() {
+    public virtual bool DeleteChildRemovesTheCorrectChild() {
         var animal = CreateExampleAnimal();
         animal.torso[2].children[TorsoPartSide.Side] = new LimbDefinition(0, "basicLimb");
         AssertEquals(animal.torso[2].children.ContainsKey(TorsoPartSide.Side), true);
@@ -122,7 +122,7 @@ public class AnimalMutatorTests : TestCollectionObject
 
 
     //specific to torso top level modification
-    public override bool TorsoModificationsWorkCorrectly() {
+    public virtual bool TorsoModificationsWorkCorrectly() {
         var mutator = new AnimalMutator();
         var animal = CreateExampleAnimal();
         AssertEquals(animal.torso.Length, 5);

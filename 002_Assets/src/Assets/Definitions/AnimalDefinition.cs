@@ -39,9 +39,9 @@ public class AnimalDefinition : OrganismDefinition, IClonable {
 	public virtual BodyPartDefinition[] GetAllBodyParts(){
 		List<BodyPartDefinition> allBodyParts = new List<BodyPartDefinition>();
 		foreach(TorsoPartDefinition s in torso){
-			foreach(DictionaryEntry child in s.children){
-				if(child.Value.GetType() != typeof(BranchDefinition)){
-					allBodyParts.Add((BodyPartDefinition)child.Value);	
+			foreach(TorsoPartSide side in Enum.GetValues(typeof(TorsoPartSide))){ // sides in order (Unity's Mono Hashtable order)
+				if(s.children[side] != null && s.children[side].GetType() != typeof(BranchDefinition)){
+					allBodyParts.Add((BodyPartDefinition)s.children[side]);	
 				}
 			}
 		}

@@ -24,7 +24,7 @@ public class AnimalDefinitionTests : TestCollectionObject{
 	     };
 	 }
 
-	public override AnimalDefinition CreateExampleAnimal(){
+	public virtual AnimalDefinition CreateExampleAnimal(){
 		AnimalDefinition animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[]{
 				new TorsoPartDefinition(0, 2),
@@ -40,7 +40,7 @@ public class AnimalDefinitionTests : TestCollectionObject{
 		return animal;
 	}
 
-	public override bool CloningAnAnimalLeadsToThExactSameAnimal(){
+	public virtual bool CloningAnAnimalLeadsToThExactSameAnimal(){
 		AnimalDefinition exampleAnimal = CreateExampleAnimal();
 		AnimalDefinition clonedAnimal = exampleAnimal.Clone() as AnimalDefinition;
 		AssertEquals(clonedAnimal.color, 0.5f);
@@ -50,14 +50,14 @@ public class AnimalDefinitionTests : TestCollectionObject{
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool TheCorrectMinifiedDescriptionIsCalculated(){
+	public virtual bool TheCorrectMinifiedDescriptionIsCalculated(){
 		AnimalDefinition animal = CreateExampleAnimal();
 		animal.color = 0.5f;
 		AssertEquals(animal.CreateMinifiedDescription(), "0.5t0,2m0,1nl0,1nnt0,2m0,1nm0,1nnt0,2nnnm0,1n");
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool GetAllBodyPartsGetsAllBodyParts(){
+	public virtual bool GetAllBodyPartsGetsAllBodyParts(){
 		AnimalDefinition animal = CreateExampleAnimal();
 		BodyPartDefinition[] bodyParts = animal.GetAllBodyParts();
 		AssertEquals(bodyParts.Length, 5);

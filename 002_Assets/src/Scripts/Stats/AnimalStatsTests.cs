@@ -19,7 +19,7 @@ public class AnimalStatsTests : TestCollectionObject
 		}
 	}
 
-	public virtual Boo.Lang.ICallable[] GetTests()
+	public override Boo.Lang.ICallable[] GetTests()
 	{
 		return new Boo.Lang.ICallable[]{new TestCallable(this.CorrectStatisticsAreCalculated)};
 	}

@@ -37,7 +37,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		};
 	}
 
-	public override BranchDefinition CreateBasicBranch (LeafDefinition leaf)
+	public virtual BranchDefinition CreateBasicBranch (LeafDefinition leaf)
 	{
 		var firstBranch = new BranchPartDefinition (3, new Vector2 (3, 0), 0.9f);
 
@@ -60,7 +60,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return branch;
 	}
 
-	public override PlantDefinition CreateExamplePlant ()
+	public virtual PlantDefinition CreateExamplePlant ()
 	{
 		var leafOne = new LeafDefinition (0, "BasicLeaf");
 		leafOne.shapeParameters ["width"] = 0.3f;
@@ -104,7 +104,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return plant;
 	}
 
-	public override bool AddingAChildOnALocationReallyAddsTheBranchThere ()
+	public virtual bool AddingAChildOnALocationReallyAddsTheBranchThere ()
 	{
 		var plant = CreateExamplePlant ();
 
@@ -116,7 +116,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return AssertAndComplete (childPrior == null && childPost != null, System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool CloningAPlantLeadsToThExactSamePlant ()
+	public virtual bool CloningAPlantLeadsToThExactSamePlant ()
 	{
 		var plant = CreateExamplePlant ();
 		var otherPlant = plant.Clone () as PlantDefinition;
@@ -133,7 +133,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		                          System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool CloningPartsLeadsToTheCorrectTypesAndStats ()
+	public virtual bool CloningPartsLeadsToTheCorrectTypesAndStats ()
 	{
 		var leaf = new LeafDefinition (0, "test");
 		leaf.sunLightCaught = 3;
@@ -155,7 +155,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		                          System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool GettingAChildReturnsTheCorrectChild ()
+	public virtual bool GettingAChildReturnsTheCorrectChild ()
 	{
 		var plant = CreateExamplePlant ();
 
@@ -179,7 +179,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		                          System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool CreatePlantLocationOfChildCreatesTheCorrectPlantLocation ()
+	public virtual bool CreatePlantLocationOfChildCreatesTheCorrectPlantLocation ()
 	{
 		var location = new PlantLocation (new[] { 3 }, new[] { BranchPartSide.East });
 		var out_location = PlantDefinition.CreatePlantLocationOfChild (location, 5, BranchPartSide.East);
@@ -189,7 +189,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		                          System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool TheCorrectMinifiedDescriptionIsCalculated ()
+	public virtual bool TheCorrectMinifiedDescriptionIsCalculated ()
 	{
 
 		var baseD = CreateExamplePlant ();
@@ -199,7 +199,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return Complete (System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool GetAllBranchesReturnsAllBranches ()
+	public virtual bool GetAllBranchesReturnsAllBranches ()
 	{
 		var plant = CreateExamplePlant ();
 
@@ -216,7 +216,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return AssertAndComplete (allBranches.Length == 5, System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool GetAllBodyPartsGetsAllBodyParts ()
+	public virtual bool GetAllBodyPartsGetsAllBodyParts ()
 	{
 		var plant = CreateExamplePlant ();
 
@@ -225,7 +225,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return AssertAndComplete (branchedOut.Length == 4, System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool CleanEmptyBranchesRemovesAllEmptyBranches ()
+	public virtual bool CleanEmptyBranchesRemovesAllEmptyBranches ()
 	{
 		var plant = CreateExamplePlant ();
 		plant.stem [0].children [BranchPartSide.West] = new BranchDefinition ();
@@ -237,7 +237,7 @@ public class PlantDefinitionTests : TestCollectionObject
 		return Complete (System.Reflection.MethodBase.GetCurrentMethod ());
 	}
 
-	public override bool MinifiedDescriptionsAreCached ()
+	public virtual bool MinifiedDescriptionsAreCached ()
 	{
 		var plant = CreateExamplePlant ();
 

@@ -7,7 +7,7 @@ using System.Linq;
 public class OrganismProblemDetectionTests : TestCollectionObject {
     override public ICallable[] GetTests() { return new ICallable[] { new TestCallable(CorrectPlantProblemsAreDetected), new TestCallable(CorrectAnimalProblemsAreDetected) }; }
 
-	override public bool CorrectPlantProblemsAreDetected() {
+	virtual public bool CorrectPlantProblemsAreDetected() {
 		var plantCalculator = new PlantStatsCalculator();
 		var shot = new BranchPartDefinition(15, new Vector2(0, 0), 4);
 		var hi = new BranchPartDefinition(15, new Vector2(0, 0), 4);
@@ -71,7 +71,7 @@ public class OrganismProblemDetectionTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());	
 	}
 
-	override public bool CorrectAnimalProblemsAreDetected() {
+	virtual public bool CorrectAnimalProblemsAreDetected() {
 		var animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[] { new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2) };
 		AssertEquals(OrganismProblemDetection.DetectProblemInAnimal(animal, 0), OrganismProblem.NoMouth);

@@ -16,16 +16,16 @@ public class PlantStatsTests : TestCollectionObject
 
     public override ICallable[] GetTests()
     {
-        return new CompilerGenerated.an[]
+        return new ICallable[]
         {
-            new CompilerGenerated.an(ProcessingABranchLeadsToTheCorrectStatistics),
-            new CompilerGenerated.an(CorrectStatisticsAreCalculated),
-            new CompilerGenerated.an(RootDepthWaterIsCorrectlyCalculated),
-            new CompilerGenerated.an(PlantSurvivalForSoftnessIsCorrectlyCalculated)
+            new TestCallable(ProcessingABranchLeadsToTheCorrectStatistics),
+            new TestCallable(CorrectStatisticsAreCalculated),
+            new TestCallable(RootDepthWaterIsCorrectlyCalculated),
+            new TestCallable(PlantSurvivalForSoftnessIsCorrectlyCalculated)
         };
     }
 
-    public override PlantDefinition CreateSimplePlantDefinition()
+    public virtual PlantDefinition CreateSimplePlantDefinition()
     {
         float value = 10f;
         LeafDefinition leafDefinition = new LeafDefinition(0, "basicLeaf");
@@ -63,7 +63,7 @@ public class PlantStatsTests : TestCollectionObject
         return plantDefinition;
     }
 
-    public override bool ProcessingABranchLeadsToTheCorrectStatistics()
+    public virtual bool ProcessingABranchLeadsToTheCorrectStatistics()
     {
         PlantStatsCalculator plantStatsCalculator = new PlantStatsCalculator();
         LeafDefinition leafDefinition = new LeafDefinition(0, "basicLeaf");
@@ -91,7 +91,7 @@ public class PlantStatsTests : TestCollectionObject
         return Complete(MethodBase.GetCurrentMethod());
     }
 
-    public override bool CorrectStatisticsAreCalculated()
+    public virtual bool CorrectStatisticsAreCalculated()
     {
         PlantDefinition plant = this.CreateSimplePlantDefinition();
         PlantStatsCalculator plantStatsCalculator = new PlantStatsCalculator();
@@ -165,7 +165,7 @@ public class PlantStatsTests : TestCollectionObject
         return Complete(MethodBase.GetCurrentMethod());
     }
 
-    public override bool RootDepthWaterIsCorrectlyCalculated()
+    public virtual bool RootDepthWaterIsCorrectlyCalculated()
     {
         PlantStatsCalculator plantStatsCalculator = new PlantStatsCalculator();
         plantStatsCalculator.SetGroundWater(100f, 200f);
@@ -175,7 +175,7 @@ public class PlantStatsTests : TestCollectionObject
         return Complete(MethodBase.GetCurrentMethod());
     }
 
-    public override bool PlantSurvivalForSoftnessIsCorrectlyCalculated()
+    public virtual bool PlantSurvivalForSoftnessIsCorrectlyCalculated()
     {
         PlantStatsCalculator plantStatsCalculator = new PlantStatsCalculator();
         PlantDefinition plantDefinition = this.CreateSimplePlantDefinition();

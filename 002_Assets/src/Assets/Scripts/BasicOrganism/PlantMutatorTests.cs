@@ -42,7 +42,7 @@ public class PlantMutatorTests : TestCollectionObject {
         }
     }
 
-    public override BranchDefinition CreateBasicBranch(LeafDefinition leaf) {
+    public virtual BranchDefinition CreateBasicBranch(LeafDefinition leaf) {
         BranchPartDefinition part1 = new BranchPartDefinition(3, new Vector2(3, 0), .9f);
         BranchPartDefinition part2 = new BranchPartDefinition(6, new Vector2(8, 3), .7f);
         BranchPartDefinition part3 = new BranchPartDefinition(6, new Vector2(4, -2), .6f);
@@ -59,7 +59,7 @@ public class PlantMutatorTests : TestCollectionObject {
         return basicBranch;
     }
 
-    public override PlantDefinition CreateExamplePlant() {
+    public virtual PlantDefinition CreateExamplePlant() {
         // Create some leaves
         LeafDefinition leaf = new LeafDefinition(0, "BasicLeaf");
         leaf.shapeParameters["width"] = 0.3f;
@@ -97,51 +97,51 @@ public class PlantMutatorTests : TestCollectionObject {
 
     }
 
-    public override bool CollectChildrenReturnsTheCorrectNumberOfChildren() {
+    public virtual bool CollectChildrenReturnsTheCorrectNumberOfChildren() {
         PlantDefinition plant = CreateExamplePlant();
         return AssertAndComplete((PlantMutator.CollectChildrenOfPlantDefinition(plant).Count == 7), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CollectBranchesReturnsTheCorrectNumberOfBranches() {
+    public virtual bool CollectBranchesReturnsTheCorrectNumberOfBranches() {
         PlantDefinition plant = CreateExamplePlant();
         return AssertAndComplete((PlantMutator.CollectBranchesOfPlantDefinition(plant).Count == 3), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CreateRandomVectorCanStartFromASuppliedVector() {
+    public virtual bool CreateRandomVectorCanStartFromASuppliedVector() {
         PlantMutator mutator = new PlantMutator();
-        mutator.randomRangeFloat = (from, to) => 4;
+        mutator.randomRangeFloat = new CallableDelegate((from, to) => 4);
 
         return AssertAndComplete(mutator.CreateRandomVector2(new Vector2(1, -10)) == new Vector2(5, -6) && mutator.CreateRandomVector2(new Vector2(100, 0)) == new Vector2(104, 4), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool ModifyWholeOrganismMakesTheCorrectModifications() {
+    public virtual bool ModifyWholeOrganismMakesTheCorrectModifications() {
         PlantDefinition plant = CreateExamplePlant();
         float diameter1 = plant.diameter;
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeFloat = (from, to) => -0.2f;
+        plantMutator.randomRangeFloat = new CallableDelegate((from, to) => -0.2f);
         plantMutator.maximumRootCoverage = 10;
         plantMutator.maximumRootDepth = 10;
 
-        plantMutator.randomRangeInt = (from, to) => 1;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 1);
         plantMutator.ModifyWholeOrganism(plant);
 
         float diameter2 = plant.diameter;
         bool bark1      = plant.bark;
 
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.ModifyWholeOrganism(plant);
 
         bool bark2      = plant.bark;
         int coverage1   = plant.rootCoverage;
 
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.ModifyWholeOrganism(plant);
 
         int coverage2   = plant.rootCoverage;
         int depth1      = plant.rootDepth;
 
-        plantMutator.randomRangeInt = (from, to) => 3;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 3);
         plantMutator.ModifyWholeOrganism(plant);
 
         int depth2      = plant.rootDepth;
@@ -160,7 +160,7 @@ public class PlantMutatorTests : TestCollectionObject {
         return Complete(MethodInfo.GetCurrentMethod());
     }
 
-    public override bool AddChildAddsTheCorrectChildToTheCorrectLocation() {
+    public virtual bool AddChildAddsTheCorrectChildToTheCorrectLocation() {
         PlantDefinition plant = CreateExamplePlant();
 
         BranchDefinition berryBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
@@ -169,13 +169,13 @@ public class PlantMutatorTests : TestCollectionObject {
         bool plantFlag                  = plant.stem[0].children.ContainsKey(BranchPartSide.North);
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 0;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 0);
         plantMutator.AddChild(plant);
 
         // Whatever was added was LeafDefinition
         Type childType1 = part1.children[BranchPartSide.North].GetType();
 
-        plantMutator.randomRangeInt = (from, to) => Convert.ToInt32(from);
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => Convert.ToInt32(from));
         plantMutator.AddChild(plant);
         // Whatever was added was a BranchDefinition
         Type childType2 = plant.stem [0].children[BranchPartSide.North].GetType();
@@ -183,26 +183,26 @@ public class PlantMutatorTests : TestCollectionObject {
         return AssertAndComplete(!bp1Flag && !plantFlag && childType1 == typeof(LeafDefinition) && childType2 == typeof(BranchDefinition), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CopyChildCopiesTheCorrectChildToTheCorrectLocation() {
+    public virtual bool CopyChildCopiesTheCorrectChildToTheCorrectLocation() {
         PlantDefinition plant = CreateExamplePlant();
         var child = PlantMutator.CollectChildrenOfPlantDefinition(plant) [2];
         bool bp2Flag = plant.stem [2].children.ContainsKey(BranchPartSide.East);
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.CopyChild(plant);
 
         return AssertAndComplete(!bp2Flag && object.Equals(plant.stem [2].children[BranchPartSide.East], child), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool DeleteChildRemovesTheCorrectChild() {
+    public virtual bool DeleteChildRemovesTheCorrectChild() {
         PlantDefinition plant = CreateExamplePlant();
 
         plant.stem [1].children[BranchPartSide.North] = new LeafDefinition(0, "basicLeaf");
         bool bp2Flag1 = plant.stem [1].children.ContainsKey(BranchPartSide.North);
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 1;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 1);
         plantMutator.DeleteChild(plant);
         bool bp2Flag2 = plant.stem [1].children.ContainsKey(BranchPartSide.North);
 
@@ -211,13 +211,13 @@ public class PlantMutatorTests : TestCollectionObject {
         return AssertAndComplete(bp2Flag1 && !bp2Flag2 && childrenCount == 6, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool ModifyChildModifiesTheScaleCorrectly() {
+    public virtual bool ModifyChildModifiesTheScaleCorrectly() {
         PlantDefinition plant = CreateExamplePlant();
         BodyPartDefinition testChild = PlantMutator.CollectChildrenOfPlantDefinition(plant) [2] as BodyPartDefinition;
 
         float size1 = testChild.scale;
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.ModifyChild(plant);
 
         float size2 = testChild.scale;
@@ -225,7 +225,7 @@ public class PlantMutatorTests : TestCollectionObject {
         return AssertAndComplete(size1 == 3 && size2 == 5, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CopyStemGroesTheStemCorrectly() {
+    public virtual bool CopyStemGroesTheStemCorrectly() {
         PlantDefinition plant = CreateExamplePlant();
 
         int length1     = plant.stem.Length;
@@ -235,8 +235,8 @@ public class PlantMutatorTests : TestCollectionObject {
         var disp1       = plant.stem [length1 - 1].displacement;
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 1;
-        plantMutator.randomRangeFloat = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 1);
+        plantMutator.randomRangeFloat = new CallableDelegate((from, to) => 2);
         plantMutator.CopyStem(plant);
 
         int length2     = plant.stem.Length;
@@ -252,7 +252,7 @@ public class PlantMutatorTests : TestCollectionObject {
             disp1 == new Vector2(3, -1) && disp2 == new Vector2(2, 2), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool DeleteStemMakesTheStemShorter() {
+    public virtual bool DeleteStemMakesTheStemShorter() {
         PlantDefinition plant = CreateExamplePlant();
         int length1 = plant.stem.Length;
 
@@ -264,15 +264,15 @@ public class PlantMutatorTests : TestCollectionObject {
         return AssertAndComplete(length1 == 7 && length2 == 6, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool ModifyBranchPartMakesTheCorrectModifications() {
+    public virtual bool ModifyBranchPartMakesTheCorrectModifications() {
         PlantDefinition plant = CreateExamplePlant();
         BranchDefinition berryBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
         BranchPartDefinition part1      = berryBranch.parts[0] as BranchPartDefinition;
 
         float x     = part1.height;
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 0;
-        plantMutator.randomRangeFloat = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 0);
+        plantMutator.randomRangeFloat = new CallableDelegate((from, to) => 2);
 
         plantMutator.ModifyBranchPart(plant);
 
@@ -282,7 +282,7 @@ public class PlantMutatorTests : TestCollectionObject {
         BranchPartDefinition part2      = durianBranch.parts[1] as BranchPartDefinition;
 
         float y         = part2.diameter;
-        plantMutator.randomRangeInt = (from, to) => 1;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 1);
 
         plantMutator.ModifyBranchPart(plant);
         float yy        = part2.diameter;
@@ -291,7 +291,7 @@ public class PlantMutatorTests : TestCollectionObject {
         BranchPartDefinition part3      = pawpawBranch.parts[2] as BranchPartDefinition;
 
         var z       = part3.displacement;
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
 
         plantMutator.ModifyBranchPart(plant);
         var zz      = part3.displacement;
@@ -299,13 +299,13 @@ public class PlantMutatorTests : TestCollectionObject {
         return AssertAndComplete(x == 3 && xx == 5 && y == 0.7f && yy == 2.7f && z == new Vector2(4, -2) && zz == new Vector2(6, 0), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CopyBranchPartMakesTheCorrectModifications() {
+    public virtual bool CopyBranchPartMakesTheCorrectModifications() {
         PlantDefinition plant = CreateExamplePlant();
         BranchDefinition pawpawBranch   = PlantMutator.CollectBranchesOfPlantDefinition(plant) [2] as BranchDefinition;
         int numberOfBranchParts1        = pawpawBranch.parts.Count;
 
         PlantMutator plantMutator = new PlantMutator();
-        plantMutator.randomRangeInt = (from, to) => 2;
+        plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.CopyBranchPart(plant);
 
         int numberOfBranchParts2        = pawpawBranch.parts.Count;

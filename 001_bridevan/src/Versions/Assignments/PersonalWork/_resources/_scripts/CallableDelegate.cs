@@ -8,6 +8,9 @@ public class CallableDelegate : ICallable {
         this.body = body;
     }
 
+    public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }

@@ -26,7 +26,7 @@ public class OrganismProblemDetection : MonoBehaviour {
 
 	public static OrganismProblem DetectProblemInAnimal(AnimalDefinition animal, float distanceBetweenFeetAndGround) {
 		if (distanceBetweenFeetAndGround > 0)
-			return OrganismProblem.MissingBalance;
+			return OrganismProblem.FeetDoNotTouchTheGround;
 		
 		var hasMouth = false;
 		var hasLimb = false;
