@@ -11,6 +11,9 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
     }
 
+    public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }
