@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.LODGroup and LOD (Unity engine, not available here): the levels are kept; nothing is drawn.
+using System;
+
+namespace UnityEngine {
+	[Serializable]
+	public struct LOD {
+		public float screenRelativeTransitionHeight;
+		public Renderer[] renderers;
+		public LOD(float screenRelativeTransitionHeight, Renderer[] renderers) {
+			this.screenRelativeTransitionHeight = screenRelativeTransitionHeight;
+			this.renderers = renderers;
+		}
+	}
+
+	public sealed class LODGroup : Component {
+		LOD[] lods = new LOD[0];
+		public bool enabled = true;
+		public int lodCount { get { return lods.Length; } }
+		public void SetLODs(LOD[] scriptingLODs) { lods = (LOD[])scriptingLODs.Clone(); }
+		public LOD[] GetLODs() { return (LOD[])lods.Clone(); }
+		public void RecalculateBounds() { }
+	}
+}

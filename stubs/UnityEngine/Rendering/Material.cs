@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine.Material and Shader (Unity engine, not available here): a material keeps its shader,
+// colour, render queue, keywords and named properties (stored only: nothing is drawn); Shader.Find gives the
+// one shader of that name.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public sealed class Shader : Object {
+		static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
+		public static Shader Find(string name) {
+			if (!byName.TryGetValue(name, out Shader shader)) byName[name] = shader = new Shader { name = name };
+			return shader;
+		}
+	}
+
+	public class Material : Object {
+		internal Renderer owner;
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		HashSet<string> keywords = new HashSet<string>();
+		public Shader shader;
+		public Color color = Color.white;
+		public int renderQueue = 2000;
+
+		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+		public Material(Material source) {
+			shader = source.shader; color = source.color; renderQueue = source.renderQueue; name = source.name;
+			floats = new Dictionary<string, float>(source.floats);
+			textures = new Dictionary<string, Texture>(source.textures);
+			keywords = new HashSet<string>(source.keywords);
+		}
+
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+
+		public void SetFloat(string property, float value) { floats[property] = value; }
+		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
+		public void SetInt(string property, int value) { floats[property] = value; }
+		public int GetInt(string property) { return (int)GetFloat(property); }
+		public void SetTexture(string property, Texture value) { textures[property] = value; }
+		public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
+		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+
+		protected internal override Object CloneAsset() { return new Material(this); }
+	}
+}
