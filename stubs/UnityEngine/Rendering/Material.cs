@@ -1,18 +1,9 @@
-// Stand-in for UnityEngine.Material and Shader (Unity engine, not available here): a material keeps its shader,
-// colour, render queue, keywords and named properties (stored only: nothing is drawn); Shader.Find gives the
-// one shader of that name.
+// Stand-in for UnityEngine.Material (Unity engine, not available here): a material keeps its shader, colour,
+// render queue, keywords and named properties (stored only: nothing is drawn).
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public sealed class Shader : Object {
-		static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
-		public static Shader Find(string name) {
-			if (!byName.TryGetValue(name, out Shader shader)) byName[name] = shader = new Shader { name = name };
-			return shader;
-		}
-	}
-
-	public class Material : Object {
+	public partial class Material : Object {
 		internal Renderer owner;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();

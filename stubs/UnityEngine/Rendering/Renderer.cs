@@ -9,7 +9,7 @@ namespace UnityEngine.Rendering {
 }
 
 namespace UnityEngine {
-	public class Renderer : Component {
+	public partial class Renderer : Component {
 		Material shared;
 		public bool enabled = true;
 		public bool receiveShadows = true;
@@ -53,7 +53,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class MeshRenderer : Renderer { }
+	public partial class MeshRenderer : Renderer { }
 
 	public sealed class MeshFilter : Component {
 		public Mesh sharedMesh;
