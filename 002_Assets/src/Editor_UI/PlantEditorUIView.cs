@@ -99,7 +99,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void UpdateStatistics(float energyCreated, float energyUsed, float energyProfit, float energyNeededPerFruit, int expectedNumberOfFruits, float sunLightCollectedByStem, float sunLightCollectedByLeaves, float waterCollectedByRoots, float sunLightUsed, float unusedSunLight, float waterUsed, float unusedWater, float minimumTemperature, float maximumTemperature, float windResistance, float requiredSoilSoftness, float relativeRootDepth, bool edible, float lowestEdiblePart)
+	public virtual void UpdateStatistics(float energyCreated, float energyUsed, float energyProfit, float energyNeededPerFruit, int expectedNumberOfFruits, float sunLightCollectedByStem, float sunLightCollectedByLeaves, float waterCollectedByRoots, float sunLightUsed, float unusedSunLight, float waterUsed, float unusedWater, float minimumTemperature, float maximumTemperature, float windResistance, float requiredSoilSoftness, float relativeRootDepth, bool edible, float lowestEdiblePart)
 	{
 		this.energyCreatedVisualization.amountOfEnergy = energyCreated;
 		this.energyUsedVisualization.amountOfEnergy = energyUsed;
@@ -175,7 +175,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.noneText.gameObject.SetActive(expectedNumberOfFruits == 0);
 	}
 
-	public override float RoundTakingIntoAccountARoundedTotal(float valueToRound, float totalToRound)
+	public virtual float RoundTakingIntoAccountARoundedTotal(float valueToRound, float totalToRound)
 	{
 		if (valueToRound == 0 || totalToRound == 0) {
 			return 0;
@@ -186,7 +186,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		return Mathf.Round(resultValue);
 	}
 
-	public override void SetBodyPartTabsVisibility(bool visible, bool includeComplexBodyParts, bool sexualPlantOrgansEnabled)
+	public virtual void SetBodyPartTabsVisibility(bool visible, bool includeComplexBodyParts, bool sexualPlantOrgansEnabled)
 	{
 		int complexBodyPartIndex = 2;
 		int plantOrganIndex = 3;
@@ -204,14 +204,14 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void HideComplexBodyPartTabs()
+	public virtual void HideComplexBodyPartTabs()
 	{
 		foreach (HoverToDelegate tabButton in this.complexBodyPartTabButtons) {
 			tabButton.gameObject.SetActive(false);
 		}
 	}
 
-	public override void DismissAttentionGetters()
+	public virtual void DismissAttentionGetters()
 	{
 		if (RuntimeServices.EqualityOperator(this.currentAttentionGetters, null)) {
 			return;
@@ -232,27 +232,27 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.currentAttentionGetters = new UnityScript.Lang.Array();
 	}
 
-	public override Image PutAttentionGetterOnBodyPartWithIndex(int index)
+	public virtual Image PutAttentionGetterOnBodyPartWithIndex(int index)
 	{
 		return this.PutAttentionGetterOnLocation(this.orderedTabButtons[index].transform.position, true);
 	}
 
-	public override Image PutAttentionGetterOnBodyPartShapeWithIndex(int index)
+	public virtual Image PutAttentionGetterOnBodyPartShapeWithIndex(int index)
 	{
 		return this.PutAttentionGetterOnLocation(this.bodyPartShapeButtons[index].transform.position, false);
 	}
 
-	public override Image PutAttentionGetterOnBarkToggle()
+	public virtual Image PutAttentionGetterOnBarkToggle()
 	{
 		return this.PutAttentionGetterOnLocation(this.barkToggle.gameObject.transform.position, false);
 	}
 
-	public override Image PutAttentionGetterOnEnvironmentTab()
+	public virtual Image PutAttentionGetterOnEnvironmentTab()
 	{
 		return this.PutAttentionGetterOnLocation(this.environmentTab.gameObject.transform.position, true);
 	}
 
-	public override Image PutAttentionGetterOnLocation(Vector3 location, bool small)
+	public virtual Image PutAttentionGetterOnLocation(Vector3 location, bool small)
 	{
 		Image getter = null;
 		if (small) {
@@ -268,7 +268,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		return getter;
 	}
 
-	public override void UpdateAttentionGetterAndTutorialMessagePosition(Vector3 position)
+	public virtual void UpdateAttentionGetterAndTutorialMessagePosition(Vector3 position)
 	{
 		if (this.currentAttentionGetters.Count > 0) {
 			Image getter = this.currentAttentionGetters[0] as Image;
@@ -279,7 +279,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void DeactivateAllDetailModi()
+	public virtual void DeactivateAllDetailModi()
 	{
 		if (this.statsTabButtons != null) {
 			foreach (GameObject button in this.statsTabButtons) {
@@ -304,7 +304,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void ShowGeneralStats()
+	public virtual void ShowGeneralStats()
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(true);
@@ -315,7 +315,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.statsTabButtons[0].transform.GetChild(0).gameObject.GetComponent<Image>().color = buttonColor;
 	}
 
-	public override void ShowLeafStats(float sunLightCaught, float waterLoss, float windResistance, float minimumTemperate, float maximumTemperature, string parentName, string[] childrenNames)
+	public virtual void ShowLeafStats(float sunLightCaught, float waterLoss, float windResistance, float minimumTemperate, float maximumTemperature, string parentName, string[] childrenNames)
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(false);
@@ -357,7 +357,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 			RectTransform newPartRT = null;
 			Image newPartImage = null;
 			float iconSize = this.childrenImagesCollectionObject.GetComponent<RectTransform>().sizeDelta.x;
-			float totalSize = childrenNames.Length * iconSize + ((childrenNames.Length - 1) * (0.5f * iconSize));
+			float totalSize = childrenNames.Length * (0.6f * iconSize) + ((childrenNames.Length - 1) * (0.5f * iconSize));
 			float firstPointXPos = this.childrenImagesCollectionObject.transform.position.x - totalSize * 0.5f;
 			int i = 0;
 			foreach (string childName in childrenNames) {
@@ -374,7 +374,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void ShowIncomingResourcesStats()
+	public virtual void ShowIncomingResourcesStats()
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(true);
@@ -387,7 +387,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.statsTabButtons[1].transform.GetChild(0).gameObject.GetComponent<Image>().color = buttonColor;
 	}
 
-	public override void ShowEnergyStats()
+	public virtual void ShowEnergyStats()
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(true);
@@ -401,7 +401,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.statsTabButtons[2].transform.GetChild(0).gameObject.GetComponent<Image>().color = buttonColor;
 	}
 
-	public override void ShowEnvironmentStats()
+	public virtual void ShowEnvironmentStats()
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(true);
@@ -414,7 +414,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.statsTabButtons[3].transform.GetChild(0).gameObject.GetComponent<Image>().color = buttonColor;
 	}
 
-	public override void ShowEdibilityStats()
+	public virtual void ShowEdibilityStats()
 	{
 		this.DeactivateAllDetailModi();
 		this.SetStatsTabButtonActivity(true);
@@ -427,7 +427,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.statsTabButtons[4].transform.GetChild(0).gameObject.GetComponent<Image>().color = buttonColor;
 	}
 
-	public override void SetStatsTabButtonActivity(bool active)
+	public virtual void SetStatsTabButtonActivity(bool active)
 	{
 		if (this.generalStatsTab != null) {
 			this.generalStatsTab.gameObject.SetActive(active);
@@ -438,29 +438,29 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void FlyInSideBar()
+	public virtual void FlyInSideBar()
 	{
 		UIAnimator.FlyInFrom(this.sideBarCollectionObject, new Vector2(200, 0), 3, 1, null);
 	}
 
-	public override void SetCancelButtonActivity(bool active)
+	public virtual void SetCancelButtonActivity(bool active)
 	{
 		this.cancelButton.gameObject.SetActive(active);
 	}
 
-	public override void SetEnvironmentTabActivity(bool active)
+	public virtual void SetEnvironmentTabActivity(bool active)
 	{
 		this.environmentTab.gameObject.SetActive(active);
 		this.environmentTabEnabled = active;
 	}
 
-	public override void SetEdibilityTabActivity(bool active)
+	public virtual void SetEdibilityTabActivity(bool active)
 	{
 		this.edibilityTab.gameObject.SetActive(active);
 		this.edibilityFeaturesEnabled = active;
 	}
 
-	public override void SetBarkToggleActivity(bool active)
+	public virtual void SetBarkToggleActivity(bool active)
 	{
 		if (this.barkToggle != null) {
 			this.barkToggle.gameObject.SetActive(active);
@@ -468,14 +468,14 @@ public class PlantEditorUIView : AbstractEditorUIView
 		}
 	}
 
-	public override void ShowTutorialMessageWithIndexOnLocation(int index, Vector3 location)
+	public virtual void ShowTutorialMessageWithIndexOnLocation(int index, Vector3 location)
 	{
 		this.tutorialMessages[index].gameObject.SetActive(true);
 		UIAnimator.Grow(this.tutorialMessages[index].gameObject.GetComponent<RectTransform>(), false, 2, 0, null);
 		this.tutorialMessages[index].gameObject.transform.position = location;
 	}
 
-	public override void DisableTutorialMessages()
+	public virtual void DisableTutorialMessages()
 	{
 		foreach (Image obj in this.tutorialMessages) {
 			obj.gameObject.SetActive(false);

@@ -68,12 +68,12 @@ public class AnimalEditorController : AbstractEditorController
   public override void Start ()
   {
     base.Start ();
-    availableBodyParts = new System.Type[] {
+    availableBodyParts = new UnityScript.Lang.Array (new System.Type[] {
       typeof(LimbDefinition),
       typeof(MouthDefinition),
       typeof(EarDefinition),
       typeof(EyeDefinition)
-    };
+    });
     bodyPartShapeButtonControllersPerTab = new UnityScript.Lang.Array[availableBodyParts.length + 1];
     organismObjectFileImporter = new OrganismObjectFileImporter ();
     organismObjectFileImporter.bodyPartBundles = bodyPartBundles;
@@ -81,7 +81,7 @@ public class AnimalEditorController : AbstractEditorController
     uiView.Start ();
   }
 
-  public override void InitializeAnimalEditorController ()
+  public virtual void InitializeAnimalEditorController ()
   {
     animalDefinition = GenerateStarterAnimal ();
     animalDefinitionWithTemporaryExtensions = null;
@@ -97,7 +97,7 @@ public class AnimalEditorController : AbstractEditorController
     initialized = true;
   }
 
-  public override void Update ()
+  public virtual void Update ()
   {
     if (!initialized)
       InitializeAnimalEditorController ();
@@ -196,7 +196,7 @@ public class AnimalEditorController : AbstractEditorController
     }
   }
 
-  public override void BindAllMouseActions ()
+  public virtual void BindAllMouseActions ()
   {
     List<InstinctDefinition> instinctList = null;
     var animalStatsCalculator = new AnimalStatsCalculator ();
@@ -220,6 +220,7 @@ public class AnimalEditorController : AbstractEditorController
       }
       // Check whether a shape button is hovered 
       // (and it is unlocked, or if debugAllBodyPartShapesAvailable equals true)
+      if (indexOfSelectedBodyPartTab != -1)
       foreach (BodyPartShapeButtonController h1 in bodyPartShapeButtonControllersPerTab[indexOfSelectedBodyPartTab]) {
         if (h1.hovered && (h1.unlocked || debugAllBodyPartShapesAvailable || sandBoxModus)) {
           bodyPartOrLimbCurrentlyDragged = (IClonable)h1.shapeDefinition;
@@ -245,7 +246,7 @@ public class AnimalEditorController : AbstractEditorController
           }
         }
       } else if (indexOfHoveredBodyPartTab != -1) {
-        SelectBodyPartTab (indexOfHoveredBodyPartTab, OrganismObjectBuilder.GetNameForBodyPartClass (availableBodyParts [indexOfHoveredBodyPartTab]));
+        SelectBodyPartTab (indexOfHoveredBodyPartTab, OrganismObjectBuilder.GetNameForBodyPartClass ((System.Type)availableBodyParts [indexOfHoveredBodyPartTab]));
         soundEffectController.Click ();
       } else if (indexOfHoveredTrashCan != -1) {
         instinctList = new List<InstinctDefinition> ();
@@ -464,7 +465,7 @@ public class AnimalEditorController : AbstractEditorController
     });
   }
 
-  public override HandleController[] CollectAllHandleControllers ()
+  public virtual HandleController[] CollectAllHandleControllers ()
   {
     var handleControllerList = new UnityScript.Lang.Array ();
     handleControllerList.Push (torsoHandleController);
@@ -473,7 +474,7 @@ public class AnimalEditorController : AbstractEditorController
     return handleControllerList.ToBuiltin (typeof(HandleController)) as HandleController[];
   }
 
-  public override void BindAllKeyActions ()
+  public virtual void BindAllKeyActions ()
   {
     userInputController.numberKeyDownDetected = Callable (delegate(KeyCode numberKey) {
       switch (numberKey) {
@@ -516,7 +517,7 @@ public class AnimalEditorController : AbstractEditorController
     });
   }
 
-  public override void BindAllUIButtonActions ()
+  public virtual void BindAllUIButtonActions ()
   {
     // First the ordered tabs
     BindAllOrderedTabButtonActions ();
@@ -669,7 +670,7 @@ public class AnimalEditorController : AbstractEditorController
     });
   }
 
-  public override void UpdateAnimal ()
+  public virtual void UpdateAnimal ()
   {
     view.ShowAnimalForAnimalDefinition (animalDefinition);
     UpdateStatsForAnimalDefinition ();
@@ -677,7 +678,7 @@ public class AnimalEditorController : AbstractEditorController
     UpdateInstinctButtonAvailability (animalDefinition);
   }
 
-  public override AnimalDefinition GenerateStarterAnimal ()
+  public virtual AnimalDefinition GenerateStarterAnimal ()
   {
     AnimalDefinition starterAnimal = new AnimalDefinition ();
     starterAnimal.torso = new TorsoPartDefinition[starterAnimalSizeBounds.Length];
@@ -689,16 +690,16 @@ public class AnimalEditorController : AbstractEditorController
     return starterAnimal;
   }
 
-  public override void UseCheaterAnimal ()
+  public virtual void UseCheaterAnimal ()
   {
     AnimalDefinition cheaterAnimal = new AnimalDefinition ();
     cheaterAnimal.torso = new TorsoPartDefinition[starterAnimalSizeBounds.Length];
     for (int i = 0; i < starterAnimalSizeBounds.Length; i++) {
       cheaterAnimal.torso [i] = new TorsoPartDefinition (0f, Random.Range (starterAnimalSizeBounds [i].x, starterAnimalSizeBounds [i].y));
     }
-    var mouth = new MouthDefinition (0f, "herbivore"); 
-    var eye = new EyeDefinition (0f, "iris");
-    var limb = new LimbDefinition (0f, "slow");
+    var mouth = new MouthDefinition (0, "herbivore"); 
+    var eye = new EyeDefinition (0, "iris");
+    var limb = new LimbDefinition (0, "slow");
     limb.stepSize = 0.75f;
     cheaterAnimal.torso [0].children [TorsoPartSide.Back] = mouth;
     cheaterAnimal.torso [1].children [TorsoPartSide.Top] = eye;
@@ -711,14 +712,14 @@ public class AnimalEditorController : AbstractEditorController
     UpdateAnimal ();
   }
 
-  public override string ShowMinifiedDescription ()
+  public virtual string ShowMinifiedDescription ()
   {
     var mp = animalDefinition.CreateMinifiedDescription ();
     Debug.Log (mp);
     return mp;
   }
 
-  public override void UseMinifiedDescriptionAsAnimal (string minifiedDescription)
+  public virtual void UseMinifiedDescriptionAsAnimal (string minifiedDescription)
   {
     animalDefinition = MinifiedDescription.MinifiedDescriptionToAnimal (minifiedDescription, bodyPartBundles, "Resources/BodyParts/");
     UpdateAnimal ();
@@ -728,7 +729,7 @@ public class AnimalEditorController : AbstractEditorController
   // Torso
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void CreateTorsoHandle ()
+  public virtual void CreateTorsoHandle ()
   {
     torsoHandleController = new StepHandleController ();
     torsoHandleController.currentStepIndex = starterAnimalSizeBounds.Length - 1;
@@ -760,7 +761,7 @@ public class AnimalEditorController : AbstractEditorController
     });
   }
 
-  public override void AddTorsoPartToAnimalDefinition (float yDisplacement)
+  public virtual void AddTorsoPartToAnimalDefinition (float yDisplacement)
   {
     var animalDefinitionTorso = new UnityScript.Lang.Array (animalDefinition.torso);
     var previousTorsoPartDefinition = animalDefinitionTorso [animalDefinitionTorso.length - 1] as TorsoPartDefinition;
@@ -775,7 +776,7 @@ public class AnimalEditorController : AbstractEditorController
     animalDefinition.torso = animalDefinitionTorso.ToBuiltin (typeof(TorsoPartDefinition)) as TorsoPartDefinition[];
   }
 
-  public override void RemoveTorsoPartFromAnimalDefinition ()
+  public virtual void RemoveTorsoPartFromAnimalDefinition ()
   {
     var animalDefinitionTorso = new UnityScript.Lang.Array (animalDefinition.torso);
     var lastIndex = animalDefinitionTorso.Count - 1;
@@ -788,7 +789,7 @@ public class AnimalEditorController : AbstractEditorController
   // Joint dots
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void GenerateJointDotControllers ()
+  public virtual void GenerateJointDotControllers ()
   {
     foreach (JointDotController existingJointDotController in jointDotControllers) {
       Destroy (existingJointDotController.view.gameObject);
@@ -824,7 +825,7 @@ public class AnimalEditorController : AbstractEditorController
     UpdateJointDotPositions ();
   }
 
-  public override void ResizeTorsoPartWithIndex (float diameterDelta, int index)
+  public virtual void ResizeTorsoPartWithIndex (float diameterDelta, int index)
   {
     var torsoPartDefinition = animalDefinition.torso [index];
     torsoPartDefinition.diameter = torsoPartDefinition.diameter + diameterDelta;
@@ -840,14 +841,14 @@ public class AnimalEditorController : AbstractEditorController
   // Edit mode (body or instinct)
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void ChangeAnimalEditorViewMode (AnimalEditorViewMode newMode)
+  public virtual void ChangeAnimalEditorViewMode (AnimalEditorViewMode newMode)
   {
     if (newMode == AnimalEditorViewMode.Instincts)
       ActivateInstinctView ();
     viewMode = newMode;
   }
 
-  public override void ActivateInstinctView ()
+  public virtual void ActivateInstinctView ()
   {
     var animalStatsCalculator = new AnimalStatsCalculator ();
     animalStatsCalculator.Calculate (animalDefinition);
@@ -865,7 +866,7 @@ public class AnimalEditorController : AbstractEditorController
   // Body parts
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void SelectBodyPartTab (int tabIndex, string bodyPartName)
+  public virtual void SelectBodyPartTab (int tabIndex, string bodyPartName)
   {
     var currentGameObjects = base.SelectBodyPartTab (tabIndex, bodyPartName, debugAllBodyPartShapesAvailable || sandBoxModus);
     var currentControllers = bodyPartShapeButtonControllersPerTab [tabIndex];
@@ -878,7 +879,7 @@ public class AnimalEditorController : AbstractEditorController
     }
   }
 
-  public override void GenerateBodyPartTabs ()
+  public virtual void GenerateBodyPartTabs ()
   {
     var currentTabIndex = 0;
     string currentName = null;
@@ -893,7 +894,7 @@ public class AnimalEditorController : AbstractEditorController
     }
   }
 
-  public override void CreateBodyPartShapeButtonControllersForTabOfClass (System.Type bodyPartClass, string[] bodyPartShapeNames, int bodyPartIndex)
+  public virtual void CreateBodyPartShapeButtonControllersForTabOfClass (System.Type bodyPartClass, string[] bodyPartShapeNames, int bodyPartIndex)
   {
     BodyPartDefinition currentBodyPartDefinition = null;
     string parentName = null;
@@ -964,7 +965,7 @@ public class AnimalEditorController : AbstractEditorController
     AddChildrenToShapeButtons (subchildrenPerParentName, bodyPartIndex);
   }
 
-  public override void AddStatsToLimb (BodyPartDefinition currentBodyPartDefinition)
+  public virtual void AddStatsToLimb (BodyPartDefinition currentBodyPartDefinition)
   {
     var currentLimbDefinition = currentBodyPartDefinition as LimbDefinition;
     currentLimbDefinition.stepSize = organismObjectFileImporter.ImportStatisticForBodyPartShape (currentLimbDefinition.shapeName, "stepSize");
@@ -973,14 +974,14 @@ public class AnimalEditorController : AbstractEditorController
   }
 
 
-  public override void AddStatsToEar (BodyPartDefinition currentBodyPartDefinition)
+  public virtual void AddStatsToEar (BodyPartDefinition currentBodyPartDefinition)
   {
     var currentEarDefinition = currentBodyPartDefinition as EarDefinition;
     currentEarDefinition.loudnessHearingRange = organismObjectFileImporter.ImportRangeStatisticForBodyPartShape (currentEarDefinition.shapeName, "loudnessHearingRange");
     currentEarDefinition.pitchHearingRange = organismObjectFileImporter.ImportRangeStatisticForBodyPartShape (currentEarDefinition.shapeName, "pitchHearingRange");
   }
 
-  public override void AddStatsToMouth (BodyPartDefinition currentBodyPartDefinition)
+  public virtual void AddStatsToMouth (BodyPartDefinition currentBodyPartDefinition)
   {
     var currentMouthDefinition = currentBodyPartDefinition as MouthDefinition;
     currentMouthDefinition.cryPitch = organismObjectFileImporter.ImportStatisticForBodyPartShape (currentMouthDefinition.shapeName, "callPitch");
@@ -989,7 +990,7 @@ public class AnimalEditorController : AbstractEditorController
     currentMouthDefinition.carnivore = organismObjectFileImporter.ImportBooleanForBodyPartShape (currentMouthDefinition.shapeName, "carnivore");
   }
 
-  public override void AddStatsToEye (BodyPartDefinition currentBodyPartDefinition)
+  public virtual void AddStatsToEye (BodyPartDefinition currentBodyPartDefinition)
   {
     var currentEyeDefinition = currentBodyPartDefinition as EyeDefinition;
     currentEyeDefinition.colorSeeingRange = organismObjectFileImporter.ImportRangeStatisticForBodyPartShape (currentEyeDefinition.shapeName, "colorSeeingRange");
@@ -1000,7 +1001,7 @@ public class AnimalEditorController : AbstractEditorController
   // Editing existing animal
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void ChangeAnimalBeingEdited (AnimalDefinition newAnimalDefinition, AnimalDefinition originalAnimalBeingEdited)
+  public virtual void ChangeAnimalBeingEdited (AnimalDefinition newAnimalDefinition, AnimalDefinition originalAnimalBeingEdited)
   {
     if (!initialized)
       InitializeAnimalEditorController ();
@@ -1028,7 +1029,7 @@ public class AnimalEditorController : AbstractEditorController
     SelectBodyPartTab (0, "Limb");
   }
 
-  public override void UpdateStatsForAnimalDefinition ()
+  public virtual void UpdateStatsForAnimalDefinition ()
   {
     var animalDefinitionToUse = animalDefinition;
     if (animalDefinitionWithTemporaryExtensions != null)
@@ -1039,7 +1040,7 @@ public class AnimalEditorController : AbstractEditorController
     }
   }
 
-  public override string UpdateSpeciesForAnimalDefinition ()
+  public virtual string UpdateSpeciesForAnimalDefinition ()
   {
     AnimalDefinition animalDefinitionToUse = null;
     if (animalDefinitionWithTemporaryExtensions != null)
@@ -1064,7 +1065,7 @@ public class AnimalEditorController : AbstractEditorController
     return associatedSpeciesName;
   }
 
-  public override void UpdateInstinctButtonAvailability (AnimalDefinition animalDefinition)
+  public virtual void UpdateInstinctButtonAvailability (AnimalDefinition animalDefinition)
   {
     AnimalStatsCalculator animalStatsCalculator = new AnimalStatsCalculator ();
     animalStatsCalculator.Calculate (animalDefinition);
@@ -1075,7 +1076,7 @@ public class AnimalEditorController : AbstractEditorController
   // Stats
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void SetAnimalEditorDetailModus (AnimalEditorDetailModus modus, object initiator)
+  public virtual void SetAnimalEditorDetailModus (AnimalEditorDetailModus modus, object initiator)
   {
     BodyPartShapeButtonController initiatorController = null;
     switch (modus) {
@@ -1112,7 +1113,7 @@ public class AnimalEditorController : AbstractEditorController
   // Actions from other objects
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void StartedHoveringShapeCallBack (System.Type t, object initiator)
+  public virtual void StartedHoveringShapeCallBack (System.Type t, object initiator)
   {
     if (t == typeof(EarDefinition))
       SetAnimalEditorDetailModus (AnimalEditorDetailModus.Ear, initiator);
@@ -1124,13 +1125,13 @@ public class AnimalEditorController : AbstractEditorController
       SetAnimalEditorDetailModus (AnimalEditorDetailModus.Eye, initiator);
   }
 
-  public override void StoppedHoveringShapeCallback (System.Type t, object initiator)
+  public virtual void StoppedHoveringShapeCallback (System.Type t, object initiator)
   {
     if (t == typeof(EarDefinition) || t == typeof(MouthDefinition) || t == typeof(LimbDefinition) || t == typeof(EyeDefinition))
       BackToPreviousAnimalEditorDetailModus ();
   }
 
-  public override void BackToPreviousAnimalEditorDetailModus ()
+  public virtual void BackToPreviousAnimalEditorDetailModus ()
   {
     SetAnimalEditorDetailModus (previousAnimalEditorDetailModus, null);
   }
@@ -1139,7 +1140,7 @@ public class AnimalEditorController : AbstractEditorController
   // Locking / unlocking functionality
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void UpdateUnlockedFunctionality ()
+  public virtual void UpdateUnlockedFunctionality ()
   {
     uiView.SetSenseBodyPartTabsVisibility (senseBodyPartsAreUnlocked);
   }
@@ -1148,7 +1149,7 @@ public class AnimalEditorController : AbstractEditorController
   // Instinct management
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void UpdateInstincts ()
+  public virtual void UpdateInstincts ()
   {
     instinctView.UpdateInstinctList (animalDefinition.instincts);
     if (instinctView.indexOfSelectedInstinct != -1 && animalDefinition.instincts.Length != 0) {
@@ -1209,7 +1210,7 @@ public class AnimalEditorController : AbstractEditorController
     }
   }
 
-  public override void MakeSureInstinctIsWithinBoundaries (InstinctDefinition instinct)
+  public virtual void MakeSureInstinctIsWithinBoundaries (InstinctDefinition instinct)
   {
     if (instinct.conditionSense == InstinctConditionSense.See) {
       if (instinct.conditionValue > instinctView.highestDetectableColor && instinctView.highestDetectableColor != -1)
@@ -1228,7 +1229,7 @@ public class AnimalEditorController : AbstractEditorController
   // Existing species
   ///////////////////////////////////////////////////////////////////////////////
 
-  public override void AddActionsToClickableAreas ()
+  public virtual void AddActionsToClickableAreas ()
   {
     var speciesClickableAreas = speciesListView.clickableAreas.ToBuiltin (typeof(HoverToDelegate)) as HoverToDelegate[];
     if (speciesClickableAreas.Length > 0)
@@ -1268,7 +1269,7 @@ public class AnimalEditorController : AbstractEditorController
       });
   }
 
-  public override void ShowSpeciesListView (HoverToDelegate button, PropertyToSelectWithListView propertyToSelect, float minimumValue, float maximumValue)
+  public virtual void ShowSpeciesListView (HoverToDelegate button, PropertyToSelectWithListView propertyToSelect, float minimumValue, float maximumValue)
   {
     speciesListView.organismObjectFileImporter = organismObjectFileImporter;
     UITools.RemoveDarkHoverEffect (button.gameObject.GetComponent<Image> ());
@@ -1312,7 +1313,7 @@ public class AnimalEditorController : AbstractEditorController
     instinctView.Deactivate ();
   }
 
-  public override void ShowUnlockedShapesAlert ()
+  public virtual void ShowUnlockedShapesAlert ()
   {
     alertViewController.bodyPartBundles = bodyPartBundles;
     alertViewController.ShowUnlockedShapeNamesAlert (firstTimeUsedShapeNames.ToArray () as string[], firstTimeUnlockedShapeNames.ToArray () as string[]);

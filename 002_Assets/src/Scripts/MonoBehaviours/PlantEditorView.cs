@@ -38,7 +38,7 @@ public class PlantEditorView : AbstractEditorView
 		MovePerspectivePointHorizontally(true);
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (cameraGoal != Vector3.zero)
 		{
@@ -56,7 +56,7 @@ public class PlantEditorView : AbstractEditorView
 		UpdateFruitSizeAnimation(Time.deltaTime);
 	}
 	
-	public override void UpdateFruitSizeAnimation(float timeChange)
+	public virtual void UpdateFruitSizeAnimation(float timeChange)
 	{
 		if (currentlyGrowingFruit != null)
 		{
@@ -67,7 +67,7 @@ public class PlantEditorView : AbstractEditorView
 		}
 	}
 
-	public override void SetMode(PlantEditorViewMode mode)
+	public virtual void SetMode(PlantEditorViewMode mode)
 	{
 		if (mode == this.mode) return;
 
@@ -86,7 +86,7 @@ public class PlantEditorView : AbstractEditorView
 		this.mode = mode;
 	}
 
-	public override void CreatePlantObjectBuilder(PlantDefinition plantDefinition)
+	public virtual void CreatePlantObjectBuilder(PlantDefinition plantDefinition)
 	{
 		plantObjectBuilder = new PlantObjectBuilder(plantDefinition);
 		plantObjectBuilder.subdividerIterations = subdividerIterations;
@@ -94,7 +94,7 @@ public class PlantEditorView : AbstractEditorView
 		plantObjectBuilder.plantMeshBuilder.organismObjectFileImporter = organismObjectFileImporter;
 	}
 
-	public override void SetSculptingToolsAvailability(bool available, bool includingRootDepthHandle)
+	public virtual void SetSculptingToolsAvailability(bool available, bool includingRootDepthHandle)
 	{
 		if (plantLengthStepHandleView != null && rootWidthStepHandleView != null && rootDepthStepHandleView != null 
 			&& plantLengthStepHandleView.gameObject != null)
@@ -105,7 +105,7 @@ public class PlantEditorView : AbstractEditorView
 		}
 	}
 
-	public override StepHandleView CreatePlantLengthStepHandleView()
+	public virtual StepHandleView CreatePlantLengthStepHandleView()
 	{
 		plantLengthStepHandleView = new StepHandleView(normalHandleMaterial, handleMaterialWhenHovered, handleMaterialWhenDragged, stepHandlePrefab);
 		handleViews = new StepHandleView[]{plantLengthStepHandleView};
@@ -113,14 +113,14 @@ public class PlantEditorView : AbstractEditorView
 		return plantLengthStepHandleView;
 	}
 	
-	public override void MovePlantLengthStepHandleViewAbovePlant()
+	public virtual void MovePlantLengthStepHandleViewAbovePlant()
 	{
 		Vector3 position = plantObjectBuilder.plantMeshBuilder.highestPositionOfStem; // HAX
 		position.y += distanceFromHandleToPlant;
 		plantLengthStepHandleView.gameObject.transform.position = position;
 	}
 
-	public override StepHandleView[] CreateBranchStepHandleViews()
+	public virtual StepHandleView[] CreateBranchStepHandleViews()
 	{
 		QuadMeshFace[] faces = plantObjectBuilder.plantMeshBuilder.facesAtTheEndOfBranches.ToBuiltin(typeof(QuadMeshFace)) as QuadMeshFace[];
 		StepHandleView stepHandleView = null;
@@ -138,13 +138,13 @@ public class PlantEditorView : AbstractEditorView
 		return stepHandleViews;
 	}
 	
-	public override void MoveBranchHandleViewWithIndexToTheEndOfBranch(StepHandleView branchStepHandleView, int index)
+	public virtual void MoveBranchHandleViewWithIndexToTheEndOfBranch(StepHandleView branchStepHandleView, int index)
 	{
 		QuadMeshFace face = plantObjectBuilder.plantMeshBuilder.facesAtTheEndOfBranches[index] as QuadMeshFace;
 		branchStepHandleView.gameObject.transform.position = face.CalculateCenter() + branchStepHandleView.normal * distanceFromHandleToPlant;
 	}
 	
-	public override StepHandleView[] CreateRootStepHandleViews()
+	public virtual StepHandleView[] CreateRootStepHandleViews()
 	{
 		rootWidthStepHandleView = new StepHandleView(normalHandleMaterial, handleMaterialWhenHovered, handleMaterialWhenDragged, stepHandlePrefab);
 		rootWidthStepHandleView.normal = Vector3.forward;
@@ -158,7 +158,7 @@ public class PlantEditorView : AbstractEditorView
 		return new StepHandleView[]{rootWidthStepHandleView, rootDepthStepHandleView};
 	}
 
-	public override void MoveRootHandleViewsToTheCorrectLocation(StepHandleView sideHandle, StepHandleView bottomHandle)
+	public virtual void MoveRootHandleViewsToTheCorrectLocation(StepHandleView sideHandle, StepHandleView bottomHandle)
 	{
 		int largestDistanceFromStem = plantObjectBuilder.plantMeshBuilder.rootBuilder.largestDistanceFromStem; // HAX
 		int smallestY = plantObjectBuilder.plantMeshBuilder.rootBuilder.smallestY; // HAX
@@ -166,13 +166,13 @@ public class PlantEditorView : AbstractEditorView
 		bottomHandle.gameObject.transform.position = new Vector3(0, smallestY, 0) +  bottomHandle.normal * distanceFromHandleToPlant;
 	}
 
-	public override void MoveCameraVertically(float movementDelta)
+	public virtual void MoveCameraVertically(float movementDelta)
 	{
 		editorCamera.transform.position += new Vector3( 0f, -movementDelta, 0f);
 		focusPoint = new Vector3( 0f, -movementDelta, 0f);
 	}
 
-	public override void ShowPlantForPlantDefinition(PlantDefinition plantDefinition)
+	public virtual void ShowPlantForPlantDefinition(PlantDefinition plantDefinition)
 	{
 		Destroy(plant);
 		CreatePlantObjectBuilder(plantDefinition);
@@ -218,18 +218,18 @@ public class PlantEditorView : AbstractEditorView
 		this.fruitPositions = fruitPositions;
 	}
 
-	public override void HideLatestFruit()
+	public virtual void HideLatestFruit()
 	{
 		if (newestFruitGameObject != null) newestFruitGameObject.SetActive(false);
 	}
 
-	public override void SetActivityForBodyPartColliders(bool activity)
+	public virtual void SetActivityForBodyPartColliders(bool activity)
 	{
 		// Disable colliders for BodyParts to avoid raycast interaction with them and the cursor disappearing
 		SetActivityForCollidersOfChildren(activity, plant.transform);
 	}
 
-	public override StepHandleView FindClickedHandleForPosition(Vector3 position)
+	public virtual StepHandleView FindClickedHandleForPosition(Vector3 position)
 	{
 		// Subdivider dragging test
 		Ray		ray			= Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -258,7 +258,7 @@ public class PlantEditorView : AbstractEditorView
 		jointDotView.SetSize(dotSize);
 	}
 
-	public override GameObject CreateDraggedBranchOrBodyPart(System.Object bodyPartOrBranchDefinition, Vector3 cursorPosition)
+	public virtual GameObject CreateDraggedBranchOrBodyPart(System.Object bodyPartOrBranchDefinition, Vector3 cursorPosition)
 	{
 		QuadMesh bodyPartOrBranchQMesh = null;
 
@@ -299,19 +299,19 @@ public class PlantEditorView : AbstractEditorView
 		return draggedBranchOrBodyPart;
 	}
 	
-	public override void DestroyDraggedBranchOrBodyPart()
+	public virtual void DestroyDraggedBranchOrBodyPart()
 	{
 		if (draggedBranchOrBodyPart != null) Destroy(draggedBranchOrBodyPart);
 	}
 
-	public override void MoveDraggedBranchOrBodyPartToCursorPosition(Vector3 cursorPosition)
+	public virtual void MoveDraggedBranchOrBodyPartToCursorPosition(Vector3 cursorPosition)
 	{
 		cursorPosition.z = Vector3.Distance(editorCamera.transform.position, Vector3.zero);
 		draggedBranchOrBodyPart.transform.position = editorCamera.ScreenToWorldPoint(cursorPosition);
 		draggedBranchOrBodyPart.transform.LookAt(new Vector3(0, draggedBranchOrBodyPart.transform.position.y, 0));
 	}
 		
-	public override void UpdateConnectionAreas()
+	public virtual void UpdateConnectionAreas()
 	{
 		if (plantObjectBuilder == null) return;
 		
@@ -320,7 +320,7 @@ public class PlantEditorView : AbstractEditorView
 		UpdateConnectionAreaGameObjects();
 	}
 
-	public override void AnimateLastAddedFruitGrowing()
+	public virtual void AnimateLastAddedFruitGrowing()
 	{
 		newestFruitGameObject.SetActive(true);
 		currentlyGrowingFruit = newestFruitGameObject.transform.Find("Cube").gameObject;
@@ -330,7 +330,7 @@ public class PlantEditorView : AbstractEditorView
 		SetFruitProgress(currentlyGrowingFruit, 0);
 	}
 	
-	public override void SetFruitProgress(GameObject fruit, float progress)
+	public virtual void SetFruitProgress(GameObject fruit, float progress)
 	{
 		SkinnedMeshRenderer meshRenderer = fruit.GetComponent<SkinnedMeshRenderer>();
 		meshRenderer.SetBlendShapeWeight(0, 100 * (1-progress));
@@ -340,7 +340,7 @@ public class PlantEditorView : AbstractEditorView
 		fruit.transform.localScale = new Vector3(fruitGoalScale.x * scaleFactor, fruitGoalScale.y * scaleFactor, fruitGoalScale.z * scaleFactor);
 	}
 	
-	public override void ExportPlant()
+	public virtual void ExportPlant()
 	{
 	}
 }

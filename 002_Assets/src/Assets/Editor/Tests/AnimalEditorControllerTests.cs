@@ -26,11 +26,11 @@ public class AnimalEditorControllerTests: TestCollectionObject {
 		});		
 	}
 	
-	override public AnimalEditorController CreateSimpleAnimalEditorController() {
+	virtual public AnimalEditorController CreateSimpleAnimalEditorController() {
 		return new AnimalEditorController();
 	}
 
-	override public AnimalDefinition CreateSimpleAnimalWithLegs() {
+	virtual public AnimalDefinition CreateSimpleAnimalWithLegs() {
 		AnimalDefinition sut = new AnimalDefinition();
 		sut.torso = new TorsoPartDefinition[] {
 			new TorsoPartDefinition(0, 2),
@@ -52,7 +52,7 @@ public class AnimalEditorControllerTests: TestCollectionObject {
 		return sut;
 	}	
 
-	override public bool RemovedTorsoPartsAreRememberedUntilYouLeaveTheMouseButton() {
+	virtual public bool RemovedTorsoPartsAreRememberedUntilYouLeaveTheMouseButton() {
 		AnimalEditorController sut = CreateSimpleAnimalEditorController();
 		sut.animalDefinition = CreateSimpleAnimalWithLegs();
 		TorsoPartDefinition removedTorsoPart1 = sut.animalDefinition.torso[5];
@@ -78,7 +78,7 @@ public class AnimalEditorControllerTests: TestCollectionObject {
 		return Complete(MethodInfo.GetCurrentMethod());
 	}
 
-	override public bool ShapeNamesCanBeSortedBasedOnNumberOfChildren() {
+	virtual public bool ShapeNamesCanBeSortedBasedOnNumberOfChildren() {
 		AnimalEditorController sut = CreateSimpleAnimalEditorController();
 		sut.parentChildRelationsForShapesInCurrentBodyPartTab = new Hashtable();
 		sut.parentChildRelationsForShapesInCurrentBodyPartTab["a"] = new string[] { "2", "3" };

@@ -23,14 +23,14 @@ public class AnimalEditorViewTests: TestCollectionObject {
 		});		
 	}
 
-	override public AnimalEditorView CreateSimpleAnimalEditorView() {
+	virtual public AnimalEditorView CreateSimpleAnimalEditorView() {
 		AnimalEditorView animalEditorView = new AnimalEditorView();
 		OrganismObjectFileImporter organismObjectFileImporter = new OrganismObjectFileImporter();
 		animalEditorView.organismObjectFileImporter = organismObjectFileImporter;
 		return animalEditorView;
 	}
 
-	override public AnimalEditorView ConstructFullAnimalEditorView() {
+	virtual public AnimalEditorView ConstructFullAnimalEditorView() {
 		AnimalEditorView animalEditorView = CreateSimpleAnimalEditorView();
 		animalEditorView.horizontalCameraSpeed = 500;
 		animalEditorView.verticalCameraSpeed = 250;
@@ -42,7 +42,7 @@ public class AnimalEditorViewTests: TestCollectionObject {
 		return animalEditorView;
 	}
 
-	override public AnimalDefinition CreateShortExampleAnimal() {
+	virtual public AnimalDefinition CreateShortExampleAnimal() {
 		AnimalDefinition animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[] {
 			new TorsoPartDefinition(0, 2),
@@ -58,7 +58,7 @@ public class AnimalEditorViewTests: TestCollectionObject {
 		return animal;		
 	}
 
-	override public AnimalDefinition CreateLongExampleAnimal() {
+	virtual public AnimalDefinition CreateLongExampleAnimal() {
 		AnimalDefinition animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[] {
 			new TorsoPartDefinition(0, 2),
@@ -78,7 +78,7 @@ public class AnimalEditorViewTests: TestCollectionObject {
 		return animal;	
 	}
 
-	override public bool AnimalIsAlwaysAtTheCenter() {
+	virtual public bool AnimalIsAlwaysAtTheCenter() {
 		AnimalEditorView sut = CreateSimpleAnimalEditorView();
 		AssetBundleController assetBundleController = new AssetBundleController();
 		assetBundleController.Start();

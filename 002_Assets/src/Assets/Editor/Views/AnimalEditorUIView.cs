@@ -43,7 +43,7 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		colorPicker.SetValue(defaultColorValue);
 	}	
 
-	override public void DeactivateAllDetailModi() {
+	virtual public void DeactivateAllDetailModi() {
 		foreach(GameObject collectionObject in new GameObject[] {generalStatsCollectionObject, earStatsCollectionObject, mouthStatsCollectionObject, limbStatsCollectionObject, eyeStatsCollectionObject}) {
 			if(collectionObject != null) {
 				collectionObject.SetActive(false);
@@ -51,12 +51,12 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		}
 	}
 
-	override public void ShowGeneralStats() {
+	virtual public void ShowGeneralStats() {
 		DeactivateAllDetailModi();
 		generalStatsCollectionObject.SetActive(true);
 	}
 
-	override public void ShowEarStats(Vector2 pitchHearingRange, Vector2 loudnessHearingRange) {
+	virtual public void ShowEarStats(Vector2 pitchHearingRange, Vector2 loudnessHearingRange) {
 		DeactivateAllDetailModi();
 		if(earStatsCollectionObject != null) {
 			earStatsCollectionObject.SetActive(true);
@@ -64,7 +64,7 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		}
 	}
 
-	override public void ShowMouthStats(float cryPitch, float cryLoudness, float energyCreated, bool carnivore) {
+	virtual public void ShowMouthStats(float cryPitch, float cryLoudness, float energyCreated, bool carnivore) {
 		DeactivateAllDetailModi();
 		if(mouthStatsCollectionObject != null) {
 			mouthStatsCollectionObject.SetActive(true);
@@ -79,7 +79,7 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		}
 	}
 
-	override public void ShowLimbStats(float stepSize, float stepPitch, float stepLoudness) {
+	virtual public void ShowLimbStats(float stepSize, float stepPitch, float stepLoudness) {
 		DeactivateAllDetailModi();
 		float speedMultiplier = 5;
 		if(limbStatsCollectionObject != null) {
@@ -90,7 +90,7 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		}
 	}
 
-	override public void ShowEyeStats(Vector2 colorSeeingRange, Vector2 distanceSeeingRange) {
+	virtual public void ShowEyeStats(Vector2 colorSeeingRange, Vector2 distanceSeeingRange) {
 		DeactivateAllDetailModi();
 		if(eyeStatsCollectionObject != null) {
 			eyeStatsCollectionObject.SetActive(true);
@@ -105,14 +105,14 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		} 
 	}
 
-	override public void SetSenseBodyPartTabsVisibility(bool activity) {
+	virtual public void SetSenseBodyPartTabsVisibility(bool activity) {
 		int ears = 2;
 		int eyes = 3;
 		orderedTabButtons[ears].gameObject.SetActive(activity);
 		orderedTabButtons[eyes].gameObject.SetActive(activity);
 	}
 
-	override public void SetInstinctButtonAvailability(bool active) {
+	virtual public void SetInstinctButtonAvailability(bool active) {
 		float instinctButtonOpacity;
 
 		if(active) {
@@ -131,7 +131,7 @@ public class AnimalEditorUIView: AbstractEditorUIView {
 		instinctButtonText.color = instinctButtonTextColor;
 	}
 
-	override public void SetSideBarVisibility(bool visible) {
+	virtual public void SetSideBarVisibility(bool visible) {
 		sideBarCollectionObject.gameObject.SetActive(visible);
 		modeButtons[0].gameObject.SetActive(visible);
 		modeButtons[1].gameObject.SetActive(visible);

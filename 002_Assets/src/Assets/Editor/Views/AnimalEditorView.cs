@@ -38,7 +38,7 @@ public class AnimalEditorView: AbstractEditorView {
 		MovePerspectivePointHorizontally(true);
 	}
 
-	override public void ShowAnimalForAnimalDefinition(AnimalDefinition animalDefinition) {
+	virtual public void ShowAnimalForAnimalDefinition(AnimalDefinition animalDefinition) {
 		this.animalDefinition = animalDefinition;
 		Destroy(animal);
 		CreateAnimalObjectBuilder(animalDefinition);
@@ -66,7 +66,7 @@ public class AnimalEditorView: AbstractEditorView {
 
 
 	#region high-level control
-	override public void CreateAnimalObjectBuilder(AnimalDefinition animalDefinition) {
+	virtual public void CreateAnimalObjectBuilder(AnimalDefinition animalDefinition) {
 		this.animalObjectBuilder = new AnimalObjectBuilder(animalDefinition);
 		this.animalObjectBuilder.subdividerIterations = this.subdividerIterations;
 		this.animalObjectBuilder.animalMeshBuilder.organismObjectFileImporter = organismObjectFileImporter;
@@ -75,13 +75,13 @@ public class AnimalEditorView: AbstractEditorView {
 	#endregion	
 
 	#region handles
-    override public StepHandleView CreateTorsoHandleView() {
+    virtual public StepHandleView CreateTorsoHandleView() {
 		this.torsoHandleView = new StepHandleView(normalHandleMaterial, handleMaterialWhenHovered, handleMaterialWhenDragged, stepHandlePrefab);
 		this.MoveTorsoHandleBehindTorso();
 		return torsoHandleView;
     }
 
-    override public void MoveTorsoHandleBehindTorso() {
+    virtual public void MoveTorsoHandleBehindTorso() {
 		Vector3 torsoHandlePosition = animalObjectBuilder.animalMeshBuilder.positionBehindTorso;
 		torsoHandlePosition -= animalPosition;
 		torsoHandlePosition.z += distanceFromHandleToTorso;
@@ -89,7 +89,7 @@ public class AnimalEditorView: AbstractEditorView {
 	}
 	#endregion
 
-	override public void UpdateConnectionAreas() {
+	virtual public void UpdateConnectionAreas() {
 		if(animalObjectBuilder == null) {
 			return;
 		}
@@ -101,7 +101,7 @@ public class AnimalEditorView: AbstractEditorView {
 	}
 
     #region dragging
-	override public GameObject CreateDraggedLimbOrBodyPart(object bodyPartOrLimbDefinition, Vector3 cursorPosition) {
+	virtual public GameObject CreateDraggedLimbOrBodyPart(object bodyPartOrLimbDefinition, Vector3 cursorPosition) {
 		QuadMesh draggedPartMesh = null;
 		BodyPartDefinition bodyPartDefinition = bodyPartOrLimbDefinition as BodyPartDefinition;	
 		draggedPartMesh = animalObjectBuilder.animalMeshBuilder.CreateMeshForBodyPart(bodyPartDefinition);
@@ -118,24 +118,24 @@ public class AnimalEditorView: AbstractEditorView {
 	}
 
 
-	override public void MoveDraggedLimbOrBodyPartToCursorPosition(Vector3 cursorPosition) {
+	virtual public void MoveDraggedLimbOrBodyPartToCursorPosition(Vector3 cursorPosition) {
 		cursorPosition.z = Vector3.Distance(editorCamera.transform.position, Vector3.zero);			
 		draggedLimbOrBodyPart.transform.position = editorCamera.ScreenToWorldPoint(cursorPosition);
 		draggedLimbOrBodyPart.transform.LookAt(new Vector3(0, draggedLimbOrBodyPart.transform.position.y, 0));
 	}
 
-	override public void DestroyDraggedLimbOrBodyPart() {
+	virtual public void DestroyDraggedLimbOrBodyPart() {
 		if(draggedLimbOrBodyPart != null) {
 			Destroy(draggedLimbOrBodyPart);
 		}
 	}
 	#endregion
 
-	override public void SetActivityForBodyPartColliders(bool activity) {		
+	virtual public void SetActivityForBodyPartColliders(bool activity) {		
 		this.SetActivityForCollidersOfChildren(activity, animal.transform);
 	}
 
-	override public void UpdateAnimalColor(float color) {
+	virtual public void UpdateAnimalColor(float color) {
 		Color convertedColor = AnimalObjectBuilder.HueFloatToAnimalColor(color);
 		animal.GetComponent<SkinnedMeshRenderer>().material.color = convertedColor;
 		foreach(Transform child in animal.transform) {
@@ -143,15 +143,15 @@ public class AnimalEditorView: AbstractEditorView {
 		}
 	}
 
-	override public float GetDistanceBetweenFeetAndGround() {
+	virtual public float GetDistanceBetweenFeetAndGround() {
 		return animalObjectBuilder.animalMeshBuilder.lowestLimbVertexPosition.y - animalObjectBuilder.animalMeshBuilder.lowestVertexPosition.y;
 	}
 
-	override public void BuildArmature() {
+	virtual public void BuildArmature() {
 		animalObjectBuilder.Run(true, true);
 	}
 
-	override public void ExportAnimal() {
+	virtual public void ExportAnimal() {
 		buildRig = true;
 		subdividerIterations = 0;
 		this.ShowAnimalForAnimalDefinition(animalDefinition as AnimalDefinition);
@@ -192,7 +192,7 @@ public class AnimalEditorView: AbstractEditorView {
 		specializer.Specialize("Tap", animal.transform.Find("RootBone:0:N:0"), animalObjectBuilder.armatureBuilder.rotationsPerBonePath, animalObjectBuilder.armatureBuilder.rotationNormalsPerBonePath);				
 	}
 
-	override public void MoveStageToLowestPosition() {
+	virtual public void MoveStageToLowestPosition() {
 		float animalLowestHeightPosition = this.animalObjectBuilder.animalMeshBuilder.lowestVertexPosition.y + this.animal.transform.position.y;
 		Vector3 lowestStagePlatform = this.stage.transform.position;
 		lowestStagePlatform.y = animalLowestHeightPosition;

@@ -94,6 +94,7 @@ public class AbstractEditorController : MonoBehaviour
 		connectionAreaCurrentlyHovered = null;
 
 		firstTimeUnlockedShapeNames = new List<string>();
+		firstTimeUsedShapeNames = new List<string>();
 	}
 
 	public virtual float CalculateDisplacementFromDistanceToCursor(float distanceToCursor, float startingDisplacement)
@@ -157,62 +158,62 @@ public class AbstractEditorController : MonoBehaviour
 
 	public virtual void BindAllOrderedTabButtonActions()
 	{
-		abstractUIView.orderedTabButtons[0].cursorEntered = delegate(object sender){
+		abstractUIView.orderedTabButtons[0].cursorEntered = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 0)
 				abstractUIView.SetBodyPartTabState(0, ButtonState.Hovered);
 			indexOfHoveredBodyPartTab = 0;
-		};
-		abstractUIView.orderedTabButtons[1].cursorEntered = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[1].cursorEntered = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 1)
 				abstractUIView.SetBodyPartTabState(1, ButtonState.Hovered);
 			indexOfHoveredBodyPartTab = 1;
-		};
-		abstractUIView.orderedTabButtons[2].cursorEntered = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[2].cursorEntered = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 2)
 				abstractUIView.SetBodyPartTabState(2, ButtonState.Hovered);
 			indexOfHoveredBodyPartTab = 2;
-		};
-		abstractUIView.orderedTabButtons[3].cursorEntered = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[3].cursorEntered = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 3)
 				abstractUIView.SetBodyPartTabState(3, ButtonState.Hovered);
 			indexOfHoveredBodyPartTab = 3;
-		};
+		});
 		
 		
-		abstractUIView.orderedTabButtons[0].cursorLeft = delegate(object sender){
+		abstractUIView.orderedTabButtons[0].cursorLeft = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 0)
 				abstractUIView.SetBodyPartTabState(0, ButtonState.Normal);
 			indexOfHoveredBodyPartTab = -1;
-		};
-		abstractUIView.orderedTabButtons[1].cursorLeft = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[1].cursorLeft = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 1)
 				abstractUIView.SetBodyPartTabState(1, ButtonState.Normal);
 			indexOfHoveredBodyPartTab = -1;
-		};
-		abstractUIView.orderedTabButtons[2].cursorLeft = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[2].cursorLeft = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 2)
 				abstractUIView.SetBodyPartTabState(2, ButtonState.Normal);
 			indexOfHoveredBodyPartTab = -1;
-		};
-		abstractUIView.orderedTabButtons[3].cursorLeft = delegate(object sender){
+		});
+		abstractUIView.orderedTabButtons[3].cursorLeft = new CallableDelegate(delegate(object sender){
 			if (indexOfSelectedBodyPartTab != 3)
 				abstractUIView.SetBodyPartTabState(3, ButtonState.Normal);
 			indexOfHoveredBodyPartTab = -1;
-		};
+		});
 
 		if (abstractUIView.orderedTabButtons.Length > 4)
 		{
-			abstractUIView.orderedTabButtons[4].cursorEntered = delegate(object sender){
+			abstractUIView.orderedTabButtons[4].cursorEntered = new CallableDelegate(delegate(object sender){
 				if (indexOfSelectedBodyPartTab != 4)
 					abstractUIView.SetBodyPartTabState(4, ButtonState.Hovered);
 				indexOfHoveredBodyPartTab = 4;
-			};
+			});
 
-			abstractUIView.orderedTabButtons[4].cursorLeft = delegate(object sender){
+			abstractUIView.orderedTabButtons[4].cursorLeft = new CallableDelegate(delegate(object sender){
 				if (indexOfSelectedBodyPartTab != 4)
 					abstractUIView.SetBodyPartTabState(4, ButtonState.Normal);
 				indexOfHoveredBodyPartTab = -1;
-			};
+			});
 		}
 	}
 
@@ -230,7 +231,7 @@ public class AbstractEditorController : MonoBehaviour
 	{
 		parentChildRelationsForShapesInCurrentBodyPartTab = childrenOverview;
 
-		string[] childrenOfParent = childrenOverview[parentName] as string[];
+		string[] childrenOfParent = ChildrenNamesIn(childrenOverview, parentName);
 
 		if (childrenOfParent != null)
 		{
@@ -268,8 +269,8 @@ public class AbstractEditorController : MonoBehaviour
 		int lengthOfA = 0;
 		int lengthOfB = 0;
 
-		string[] arrayA = parentChildRelationsForShapesInCurrentBodyPartTab[itemA] as string[];
-		string[] arrayB = parentChildRelationsForShapesInCurrentBodyPartTab[itemB] as string[];
+		string[] arrayA = ChildrenNamesIn(parentChildRelationsForShapesInCurrentBodyPartTab, itemA);
+		string[] arrayB = ChildrenNamesIn(parentChildRelationsForShapesInCurrentBodyPartTab, itemB);
 
 		if (arrayA != null)
 			lengthOfA = arrayA.Length;
@@ -278,6 +279,13 @@ public class AbstractEditorController : MonoBehaviour
 			lengthOfB = arrayB.Length;
 
 		return lengthOfA <= lengthOfB ? (lengthOfA >= lengthOfB ? 0 : 1 ) : -1;
+	}
+
+	// the editors store the children per parent as UnityScript Arrays, callers may pass string[]
+	public virtual string[] ChildrenNamesIn(Hashtable childrenOverview, string parentName)
+	{
+		Array children = childrenOverview[parentName] as Array;
+		return children != null ? children.ToBuiltin(typeof(string)) as string[] : childrenOverview[parentName] as string[];
 	}
 
 	public virtual bool CheckWhetherShapeWithNameIsUnlocked(string ownName, string parentName)

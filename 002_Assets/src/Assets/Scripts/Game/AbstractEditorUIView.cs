@@ -175,7 +175,7 @@ using Array = UnityScript.Lang.Array;
 			if(generations[shape_num]!=lastGeneration2){
 				column=0;
 				row++;
-				horizontalCenter = (screenWidth * 0.5f);
+				horizontalCenter = (spaceNeeded * 0.5f);
 				topLeftOffset=horizontalCenter-CalculateSpaceNeededForNButtons(buttonsInGenVec[row])*0.5f;
 			}
 			int zValue = 1000;
@@ -223,9 +223,7 @@ using Array = UnityScript.Lang.Array;
 			if(childrenNames.Length > 0)
 				DrawVerticalEvolutionTreeLine(buttonPosition-new Vector3(0,0.04f*screenHeight,0),buttonPosition+new Vector3(0,-0.05f*screenHeight,0));
 			if(lastGeneration2!=-1 && lastGeneration2 < generations[shape_num] ){
-				if(lastGeneration2==generations[shape_num]-1)
-					DrawVerticalEvolutionTreeLine(buttonPosition+new Vector3(0,0.04f*screenHeight,0),buttonPosition+new Vector3(0,0.03f*screenHeight,0));
-				else
+				if(lastGeneration2!=generations[shape_num]-1) // one generation up is already joined by the line above
 					DrawVerticalEvolutionTreeLine(buttonPosition+new Vector3(0,0.04f*screenHeight,0),buttonPosition-new Vector3(0,screenHeight*verticalDistanceBetweenBodyPartShapeButtons*2-0.04f*screenHeight,0));
 			}
 			//Look for parent

@@ -75,9 +75,9 @@ public class AlertView : MonoBehaviour {
     public virtual void ActivateButton(HoverToDelegate button, string text, Color color) {
         button.gameObject.SetActive(true);
         button.gameObject.GetComponent<Image>().color = color;
-        button.cursorEntered = ((object sender) => {
+        button.cursorEntered = new CallableDelegate((object sender) => {
         });
-        button.cursorLeft = ((object sender) => {
+        button.cursorLeft = new CallableDelegate((object sender) => {
         });
         Text buttonText = button.gameObject.transform.GetChild(0).GetComponent<Text>();
         buttonText.text = text;

@@ -189,9 +189,9 @@ public class AlertViewLegacy : MonoBehaviour {
         RectTransform tempRT = button.gameObject.GetComponent<RectTransform>();
         tempRT.sizeDelta = buttonSize;
         tempRT.position = position;
-        button.cursorEntered = ((object sender) => {
+        button.cursorEntered = new CallableDelegate((object sender) => {
         });
-        button.cursorLeft = ((object sender) => {
+        button.cursorLeft = new CallableDelegate((object sender) => {
         });
         return button;
     }

@@ -45,13 +45,13 @@ public class PlantEditorUIViewTests : TestCollectionObject {
     }
     
     // Get the opacity of the image on the given button.
-    public override float GetOpacityOfButton(GameObject button) {
+    public virtual float GetOpacityOfButton(GameObject button) {
         var image = button.GetComponent<Image>();
         return image.color.a;
     }
     
     // Create a UI view with three HoverToDelegate buttons and 0.2, 0.3, 0.6 normal, hovered, and selected button opacities.
-    public override PlantEditorUIView CreateUiViewWithThreeButtons() {
+    public virtual PlantEditorUIView CreateUiViewWithThreeButtons() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
         
@@ -74,7 +74,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         return uiView;
     }
     
-    public override bool SettingTheOpacityOfAButtonReallyChangesTheOpacity() {
+    public virtual bool SettingTheOpacityOfAButtonReallyChangesTheOpacity() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
         var uiView = new PlantEditorUIView();
@@ -93,7 +93,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         return AssertAndComplete(opacityBeforeChange == 1.0f && opacityAfterChange == 0.4f, System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool SettingATabButtonStateToNormalOrHoveredChangesTheOpacityOfOneButton() {
+    public virtual bool SettingATabButtonStateToNormalOrHoveredChangesTheOpacityOfOneButton() {
         var uiView = CreateUiViewWithThreeButtons();
         
         foreach (var button in uiView.orderedTabButtons) {
@@ -121,7 +121,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         , System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool SettingAModeButtonStateToNormalOrHoveredChangesTheOpacityOfOneButton() {
+    public virtual bool SettingAModeButtonStateToNormalOrHoveredChangesTheOpacityOfOneButton() {
         var uiView = CreateUiViewWithThreeButtons();
         
         foreach (var button in uiView.orderedTabButtons) {
@@ -149,7 +149,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         , System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool SettingATabButtonStateToSelectedChangesTheOpacityOfTwoButtons() {
+    public virtual bool SettingATabButtonStateToSelectedChangesTheOpacityOfTwoButtons() {
         var uiView = CreateUiViewWithThreeButtons();
         
         uiView.SetBodyPartTabState(0, ButtonState.Selected);
@@ -168,7 +168,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         , System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool SettingAModeButtonStateToSelectedChangesTheOpacityOfTwoButtons() {
+    public virtual bool SettingAModeButtonStateToSelectedChangesTheOpacityOfTwoButtons() {
         var uiView = CreateUiViewWithThreeButtons();
         
         uiView.SetBodyPartTabState(0, ButtonState.Selected);
@@ -187,7 +187,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         , System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool EachBodyPartShapeButtonIsGeneratedOnTheCorrectPositionWithTheCorrectOpacity() {
+    public virtual bool EachBodyPartShapeButtonIsGeneratedOnTheCorrectPositionWithTheCorrectOpacity() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
         
@@ -241,7 +241,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
         return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
     }
 
-    public override bool AttentionGettersArePutOnTheCorrectPositions() {
+    public virtual bool AttentionGettersArePutOnTheCorrectPositions() {
         var uiView = CreateUiViewWithThreeButtons();
         var tabZeroRectTransform = uiView.orderedTabButtons[0].gameObject.GetComponent<RectTransform>();
         var tabOneRectTransform = uiView.orderedTabButtons[1].gameObject.GetComponent<RectTransform>();
@@ -260,7 +260,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
                                  , System.Reflection.MethodInfo.GetCurrentMethod());
     }
 
-    public override bool ShadowsArePutBehindTheirCasters() {
+    public virtual bool ShadowsArePutBehindTheirCasters() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
         var uiView = new PlantEditorUIView();
@@ -281,7 +281,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
             System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool ShapeChildrenAreGeneratedOnTheCorrectPositions() {
+    public virtual bool ShapeChildrenAreGeneratedOnTheCorrectPositions() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
 
@@ -310,7 +310,7 @@ public class PlantEditorUIViewTests : TestCollectionObject {
             , System.Reflection.MethodInfo.GetCurrentMethod());
     }
     
-    public override bool RoundingWorksCorrectly() {
+    public virtual bool RoundingWorksCorrectly() {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
         var uiView = new PlantEditorUIView();

@@ -28,7 +28,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
 	public override Boo.Lang.ICallable[] GetTests() {
 		return new Boo.Lang.ICallable[] {new TestCallable(ZoomingTheCameraChangesTheJointDotPositions), new TestCallable(MouseMovementUpdatesJointDotOpacities), new TestCallable(ScrollMovementWhenHoveringAJointDotChangesTheJointDotSize), new TestCallable(ClickingAndReleasingWhileHoveringAHandleMakesItDraggedAndUndragged), new TestCallable(UsingTheRightMouseButtonsStartsAndStopsCameraMovement), new TestCallable(AddingAndRemovingStemPartsCorrectlyChangesTheNumberOfStemparts), new TestCallable(DisplacementIsCorrectlyCalculated), new TestCallable(TheStarterPlantContainsTheNumberOfStemPartsSpecified), new TestCallable(TheNumberOfJointDotControllersMatchesTheNumberOfStemparts), new TestCallable(TheSizeOfJointDotsIsInfluencedByTheStemPartDiameter), new TestCallable(ThereIsAlwaysOneTabMoreThanTheNumberOfAvailableBodyParts), new TestCallable(WhenSelectingATabTheViewCreatesAsManyButtonsAsItemsInTheTab), new TestCallable(AStemPartCannotBeSmallerThanTheMinimumDiameterOrWiderThanTheMaximumDiameter), new TestCallable(LeftButtonUpWhileTestingABodyPartOnAPlantChangesThePlantDefinition), new TestCallable(TheNumberOfBranchHandlesAlwaysMatchesTheNumberOfBranches), new TestCallable(FigureOutIndexForStepHandleControllerReturnsTheCorrectIndex), new TestCallable(AdjustingPartsOfBranchesLeadsToTheCorrectNumberOfBranchParts), new TestCallable(TabsAreHiddenWhenNotEverythingIsAlreadyUnlocked), new TestCallable(UpdateSpeciesForPlantDefinitionReturnsCorrectSpecies), new TestCallable(CreateBodyPartShapeButtonControllersAfterParentPutsTheControllersInTheCorrectOrder), new TestCallable(CreateBodyPartTabUnlocksTheCorrectBodyPartShapes), new TestCallable(RemovedStemPartsAreRememberedUntilYouLeaveTheMouseButton), new TestCallable(ProfitToShowIsCorrectlyCalculated), new TestCallable(RelativeRootDepthIsCorrectlyCalculated), new TestCallable(RootStepHandlesAreInfluencedByThePlantWeAreWorkingWith)};
 	}
-  public override PlantEditorController CreateSimplePlantEditorController() {
+  public virtual PlantEditorController CreateSimplePlantEditorController() {
     var plantEditorController = new PlantEditorController();
     plantEditorController.currentPlantLength = 5;
     plantEditorController.maximumPlantLength = 30;
@@ -61,7 +61,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     plantEditorController.uiView = uiView;
     return plantEditorController;
   }
-	public override void CreatePlantAndJointDotsForPlantEditorController(
+	public virtual void CreatePlantAndJointDotsForPlantEditorController(
       PlantEditorController plantEditorController) {
     plantEditorController.plantDefinition =
         plantEditorController.GenerateStarterPlant ();
@@ -69,10 +69,10 @@ public class PlantEditorControllerTests : TestCollectionObject {
         plantEditorController.plantDefinition);
     plantEditorController.GenerateJointDotControllers ();
   }
-  public override Vector3 NormalizeVector3(Vector3 vector) {
+  public virtual Vector3 NormalizeVector3(Vector3 vector) {
     return new Vector3((vector.x/Screen.width*500), (vector.y/Screen.height*500), vector.z);
   }
-  public override PlantDefinition CreatePlantWithLeafsAndBranches() {
+  public virtual PlantDefinition CreatePlantWithLeafsAndBranches() {
     BranchPartDefinition stemPart1 = new BranchPartDefinition (3, new Vector2 (3, 0), 0.9f);
 	BranchPartDefinition branchPart1 = new BranchPartDefinition (6, new Vector2 (8, 3), 0.7f);
 	BranchPartDefinition branchPart2 = new BranchPartDefinition (6, new Vector2 (4, -2), 0.6f);
@@ -114,7 +114,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     plantDefinition.rootCoverage = 10;
     return plantDefinition;
   }
-  public override bool MouseMovementWhileRotatingTheCameraRotatesTheCamera() {
+  public virtual bool MouseMovementWhileRotatingTheCameraRotatesTheCamera() {
     editorCamera.transform.position = new Vector3(0, 0, -19);
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.initialized = true;
@@ -132,7 +132,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete (MethodBase.GetCurrentMethod ());
   }
     
-  public override bool ZoomingTheCameraChangesTheJointDotPositions() {
+  public virtual bool ZoomingTheCameraChangesTheJointDotPositions() {
     editorCamera.transform.position = new Vector3 (-0.1f, 0, -19);
     var plantEditorController = CreateSimplePlantEditorController ();
     var view = plantEditorController.view;
@@ -156,7 +156,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete((indoorPosition != indoorPositionAfter) && (indoorPosition != outdoorPosition) && (outdoorPosition != outdoorPositionAfter), MethodBase.GetCurrentMethod());
   }
 
-  public override bool MouseMovementUpdatesJointDotOpacities() {
+  public virtual bool MouseMovementUpdatesJointDotOpacities() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.initialized = true;
     plantEditorController.view.distanceTheCursorNeedsToMoveToChangeAStepHandle = 2;
@@ -182,7 +182,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete (MethodBase.GetCurrentMethod ());
   }
 
-  public override bool ScrollMovementWhenHoveringAJointDotChangesTheJointDotSize() {
+  public virtual bool ScrollMovementWhenHoveringAJointDotChangesTheJointDotSize() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.initialized = true;
     plantEditorController.sculptingToolsAreUnlocked = true;
@@ -203,7 +203,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(diameterBefore == 3.2f && diameterAfter == 5.2f, MethodBase.GetCurrentMethod());
   }
 
-  public override bool ClickingAndReleasingWhileHoveringAHandleMakesItDraggedAndUndragged() {
+  public virtual bool ClickingAndReleasingWhileHoveringAHandleMakesItDraggedAndUndragged() {
     var areTrue = true;
     
     var plantEditorController = CreateSimplePlantEditorController ();
@@ -224,7 +224,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(!wasDraggedBefore && wasDraggedAfter == areTrue && !wasDraggedAfterRelease, MethodBase.GetCurrentMethod());
   }
 
-  public override bool UsingTheRightMouseButtonsStartsAndStopsCameraMovement() {
+  public virtual bool UsingTheRightMouseButtonsStartsAndStopsCameraMovement() {
     var areTrue = true;
 
     var plantEditorController = CreateSimplePlantEditorController ();
@@ -241,7 +241,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(!rotatingCameraBefore && isRotatingCamera == areTrue && !rotatingCameraAfter, MethodBase.GetCurrentMethod());
   }
 
-  public override bool AddingAndRemovingStemPartsCorrectlyChangesTheNumberOfStemparts() {
+  public virtual bool AddingAndRemovingStemPartsCorrectlyChangesTheNumberOfStemparts() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = plantEditorController.GenerateStarterPlant();
     var starterPartCount = plantEditorController.plantDefinition.stem.Length;
@@ -254,7 +254,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(starterPartCount == 5 && startPartCountAfterAdding == 7 && starterPartCountAfterRemoving == 6, MethodBase.GetCurrentMethod());
   }
 
-  public override bool DisplacementIsCorrectlyCalculated() {
+  public virtual bool DisplacementIsCorrectlyCalculated() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.cursorDistanceToOrganismDisplacementFactor = 2;
     plantEditorController.maximumDisplacement = 100;
@@ -265,7 +265,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(outputBelowMax == 30 && outputAboveMax == 100 && outputBothAboveMax == 32, MethodBase.GetCurrentMethod());
   }
 
-  public override bool TheStarterPlantContainsTheNumberOfStemPartsSpecified() {
+  public virtual bool TheStarterPlantContainsTheNumberOfStemPartsSpecified() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = plantEditorController.GenerateStarterPlant();
     var starterPartCount = plantEditorController.plantDefinition.stem.Length;
@@ -279,7 +279,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(starterPartCount == 5 && regeneratedPartCount == 20 && regeneratedPartCountSmall == 8, MethodBase.GetCurrentMethod());
   }
 
-  public override bool TheNumberOfJointDotControllersMatchesTheNumberOfStemparts() {
+  public virtual bool TheNumberOfJointDotControllersMatchesTheNumberOfStemparts() {
     var plantEditorController = CreateSimplePlantEditorController ();
     var view = plantEditorController.view;
     CreatePlantAndJointDotsForPlantEditorController(plantEditorController);
@@ -294,7 +294,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(jointDotControllerCount == 5 && jointDotControllerCountForth == 20 && jointDotControllerCountBack == 8, MethodBase.GetCurrentMethod());
   }
 
-  public override bool TheSizeOfJointDotsIsInfluencedByTheStemPartDiameter() {
+  public virtual bool TheSizeOfJointDotsIsInfluencedByTheStemPartDiameter() {
     var plantEditorController = CreateSimplePlantEditorController ();
     var view = plantEditorController.view;
     view.diameterToJointDotSizeFactor = 0.001f;
@@ -324,7 +324,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
       MethodBase.GetCurrentMethod());
   }
 
-  public override bool ThereIsAlwaysOneTabMoreThanTheNumberOfAvailableBodyParts () {
+  public virtual bool ThereIsAlwaysOneTabMoreThanTheNumberOfAvailableBodyParts () {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.PrepareBodyPartTabs ();
     plantEditorController.GenerateBodyPartTabs ();
@@ -332,7 +332,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete (plantEditorController.bodyPartShapeButtonControllersPerTab.Length == plantEditorController.availableBodyParts.length + 1, MethodBase.GetCurrentMethod ());
   }
 
-  public override bool WhenSelectingATabTheViewCreatesAsManyButtonsAsItemsInTheTab() {
+  public virtual bool WhenSelectingATabTheViewCreatesAsManyButtonsAsItemsInTheTab() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.initialized = true;
     plantEditorController.PrepareBodyPartTabs ();
@@ -359,13 +359,13 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(plantEditorController.uiView.bodyPartShapeButtons.Length == 4, MethodBase.GetCurrentMethod());
   }
 
-  public override bool GetShapeNamesReturnsTheCorrectNames() {
+  public virtual bool GetShapeNamesReturnsTheCorrectNames() {
     var plantEditorController = CreateSimplePlantEditorController ();
 	assetBundleController.CloseAllBundles ();
     return AssertAndComplete(Boo.Lang.Runtime.RuntimeServices.op_Equality ((System.Array) plantEditorController.GetShapeNamesForBodyPartClass ("Test"), (System.Array) (new string [] {"test"})), MethodBase.GetCurrentMethod());
   }
 
-  public override bool AStemPartCannotBeSmallerThanTheMinimumDiameterOrWiderThanTheMaximumDiameter() {
+  public virtual bool AStemPartCannotBeSmallerThanTheMinimumDiameterOrWiderThanTheMaximumDiameter() {
     var plantEditorController = CreateSimplePlantEditorController ();
 	plantEditorController.minimumStemPartDiameter = 2;
 	plantEditorController.maximumStemPartDiameter = 10;
@@ -378,7 +378,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(diameterSmall == 2 && diameterBig == 10, MethodBase.GetCurrentMethod());
   }
 
-  public override bool LeftButtonUpWhileTestingABodyPartOnAPlantChangesThePlantDefinition() {
+  public virtual bool LeftButtonUpWhileTestingABodyPartOnAPlantChangesThePlantDefinition() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = plantEditorController.GenerateStarterPlant ();
     var userInputController = new ControllableUserInputController();
@@ -396,7 +396,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(stemCountBefore == 5 && stemCountAfter == 1, MethodBase.GetCurrentMethod());
   }
 
-  public override bool TheNumberOfBranchHandlesAlwaysMatchesTheNumberOfBranches() {
+  public virtual bool TheNumberOfBranchHandlesAlwaysMatchesTheNumberOfBranches() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = plantEditorController.GenerateStarterPlant ();
     plantEditorController.view.ShowPlantForPlantDefinition(plantEditorController.plantDefinition);
@@ -410,7 +410,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(emptyBranchLength == 0 && twoBranchesLength == 2, MethodBase.GetCurrentMethod());
   }
 
-  public override bool FigureOutIndexForStepHandleControllerReturnsTheCorrectIndex() {
+  public virtual bool FigureOutIndexForStepHandleControllerReturnsTheCorrectIndex() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = CreatePlantWithLeafsAndBranches ();
     plantEditorController.view.ShowPlantForPlantDefinition(plantEditorController.plantDefinition);
@@ -423,7 +423,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(firstIndex == 0 && secondIndex == 1, MethodBase.GetCurrentMethod());
   }
 
-  public override bool AdjustingPartsOfBranchesLeadsToTheCorrectNumberOfBranchParts() {
+  public virtual bool AdjustingPartsOfBranchesLeadsToTheCorrectNumberOfBranchParts() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = CreatePlantWithLeafsAndBranches ();
     plantEditorController.view.ShowPlantForPlantDefinition(plantEditorController.plantDefinition);
@@ -444,7 +444,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(partCountBefore == 4 && partCountMiddle == 2 && partCountAfter == 7, MethodBase.GetCurrentMethod());
   }
 
-  public override bool TabsAreHiddenWhenNotEverythingIsAlreadyUnlocked() {
+  public virtual bool TabsAreHiddenWhenNotEverythingIsAlreadyUnlocked() {
     var firstTab = new GameObject (string.Empty).AddComponent (typeof(HoverToDelegate)) as HoverToDelegate;
     var secondTab = new GameObject (string.Empty).AddComponent (typeof(HoverToDelegate)) as HoverToDelegate;
     firstTab.gameObject.AddComponent (typeof(RectTransform));
@@ -484,7 +484,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete (MethodBase.GetCurrentMethod ());
   }
 
-  public override bool UnlockingSomethingMakesAttentionGettersAppear() {
+  public virtual bool UnlockingSomethingMakesAttentionGettersAppear() {
     var plantEditorController = CreateSimplePlantEditorController ();
     var currentAttentionGetterCountBefore = plantEditorController.uiView.currentAttentionGetters.Count;
     plantEditorController.UnlockBodyParts ();
@@ -499,7 +499,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete (MethodBase.GetCurrentMethod ());
   }
 
-  public override bool UpdateSpeciesForPlantDefinitionReturnsCorrectSpecies() {
+  public virtual bool UpdateSpeciesForPlantDefinitionReturnsCorrectSpecies() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = CreatePlantWithLeafsAndBranches ();
 
@@ -518,7 +518,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(newSpecies == null && newSpecies2 == "A" && newSpecies3 == "B", MethodBase.GetCurrentMethod());
   }
 
-  public override bool CreateBodyPartShapeButtonControllersAfterParentPutsTheControllersInTheCorrectOrder() {
+  public virtual bool CreateBodyPartShapeButtonControllersAfterParentPutsTheControllersInTheCorrectOrder() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.bodyPartShapeButtonControllersPerTab = new UnityScript.Lang.Array[1];
     plantEditorController.bodyPartShapeButtonControllersPerTab[0] = new UnityScript.Lang.Array ();
@@ -548,7 +548,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
                              firstNameAlternative == "c" && secondNameAlternative == "b", MethodBase.GetCurrentMethod());
   }
 
-  public override bool CreateBodyPartTabUnlocksTheCorrectBodyPartShapes() {
+  public virtual bool CreateBodyPartTabUnlocksTheCorrectBodyPartShapes() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.PrepareBodyPartTabs ();
     plantEditorController.bodyPartShapeNamesInSpeciesBeingEdited = new string[] {"mother"};
@@ -558,7 +558,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return AssertAndComplete(orderedButtons[0].unlocked && orderedButtons[2].unlocked && !orderedButtons[4].unlocked, MethodBase.GetCurrentMethod());
   }
 
-  public override bool RemovedStemPartsAreRememberedUntilYouLeaveTheMouseButton() {
+  public virtual bool RemovedStemPartsAreRememberedUntilYouLeaveTheMouseButton() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = CreatePlantWithLeafsAndBranches ();
 	var thirdStemPart = plantEditorController.plantDefinition.stem [5];
@@ -585,7 +585,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete(MethodBase.GetCurrentMethod());
   }
 
-  public override bool ProfitToShowIsCorrectlyCalculated() {
+  public virtual bool ProfitToShowIsCorrectlyCalculated() {
     var plantEditorController = CreateSimplePlantEditorController ();
     AssertEquals (plantEditorController.CalculateProfitToShow (10, 5), 5);
     AssertEquals (plantEditorController.CalculateProfitToShow (10.1f, 5), 5.5f);
@@ -596,7 +596,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete(MethodBase.GetCurrentMethod());
   }
 
-  public override bool RelativeRootDepthIsCorrectlyCalculated() {
+  public virtual bool RelativeRootDepthIsCorrectlyCalculated() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.plantDefinition = CreatePlantWithLeafsAndBranches ();
     AssertApproximately (plantEditorController.GetRelativeRootDepth (), 10 / 7.0f);
@@ -609,7 +609,7 @@ public class PlantEditorControllerTests : TestCollectionObject {
     return Complete(MethodBase.GetCurrentMethod());
   }
 
-  public override bool RootStepHandlesAreInfluencedByThePlantWeAreWorkingWith() {
+  public virtual bool RootStepHandlesAreInfluencedByThePlantWeAreWorkingWith() {
     var plantEditorController = CreateSimplePlantEditorController ();
     plantEditorController.CreateRootStepHandles ();
     AssertEquals (plantEditorController.sideRootStepHandleController.currentStepIndex, 3);
@@ -628,6 +628,6 @@ public class PlantEditorControllerTests : TestCollectionObject {
     assetBundleController.CloseAllBundles ();
     return Complete(MethodBase.GetCurrentMethod());
   }
-  public override void Main() {
+  public virtual void Main() {
   }
 }

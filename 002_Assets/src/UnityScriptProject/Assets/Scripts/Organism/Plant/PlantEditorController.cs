@@ -152,7 +152,7 @@ public class PlantEditorController : AbstractEditorController
         plantStatsCalculator = new PlantStatsCalculator();
     }
 
-    override public void InitializePlantEdictorController()
+    virtual public void InitializePlantEdictorController()
     {
         GenerateBodyPartTabs();
 
@@ -192,7 +192,7 @@ public class PlantEditorController : AbstractEditorController
     }
 
     // Update Loop
-    override public void Update()
+    virtual public void Update()
     {
         if (!initialized) InitializePlantEdictorController(); // this is because InitializePlantEdictorController really needs to be done after assigning other relevant settings to currentPlantEditorController through the caller
 
@@ -337,7 +337,7 @@ public class PlantEditorController : AbstractEditorController
     }
     
 	// User input    
-    override public void BindAllMouseActions()
+    virtual public void BindAllMouseActions()
     { 
         userInputController.leftButtonDownDetected = ToCallable(delegate (Vector3 position)
         {
@@ -477,7 +477,7 @@ public class PlantEditorController : AbstractEditorController
 
                     if (clickEnvironmentTabCallBack != null) clickEnvironmentTabCallBack.Call(new object[0]);
 
-                    metTutorialCondition.Call(new object[]{"environmentTab"});
+                    if (metTutorialCondition != null) metTutorialCondition.Call(new object[]{"environmentTab"});
                 }
                 else if (hoveredButton == uiView.edibilityTab)
                 {
@@ -515,7 +515,7 @@ public class PlantEditorController : AbstractEditorController
 
                     UpdatePlant();
 
-                    metTutorialCondition.Call(new object[]{"bark"});
+                    if (metTutorialCondition != null) metTutorialCondition.Call(new object[]{"bark"});
                 }
             }
             else if (!draggingJointDot) // not in combination with clicking a stat button (so the body move doesn't start when the mouse is pressed on a stat tab in the HUD)
@@ -586,7 +586,7 @@ public class PlantEditorController : AbstractEditorController
                 }
 
                 UpdateProblemTextClarification();
-                if (plantStatsCalculator.expectedAmountOfFruits > 0) metTutorialCondition.Call(new object[]{"ovule"});
+                if (plantStatsCalculator.expectedAmountOfFruits > 0 && metTutorialCondition != null) metTutorialCondition.Call(new object[]{"ovule"});
             }
         });
 
@@ -598,7 +598,7 @@ public class PlantEditorController : AbstractEditorController
         userInputController.middleButtonUpDetected = ToCallable(delegate (Vector3 position) { StopRotatingCamera(); });
     }
     
-    override public void BindAllKeyActions()
+    virtual public void BindAllKeyActions()
     {
         userInputController.numberKeyDownDetected = ToCallable(delegate (KeyCode numberKey)
         {   
@@ -647,7 +647,7 @@ public class PlantEditorController : AbstractEditorController
         });
     }
 
-    override public void BindAllUIButtonActions()
+    virtual public void BindAllUIButtonActions()
     {
         // generic hovering over button    
         foreach
@@ -779,19 +779,19 @@ public class PlantEditorController : AbstractEditorController
     }
 
     // Plant management and updates
-    override public void UpdatePlant()
+    virtual public void UpdatePlant()
     {
         view.ShowPlantForPlantDefinition(plantDefinition);            
         UpdateStatsForPlantDefinition();
         UpdateSpeciesForPlantDefinition();
     }
 
-    override public void ChangePlantEditorViewMode(PlantEditorViewMode newMode)
+    virtual public void ChangePlantEditorViewMode(PlantEditorViewMode newMode)
     {
         view.SetMode(newMode);
     }
 
-    override public void UpdateUnlockedFunctionality()
+    virtual public void UpdateUnlockedFunctionality()
     {
         if (!complexBodyPartsAreUnlocked && !sandBoxModus) uiView.HideComplexBodyPartTabs();
 
@@ -803,31 +803,31 @@ public class PlantEditorController : AbstractEditorController
         uiView.SetBarkToggleActivity(edibilityFeaturesEnabled);
     }
 
-    override public void UnlockBodyParts()
+    virtual public void UnlockBodyParts()
     {
         bodyPartsAreUnlocked = true;
         uiView.SetBodyPartTabsVisibility(true, complexBodyPartsAreUnlocked, sexualPlantOrgansEnabled);
         uiView.HideComplexBodyPartTabs();
     }
 
-    override public void UnlockComplexBodyParts()
+    virtual public void UnlockComplexBodyParts()
     {
         complexBodyPartsAreUnlocked = true;
         uiView.SetBodyPartTabsVisibility(true, true, sexualPlantOrgansEnabled);
     }
 
-    override public void StartRotatingCamera()
+    virtual public void StartRotatingCamera()
     {
         rotatingCamera = true;
         lastCursorPositionWhenRotating = userInputController.GetCursorPosition();
     }
   
-    override public void StopRotatingCamera()
+    virtual public void StopRotatingCamera()
     {
         rotatingCamera = false;
     }
 
-    override public void SetPlantEditorDetailModus(PlantEditorDetailModus modus, object initiator)
+    virtual public void SetPlantEditorDetailModus(PlantEditorDetailModus modus, object initiator)
     {
             switch (modus)
             {
@@ -864,23 +864,23 @@ public class PlantEditorController : AbstractEditorController
             plantEditorDetailModus = modus;   
     }
 
-    override public void StartedHoveringShapeCallBack(Type t, object initiator)
+    virtual public void StartedHoveringShapeCallBack(Type t, object initiator)
     {
         if (RuntimeServices.EqualityOperator(t, typeof(LeafDefinition))) SetPlantEditorDetailModus(PlantEditorDetailModus.Leaf, initiator);
     }
 
-    override public void StoppedHoveringShapeCallback(Type t, object initiator)
+    virtual public void StoppedHoveringShapeCallback(Type t, object initiator)
     {
         if (RuntimeServices.EqualityOperator(t, typeof(LeafDefinition))) BackToPreviousPlantEditorDetailModus();
     }
 
-    override public void BackToPreviousPlantEditorDetailModus()
+    virtual public void BackToPreviousPlantEditorDetailModus()
     {
         SetPlantEditorDetailModus(previousPlantEditorDetailModus, null);
     }
 
     
-    override public void AddStemPartToPlantDefinition(float xDisplacement, float yDisplacement)
+    virtual public void AddStemPartToPlantDefinition(float xDisplacement, float yDisplacement)
     {
         Array stemBranchParts = new Array(plantDefinition.stem);
         BranchPartDefinition lastStemPart = stemBranchParts[stemBranchParts.length - 1] as BranchPartDefinition;
@@ -903,7 +903,7 @@ public class PlantEditorController : AbstractEditorController
         plantDefinition.stem = stemBranchParts.ToBuiltin(typeof(BranchPartDefinition)) as BranchPartDefinition[];
     }
 
-    override public void RemoveStemPartFromPlantDefinition()
+    virtual public void RemoveStemPartFromPlantDefinition()
     {
         Array stemBranchParts = new Array(plantDefinition.stem);            
         int  index = stemBranchParts.Count - 1; // plant length is stem length + 1 (ovule)
@@ -914,7 +914,7 @@ public class PlantEditorController : AbstractEditorController
         plantDefinition.stem = stemBranchParts.ToBuiltin(typeof(BranchPartDefinition)) as BranchPartDefinition[];
     }
 
-    override public PlantDefinition GenerateStarterPlant()
+    virtual public PlantDefinition GenerateStarterPlant()
     {
         int firstNumberOfBranchParts = 2;
         float firstDiameter = 1.6f;
@@ -961,7 +961,7 @@ public class PlantEditorController : AbstractEditorController
 
     }
 
-    override public void ResizeStemPartWithIndex(float diameterDelta, int index)
+    virtual public void ResizeStemPartWithIndex(float diameterDelta, int index)
     {
         BranchPartDefinition tempStemPart = plantDefinition.stem[index];
             
@@ -974,7 +974,7 @@ public class PlantEditorController : AbstractEditorController
     }
 
     // Handle creation
-    override public void CreatePlantLengthStepHandle()
+    virtual public void CreatePlantLengthStepHandle()
     {
         plantLengthStepHandleController = new StepHandleController();
         plantLengthStepHandleController.InitializeView(view.CreatePlantLengthStepHandleView());
@@ -1021,7 +1021,7 @@ public class PlantEditorController : AbstractEditorController
         });
     }
 
-    override public void CreateBranchStepHandles()
+    virtual public void CreateBranchStepHandles()
     {
         foreach (StepHandleController stepHandleController in branchStepHandleControllers) GameObject.Destroy(stepHandleController.view.gameObject);
 
@@ -1070,7 +1070,7 @@ public class PlantEditorController : AbstractEditorController
         }
     }
     
-    override public void CreateRootStepHandles()
+    virtual public void CreateRootStepHandles()
     {
         // both view componennts and controllers
         StepHandleView[] rootStepHandleViews = view.CreateRootStepHandleViews();
@@ -1124,7 +1124,7 @@ public class PlantEditorController : AbstractEditorController
         });
     }
 
-    override public void GenerateJointDotControllers()
+    virtual public void GenerateJointDotControllers()
     {    
         // Destroy old ones
         foreach (JointDotController jointDotController in jointDotControllers) GameObject.Destroy(jointDotController.view.gameObject);
@@ -1223,7 +1223,7 @@ public class PlantEditorController : AbstractEditorController
         }
     }
 
-    override public HandleController[] CollectAllHandleControllers()
+    virtual public HandleController[] CollectAllHandleControllers()
     {
         Array tempHandleControllers = new Array();
     
@@ -1239,7 +1239,7 @@ public class PlantEditorController : AbstractEditorController
     }
 
     // Branches
-    override public int FigureOutIndexForStepHandleController(StepHandleController stepHandleController)
+    virtual public int FigureOutIndexForStepHandleController(StepHandleController stepHandleController)
     {
         int counter = 0;
         foreach (StepHandleController otherStepHandleController in branchStepHandleControllers)
@@ -1251,7 +1251,7 @@ public class PlantEditorController : AbstractEditorController
         return 0;
     }
 
-    override public void AdjustPartsForBranchOnLocation(int amount, PlantLocation location, Vector2 displacement)
+    virtual public void AdjustPartsForBranchOnLocation(int amount, PlantLocation location, Vector2 displacement)
     {
         if (amount < 0)
         {
@@ -1265,7 +1265,7 @@ public class PlantEditorController : AbstractEditorController
         if (amount != 0) UpdatePlant();
     }
 
-    override public void AddSinglePartToBranchOnLocation(PlantLocation location, Vector2 displacement)
+    virtual public void AddSinglePartToBranchOnLocation(PlantLocation location, Vector2 displacement)
     {
         float height = 0; // height is combination of branch length and diameter of vertical dimensions of randomized body part shape
         float diameter = 0;
@@ -1291,21 +1291,21 @@ public class PlantEditorController : AbstractEditorController
         branch.parts.Add(new BranchPartDefinition(height, displacement, diameter * newBranchPartDiameterProportion));
     }
 
-    override public void RemovePartFromBranchOnLocation(PlantLocation location)
+    virtual public void RemovePartFromBranchOnLocation(PlantLocation location)
     {
         BranchDefinition branch = plantDefinition.GetChildOnLocation(location) as BranchDefinition;
         branch.parts.RemoveAt(branch.parts.Count - 1);
     }
 
     // Body part tabs
-    override public void PrepareBodyPartTabs()
+    virtual public void PrepareBodyPartTabs()
     {
         availableBodyParts = new Array(new Type[]{ typeof(OvuleDefinition), typeof(LeafDefinition), typeof(BranchDefinition) });
 
         bodyPartShapeButtonControllersPerTab = new Array[availableBodyParts.length + 1];
     }
 
-    override public void GenerateBodyPartTabs()
+    virtual public void GenerateBodyPartTabs()
     {
         int bodyPartTabIndex = 0;
         int actualBodyPartTabIndex = 0;
@@ -1355,7 +1355,7 @@ public class PlantEditorController : AbstractEditorController
         bodyPartShapeButtonControllersPerTab[2] = new Array(new object[]{branchShapeButtonController, branchShapeDownButtonController, sBranchShapeButtonController});  
     }
 
-    override public void CreateBodyPartShapeButtonControllersForTabOfClass(Type bodyPartClass, string[] bodyPartShapeNames, int bodyPartIndex)
+    virtual public void CreateBodyPartShapeButtonControllersForTabOfClass(Type bodyPartClass, string[] bodyPartShapeNames, int bodyPartIndex)
     {
         BodyPartDefinition currentBodyPartDefinition = null;
         string parentName = null;
@@ -1448,7 +1448,7 @@ public class PlantEditorController : AbstractEditorController
    
     }
                                                       
-    override public void AddStatsToLeaf(BodyPartDefinition currentBodyPartDefinition)
+    virtual public void AddStatsToLeaf(BodyPartDefinition currentBodyPartDefinition)
     {
         LeafDefinition leafDefinition = currentBodyPartDefinition as LeafDefinition;
 
@@ -1459,14 +1459,14 @@ public class PlantEditorController : AbstractEditorController
         leafDefinition.waterLoss = organismObjectFileImporter.ImportStatisticForBodyPartShape(leafDefinition.shapeName, "waterLoss");
     }
 
-    override public void SelectBodyPartTab(int tabIndex, string bodyPartName)
+    virtual public void SelectBodyPartTab(int tabIndex, string bodyPartName)
     {
         GameObject[] bodyPartGameObjects = base.SelectBodyPartTab(tabIndex, bodyPartName, debugAllBodyPartShapesAvailable || sandBoxModus);
               
         Array tempBodyPartShapeButtonControllers = bodyPartShapeButtonControllersPerTab[tabIndex];
 
-        if (tabIndex == 1) metTutorialCondition.Call(new object[]{"leaf"});
-        else if (tabIndex == 2) metTutorialCondition.Call(new object[]{"branch"});
+        if (tabIndex == 1 && metTutorialCondition != null) metTutorialCondition.Call(new object[]{"leaf"});
+        else if (tabIndex == 2 && metTutorialCondition != null) metTutorialCondition.Call(new object[]{"branch"});
 
         int i = 0;
         BodyPartShapeButtonController bodyPartShapeButtonController = null;
@@ -1482,7 +1482,7 @@ public class PlantEditorController : AbstractEditorController
     }
     
     // Stats
-    override public void UpdateStatsForPlantDefinition()
+    virtual public void UpdateStatsForPlantDefinition()
     {
         if (!RuntimeServices.EqualityOperator(plantDefinitionWithTemporaryExtensions, null)) plantStatsCalculator.Calculate(plantDefinitionWithTemporaryExtensions);
         else plantStatsCalculator.Calculate(plantDefinition);
@@ -1508,7 +1508,7 @@ public class PlantEditorController : AbstractEditorController
         }
     }
     
-    override public string UpdateSpeciesForPlantDefinition()
+    virtual public string UpdateSpeciesForPlantDefinition()
     {
         PlantDefinition plantDefinitionToUse = null;
         if (!RuntimeServices.EqualityOperator(plantDefinitionWithTemporaryExtensions, null)) plantDefinitionToUse = plantDefinitionWithTemporaryExtensions;
@@ -1540,7 +1540,7 @@ public class PlantEditorController : AbstractEditorController
 
 #region CheapToolUsageMethods
 
-    override public void ChangePlantBeingEdited(PlantDefinition newPlantDefinition, PlantDefinition originalPlantBeingEdited) // alternative to InitializePlantEdictorController, done from the caller
+    virtual public void ChangePlantBeingEdited(PlantDefinition newPlantDefinition, PlantDefinition originalPlantBeingEdited) // alternative to InitializePlantEdictorController, done from the caller
     {
         if (!initialized) InitializePlantEdictorController();
         
@@ -1568,7 +1568,7 @@ public class PlantEditorController : AbstractEditorController
         UpdateRootHandlesForPlant(newPlantDefinition);
     }
 
-    override public void UpdateRootHandlesForPlant(PlantDefinition plant)
+    virtual public void UpdateRootHandlesForPlant(PlantDefinition plant)
     {
         sideRootStepHandleController.currentStepIndex = plant.rootCoverage;
         bottomRootStepHandleController.currentStepIndex = plant.rootDepth;
@@ -1584,7 +1584,7 @@ public class PlantEditorController : AbstractEditorController
         }
     }
 
-    override public void UseCheaterPlant()
+    virtual public void UseCheaterPlant()
     {
         // make plant
         int branchAngleVariation = 1;
@@ -1632,13 +1632,13 @@ public class PlantEditorController : AbstractEditorController
         UpdatePlant();
     }
 
-    override public void UseMinifiedDescriptionAsPlant(string minifiedDescription)
+    virtual public void UseMinifiedDescriptionAsPlant(string minifiedDescription)
     {
         plantDefinition = MinifiedDescription.MinifiedDescriptionToPlant(minifiedDescription, bodyPartBundles, "Resources\\BodyParts\\");
         UpdatePlant();
     }   
    
-    override public string ShowMinifiedDescription()
+    virtual public string ShowMinifiedDescription()
     {
         string minifiedDescription = plantDefinition.CreateMinifiedDescription();
         Debug.Log(minifiedDescription);
@@ -1649,14 +1649,14 @@ public class PlantEditorController : AbstractEditorController
 
 #endregion
 
-    override public void ShowMainObjectiveView(string objectiveDescription)
+    virtual public void ShowMainObjectiveView(string objectiveDescription)
     {
         mainObjectiveView.Activate(objectiveDescription);
     }
      
 
      // utilities
-    override public float CalculateProfitToShow(float created, float used)
+    virtual public float CalculateProfitToShow(float created, float used)
     {
         float createdWithHalf = Mathf.Floor(created);
 
@@ -1673,7 +1673,7 @@ public class PlantEditorController : AbstractEditorController
         return profit <= 0 ? 0 : profit;
     }
 
-    override public float GetRelativeRootDepth()
+    virtual public float GetRelativeRootDepth()
     {
         float tempEff;
         float minEff;
@@ -1692,7 +1692,7 @@ public class PlantEditorController : AbstractEditorController
     }
 
     // tutorial
-    override public void ShowTutorial(string stepName, bool dontShowImmediately)
+    virtual public void ShowTutorial(string stepName, bool dontShowImmediately)
     {
         Debug.Log("showing " + stepName + " with pause " + dontShowImmediately);
         attentionGetterOnJointDot = false;
@@ -1770,17 +1770,17 @@ public class PlantEditorController : AbstractEditorController
         }
     }
 
-    override public void ShowOvuleTutorialNow()
+    virtual public void ShowOvuleTutorialNow()
     {
         ShowTutorial("ovule", false);
     }
 
-    override public void ShowEnvironmentTabTutorialNow()
+    virtual public void ShowEnvironmentTabTutorialNow()
     {
         ShowTutorial("environmentTab", false);
     }
 
-    override public void StopShowingTutorial()
+    virtual public void StopShowingTutorial()
     {
         uiView.DismissAttentionGetters();
 
@@ -1797,7 +1797,7 @@ public class PlantEditorController : AbstractEditorController
 
 
 
-    override public void UpdateProblemTextClarification()
+    virtual public void UpdateProblemTextClarification()
     {
         if (!clarifyProblemText) return;
 
@@ -1823,7 +1823,7 @@ public class PlantEditorController : AbstractEditorController
         }
     }
 
-    override public void ShowUnlockedShapesAlert()
+    virtual public void ShowUnlockedShapesAlert()
     {
         alertViewController.bodyPartBundles = bodyPartBundles;
         alertViewController.ShowUnlockedShapeNamesAlert(firstTimeUsedShapeNames.ToArray() as string[], firstTimeUnlockedShapeNames.ToArray() as string[]);

@@ -43,7 +43,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return tests;
 	}
 	
-	override public PlantEditorView CreateSimplePlantEditorView() {
+	virtual public PlantEditorView CreateSimplePlantEditorView() {
 		PlantEditorView plantEditorView =  new PlantEditorView();
 		assetBundleController = new AssetBundleController();
 		assetBundleController.Start();
@@ -52,7 +52,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return plantEditorView;
 	}
 	
-	override public PlantEditorView ConstructFullPlantEditorView() {
+	virtual public PlantEditorView ConstructFullPlantEditorView() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		GameObject mainCamera = GameObject.Find("Main Camera");
 		plantEditorView.editorCamera = mainCamera.GetComponent<Camera>();
@@ -66,7 +66,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return plantEditorView;
 	}
 	
-	override public PlantDefinition CreateSimplePlant() {
+	virtual public PlantDefinition CreateSimplePlant() {
 		BranchPartDefinition branchPart1 = new BranchPartDefinition(15, new Vector2(0,0), 0.8f);
 		BranchPartDefinition branchPart2 = new BranchPartDefinition(15, new Vector2(0, 0), 0.7f);
 		BranchPartDefinition branchPart3 = new BranchPartDefinition(15, new Vector2(0, 0), 0.7f);
@@ -76,7 +76,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return plant;
 	}
 	
-	override public PlantDefinition CreatePlantWithBranchesAndLeafs() {
+	virtual public PlantDefinition CreatePlantWithBranchesAndLeafs() {
 		BranchPartDefinition stemPart1 = new BranchPartDefinition(3, new Vector2(3, 0), 0.9f);
 		BranchPartDefinition stemPart2 = new BranchPartDefinition(6, new Vector2(8, 3), 0.7f);
 		BranchPartDefinition stemPart3 = new BranchPartDefinition(6, new Vector2(4, -2), 0.6f);
@@ -112,11 +112,11 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return plantDefinition;
 	}
 	
-	override public Vector3 NormalizeVector3(Vector3 vector) {
+	virtual public Vector3 NormalizeVector3(Vector3 vector) {
 		return new Vector3(vector.x / Screen.width * (float)500, vector.y / Screen.height * (float)500, vector.z);
 	}
 	
-	override public bool RotatingTheCameraHorizontallyLeadsToTheCorrectCameraCoordinates() {
+	virtual public bool RotatingTheCameraHorizontallyLeadsToTheCorrectCameraCoordinates() {
 		PlantEditorView plantEditorView = ConstructFullPlantEditorView();
 		plantEditorView.editorCamera.transform.position = new Vector3(0, 1, -10);
 		plantEditorView.RotateCamera(0.3f, 0f);
@@ -127,7 +127,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(firstPosition, new Vector3(-0.5f, 1f, -10f)) < 0.1f && Vector3.Distance(secondPosition, new Vector3(0.5f, 1f, -10f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool RotatingTheCameraVerticallyLeadsToTheCorrectCameraCoordinates() {
+	virtual public bool RotatingTheCameraVerticallyLeadsToTheCorrectCameraCoordinates() {
 		PlantEditorView plantEditorView = ConstructFullPlantEditorView();
 		plantEditorView.RotateCamera(0, 0.3f);
 		Vector3 firstPosition = plantEditorView.editorCamera.transform.position;
@@ -137,7 +137,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(firstPosition, new Vector3(0.5f, 0.7f, -10f)) < 0.1f && Vector3.Distance(secondPosition, new Vector3(0.5f, 1.3f, -10f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ZoomingLeadsToTheCorrectCameraCoordinates() {
+	virtual public bool ZoomingLeadsToTheCorrectCameraCoordinates() {
 		PlantEditorView plantEditorView = ConstructFullPlantEditorView();
 		plantEditorView.MoveCameraFromOrTowardsCenter(3);
 		Vector3 firstPosition = plantEditorView.editorCamera.transform.position;
@@ -147,7 +147,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(firstPosition, new Vector3(0.5f, 1.3f, -10f)) < 0.1f && Vector3.Distance(secondPosition, new Vector3(2.1f, 5f, -39.7f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool YouCannotZoomInAndOutInfinitely() {
+	virtual public bool YouCannotZoomInAndOutInfinitely() {
 		PlantEditorView plantEditorView = ConstructFullPlantEditorView();
 		Vector3 firstPosition;
 		Vector3 secondPosition;
@@ -175,7 +175,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(frameCountUntilNoMoreZoomPossible == 6 && frameCountUntilNoMoreShrinkingPossible == 7, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool YouCannotRotateVerticallyInfinitely() {
+	virtual public bool YouCannotRotateVerticallyInfinitely() {
 		PlantEditorView plantEditorView = ConstructFullPlantEditorView();
 		Vector3 firstPosition;
 		Vector3 secondPosition;
@@ -203,7 +203,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(frameCountUntilNoMoreVerticalRotationPossible == 3 && frameCountUntilNoMoreHorizontalRotationPossible == 14, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool CreatingThePlantLengthStepHandleViewFillsTheCorrectProperty() {
+	virtual public bool CreatingThePlantLengthStepHandleViewFillsTheCorrectProperty() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
 		PlantDefinition plant = CreateSimplePlant();
@@ -213,7 +213,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(plantEditorView.plantLengthStepHandleView != null, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool MovingThePlantLengthStepHandleViewAboveThePlantPutsItAtTheCorrectPosition() {
+	virtual public bool MovingThePlantLengthStepHandleViewAboveThePlantPutsItAtTheCorrectPosition() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
 		PlantDefinition plant = CreateSimplePlant();
@@ -231,7 +231,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(firstHandleViewYPosition == 60 && secondHandleViewYPosition == 75, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool ShowingThePlantDefinitionLeadsToTheCorrectAmountOfJointPositionsAndSizes() {
+	virtual public bool ShowingThePlantDefinitionLeadsToTheCorrectAmountOfJointPositionsAndSizes() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
 		PlantDefinition plant = CreateSimplePlant();
@@ -240,7 +240,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(plantEditorView.jointPositions.Length == 5 && plantEditorView.jointSizes.Length == 5, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool DistanceBetweenPositionAndCurrentHandlePositionIsCorrectlyCalculated() {
+	virtual public bool DistanceBetweenPositionAndCurrentHandlePositionIsCorrectlyCalculated() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.editorCamera = editorCamera;
 		HandleView handleView = new StepHandleView(null, null, null, stepHandlePrefab);
@@ -251,7 +251,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(distance, new Vector3(-111.9f, -74.5f, -27)) < 0.1f && Vector3.Distance(distance2, new Vector3(-103.1f, -82f, -30.7f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool DistanceBetweenPositionAndHandleStartPositionIsCorrectlyCalculated() {
+	virtual public bool DistanceBetweenPositionAndHandleStartPositionIsCorrectlyCalculated() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.editorCamera = editorCamera;
 		HandleView handleView = new StepHandleView(null, null, null, stepHandlePrefab);
@@ -262,7 +262,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(distance, new Vector3(-111.9f, -74.5f, -27)) < 0.1f && Vector3.Distance(distance2, new Vector3(-103.1f, -82f, -30.7f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool DistanceBetweenPositionAndJointPositionIsCorrectlyCalculated() {
+	virtual public bool DistanceBetweenPositionAndJointPositionIsCorrectlyCalculated() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.editorCamera = editorCamera;
 		plantEditorView.jointPositions = new Vector3[] {new Vector3(30f, 30f, 30f)};
@@ -272,7 +272,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(distance, new Vector3(-111.9f, -74.5f, -27)) < 0.1f && Vector3.Distance(distance2, new Vector3(-103.1f, -82f, -30.7f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool AJointDotViewIsCreatedWithTheCorrectSize() {
+	virtual public bool AJointDotViewIsCreatedWithTheCorrectSize() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.jointDotPrefab = jointDotPrefab;
 		plantEditorView.screenDiagonalLength = 10;
@@ -286,7 +286,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(rectTransform.localScale, new Vector3(3, 3, 3)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool TheJointOpacityIsCorrectlyCalculated() {
+	virtual public bool TheJointOpacityIsCorrectlyCalculated() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.screenDiagonalLength = 10;
 		plantEditorView.cursorDistanceToJointDotOpacityFactor = 3;
@@ -304,7 +304,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(opacity1-0.459f < 0.1f && opacity2-10.624f < 0.1f && opacity3-12.39f < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool TheJointDotSizeCanNeverBeSmallerThanTheMinimumSize() {
+	virtual public bool TheJointDotSizeCanNeverBeSmallerThanTheMinimumSize() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.minimumJointDotSize = 4;
 		plantEditorView.jointSizes = new float[] {1};
@@ -320,7 +320,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(size == 4 && size2 == 2, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool CreatingDraggedBodyPartsChangesTheNumberOfGameObjects() {
+	virtual public bool CreatingDraggedBodyPartsChangesTheNumberOfGameObjects() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		GameObject mainCamera = GameObject.Find("Main Camera");
 		plantEditorView.editorCamera = mainCamera.GetComponent<Camera>();
@@ -338,7 +338,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(numberOfGameObjectsAfterBranchWasCreated - numberOfGameObjectsBeforeBranchWasCreated == 1, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool GetBodyPartTypeReturnsTheCorrectBodyPartType() {
+	virtual public bool GetBodyPartTypeReturnsTheCorrectBodyPartType() {
 		PlantDefinition plantDefinition = CreateSimplePlant();
 		LeafDefinition leafDefinition = new LeafDefinition(0, "BasicLeaf");
 		OvuleDefinition ovuleDefinition = new OvuleDefinition("BasicOvule");
@@ -372,7 +372,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool CountingTheNumberOfSiblingsReturnsTheCorrectNumber() {
+	virtual public bool CountingTheNumberOfSiblingsReturnsTheCorrectNumber() {
 		PlantDefinition plantDefinition = CreateSimplePlant();
 		LeafDefinition leafDefinition = new LeafDefinition(0, "BasicLeaf");
 		OvuleDefinition ovuleDefinition = new OvuleDefinition("BasicOvule");
@@ -403,7 +403,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(plantEditorView.CountNumberOfOlderSiblingGameObjectsWithTheSameName(leafSiblingGameObject) == 1 && plantEditorView.CountNumberOfOlderSiblingGameObjectsWithTheSameName(ovuleGameObject) == 0, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool TheBranchStepHandleViewsAreCreatedAtTheCorrectLocations() {
+	virtual public bool TheBranchStepHandleViewsAreCreatedAtTheCorrectLocations() {
 		PlantDefinition plant = CreatePlantWithBranchesAndLeafs();
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
@@ -415,7 +415,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(stepHandleViews.Length == 2 && Vector3.Distance(firstPosition, new Vector3(-22.5f, 46.7f, 0f)) < 0.1f && Vector3.Distance(secondNormal, new Vector3(0, 0.3f, 1)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool BranchStepHandleViewsAreMovedToTheCorrectLocation() {
+	virtual public bool BranchStepHandleViewsAreMovedToTheCorrectLocation() {
 		PlantDefinition plant = CreatePlantWithBranchesAndLeafs();
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
@@ -433,7 +433,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(firstPosition, new Vector3(-22.5f, 46.7f, 0f)) < 0.1f && Vector3.Distance(newPosition, new Vector3(-25.4f, 50.4f, 0f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool DistanceBetweenCursorAndHandleToNewStepIndexIsCorrectlyCalculated() {
+	virtual public bool DistanceBetweenCursorAndHandleToNewStepIndexIsCorrectlyCalculated() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.screenHeight = 100;
 		int index1 = plantEditorView.DistanceBetweenCursorAndHandleToNewStepIndex(100);
@@ -442,7 +442,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(index1 == 10 && index2 == 20, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool RootStepHandleViewsAreCreatedOnTheCorrectLocations() {
+	virtual public bool RootStepHandleViewsAreCreatedOnTheCorrectLocations() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.distanceFromHandleToPlant = 10;
 		plantEditorView.stepHandlePrefab = stepHandlePrefab;
@@ -453,7 +453,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(handles[0].gameObject.transform.position == new Vector3(0, 0, 10) && handles[1].gameObject.transform.position == new Vector3(0, -10, 0), MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool SettingTheModeMovesTheCameraToTheCorrectLocation() {
+	virtual public bool SettingTheModeMovesTheCameraToTheCorrectLocation() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.editorCamera = editorCamera;
 		plantEditorView.SetMode(PlantEditorViewMode.GeneralPlant);
@@ -468,7 +468,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool RootsRemainTheSameWhenShowingThePlantTwice() {
+	virtual public bool RootsRemainTheSameWhenShowingThePlantTwice() {
 		PlantDefinition plant = CreateSimplePlant();
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.ShowPlantForPlantDefinition(plant);
@@ -483,7 +483,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(childCountBefore == childCountAfter && vertexCountBefore == vertexCountAfter, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool DraggedBodyPartMeshesHaveAllVerticesAtTheCorrectPositions() {
+	virtual public bool DraggedBodyPartMeshesHaveAllVerticesAtTheCorrectPositions() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		GameObject mainCamera = GameObject.Find("Main Camera");
 		plantEditorView.editorCamera = mainCamera.GetComponent<Camera>();
@@ -496,7 +496,7 @@ public class PlantEditorViewTests : TestCollectionObject {
 		return AssertAndComplete(Vector3.Distance(growingLeafMesh.vertices[0], new Vector3(0.1f, -0.1f, 0.9f)) < 0.1f && Vector3.Distance(growingLeafMesh.vertices[5], new Vector3(0.2f, 0.2f, 1.6f)) < 0.1f && Vector3.Distance(growingLeafMesh.vertices[15], new Vector3(-0.1f, 0.2f, -2.3f)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	override public bool TheGrowingFruitAnimationWorks() {
+	virtual public bool TheGrowingFruitAnimationWorks() {
 		PlantEditorView plantEditorView = CreateSimplePlantEditorView();
 		plantEditorView.ShowPlantForPlantDefinition(CreatePlantWithBranchesAndLeafs());
 		plantEditorView.AnimateLastAddedFruitGrowing();
