@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.Collider (Unity engine, not available here): a collider is a set of triangles in world
+// space (its outward faces), which Physics' ray and sphere casts test for real. No simulation runs.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public abstract class Collider : Component {
+		public bool enabled = true;
+		public bool isTrigger;
+
+		// The collider's faces in world space, three corners a triangle, wound so that Cross(b - a, c - a) points out.
+		internal abstract void CollectWorldTriangles(List<Vector3> corners);
+
+		public Bounds bounds {
+			get {
+				var corners = new List<Vector3>();
+				CollectWorldTriangles(corners);
+				if (corners.Count == 0) return new Bounds(transform.position, Vector3.zero);
+				var b = new Bounds(corners[0], Vector3.zero);
+				foreach (Vector3 c in corners) b.Encapsulate(c);
+				return b;
+			}
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
+			return Physics.Cast(this, ray, 0f, maxDistance, out hitInfo);
+		}
+	}
+}
