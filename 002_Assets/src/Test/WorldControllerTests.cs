@@ -28,7 +28,7 @@ public class WorldControllerTests : TestCollectionObject {
 	    };
 	}
 
-	public override PlantDefinition CreateSimplePlantDefinition() {
+	public virtual PlantDefinition CreateSimplePlantDefinition() {
 		
 		LeafDefinition leafDefinition0 = new LeafDefinition(0, "membrane");
 		leafDefinition0.minimumTemperature = 0;
@@ -60,7 +60,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override PlantDefinition CreateAlternativePlantDefinition() {
+	public virtual PlantDefinition CreateAlternativePlantDefinition() {
 		
 		LeafDefinition leafDefinition0 			= new LeafDefinition(0, "mother");
 
@@ -82,7 +82,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override AnimalDefinition CreateSimpleAnimalWithLegs() {
+	public virtual AnimalDefinition CreateSimpleAnimalWithLegs() {
 		
 		AnimalDefinition animalDefinition1 = new AnimalDefinition();
 		animalDefinition1.torso 	= new TorsoPartDefinition[]
@@ -107,7 +107,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override TimeLine CreateSimpleTimeLine() {
+	public virtual TimeLine CreateSimpleTimeLine() {
 		PlantDefinition plantDefinition = CreateSimplePlantDefinition();
 		LivingPlant livingPlant = new LivingPlant(plantDefinition, 0, 0, 0, 0, 1, false);
 		
@@ -123,7 +123,7 @@ public class WorldControllerTests : TestCollectionObject {
 	}
 	
 	
-	public override bool NextTimeSpeedModusLeadsToTheCorrectTimeSpeedModusAndStateInterval() {
+	public virtual bool NextTimeSpeedModusLeadsToTheCorrectTimeSpeedModusAndStateInterval() {
 		
 		WorldController worldController = new WorldController();
 		TimeSpeedModus one = worldController.timeSpeedModus;
@@ -146,7 +146,7 @@ public class WorldControllerTests : TestCollectionObject {
 	}
 	
 	
-	public override bool ClickingWhileHoveringLeadsToAClickedButton() {
+	public virtual bool ClickingWhileHoveringLeadsToAClickedButton() {
 		
 		WorldController worldController = new WorldController();
 		WorldUIView worldUIView = new WorldUIView();
@@ -170,7 +170,7 @@ public class WorldControllerTests : TestCollectionObject {
 	}
 	
 	
-	public override bool WhenAPlantInFocusDiesTheFocusStops() {
+	public virtual bool WhenAPlantInFocusDiesTheFocusStops() {
 		
 		TimeLine tl = CreateSimpleTimeLine();
 		AssetBundleController bundleController = new AssetBundleController();
@@ -200,7 +200,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override bool OpeningOneViewDeactivatesTheOtherView() {
+	public virtual bool OpeningOneViewDeactivatesTheOtherView() {
 		WorldController wc = new WorldController();
 		wc.currentScenario = new ScenarioDefinition();
 		wc.timeLine = CreateSimpleTimeLine();
@@ -236,7 +236,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override bool MainObjectiveSuccessAndFailedAreTriggeredAtTheCorrectMoments() {
+	public virtual bool MainObjectiveSuccessAndFailedAreTriggeredAtTheCorrectMoments() {
 		WorldController wc = new WorldController();
 		wc.currentScenario = new ScenarioDefinition();
 		wc.currentScenario.objective = new ObjectiveDefinition();
@@ -283,7 +283,7 @@ public class WorldControllerTests : TestCollectionObject {
 	}
 		
 	
-	public override bool ItIsCorrecltyReturnedWhetherCellIsOkayForPlantBeingCarried() {
+	public virtual bool ItIsCorrecltyReturnedWhetherCellIsOkayForPlantBeingCarried() {
 		
 		PlantDefinition plantDefinition = CreateSimplePlantDefinition();
 		
@@ -319,7 +319,7 @@ public class WorldControllerTests : TestCollectionObject {
 		
 	}
 	
-	public override bool AbstractViewDataIsCorrectlyCollected() {
+	public virtual bool AbstractViewDataIsCorrectlyCollected() {
 		
 		TimeLine timeLine = CreateSimpleTimeLine();
 		LivingPlant livingPlant0 = new LivingPlant(CreateSimplePlantDefinition(), 0, 0, 0, 0, 1, false);
@@ -356,7 +356,7 @@ public class WorldControllerTests : TestCollectionObject {
 		return Complete(MethodInfo.GetCurrentMethod());
 	}
 	
-	public override bool CorrectBodyPartShapesForChildOfOrganismAreAvailable() {
+	public virtual bool CorrectBodyPartShapesForChildOfOrganismAreAvailable() {
 		
 		AssetBundleController bundleController = new AssetBundleController();
 		bundleController.Start();

@@ -39,7 +39,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		};
 	}
 	
-	public override PlantDefinition CreateSimplePlantDefinition() {
+	public virtual PlantDefinition CreateSimplePlantDefinition() {
 		var basicLeaf = new LeafDefinition(0, "basicLeaf");
 		var basicOvule = new OvuleDefinition("basicOvule");
 		var stemSegment1 = new BranchPartDefinition(15, new Vector2(0,0), 0.8f);
@@ -53,7 +53,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		return new PlantDefinition(5) {stem = new BranchPartDefinition[] {stemSegment1, stemSegment2, stemSegment3}, rootDepth = 10, rootCoverage = 10};
 	}
 	
-	public override SpeciesListView CreateSpeciesListView() {
+	public virtual SpeciesListView CreateSpeciesListView() {
 		this.assetBundleController = new AssetBundleController();
 		this.assetBundleController.Start();
 		var speciesListView = (new GameObject()).AddComponent(typeof(SpeciesListView)) as SpeciesListView;
@@ -68,7 +68,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		return speciesListView;
 	}
 	
-	public override SpeciesListView CreateSpeciesListViewReadyForShowingPlants() {
+	public virtual SpeciesListView CreateSpeciesListViewReadyForShowingPlants() {
 		var speciesListView = CreateSpeciesListView();
 		speciesListView.organismModelsCanvas = canvas;
 		speciesListView.regularCanvas = canvas;
@@ -100,7 +100,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		return speciesListView;
 	}
 	
-	public override bool TheExampleModelStartPositionIsCorrectlyNormalized()
+	public virtual bool TheExampleModelStartPositionIsCorrectlyNormalized()
 	{
 		var speciesListView = CreateSpeciesListView();
 		speciesListView.screenWidth = 100;
@@ -117,7 +117,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		return AssertAndComplete(Vector3.Distance(firstNormalized, new Vector3(1000, 1000, 10)) < 0.1f && Vector3.Distance(secondNormalized, new Vector3(0, 20000, 250)) < 0.1f, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool TheCorrectArrowButtonsAreActivatedAndDeactivatedWhenSwitchingPages()
+	public virtual bool TheCorrectArrowButtonsAreActivatedAndDeactivatedWhenSwitchingPages()
 	{
 		var testPlantDefinition = CreateSimplePlantDefinition();
 		var speciesListView = this.CreateSpeciesListView();
@@ -173,7 +173,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool ShowTextReturnsAnObjectWithTheCorrectProperties()
+	public virtual bool ShowTextReturnsAnObjectWithTheCorrectProperties()
 	{
 		var speciesListView = CreateSpeciesListView();
 		var text = speciesListView.ShowText("A", "A", new Vector3(10, 10, 10), 0.8f, 10).GetComponent<Text>();
@@ -186,7 +186,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool ShowSpeciesAddsTheCorrectLabelsCorrespondingToThePageOnTheCorrectPosition()
+	public virtual bool ShowSpeciesAddsTheCorrectLabelsCorrespondingToThePageOnTheCorrectPosition()
 	{
 		var speciesListView = CreateSpeciesListViewReadyForShowingPlants();
 		var firstLabelObject = speciesListView.speciesListViewCollectionObject.transform.GetChild(3).gameObject;
@@ -205,7 +205,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool UpdateClickableAreaSizeResultsInTheCorrectSize()
+	public virtual bool UpdateClickableAreaSizeResultsInTheCorrectSize()
 	{
 		var speciesListView = CreateSpeciesListView();
 		speciesListView.screenHeight = 100;
@@ -219,7 +219,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool HighlightingClickableAreasWorks()
+	public virtual bool HighlightingClickableAreasWorks()
 	{
 		var speciesListView = CreateSpeciesListViewReadyForShowingPlants();
 		speciesListView.animated = false;
@@ -243,7 +243,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool SpeciesOptionButtonsAreCreatedOnTheCorrectLocations()
+	public virtual bool SpeciesOptionButtonsAreCreatedOnTheCorrectLocations()
 	{
 		var speciesListView = CreateSpeciesListViewReadyForShowingPlants();
 		speciesListView.animated = false;
@@ -265,7 +265,7 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		);
 	}
 	
-	public override bool WhenGoingToANewPagePreviousClickableAreasAreDestroyed()
+	public virtual bool WhenGoingToANewPagePreviousClickableAreasAreDestroyed()
 	{
 		var speciesListView = CreateSpeciesListViewReadyForShowingPlants();
 		var firstClickableAreaBeforeMove = speciesListView.clickableAreas[0] as HoverToDelegate;

@@ -29,7 +29,7 @@ public class DemographicsGraphViewTests : TestCollectionObject
 	{
 	}
 
-	public virtual ICallable[] GetTests()
+	public override ICallable[] GetTests()
 	{
 		return new ICallable[3]
 		{

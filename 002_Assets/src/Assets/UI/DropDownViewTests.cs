@@ -28,7 +28,7 @@ public class DropDownViewTests : TestCollectionObject
 	{
 	}
 
-	public virtual ICallable[] GetTests()
+	public override ICallable[] GetTests()
 	{
 		return new ICallable[2]
 		{

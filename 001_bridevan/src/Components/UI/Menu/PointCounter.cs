@@ -8,7 +8,10 @@ public enum DetailExplanationType {
 	Amount,
 	Bar,
 	DoubleBar,
-	HighNumber
+	HighNumber,
+	Health,
+	Leaf,
+	Hunger
 }
 
 [System.Serializable]

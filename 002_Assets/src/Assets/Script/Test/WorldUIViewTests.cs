@@ -36,15 +36,15 @@ public class WorldUIViewTests : TestCollectionObject {
 		};
 	}
 
-	public override float GetOpacityForGameObject (GameObject gameObject) {
+	public virtual float GetOpacityForGameObject (GameObject gameObject) {
 		return gameObject.GetComponent<Image>().color.a;
 	}
 
-	public override float GetOpacityForHoverToDelegate (HoverToDelegate hoverToDelegate) {
+	public virtual float GetOpacityForHoverToDelegate (HoverToDelegate hoverToDelegate) {
 		return hoverToDelegate.gameObject.GetComponent<Image>().color.a;
 	}
 
-	public override WorldUIView CreateUIViewWithPrefabs () {
+	public virtual WorldUIView CreateUIViewWithPrefabs () {
 		WorldUIView result = new WorldUIView();
 		result.canvas = this.canvas;
 		result.detailExplanationCirclePrefab = exampleGameObject;
@@ -70,7 +70,7 @@ public class WorldUIViewTests : TestCollectionObject {
 		return result;
 	}
 
-	public override bool SettingTheOpacityOfItemsChangesTheOpacities () {
+	public virtual bool SettingTheOpacityOfItemsChangesTheOpacities () {
 		WorldUIView worldUIView = new WorldUIView();
 		worldUIView.noDetailButtons = new HoverToDelegate[] {exampleHoverToDelegate, exampleHoverToDelegate};
 		worldUIView.timePanel = exampleGameObject;
@@ -95,7 +95,7 @@ public class WorldUIViewTests : TestCollectionObject {
 			, MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool UpdatingTheAgeOfThePlantInFocusChangesTheLabel () {
+	public virtual bool UpdatingTheAgeOfThePlantInFocusChangesTheLabel () {
 		WorldUIView worldUIView = new WorldUIView();
 		worldUIView.ageLabel = exampleText;
 		worldUIView.UpdateAgeOfOrganismInFocus(1);
@@ -105,7 +105,7 @@ public class WorldUIViewTests : TestCollectionObject {
 		return AssertAndComplete(textAfter1Day == "1 day old" && textAfter4Days == "4 days old", MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool DetailViewsSnapToTheCorrectDirection () {
+	public virtual bool DetailViewsSnapToTheCorrectDirection () {
 		WorldUIView worldUIView = CreateUIViewWithPrefabs();
 		worldUIView.healthDetailExplanationScreenPosition = new Vector3(0, 0, 0);
 		worldUIView.leafDetailExplanationScreenPosition = new Vector3(10, 10, 10);
@@ -142,7 +142,7 @@ public class WorldUIViewTests : TestCollectionObject {
 		return Complete(MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool DetailExplanationsAreOnlyCreatedWhenNeeded () {
+	public virtual bool DetailExplanationsAreOnlyCreatedWhenNeeded () {
 		WorldUIView worldUIView = CreateUIViewWithPrefabs();
 		int oldChildCount = canvas.transform.childCount;
 		worldUIView.healthDetailExplanationScreenPosition = new Vector3(10, 10, 10);
@@ -157,7 +157,7 @@ public class WorldUIViewTests : TestCollectionObject {
 			, MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool ChangingDetailModusAblesAndDisablesTheMutateFruitButton () {
+	public virtual bool ChangingDetailModusAblesAndDisablesTheMutateFruitButton () {
 		WorldUIView worldUIView = CreateUIViewWithPrefabs();
 		worldUIView.mutateFruitButton.gameObject.SetActive(false);
 		worldUIView.animated = false;
@@ -176,7 +176,7 @@ public class WorldUIViewTests : TestCollectionObject {
 		return Complete(MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool TheCorrectTimeIndicationsAreShown () {
+	public virtual bool TheCorrectTimeIndicationsAreShown () {
 		GameObject firstGameObject = new GameObject(string.Empty);
 		GameObject secondGameObject = new GameObject(string.Empty);
 		Text millenniaText = (Text)firstGameObject.AddComponent(typeof(Text));
@@ -205,7 +205,7 @@ public class WorldUIViewTests : TestCollectionObject {
 			, MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool SetTopRowButtonsActivenessSetsActivenessCorrectly () {
+	public virtual bool SetTopRowButtonsActivenessSetsActivenessCorrectly () {
 		WorldUIView worldUIView = CreateUIViewWithPrefabs();
 		worldUIView.animated = false;
 		worldUIView.timeSpeedButtons[0] = (HoverToDelegate)new GameObject(string.Empty).AddComponent(typeof(HoverToDelegate));
@@ -233,7 +233,7 @@ public class WorldUIViewTests : TestCollectionObject {
 			, MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool DetailExplanationsDoNotUpdateDuringAnimations () {
+	public virtual bool DetailExplanationsDoNotUpdateDuringAnimations () {
 		WorldUIView worldUIView = CreateUIViewWithPrefabs();
 		worldUIView.healthDetailExplanationScreenPosition = new Vector3(0, 0, 0);
 		worldUIView.leafDetailExplanationScreenPosition = new Vector3(10, 10, 10);

@@ -482,7 +482,7 @@ public class WorldController : MonoBehaviour {
 
 	public virtual void BindAllMouseActions() {
 		
-		this.userInputController.leftButtonDownDetected = delegate(Vector3 position) {
+		this.userInputController.leftButtonDownDetected = new CallableDelegate(delegate(Vector3 position) {
 			
 			//see where the player pressed
 			if (this.indexOfHoveredSpecies != -1) {
@@ -925,10 +925,10 @@ public class WorldController : MonoBehaviour {
 				}
 				else this.movingCameraHorizontally = true;			
 			}
-		};
+		});
 		
 		//see where the player released
-		this.userInputController.leftButtonUpDetected = delegate(Vector3 position) {
+		this.userInputController.leftButtonUpDetected = new CallableDelegate(delegate(Vector3 position) {
 			
 			//see if we can skip this first release of the mouse button
 			if (this.ignoreFirstReleasedMouseButton) this.ignoreFirstReleasedMouseButton = false;
@@ -941,38 +941,38 @@ public class WorldController : MonoBehaviour {
 				//if the user was busy moving the camera
 				if (this.movingCameraHorizontally) this.movingCameraHorizontally = false;
 			}
-		};
+		});
 		
 		//see if the user is pressing the right mouse button to rotate the camera
-		this.userInputController.rightButtonDownDetected = delegate(Vector3 position) {
+		this.userInputController.rightButtonDownDetected = new CallableDelegate(delegate(Vector3 position) {
 			StartRotatingCamera();
-		};
-		this.userInputController.rightButtonUpDetected = delegate(Vector3 position) {
+		});
+		this.userInputController.rightButtonUpDetected = new CallableDelegate(delegate(Vector3 position) {
 			if (this.rotatingCamera) StopRotatingCamera();
-		};
+		});
 		
 		//see if the user is pressing the middle mouse button to rotate the camera
-		this.userInputController.middleButtonDownDetected = delegate(Vector3 position) {
+		this.userInputController.middleButtonDownDetected = new CallableDelegate(delegate(Vector3 position) {
 			StartRotatingCamera();
-		};
-		this.userInputController.middleButtonUpDetected = delegate(Vector3 position) {
+		});
+		this.userInputController.middleButtonUpDetected = new CallableDelegate(delegate(Vector3 position) {
 			if (this.rotatingCamera) StopRotatingCamera();
-		};
+		});
 	}
 	
 	public virtual void BindAllUIButtonActions() {
 		
 		foreach (HoverToDelegate button in this.uiView.timeSpeedButtons) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				if (this.detailModus == DetailModus.NoDetail) {
 					this.hoveredButton = sender as HoverToDelegate;
 					UITools.AddDarkHoverEffect(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);
 				}
-			};
+			});
 		}
-		this.uiView.mutateFruitButton.cursorEntered = delegate(object sender) {
+		this.uiView.mutateFruitButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			if (this.detailModus == DetailModus.Plant || this.detailModus == DetailModus.Animal) {
 				this.hoveredButton = this.uiView.mutateFruitButton;
 				float alpha = this.hoveredButton.gameObject.GetComponent<Image>().color.a + 0.1f;
@@ -980,38 +980,38 @@ public class WorldController : MonoBehaviour {
 				color.a = alpha;
 				this.hoveredButton.gameObject.GetComponent<Image>().color = color;
 			}
-		};
+		});
 		foreach (HoverToDelegate button in new HoverToDelegate[]{this.uiView.objectiveButton, this.uiView.createPlantButton, this.uiView.createAnimalButton, this.uiView.cellInfoButton, this.uiView.worldViewModusButton, this.uiView.speciesListViewButton, this.uiView.doneButton, this.uiView.redesignButton, this.uiView.timeJumpButton, this.uiView.randomMutationsButton}) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = sender as HoverToDelegate;
 				UITools.AddDarkHoverEffect(
 					this.hoveredButton.gameObject.GetComponent<Image>()
 				);
-			};
-			button.cursorLeft = delegate(object sender) {
+			});
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				UITools.RemoveDarkHoverEffect(
 					this.hoveredButton.gameObject.GetComponent<Image>()
 				);	
 				this.hoveredButton = null;
-			};
+			});
 		}
 		foreach (HoverToDelegate button in new HoverToDelegate[]{this.uiView.closeCross, this.speciesListView.closeCross, this.objectiveListView.closeCross}) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = sender as HoverToDelegate;
 				UITools.AddMoreOpaqueHoverEffectToImage(
 					this.hoveredButton.gameObject.GetComponent<Image>()
 				);
-			};
-			button.cursorLeft = delegate(object sender) {
+			});
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				UITools.RemoveMoreOpaqueHoverEffectToImage(
 					this.hoveredButton.gameObject.GetComponent<Image>()
 				);
 				this.hoveredButton = null;
-			};
+			});
 		}
 		
 		foreach(HoverToDelegate button in new HoverToDelegate[]{this.successView.backToGameButton, this.successView.menuButton, this.successView.newScenarioButton}) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = sender as HoverToDelegate;
 				UITools.AddMoreOpaqueHoverEffectToText(
 					this.hoveredButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>()
@@ -1019,8 +1019,8 @@ public class WorldController : MonoBehaviour {
 				UITools.AddMoreOpaqueHoverEffectToImage(
 					this.hoveredButton.gameObject.transform.GetChild(1).gameObject.GetComponent<Image>()
 				);
-			};
-			button.cursorLeft = delegate(object sender) {
+			});
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				UITools.RemoveMoreOpaqueHoverEffectToText(
 					this.hoveredButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>()
 				);
@@ -1028,66 +1028,66 @@ public class WorldController : MonoBehaviour {
 					this.hoveredButton.gameObject.transform.GetChild(1).gameObject.GetComponent<Image>()
 				);
 				this.hoveredButton = null;
-			};
+			});
 		}
 		foreach(HoverToDelegate button in new HoverToDelegate[]{this.escMenuView.buttons[0], this.escMenuView.buttons[1], this.escMenuView.buttons[2]}) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = sender as HoverToDelegate;
 				//don't show transformed highlight effect if this is the save button (because it contains def feedback text)
 				if (!this.escMenuView.showingFeedback || button != this.escMenuView.buttons[0]) 
 					UITools.AddDarkHoverEffectToText(
 						this.hoveredButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>()
 					);
-			};
-			button.cursorLeft = delegate(object sender) {
+			});
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				if (!this.escMenuView.showingFeedback || button != this.escMenuView.buttons[0]) 
 					UITools.RemoveDarkHoverEffectToText(
 						this.hoveredButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>()
 					);
 				this.hoveredButton = null;
-			};
+			});
 		}
 		
-		this.speciesListView.leftArrowButton.cursorEntered = delegate(object sender) {
+		this.speciesListView.leftArrowButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.speciesListView.leftArrowButton;
-		};
-		this.speciesListView.rightArrowButton.cursorEntered = delegate(object sender) {
+		});
+		this.speciesListView.rightArrowButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.speciesListView.rightArrowButton;
-		};
-		this.demographicsGraphView.crossCloseButton.cursorEntered = delegate(object sender) {
+		});
+		this.demographicsGraphView.crossCloseButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.demographicsGraphView.crossCloseButton;
-		};
-		this.demographicsGraphView.scopeSmallerButton.cursorEntered = delegate(object sender) {
+		});
+		this.demographicsGraphView.scopeSmallerButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.demographicsGraphView.scopeSmallerButton;
-		};
-		this.demographicsGraphView.scopeLargerButton.cursorEntered = delegate(object sender) {
+		});
+		this.demographicsGraphView.scopeLargerButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.demographicsGraphView.scopeLargerButton;
-		};
-		this.objectiveListView.milestonesButton.cursorEntered = delegate(object sender) {
+		});
+		this.objectiveListView.milestonesButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.objectiveListView.milestonesButton;
-		};
-		this.objectiveListView.milestonesLabel.cursorEntered = delegate(object sender) {
+		});
+		this.objectiveListView.milestonesLabel.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.objectiveListView.milestonesLabel;
-		};
-		this.objectiveListView.mainObjectiveButton.cursorEntered = delegate(object sender) {
+		});
+		this.objectiveListView.mainObjectiveButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.objectiveListView.mainObjectiveButton;
-		};
-		this.objectiveListView.mainObjectiveLabel.cursorEntered = delegate(object sender) {
+		});
+		this.objectiveListView.mainObjectiveLabel.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = this.objectiveListView.mainObjectiveLabel;
-		};
+		});
 		
 		foreach (HoverToDelegate button in this.uiView.timeSpeedButtons) {
-			button.cursorLeft = delegate(object sender) {
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				if (this.detailModus == DetailModus.NoDetail) {
 					UITools.RemoveDarkHoverEffect(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);	
 					this.hoveredButton = null;
 				}
-			};
+			});
 		}
 		foreach (HoverToDelegate button in new HoverToDelegate[]{this.uiView.mutateFruitButton}) { 
-			button.cursorLeft = delegate(object sender) {
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				if (this.detailModus == DetailModus.Plant || this.detailModus == DetailModus.Animal) {
 					float alpha = this.hoveredButton.gameObject.GetComponent<Image>().color.a - 0.1f;
 					Color color = this.hoveredButton.gameObject.GetComponent<Image>().color;
@@ -1095,13 +1095,13 @@ public class WorldController : MonoBehaviour {
 					this.hoveredButton.gameObject.GetComponent<Image>().color = color;
 					this.hoveredButton = null;
 				}
-			};
+			});
 		}
 		
 		foreach (HoverToDelegate button in new HoverToDelegate[]{this.speciesListView.leftArrowButton, this.speciesListView.rightArrowButton, this.demographicsGraphView.crossCloseButton, this.demographicsGraphView.scopeSmallerButton, this.demographicsGraphView.scopeLargerButton, this.objectiveListView.milestonesLabel, this.objectiveListView.milestonesButton, this.objectiveListView.mainObjectiveLabel, this.objectiveListView.mainObjectiveButton}) {
-			button.cursorLeft = delegate(object sender) {
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = null;
-			};
+			});
 		}	
 		foreach (DropDownView dropDownView in new DropDownView[]{this.createPlantDropDownView, this.createAnimalDropDownView, this.soilInfoDropDownView, this.worldViewDropDownView}) {
 			SetHoveredOptionsForDropDownView(dropDownView);
@@ -1111,31 +1111,31 @@ public class WorldController : MonoBehaviour {
 	public virtual void BindAllKeyActions() 
 	{
 		//primary actions (always on, keep it possible to change scenarios and so on)
-		this.userInputController.leftArrowKeyDownDetected = delegate() {
+		this.userInputController.leftArrowKeyDownDetected = new CallableDelegate(delegate() {
 			StartMovingCamera(Vector3.left);
-		};
-		this.userInputController.rightArrowKeyDownDetected = delegate() {
+		});
+		this.userInputController.rightArrowKeyDownDetected = new CallableDelegate(delegate() {
 			StartMovingCamera(Vector3.right);
-		};
-		this.userInputController.upArrowKeyDownDetected = delegate() {
+		});
+		this.userInputController.upArrowKeyDownDetected = new CallableDelegate(delegate() {
 			StartMovingCamera(Vector3.forward);
-		};
-		this.userInputController.downArrowKeyDownDetected = delegate() {
+		});
+		this.userInputController.downArrowKeyDownDetected = new CallableDelegate(delegate() {
 			StartMovingCamera(Vector3.back);
-		};
-		this.userInputController.leftArrowKeyUpDetected = delegate() {
+		});
+		this.userInputController.leftArrowKeyUpDetected = new CallableDelegate(delegate() {
 			StopMovingCamera(Vector3.left);
-		};
-		this.userInputController.rightArrowKeyUpDetected = delegate() {
+		});
+		this.userInputController.rightArrowKeyUpDetected = new CallableDelegate(delegate() {
 			StopMovingCamera(Vector3.right);
-		};
-		this.userInputController.upArrowKeyUpDetected = delegate() {
+		});
+		this.userInputController.upArrowKeyUpDetected = new CallableDelegate(delegate() {
 			StopMovingCamera(Vector3.forward);
-		};
-		this.userInputController.downArrowKeyUpDetected = delegate() {
+		});
+		this.userInputController.downArrowKeyUpDetected = new CallableDelegate(delegate() {
 			StopMovingCamera(Vector3.back);
-		};
-		this.userInputController.numberKeyDownDetected = delegate(KeyCode numberKey) {
+		});
+		this.userInputController.numberKeyDownDetected = new CallableDelegate(delegate(KeyCode numberKey) {
 			if (!this.allowCheatButtons) return;
 			switch (numberKey) {
 				case KeyCode.Alpha0: 
@@ -1184,44 +1184,44 @@ public class WorldController : MonoBehaviour {
 				default:
 					break;
 			}
-		};
-		this.userInputController.numberKeyUpDetected = delegate(KeyCode number) {
-		};
-		this.userInputController.equalsKeyDownDetected = delegate() {
+		});
+		this.userInputController.numberKeyUpDetected = new CallableDelegate(delegate(KeyCode number) {
+		});
+		this.userInputController.equalsKeyDownDetected = new CallableDelegate(delegate() {
 			ZoomCamera(0.1f);
-		};
-		this.userInputController.minusKeyDownDetected = delegate() {
+		});
+		this.userInputController.minusKeyDownDetected = new CallableDelegate(delegate() {
 			ZoomCamera(-0.1f);
-		};
-		this.userInputController.equalsKeyUpDetected = delegate() {
+		});
+		this.userInputController.equalsKeyUpDetected = new CallableDelegate(delegate() {
 			
-		};
-		this.userInputController.minusKeyUpDetected = delegate() {
+		});
+		this.userInputController.minusKeyUpDetected = new CallableDelegate(delegate() {
 			
-		};
-		this.userInputController.shiftKeyDownDetected = delegate() {
+		});
+		this.userInputController.shiftKeyDownDetected = new CallableDelegate(delegate() {
 			this.view.StartMovingCameraVertically(10);
 			if (this.detailModus != DetailModus.NoDetail) SwitchToNoDetailModus();
-		};
-		this.userInputController.shiftKeyUpDetected = delegate() {
+		});
+		this.userInputController.shiftKeyUpDetected = new CallableDelegate(delegate() {
 			this.view.StopMovingCameraVertically();
-		};
-		this.userInputController.controlKeyDownDetected = delegate() {
+		});
+		this.userInputController.controlKeyDownDetected = new CallableDelegate(delegate() {
 			this.view.StartMovingCameraVertically(-10);
-		};
-		this.userInputController.controlKeyUpDetected = delegate() {
+		});
+		this.userInputController.controlKeyUpDetected = new CallableDelegate(delegate() {
 			this.view.StopMovingCameraVertically();
-		};
-		this.userInputController.spaceKeyDownDetected = delegate() {
+		});
+		this.userInputController.spaceKeyDownDetected = new CallableDelegate(delegate() {
 			this.view.StartMovingCameraVertically(10);
-		};
-		this.userInputController.spaceKeyUpDetected = delegate() {
+		});
+		this.userInputController.spaceKeyUpDetected = new CallableDelegate(delegate() {
 			this.view.StopMovingCameraVertically();
-		};
-		this.userInputController.escKeyDownDetected = delegate() {
+		});
+		this.userInputController.escKeyDownDetected = new CallableDelegate(delegate() {
 			this.escMenuView.ToggleActivation();
-		};
-		this.userInputController.letterKeyDownDetected = delegate(string letter) {
+		});
+		this.userInputController.letterKeyDownDetected = new CallableDelegate(delegate(string letter) {
 			if (letter == "p") {
 				if (this.timeSpeedModus == TimeSpeedModus.Paused) Resume();
 				else Pause();
@@ -1231,17 +1231,17 @@ public class WorldController : MonoBehaviour {
 				this.allowCheatButtons = true;
 				this.enterDebugModus.Call(new object[0]);
 			}
-		};
+		});
 	}
 	
 	public virtual void SpecifyCallBackActions() {
-		this.view.organismBeingDroppedTouchedGroundCallBack = delegate() {
+		this.view.organismBeingDroppedTouchedGroundCallBack = new CallableDelegate(delegate() {
 			this.view.ShowState(this.timeLine.today);
 			this.soundEffectController.Land();
 			AddHoverActionsToNewlyGeneratedGameObjects(this.view.gameObjectsNewlyGenerated.ToBuiltin(typeof(GameObject)) as GameObject[]);
-		};
+		});
 		
-		this.view.movingCameraReachedGoalCallBack = delegate() {
+		this.view.movingCameraReachedGoalCallBack = new CallableDelegate(delegate() {
 			if (this.areaIndexOfOrganismInFocus == -1 || this.cellIndexOfOrganismInFocus == -1 || this.timeLine.today.areas[this.areaIndexOfOrganismInFocus].cells[this.cellIndexOfOrganismInFocus] == null) return;
 			if (this.view.lastHoveredOrganismWasPlant) {
 				this.detailModus = DetailModus.Plant;
@@ -1277,7 +1277,7 @@ public class WorldController : MonoBehaviour {
 					UpdateDetailExplanations(true);
 				}
 			}
-		};
+		});
 	}
 	
 	public virtual void StartRotatingCamera() {
@@ -1676,7 +1676,7 @@ public class WorldController : MonoBehaviour {
 	public virtual void LoadTimeLine() {
 		
 		//just use the mock scenario definition (null for the time line, but then use this timeline as an anchor afterwards)
-		this.timeLine = TimeLine.JsonFileToTimeLine("SavedTimeLine.json", new ScenarioDefinition(), new Hashtable(), string.Empty);
+		this.timeLine = TimeLine.JsonFileToTimeLine("Assets/SavedTimeLine.json", new ScenarioDefinition(), new Hashtable(), string.Empty);
 	}
 	
 	public virtual void StartCarryingAroundPlant(PlantDefinition plant, bool immediatelyShowDoneButton, bool includeRedesignButton) {
@@ -1812,18 +1812,18 @@ public class WorldController : MonoBehaviour {
 					this.musicConductor.PlanSoundEffect(this.mileStoneCompletedSound, null);
 					Pause();
 					
-					this.alertViewController.completedMileStoneAlert.okayButtonDefault.cursorEntered = delegate(object sender) {
+					this.alertViewController.completedMileStoneAlert.okayButtonDefault.cursorEntered = new CallableDelegate(delegate(object sender) {
 						this.hoveredButton = this.alertViewController.currentAlert.okayButtonDefault;
 						UITools.AddDarkHoverEffect(
 							this.hoveredButton.gameObject.GetComponent<Image>()
 						);
-					};
-					this.alertViewController.completedMileStoneAlert.okayButtonDefault.cursorLeft = delegate(object sender) {
+					});
+					this.alertViewController.completedMileStoneAlert.okayButtonDefault.cursorLeft = new CallableDelegate(delegate(object sender) {
 						UITools.RemoveDarkHoverEffect(
 							this.hoveredButton.gameObject.GetComponent<Image>()
 						);
 						this.hoveredButton = null;
-					};
+					});
 					
 					if (this.achieveMilestoneCallBack != null) this.achieveMilestoneCallBack.Call(new object[]{milestone.name});
 				}
@@ -1838,58 +1838,58 @@ public class WorldController : MonoBehaviour {
 	
 	public virtual void AddActionsToCameraPresetButtons(HoverToDelegate[] buttons) {
 		foreach (HoverToDelegate button in buttons) {
-			button.cursorEntered = delegate(object sender) {
+			button.cursorEntered = new CallableDelegate(delegate(object sender) {
 				this.hoveredButton = sender as HoverToDelegate;
 				this.uiView.HoverCameraPresetButton(this.hoveredButton);
-			};
-			button.cursorLeft = delegate(object sender) {
+			});
+			button.cursorLeft = new CallableDelegate(delegate(object sender) {
 				this.uiView.HoverCameraPresetButton(null);
 				this.hoveredButton = null;
-			};
+			});
 		}
 	}
 	
 	public virtual void AddActionsToClickableAreas() {
 		HoverToDelegate[] actualClickableAreas = this.speciesListView.clickableAreas.ToBuiltin(typeof(HoverToDelegate)) as HoverToDelegate[];
-		if (actualClickableAreas.Length > 0) actualClickableAreas[0].cursorEntered = delegate(object sender) {
+		if (actualClickableAreas.Length > 0) actualClickableAreas[0].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 0;
 			this.speciesListView.HighlightClickableArea(0);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		};
-		if (actualClickableAreas.Length > 1) actualClickableAreas[1].cursorEntered = delegate(object sender) {
+		});
+		if (actualClickableAreas.Length > 1) actualClickableAreas[1].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 1;
 			this.speciesListView.HighlightClickableArea(1);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		};
-		if (actualClickableAreas.Length > 2) actualClickableAreas[2].cursorEntered = delegate(object sender) {
+		});
+		if (actualClickableAreas.Length > 2) actualClickableAreas[2].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 2;
 			this.speciesListView.HighlightClickableArea(2);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		};
-		if (actualClickableAreas.Length > 3) actualClickableAreas[3].cursorEntered = delegate(object sender) {
+		});
+		if (actualClickableAreas.Length > 3) actualClickableAreas[3].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 3;
 			this.speciesListView.HighlightClickableArea(3);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		};
-		if (actualClickableAreas.Length > 4) actualClickableAreas[4].cursorEntered = delegate(object sender) {
+		});
+		if (actualClickableAreas.Length > 4) actualClickableAreas[4].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 4;
 			this.speciesListView.HighlightClickableArea(4);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		};
-		if (actualClickableAreas.Length > 5) actualClickableAreas[5].cursorEntered = delegate(object sender) {
+		});
+		if (actualClickableAreas.Length > 5) actualClickableAreas[5].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.indexOfHoveredSpecies = 5;
 			this.speciesListView.HighlightClickableArea(5);
 			AddActionsToSpeciesOptionButtons();
 			this.cursorNoLongerDetectedAboveClickableArea = false;
-		}; //the limit we want to show atm without scrolling
-		foreach (HoverToDelegate clickableArea in actualClickableAreas) clickableArea.cursorLeft = delegate(object sender) {
+		}); //the limit we want to show atm without scrolling
+		foreach (HoverToDelegate clickableArea in actualClickableAreas) clickableArea.cursorLeft = new CallableDelegate(delegate(object sender) {
 			this.cursorNoLongerDetectedAboveClickableArea = true; //only test if the cursor was really gone at the end of the per frame logic block
-		};
+		});
 	}
 	
 	public virtual string[] GetAvailableBodyPartShapeNamesForHoveredSpecies() {
@@ -1904,54 +1904,54 @@ public class WorldController : MonoBehaviour {
 		if (this.speciesListView.currentSpeciesOptionButtons.Length > 0) {
 			foreach (HoverToDelegate button in this.speciesListView.currentSpeciesOptionButtons) {
 				if (button == null) continue;
-				button.cursorEntered = delegate(object sender) {
+				button.cursorEntered = new CallableDelegate(delegate(object sender) {
 					this.hoveredButton = sender as HoverToDelegate;
 					UITools.AddMoreOpaqueHoverEffectToImage(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);
-				};
-				button.cursorLeft = delegate(object sender) {
+				});
+				button.cursorLeft = new CallableDelegate(delegate(object sender) {
 					UITools.RemoveMoreOpaqueHoverEffectToImage(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);
 					this.hoveredButton = null;
-				};
+				});
 			}
 		}
 	}
 	
 	public virtual void AddActionsToDataPoints() {
-		if (this.demographicsGraphView.dataPointObjects.Length > 0) this.demographicsGraphView.dataPointObjects[0].cursorEntered = delegate(object sender) {
+		if (this.demographicsGraphView.dataPointObjects.Length > 0) this.demographicsGraphView.dataPointObjects[0].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(0);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 1) this.demographicsGraphView.dataPointObjects[1].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 1) this.demographicsGraphView.dataPointObjects[1].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(1);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 2) this.demographicsGraphView.dataPointObjects[2].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 2) this.demographicsGraphView.dataPointObjects[2].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(2);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 3) this.demographicsGraphView.dataPointObjects[3].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 3) this.demographicsGraphView.dataPointObjects[3].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(3);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 4) this.demographicsGraphView.dataPointObjects[4].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 4) this.demographicsGraphView.dataPointObjects[4].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(4);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 5) this.demographicsGraphView.dataPointObjects[5].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 5) this.demographicsGraphView.dataPointObjects[5].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(5);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 6) this.demographicsGraphView.dataPointObjects[6].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 6) this.demographicsGraphView.dataPointObjects[6].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(6);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 7) this.demographicsGraphView.dataPointObjects[7].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 7) this.demographicsGraphView.dataPointObjects[7].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(7);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 8) this.demographicsGraphView.dataPointObjects[8].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 8) this.demographicsGraphView.dataPointObjects[8].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(8);
-		};
-		if (this.demographicsGraphView.dataPointObjects.Length > 9) this.demographicsGraphView.dataPointObjects[9].cursorEntered = delegate(object sender) {
+		});
+		if (this.demographicsGraphView.dataPointObjects.Length > 9) this.demographicsGraphView.dataPointObjects[9].cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.demographicsGraphView.DrawValueBalloonAtDataPointWithIndex(9);
-		}; //the limit of data point we have designed for
-		foreach (HoverToDelegate dataPoint in this.demographicsGraphView.dataPointObjects) dataPoint.cursorLeft = delegate(object sender) { };
+		}); //the limit of data point we have designed for
+		foreach (HoverToDelegate dataPoint in this.demographicsGraphView.dataPointObjects) dataPoint.cursorLeft = new CallableDelegate(delegate(object sender) { });
 	}
 	
 	public virtual void PreviousDemographicsScope() {
@@ -1993,18 +1993,18 @@ public class WorldController : MonoBehaviour {
 					new string[]{milestoneDefinition.objectives[0].GetFullTextualDescription(), ObjectiveDefinition.UnlockTypeToStringDescription(milestoneDefinition.unlocks[0], false)}
 				);
 				
-				this.alertViewController.newMileStoneAlert.okayButtonExtraSection.cursorEntered = delegate(object sender) {
+				this.alertViewController.newMileStoneAlert.okayButtonExtraSection.cursorEntered = new CallableDelegate(delegate(object sender) {
 					this.hoveredButton = this.alertViewController.newMileStoneAlert.okayButtonExtraSection;
 					UITools.AddDarkHoverEffect(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);
-				};
-				this.alertViewController.newMileStoneAlert.okayButtonExtraSection.cursorLeft = delegate(object sender) {
+				});
+				this.alertViewController.newMileStoneAlert.okayButtonExtraSection.cursorLeft = new CallableDelegate(delegate(object sender) {
 					UITools.RemoveDarkHoverEffect(
 						this.hoveredButton.gameObject.GetComponent<Image>()
 					);
 					this.hoveredButton = null;
-				};
+				});
 				
 				Pause();
 			}
@@ -2017,16 +2017,16 @@ public class WorldController : MonoBehaviour {
 		HoverToDelegate component = null;
 		foreach (GameObject addedGameObject in gameObjectsNewlyGenerated) {
 			component = addedGameObject.GetComponent<HoverToDelegate>();
-			component.cursorEntered = delegate(object sender) {
+			component.cursorEntered = new CallableDelegate(delegate(object sender) {
 				if (!this.highlightingDisabled && this.plantCarryingAround == null && this.animalCarryingAround == null) {
 					HighlightingSystem.Highlighter h = ((HoverToDelegate) sender).gameObject.GetComponent<HighlightingSystem.Highlighter>();
 					if (h == null) h = ((HoverToDelegate) sender).gameObject.AddComponent<HighlightingSystem.Highlighter>();
 					h.ConstantOn(new Color(1, 1, 1, 1), 0.2f);
 				}
-			};
-			component.cursorLeft = delegate(object sender) {
+			});
+			component.cursorLeft = new CallableDelegate(delegate(object sender) {
 				if (this.plantCarryingAround == null && this.animalCarryingAround == null) Destroy(((HoverToDelegate) sender).gameObject.GetComponent<HighlightingSystem.Highlighter>());
-			};
+			});
 		}
 	}
 
@@ -2111,12 +2111,12 @@ public class WorldController : MonoBehaviour {
 	public virtual void SetHoveredOptionsForDropDownView(DropDownView dropDownView) {
 		dropDownView.Start(); //make sure all the values are loaded
 		foreach (HoverToDelegate itemObject in dropDownView.items) {
-			itemObject.cursorEntered = delegate(object sender) {
+			itemObject.cursorEntered = new CallableDelegate(delegate(object sender) {
 				dropDownView.SetHoveredOption(sender as HoverToDelegate);
-			};
-			itemObject.cursorLeft = delegate(object sender) {
+			});
+			itemObject.cursorLeft = new CallableDelegate(delegate(object sender) {
 				dropDownView.SetHoveredOption(null);
-			};
+			});
 		}
 	}
 	
@@ -2228,18 +2228,18 @@ public class WorldController : MonoBehaviour {
 	
 	public virtual void ShowNotification(AbstractNotification notification) {
 		this.uiView.ShowNotification(notification);
-		this.uiView.currentNotificationButton.cursorEntered = delegate(object sender) {
+		this.uiView.currentNotificationButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 			this.hoveredButton = sender as HoverToDelegate;
 			Text text = this.hoveredButton.gameObject.GetComponent<Text>();
 			if (text != null) UITools.AddDarkHoverEffectToText(text);
-		};
-		this.uiView.currentNotificationButton.cursorLeft = delegate(object sender) {
+		});
+		this.uiView.currentNotificationButton.cursorLeft = new CallableDelegate(delegate(object sender) {
 			Text text = this.hoveredButton.gameObject.GetComponent<Text>();
 			if (text != null) UITools.RemoveDarkHoverEffectToText(
 				this.hoveredButton.gameObject.GetComponent<Text>()
 			);
 			this.hoveredButton = null;
-		};
+		});
 	}
 
 	public virtual void ToggleRandomMutations() {

@@ -28,7 +28,7 @@ public class ObjectiveListViewTests : TestCollectionObject
         };
     }
 
-    public override bool ShowMileStonesGivesObjectsOnTheCorrectPositionsWithTheCorrectOpacities () {
+    public virtual bool ShowMileStonesGivesObjectsOnTheCorrectPositionsWithTheCorrectOpacities () {
         ObjectiveDefinition objective = new ObjectiveDefinition ();
         objective.currentlyMet = true;
         MilestoneDefinition passedMainObjective = new MilestoneDefinition ();
@@ -89,7 +89,7 @@ public class ObjectiveListViewTests : TestCollectionObject
         return (Complete(System.Reflection.MethodBase.GetCurrentMethod()));
     }
 
-    public override bool ShowMainObjectiveShowsTheRightThingsOnTheRightLocations () {
+    public virtual bool ShowMainObjectiveShowsTheRightThingsOnTheRightLocations () {
         GameObject test = new GameObject ("ObjectiveListView");
         ObjectiveListView objectiveListView = (ObjectiveListView)test.AddComponent (typeof(ObjectiveListView));
         objectiveListView.objectivePassedPrefab = objectivePassedPrefab;
@@ -121,7 +121,7 @@ public class ObjectiveListViewTests : TestCollectionObject
         return(Complete(System.Reflection.MethodBase.GetCurrentMethod()));
     }
 
-    public override bool TheSliderIsOnlyActiveWhenNeeded () {
+    public virtual bool TheSliderIsOnlyActiveWhenNeeded () {
         GameObject test = new GameObject ("ObjectiveListView");
         ObjectiveListView objectiveListView = (ObjectiveListView)test.AddComponent (typeof(ObjectiveListView));
         objectiveListView.slider = (Slider)new GameObject ("Slider").AddComponent (typeof(Slider));

@@ -61,7 +61,7 @@ public class WorldViewTests : TestCollectionObject
 			new TestCallable(PositionBasedOnTravelIsCorrectlyCalculated)}; 
 	} 
 
-	public override PlantDefinition CreateSimplePlantDefinition()
+	public virtual PlantDefinition CreateSimplePlantDefinition()
 	{
 		LeafDefinition simpleLeaf = new LeafDefinition(0, "basicLeaf");
 		OvuleDefinition simpleOvule = new OvuleDefinition("basicOvule");
@@ -82,7 +82,7 @@ public class WorldViewTests : TestCollectionObject
 		return plantDefinition;
 	}
 	
-	public override TimeLine CreateTimeLineWithThreePlants()
+	public virtual TimeLine CreateTimeLineWithThreePlants()
 	{
 		PlantDefinition plantDefinition = CreateSimplePlantDefinition();
 		LivingPlant livingPlant0 = new LivingPlant(plantDefinition, 0, 0.5f, 1, 1, 1, false);
@@ -104,7 +104,7 @@ public class WorldViewTests : TestCollectionObject
 		return timeLine;
 	}
 	
-	public override TimeLine CreateTimeLineWithThreePlantsCloseToEachOther()
+	public virtual TimeLine CreateTimeLineWithThreePlantsCloseToEachOther()
 	{
 		PlantDefinition plantDefinition0 = CreateSimplePlantDefinition();
 		LivingPlant livingPlant0 = new LivingPlant((PlantDefinition)plantDefinition0.Clone(), 0, 0.5f, 1, 1, 1, false);
@@ -123,7 +123,7 @@ public class WorldViewTests : TestCollectionObject
 		return timeLine;
 	}
 	
-	public override LivingAnimal CreateAnimal()
+	public virtual LivingAnimal CreateAnimal()
 	{
 		
 		AnimalDefinition animalDefinition = new AnimalDefinition();
@@ -138,7 +138,7 @@ public class WorldViewTests : TestCollectionObject
 		return livingAnimal;
 	}
 	
-	public override WorldView CreateBasicWorldView()
+	public virtual WorldView CreateBasicWorldView()
 	{
 		assetBundleController = new AssetBundleController();
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
@@ -154,7 +154,7 @@ public class WorldViewTests : TestCollectionObject
 		return worldView;
 	}
 	
-	public override bool LocationIsSuccesfullyCalculatedFromCellIndex()
+	public virtual bool LocationIsSuccesfullyCalculatedFromCellIndex()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.areaLowerLeftCorners = new Vector3[] { new Vector3(0, 0, 0), new Vector3(100, 100, 100), new Vector3(10, 20, 30) };
@@ -171,7 +171,7 @@ public class WorldViewTests : TestCollectionObject
 	
 	
 	
-	public override bool ShowingAStateAddsTheCorrectNumberOfGameObjects()
+	public virtual bool ShowingAStateAddsTheCorrectNumberOfGameObjects()
 	{
 		// Showing a state means going from a state (TimeLine.State) object to a world state (GameObject).
 		
@@ -201,7 +201,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ShowStateReusesObjects()
+	public virtual bool ShowStateReusesObjects()
 	{
 		// Showing a state means going from a state (TimeLine.State) object to a world state (GameObject).
 		// To avoid having to instantiate a new GameObject (a time-consuming job), GameObjects can be reused if they are the same.
@@ -236,7 +236,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(gameObject0 == gameObject1 && gameObject1 != gameObject2, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool RotatingTheCameraLeadsToCorrectPosition()
+	public virtual bool RotatingTheCameraLeadsToCorrectPosition()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -266,7 +266,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool MovingTheCameraRelativelyLeadsToCorrectPosition()
+	public virtual bool MovingTheCameraRelativelyLeadsToCorrectPosition()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -295,7 +295,7 @@ public class WorldViewTests : TestCollectionObject
 	}
 	
 	
-	public override bool AfterZoomingTheCameraIsOnTheCorrectLocation()
+	public virtual bool AfterZoomingTheCameraIsOnTheCorrectLocation()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -316,7 +316,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PlantsAreAssignedToCorrectStylisticFogColorBand()
+	public virtual bool PlantsAreAssignedToCorrectStylisticFogColorBand()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlants();
 		
@@ -335,7 +335,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(worldView.plantViewsArea0[35].stylisticFogBand - 6 < 3 && worldView.plantViewsArea0[55].stylisticFogBand - 8 < 3 && worldView.plantViewsArea0[75].stylisticFogBand - 9 < 3 && worldView.plantViewsArea0[35].stylisticFogBand != worldView.plantViewsArea0[75].stylisticFogBand, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool IfTheFogBandIsTooHighAPlantGetsTheLastColor()
+	public virtual bool IfTheFogBandIsTooHighAPlantGetsTheLastColor()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlants();
 		
@@ -358,7 +358,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(renderer35.material.color == new Color(1, 0, 0) && renderer55.material.color == new Color(0, 1, 1) && renderer75.material.color == new Color(0, 1, 1), MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool CreatedPlantsHaveTheCorrectNames()
+	public virtual bool CreatedPlantsHaveTheCorrectNames()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlants();
 		
@@ -373,7 +373,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(worldView.plantViewsArea0[35].gameObject.name == "Organism35" && worldView.plantViewsArea0[55].gameObject.name == "Organism55" && worldView.plantViewsArea0[75].gameObject.name == "Organism75", MethodBase.GetCurrentMethod()); 
 	}
 	
-	public override bool UpdatingTheTimeSpeedChangesTheSpeedOfAllAnimations()
+	public virtual bool UpdatingTheTimeSpeedChangesTheSpeedOfAllAnimations()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlantsCloseToEachOther();
 		
@@ -418,7 +418,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(combinedAnimationSpeednormal - 0.6f < 0.1f && combinedAnimationSpeednormal - 0.6f > -0.1f && combinedAnimationSpeednormalAfterTryingToSetToFaster - 0.9f < 0.1f && combinedAnimationSpeednormalAfterTryingToSetToFaster - 0.6f > -0.1f && combinedAnimationSpeedPaused == 0, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PausingLowerTheSaturation()
+	public virtual bool PausingLowerTheSaturation()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -442,7 +442,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(saturationPausedSet == 0.4f && saturationNormalSet == 1 && saturationFasterSet == 1 && saturationPausedForceSet == 1, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ThereNeverAreMoreVisibleObjectsThanTheLimitInTheScene()
+	public virtual bool ThereNeverAreMoreVisibleObjectsThanTheLimitInTheScene()
 	{
 		UnityEngine.Random.seed = 1;
 
@@ -472,7 +472,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(visibleObjectAmount > 10 && visibleObjectAmount < 14, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PreparingAStateBuildsExactlyOneOrganismIfNeeded()
+	public virtual bool PreparingAStateBuildsExactlyOneOrganismIfNeeded()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlantsCloseToEachOther();
 		
@@ -500,7 +500,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(amount0 == 0 && amount1 == 1 && amount2 == 2 && amount3 == 3 && amount4 == 3, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool StartCarryingAroundPlantLeadsToAnExtraObject()
+	public virtual bool StartCarryingAroundPlantLeadsToAnExtraObject()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.groundPlane = groundPlane;
@@ -517,7 +517,7 @@ public class WorldViewTests : TestCollectionObject
 	}
 	
 	
-	public override bool PlaneCoordinatesToCellIndexLeadsToTheCorrectCellIndex()
+	public virtual bool PlaneCoordinatesToCellIndexLeadsToTheCorrectCellIndex()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.areaCenters = new Vector3[] { Vector3.zero };
@@ -544,7 +544,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PlaneCoordinatesToAreaIndexLeadsToTheCorrectAreaIndex()
+	public virtual bool PlaneCoordinatesToAreaIndexLeadsToTheCorrectAreaIndex()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.areaCenters = new Vector3[] { new Vector3(0, 0, 0), new Vector3(100, 100, 100), new Vector3(300, 300, 300) }; 
@@ -559,7 +559,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool SavingCarriedPlantLocationAddsAPredefinedLocation()
+	public virtual bool SavingCarriedPlantLocationAddsAPredefinedLocation()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.takeTerrainHeightIntoAccount = false;
@@ -598,7 +598,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool IfThereIsAPredefinedPositionForAPlantThatOneIsUsed()
+	public virtual bool IfThereIsAPredefinedPositionForAPlantThatOneIsUsed()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.Start();
@@ -619,7 +619,7 @@ public class WorldViewTests : TestCollectionObject
 	
 	
 	
-	public override bool FocusOnPlantWithIndexActivatesTheRightEffects()
+	public virtual bool FocusOnPlantWithIndexActivatesTheRightEffects()
 	{
 		DepthOfField depthOfField = (DepthOfField)worldCamera.GetComponent(typeof(DepthOfField));
 		bool depthOfFieldStatus0 = depthOfField.enabled;
@@ -641,7 +641,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(depthOfFieldStatus0 == false && depthOfFieldStatus1 == true, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool WhenFocusingOnAPlantTheCameraMovesToTheCorrectPosition()
+	public virtual bool WhenFocusingOnAPlantTheCameraMovesToTheCorrectPosition()
 	{
 		worldCamera.transform.position = Vector3.zero;
 		
@@ -668,7 +668,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool UpdateCenterPointsClosestToCameraReturnsTheCorrectCenterPoints()
+	public virtual bool UpdateCenterPointsClosestToCameraReturnsTheCorrectCenterPoints()
 	{
 		worldCamera.transform.position = Vector3.zero;
 		
@@ -690,9 +690,9 @@ public class WorldViewTests : TestCollectionObject
 		AssertSmallDistance(worldView.centerPointOfLeafClosestToCamera, new Vector3(14.1f, 1.6f, 15));
 		
 		PlantView plantView = worldView.plantViewInFocus;
-		plantView.randomRangeInt = delegate(int from, int to) { 
+		plantView.randomRangeInt = new CallableDelegate(delegate(int from, int to) { 
 			return 33;
-		};
+		});
 		plantView.RotateRandomly();
 		
 		worldView.UpdateCenterPointsClosestToCamera();
@@ -704,7 +704,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PlantCenterPointsAreCachedCorrectly()
+	public virtual bool PlantCenterPointsAreCachedCorrectly()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlants();
 		
@@ -731,7 +731,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(cachedAmount == 0 && stemCenterPoint == new Vector3(0, 22.5f, 0) && stemCenterPoint2 == new Vector3(0, 22.5f, 0), MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool IndexOfBodyPartClosestToCameraReturnsTheCorrectIndices()
+	public virtual bool IndexOfBodyPartClosestToCameraReturnsTheCorrectIndices()
 	{
 		TimeLine timeLine = CreateTimeLineWithThreePlants();
 		
@@ -754,7 +754,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool LocalCameraRotationLeadsToTheCorrectRotation()
+	public virtual bool LocalCameraRotationLeadsToTheCorrectRotation()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -793,7 +793,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool AddTerrainHeightToCoordinateAddsTheCorrectHeight()
+	public virtual bool AddTerrainHeightToCoordinateAddsTheCorrectHeight()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.terrainLayerIndex = 9;
@@ -806,7 +806,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(coordinate0 == new Vector3(100, 100, 100) && coordinate1 == Vector3.zero, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool GetHeightAboveTerrainAtPointReturnsTheCorrectHeight()
+	public virtual bool GetHeightAboveTerrainAtPointReturnsTheCorrectHeight()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.terrainLayerIndex = 9;
@@ -820,7 +820,7 @@ public class WorldViewTests : TestCollectionObject
 		return AssertAndComplete(height0 == 50 && height1 == -1, MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool DuringTheIntroAnimationTheCameraMakesTheCorrectTrajectory()
+	public virtual bool DuringTheIntroAnimationTheCameraMakesTheCorrectTrajectory()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -853,7 +853,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool DuringZoomingToThePlantTheCameraMakesTheCorrectTrajectory()
+	public virtual bool DuringZoomingToThePlantTheCameraMakesTheCorrectTrajectory()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -888,7 +888,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool TheSceneFileInfluencesWhereTheCameraAndTheAreasWillBe()
+	public virtual bool TheSceneFileInfluencesWhereTheCameraAndTheAreasWillBe()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -909,7 +909,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool MoveTheCameraSoPositionAIsSeenAtPositionBMovesTheCameraCorrectly()
+	public virtual bool MoveTheCameraSoPositionAIsSeenAtPositionBMovesTheCameraCorrectly()
 	{
 		worldCamera.transform.position = new Vector3(100, 100, 100);
 		
@@ -931,7 +931,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool WhenMovingVerticallyTheCameraCannotGoIntoTheTerrain()
+	public virtual bool WhenMovingVerticallyTheCameraCannotGoIntoTheTerrain()
 	{
 		worldCamera.transform.position = new Vector3(100, 130, 100);
 		
@@ -956,7 +956,7 @@ public class WorldViewTests : TestCollectionObject
 	}
 	
 	
-	public override bool GetPresetClosestToCameraReturnsTheCorrectIndex()
+	public virtual bool GetPresetClosestToCameraReturnsTheCorrectIndex()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		worldView.worldCamera = worldCamera;
@@ -975,7 +975,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool ACarriedOrganismDoesNotGetStuckWhenYouDropAnother()
+	public virtual bool ACarriedOrganismDoesNotGetStuckWhenYouDropAnother()
 	{
 		WorldView worldView = CreateBasicWorldView();
 		
@@ -998,7 +998,7 @@ public class WorldViewTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 	
-	public override bool PositionBasedOnTravelIsCorrectlyCalculated()
+	public virtual bool PositionBasedOnTravelIsCorrectlyCalculated()
 	{
 		Travel travel = new Travel(CreateAnimal(), 15, 16);
 		travel.progress = 0.6f;

@@ -15,7 +15,7 @@ public class PlantViewTests : TestCollectionObject
 
     public override Boo.Lang.ICallable[] GetTests()
     {
-        return new Boo.Lang.ICallable[] { new CompilerGenerated.an(this.AGameObjectIsReusedWhenGiven), new CompilerGenerated.an(this.GetMaterialForChildWithNameReturnsTheCorrectMaterial), new CompilerGenerated.an(this.PlantIsAnimatedAtCreation), new CompilerGenerated.an(this.SettingWindAnimationSpeedLeadsToCorrectAnimationSpeed), new CompilerGenerated.an(this.SettingTheWindAnimationAlsoSetsItsCycleOffset), new CompilerGenerated.an(this.PlantsReturnToTheirOriginalColorAfterAbstractMode), new CompilerGenerated.an(this.AppearanceIsCorrectlyUpdatedForAge), new CompilerGenerated.an(this.FruitsStayBelowAnimatedOvules), new CompilerGenerated.an(this.SetBackBaseColorDoesNotCrash) };
+        return new Boo.Lang.ICallable[] { new TestCallable(this.AGameObjectIsReusedWhenGiven), new TestCallable(this.GetMaterialForChildWithNameReturnsTheCorrectMaterial), new TestCallable(this.PlantIsAnimatedAtCreation), new TestCallable(this.SettingWindAnimationSpeedLeadsToCorrectAnimationSpeed), new TestCallable(this.SettingTheWindAnimationAlsoSetsItsCycleOffset), new TestCallable(this.PlantsReturnToTheirOriginalColorAfterAbstractMode), new TestCallable(this.AppearanceIsCorrectlyUpdatedForAge), new TestCallable(this.FruitsStayBelowAnimatedOvules), new TestCallable(this.SetBackBaseColorDoesNotCrash) };
     }
 
     public virtual PlantDefinition CreateSimplePlantDefinition()
@@ -175,7 +175,7 @@ public class PlantViewTests : TestCollectionObject
         PlantView view = new PlantView(1);
         view.organismObjectFileImporter = this.CreateImporter();
         view.Start(plant, Vector3.zero, 2, 1);
-        view.randomRangeFloat = (CompilerGenerated.bf)((float from, float to) => { return 0.3f; });
+        view.randomRangeFloat = new CallableDelegate((float from, float to) => { return 0.3f; });
         Animator animator = view.gameObject.GetComponent<Animator>();
         view.SetWindAnimationSpeedAndCycleOffset(animator, 0.4f);
         this.assetBundleController.CloseAllBundles();

@@ -116,7 +116,7 @@ public class DetailExplanationView  {
 		lPos.x += (horizontalLineLength + 0.5f * labelSize.x) * cfdX;
 		lPos.y += labelSize.y * 0.25f;
 		
-		if (detailExplanationType == DetailExplanationType.DoubleBar) {
+		if (detailExplanationType == DetailExplanationType.DoubleBar || detailExplanationType == DetailExplanationType.Health) {
 			visualizationBackground = (GameObject) GameObject.Instantiate (longBackgroundPrefab, lPos - new Vector3(0, 20, 0), Quaternion.identity);
 		} else {
 			visualizationBackground = (GameObject) GameObject.Instantiate (backgroundPrefab, lPos, Quaternion.identity);
@@ -152,8 +152,10 @@ public class DetailExplanationView  {
 
 		switch (detailExplanationType) {
 		case DetailExplanationType.Bar:
+		case DetailExplanationType.Hunger:
 			break;
 		case DetailExplanationType.DoubleBar:
+		case DetailExplanationType.Health:
 			break;
 		default :
 			visualizationRectTransform.position = new Vector3 (visualizationRectTransform.position.x - labelSize.x * 0.5f, visualizationRectTransform.position.y , visualizationRectTransform.position.z);
@@ -179,6 +181,7 @@ public class DetailExplanationView  {
 			energyViewComponent.UpdateView();
 			break;
 		case DetailExplanationType.Amount :
+		case DetailExplanationType.Leaf :
 			
 			var amountVisualisationComponent = (AmountVisualizationView) visualization.AddComponent(typeof(AmountVisualizationView));
 			
@@ -192,9 +195,11 @@ public class DetailExplanationView  {
 			amountVisualisationComponent.UpdateView();
 			break;
 		case DetailExplanationType.Bar :
+		case DetailExplanationType.Hunger :
 			DrawBar(visualization, amount, maximumAmount, barForeGroundColor);
 			break;
 		case DetailExplanationType.DoubleBar :
+		case DetailExplanationType.Health :
 			DrawBar(visualization, amount, maximumAmount, barForeGroundColor);
 			
 			var secondLPosByDoubleBar = horLPos;

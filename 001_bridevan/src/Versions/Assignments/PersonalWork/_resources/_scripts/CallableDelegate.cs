@@ -17,6 +17,24 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object> body) : this(args => body()) {
     }
 
+    public CallableDelegate(Action<object> body) : this(args => { body(args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Action<string> body) : this(args => { body((string)args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Action<UnityEngine.Vector3> body) : this(args => { body((UnityEngine.Vector3)args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Func<float, float, float> body) : this(args => body(Convert.ToSingle(args[0]), Convert.ToSingle(args[1]))) {
+    }
+
+    public CallableDelegate(Func<int, int, int> body) : this(args => body(Convert.ToInt32(args[0]), Convert.ToInt32(args[1]))) {
+    }
+
+    public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
+    }
+
     public object Call(object[] args) {
         return body(args);
     }
