@@ -1,11 +1,24 @@
 // Stand-in for UnityEngine.BoxCollider (Unity engine, not available here): a box given by centre and size in the
-// object's local space.
+// object's local space. As in Unity, a box whose centre and size were never set fits its object's mesh
+// (MeshFilter's or SkinnedMeshRenderer's, in local space); without one it is a unit cube.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class BoxCollider : Collider {
-		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
+		Vector3 boxCenter = Vector3.zero, boxSize = Vector3.one;
+		bool sized;
+
+		public Vector3 center { get { Fit(); return boxCenter; } set { Fit(); boxCenter = value; } }
+		public Vector3 size { get { Fit(); return boxSize; } set { Fit(); boxSize = value; } }
+
+		void Fit() {
+			if (sized) return;
+			Mesh mesh = GetComponent<MeshFilter>()?.sharedMesh ?? GetComponent<SkinnedMeshRenderer>()?.sharedMesh;
+			if (mesh == null) return;
+			sized = true;
+			boxCenter = mesh.bounds.center;
+			boxSize = mesh.bounds.size;
+		}
 
 		// Each face: its outward axis and two axes u, v with Cross(u, v) = the outward axis.
 		static readonly Vector3[][] faces = {
@@ -16,7 +29,7 @@ namespace UnityEngine {
 
 		internal override void CollectWorldTriangles(List<Vector3> corners) {
 			Matrix4x4 toWorld = transform.localToWorldMatrix;
-			Vector3 h = size * 0.5f;
+			Vector3 h = size * 0.5f, center = this.center;
 			foreach (Vector3[] f in faces) {
 				Vector3 n = Vector3.Scale(f[0], h), u = Vector3.Scale(f[1], h), v = Vector3.Scale(f[2], h);
 				Vector3 p0 = toWorld.MultiplyPoint3x4(center + n - u - v), p1 = toWorld.MultiplyPoint3x4(center + n + u - v);
