@@ -3,12 +3,13 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public abstract class Collider : Component {
+	public partial class Collider : Component {
 		public bool enabled = true;
 		public bool isTrigger;
 
-		// The collider's faces in world space, three corners a triangle, wound so that Cross(b - a, c - a) points out.
-		internal abstract void CollectWorldTriangles(List<Vector3> corners);
+		// The collider's faces in world space, three corners a triangle, wound so that Cross(b - a, c - a) points out
+		// (none for a plain Collider, which the Player's fixtures use as a mere hover target).
+		internal virtual void CollectWorldTriangles(List<Vector3> corners) { }
 
 		public Bounds bounds {
 			get {

@@ -17,9 +17,6 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object> body) : this(args => body()) {
     }
 
-    public CallableDelegate(Action<object> body) : this(args => { body(args[0]); return null; }) {
-    }
-
     public CallableDelegate(Action<string> body) : this(args => { body((string)args[0]); return null; }) {
     }
 
@@ -33,6 +30,9 @@ public class CallableDelegate : ICallable {
     }
 
     public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
     }
 
     public object Call(object[] args) {
