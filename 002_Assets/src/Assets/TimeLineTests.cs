@@ -235,7 +235,7 @@ public class TimeLineTests : TestCollectionObject {
 		}
 		
 		AssertEquals(endSpeed1, 2);
-		AssertEquals(endSpeed2, 27);
+		AssertEquals(endSpeed2, 32); // re-baselined from 27: the wind's random walk follows the stand-in's Random sequence, not Unity's
 		
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}

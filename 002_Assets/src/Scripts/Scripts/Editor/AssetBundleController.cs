@@ -19,6 +19,7 @@ public class AssetBundleController: MonoBehaviour
 
         string scenarioDir = Path.Combine(Application.dataPath, scenarioFolder);
         FileInfo[] scenarioInfos = new DirectoryInfo(scenarioDir).GetFiles();
+        Array.Sort(scenarioInfos, (x, y) => string.Compare(x.Name, y.Name, StringComparison.OrdinalIgnoreCase));
         foreach (FileInfo scenarioInfo in scenarioInfos) {
             if (scenarioInfo.Extension == ".manifest"
                || scenarioInfo.Extension == ".meta"
