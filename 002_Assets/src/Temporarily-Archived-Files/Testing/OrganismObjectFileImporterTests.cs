@@ -11,7 +11,7 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
     
     override public ICallable[] GetTests() { return new ICallable[] { new TestCallable(AllMeshChangesFromAJSONFileAreImportedAndHaveTheSpecifiedInfo), new TestCallable(ImportingTheIndexOfTheFaceToAttachLeadsToTheCorrectIndex), new TestCallable(ImportingACachedMeshLeadsToTheCorrectMesh), new TestCallable(ImportingACachedIndexOfFaceToAttachLeadsToTheCorrectIndex), new TestCallable(LeafStatsAreImportedCorrectly), new TestCallable(ParentsOfShapesAreCorrectlyImported) }; } 
 
-	override public PlantDefinition CreatePlantDefinitionWithThreeBranchParts() {
+	virtual public PlantDefinition CreatePlantDefinitionWithThreeBranchParts() {
 		var firstBranchPart = new BranchPartDefinition(15, new Vector2(0, 0), .8f);
 		var secondBranchPart = new BranchPartDefinition(15, new Vector2(0, 0), .7f);
 		var thirdBranchPart = new BranchPartDefinition(15, new Vector2(0, 0), .7f);
@@ -20,7 +20,7 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
 		return plantDefinition;
 	}
 
-	override public OrganismObjectFileImporter CreateImporterWithImportedFiles() {
+	virtual public OrganismObjectFileImporter CreateImporterWithImportedFiles() {
 		assetBundleController = new AssetBundleController();
 		assetBundleController.Start();
 		var importer = new OrganismObjectFileImporter();
@@ -29,7 +29,7 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
 		return importer;
 	}
 
-	override public bool AllMeshChangesFromAJSONFileAreImportedAndHaveTheSpecifiedInfo() {
+	virtual public bool AllMeshChangesFromAJSONFileAreImportedAndHaveTheSpecifiedInfo() {
 		var meshFileReader = new JSONMeshDataImporter();
 		var meshChanges = meshFileReader.ImportMeshChangesForShapeParameter("Resources/TestBodyParts/folder1/Test/test.json", "width");
 		return AssertAndComplete(meshChanges[0].changeVector == new Vector3(0, -10, 0) && 
@@ -40,13 +40,13 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
 								meshChanges[1].changeType == MeshChangeType.Move, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ImportingTheIndexOfTheFaceToAttachLeadsToTheCorrectIndex() {
+	virtual public bool ImportingTheIndexOfTheFaceToAttachLeadsToTheCorrectIndex() {
 		var meshFileReader = new JSONMeshDataImporter();
 		var indexOfFace = meshFileReader.ImportIndexOfFaceToAttachForBodyPartShape("Resources/TestBodyParts/folder1/Test/test.json");
 		return AssertAndComplete(indexOfFace == 123, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ImportingACachedMeshLeadsToTheCorrectMesh() {
+	virtual public bool ImportingACachedMeshLeadsToTheCorrectMesh() {
 		var importer = CreateImporterWithImportedFiles();
 		var mesh = importer.GetMeshFromObjFileWithTitle("basicLeaf");
 		AssertEquals(mesh.vertices.Length, 20);
@@ -55,14 +55,14 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ImportingACachedIndexOfFaceToAttachLeadsToTheCorrectIndex() {
+	virtual public bool ImportingACachedIndexOfFaceToAttachLeadsToTheCorrectIndex() {
 		var importer = CreateImporterWithImportedFiles();
 		AssertEquals(importer.ImportIndexOfFaceToAttachForBodyPartShape("basicLeaf"), 3);
 		assetBundleController.CloseAllBundles();
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ImportingCachedMeshChangesLeadToTheCorrectMeshChanges() {
+	virtual public bool ImportingCachedMeshChangesLeadToTheCorrectMeshChanges() {
 		var importer = CreateImporterWithImportedFiles();
 		var meshChanges = importer.ImportMeshChangesForShapeParameter("basicLeaf", "width");
 		assetBundleController.CloseAllBundles();
@@ -74,21 +74,21 @@ public class OrganismObjectFileImporterTests : TestCollectionObject
 								meshChanges[1].changeType == MeshChangeType.Move, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool LeafStatsAreImportedCorrectly() {
+	virtual public bool LeafStatsAreImportedCorrectly() {
 		var importer = CreateImporterWithImportedFiles();
 		assetBundleController.CloseAllBundles();
 		return AssertAndComplete(importer.ImportStatisticForBodyPartShape("basicLeaf", "sunLightCaught") == 2 &&
 								 importer.ImportStatisticForBodyPartShape("basicLeaf", "maximumTemperature") == 10, MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ParentsOfShapesAreCorrectlyImported() {
+	virtual public bool ParentsOfShapesAreCorrectlyImported() {
 		var importer = CreateImporterWithImportedFiles();
 		assetBundleController.CloseAllBundles();
 		return AssertAndComplete(importer.ImportParentName("basicLeaf") == "testy-test" && importer.ImportParentName("primitive") == string.Empty, 
 								MethodBase.GetCurrentMethod());
 	}
 
-	override public bool ImportsAreDoneFromTheCorrectDirectory() {
+	virtual public bool ImportsAreDoneFromTheCorrectDirectory() {
 		var importer = CreateImporterWithImportedFiles();
 		var filesImported = importer.sunLightCaughtForBodyPartShape.Keys.Count;
 		importer = new OrganismObjectFileImporter();
