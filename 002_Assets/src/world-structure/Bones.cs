@@ -10,7 +10,7 @@ public class Bones : MonoBehaviour
 	public Bones()
 	{
 	}
-	public override void Start ()
+	public virtual void Start ()
 	{
 		this.gameObject.AddComponent(typeof(Animation));
 		this.gameObject.AddComponent(typeof(SkinnedMeshRenderer));
@@ -86,7 +86,7 @@ public class Bones : MonoBehaviour
 		animation.AddClip(clip, "test");
 		animation.Play("test");
 	}
-	public override void Main ()
+	public virtual void Main ()
 	{
 	}
 }

@@ -22,7 +22,7 @@ public class AnimationSpecializerTests : TestCollectionObject {
 		};
 	}
 
-	public override Transform CreateArmature () {
+	public virtual Transform CreateArmature () {
 		var go = new GameObject("AnimationAnimal").transform;
 		var rootBone = new GameObject("RootBone:0:N:0").transform;
 		var child0 = new GameObject("ChildBone:0:L:0").transform;
@@ -39,7 +39,7 @@ public class AnimationSpecializerTests : TestCollectionObject {
 		return rootBone;
     }
 	
-	public override bool AnimationCurvesAreCorrectlyCreated () {
+	public virtual bool AnimationCurvesAreCorrectlyCreated () {
 		var armature = CreateArmature();
 		var boneQuery = "RootBone:0:N:0/ChildBone:0:L:0";
 		var positions = new Hashtable();
@@ -80,7 +80,7 @@ public class AnimationSpecializerTests : TestCollectionObject {
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool BoneQueriesReturnTheCorrectBones () {
+	public virtual bool BoneQueriesReturnTheCorrectBones () {
 		var armature = CreateArmature();
 		var travers = new ArmatureTraverser(armature);
 		

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class ExportArmatureToJSONTests: TestCollectionObject
 {
-    public virtual Boo.Lang.ICallable[] GetTests() { return new Boo.Lang.ICallable[]{ new TestCallable(ArmatureIsCorrectlyExported) }; }
+    public override Boo.Lang.ICallable[] GetTests() { return new Boo.Lang.ICallable[]{ new TestCallable(ArmatureIsCorrectlyExported) }; }
 
     public virtual GameObject CreateArmature()
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 [System.Serializable]
 public class ExportBoneWeightsToJSONTests: TestCollectionObject
 {
-    public virtual Boo.Lang.ICallable[] GetTests() { return new Boo.Lang.ICallable[]{ new TestCallable(BoneWeightsAreCorrectlyExported) }; }
+    public override Boo.Lang.ICallable[] GetTests() { return new Boo.Lang.ICallable[]{ new TestCallable(BoneWeightsAreCorrectlyExported) }; }
 
     public virtual AnimalDefinition CreateAnimal() {
         AnimalDefinition animal = new AnimalDefinition();
