@@ -8,6 +8,9 @@ public class CallableDelegate : ICallable {
         this.body = body;
     }
 
+    public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
+    }
+
     public CallableDelegate(Action body) : this(args => { body(); return null; }) {
     }
 
@@ -15,9 +18,6 @@ public class CallableDelegate : ICallable {
     }
 
     public CallableDelegate(Func<object> body) : this(args => body()) {
-    }
-
-    public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
     }
 
     public CallableDelegate(Action<string> body) : this(args => { body((string)args[0]); return null; }) {
