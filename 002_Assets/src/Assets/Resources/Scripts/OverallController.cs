@@ -358,17 +358,17 @@ public class OverallController : MonoBehaviour
 	
 	public virtual void InjectFunctionsIntoMainMenuController()
 	{
-		mainMenuController.startScenarioCallBack = delegate( int scenarioIndex ) {
+		mainMenuController.startScenarioCallBack = new CallableDelegate(delegate( int scenarioIndex ) {
 			currentScenarioIndex = scenarioIndex;
 			loadSceneNextFrame = true;
 			loadSaveGame = false;
 			
 			Ping( PingType.StartScenario, scenarioIndex+string.Empty ); //the player started a scenario (scenario id)
-		};
-		mainMenuController.loadSaveGameCallBack = delegate{
+		});
+		mainMenuController.loadSaveGameCallBack = new CallableDelegate(delegate(){
 			loadSceneNextFrame = true;
 			loadSaveGame = true;
-		};
+		});
 
 		mainMenuController.scenarioBundles = assetBundleController.scenarioBundles;
 		mainMenuController.uiView.scenarioBundles = assetBundleController.scenarioBundles;
@@ -435,35 +435,35 @@ public class OverallController : MonoBehaviour
 	
 	public virtual void InjectFunctionIntoWorldController()
 	{
-		worldController.toggleSpeciesListViewCallBack = delegate( bool active ) {
+		worldController.toggleSpeciesListViewCallBack = new CallableDelegate(delegate( bool active ) {
 			if(active)
 				Ping( PingType.ToggleSpeciesListView, "true" ); //the player opened the species list view
 			else
 				Ping( PingType.ToggleSpeciesListView, "false" ); //the player closed the species list view
-		};
+		});
 		
-		worldController.toggleObjectiveListViewCallBack = delegate( bool active ) {
+		worldController.toggleObjectiveListViewCallBack = new CallableDelegate(delegate( bool active ) {
 			if(active)
 				Ping( PingType.ToggleObjectiveListView, "true" ); //the player opened the species list view
 			else
 				Ping( PingType.ToggleObjectiveListView, "false" ); //the player closed the species list view
-		};
-		worldController.investigateSpeciesCallBack = delegate{
+		});
+		worldController.investigateSpeciesCallBack = new CallableDelegate(delegate(){
 		Ping( PingType.InvestigateSpecies  ); //the player entered the 'investigate mode'
-		};
-		worldController.stopInvestigatingSpecies = delegate{
+		});
+		worldController.stopInvestigatingSpecies = new CallableDelegate(delegate(){
 		Ping( PingType.StopInvestigatingSpecies  ); //the player exit the 'investigate mode'
-		};
-		worldController.exterminateSpeciesCallBack = delegate{
+		});
+		worldController.exterminateSpeciesCallBack = new CallableDelegate(delegate(){
 		Ping( PingType.ExterminateSpecies ); //the player entered the 'exctermininate mode'
-		};
+		});
 		
-		worldController.achieveMilestoneCallBack = delegate(string milestoneName)
+		worldController.achieveMilestoneCallBack = new CallableDelegate(delegate(string milestoneName)
 		{
 			var milestoneNumber = milestoneName.Split(new char[] {' '})[0];
 			Ping( PingType.AchieveMilestone , milestoneNumber); //the player achieved a milestone
-		};
-		worldController.deadlinePassedCallBack = delegate(bool objectiveAchieved)
+		});
+		worldController.deadlinePassedCallBack = new CallableDelegate(delegate(bool objectiveAchieved)
 		{
 			Ping( PingType.DeadLinePassed , objectiveAchieved+string.Empty); // the deadline for the scenario is passed
 		
@@ -475,16 +475,16 @@ public class OverallController : MonoBehaviour
 				else if(worldController.currentScenario.index == 3) //scenario 3 = sandbox
 					SteamEvents.UnlockAchive("CoolCompletionist");
 			}
-		};
-		worldController.retryCallBack = delegate{
+		});
+		worldController.retryCallBack = new CallableDelegate(delegate(){
 		Ping( PingType.StartScenario , currentScenarioIndex+string.Empty); //the player started a scenario (the same scenario so entered 'retry')
 		
 		Destroy(saveGameController.gameObject);
 		Application.LoadLevel("PlantEditor");
 		
 		loadSceneNextFrame = true; //we still have to load the scene
-		};
-		worldController.nextScenarioCallBack = delegate{
+		});
+		worldController.nextScenarioCallBack = new CallableDelegate(delegate(){
 			saveGameController.SaveProgress(); //Unlock the nect scenario for the player
 
 			currentScenarioIndex++; //if the player started a new scenario, delete the history, and start playing a new scenario
@@ -494,41 +494,41 @@ public class OverallController : MonoBehaviour
 			Application.LoadLevel("PlantEditor");
 		
 			loadSceneNextFrame = true; //we still have to load the scene
-		};
+		});
 		
-		worldController.timeJumpCallBack = delegate{
+		worldController.timeJumpCallBack = new CallableDelegate(delegate(){
 		Ping( PingType.TimeJump ); //the player jumped the timestep
-		};
+		});
 		
-		worldController.toggleRandomMutationsCallBack = delegate(bool active) {
+		worldController.toggleRandomMutationsCallBack = new CallableDelegate(delegate(bool active) {
 			if(active)
 				Ping( PingType.ToggleRandomMutations, "true" ); //the player toggled Random Mutations
 			else
 				Ping( PingType.ToggleRandomMutations, "false" ); //the player toggled Random Mutations
-		};
+		});
 		
-		worldController.toggleSoilInfoCallBack = delegate(bool active) {
+		worldController.toggleSoilInfoCallBack = new CallableDelegate(delegate(bool active) {
 			if(active)
 				Ping( PingType.ToggleSoilInfo, "true" ); //the player toggled Soil Info
 			else
 				Ping( PingType.ToggleSoilInfo, "false" ); //the player toggled Soil Info
-		};
-		worldController.redesignCallBack = delegate{
+		});
+		worldController.redesignCallBack = new CallableDelegate(delegate(){
 			Ping( PingType.Redesign  ); //the player wants to redesign the plant or animal they have
-		};
+		});
 		
-		worldController.setWorldViewModusCallBack = delegate(string modus) {
+		worldController.setWorldViewModusCallBack = new CallableDelegate(delegate(string modus) {
 			Ping( PingType.SetWorldViewModus , modus); //the player changed the modus
-		};
+		});
 		
-		worldController.animalGetsEatenCallBack = delegate{
+		worldController.animalGetsEatenCallBack = new CallableDelegate(delegate(){
 		SteamEvents.UnlockAchive("CourageousCarnivores"); //an animal has been eaten
-		};
+		});
 		
-		worldController.playedALongTimeCallBack = delegate{
+		worldController.playedALongTimeCallBack = new CallableDelegate(delegate(){
 			if(worldController.currentScenario.sandBoxModus)
 				SteamEvents.UnlockAchive("AdventurousArchitect"); //the player plays the sandbox mode for a long time
-		};
+		});
 		
 		worldController.bodyPartBundles = assetBundleController.bodyPartBundles;
 		worldController.view.bodyPartBundles = assetBundleController.bodyPartBundles;
@@ -539,10 +539,10 @@ public class OverallController : MonoBehaviour
 	
 	public virtual void InjectFunctionIntoPlantEditorController()
 	{
-		plantEditorController.clickGeneralTabCallBack = delegate{Ping( PingType.ClickGeneralTab  ); }; //the player clicked the general tab
-		plantEditorController.clickIncomeTabCallBack = delegate{ Ping( PingType.ClickIncomeTab ); }; //the player clicked the income tab
-		plantEditorController.clickEnergyTabCallBack = delegate{ Ping( PingType.ClickEnergyTab ); }; //the player clicked the energy tab
-		plantEditorController.clickEnvironmentTabCallBack = delegate{ Ping( PingType.ClickEnvironmentTab ); }; //the player clicked the tab environment
+		plantEditorController.clickGeneralTabCallBack = new CallableDelegate(delegate(){Ping( PingType.ClickGeneralTab  ); }); //the player clicked the general tab
+		plantEditorController.clickIncomeTabCallBack = new CallableDelegate(delegate(){ Ping( PingType.ClickIncomeTab ); }); //the player clicked the income tab
+		plantEditorController.clickEnergyTabCallBack = new CallableDelegate(delegate(){ Ping( PingType.ClickEnergyTab ); }); //the player clicked the energy tab
+		plantEditorController.clickEnvironmentTabCallBack = new CallableDelegate(delegate(){ Ping( PingType.ClickEnvironmentTab ); }); //the player clicked the tab environment
 		
 		plantEditorController.bodyPartBundles = assetBundleController.bodyPartBundles;
 		plantEditorController.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
@@ -553,12 +553,12 @@ public class OverallController : MonoBehaviour
 	
 	public virtual void InjectFunctionsIntoAnimalEditorController()
 	{
-		animalEditorController.toggleInstinctViewCallBack = delegate(bool active) {
+		animalEditorController.toggleInstinctViewCallBack = new CallableDelegate(delegate(bool active) {
 			if(active)
 				Ping( PingType.ToggleInstinctView, "true" ); //the player opened the species list view
 			else
 				Ping( PingType.ToggleInstinctView, "false" ); //the player closed the species list view
-		};
+		});
 		
 		animalEditorController.bodyPartBundles = assetBundleController.bodyPartBundles;
 		animalEditorController.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;

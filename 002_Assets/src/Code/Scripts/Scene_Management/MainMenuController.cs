@@ -94,7 +94,7 @@ public class MainMenuController : MonoBehaviour
         AddActionsToButtons();
         uiView.ShowScenarios(scenarios);
         AddActionsToScenarioButtons();
-        userInputController.letterKeyDownDetected = delegate(string letter)
+        userInputController.letterKeyDownDetected = new CallableDelegate(delegate(string letter)
         {
             if (letter == "x")
             {
@@ -108,7 +108,7 @@ public class MainMenuController : MonoBehaviour
             {
                 cheatCode = string.Empty;
                 Debug.Log("Activating all scenarios");
-                debugModus = false;
+                debugModus = true;
                 AddActionsToScenarioButtons();
             }
             else
@@ -129,7 +129,7 @@ public class MainMenuController : MonoBehaviour
                     debugModus = false;
                 }
             }
-        };
+        });
         initialized = true;
     }
 
@@ -147,7 +147,7 @@ public class MainMenuController : MonoBehaviour
 
     public virtual void BindAllMouseActions()
     {
-        userInputController.leftButtonDownDetected = delegate(Vector3 position)
+        userInputController.leftButtonDownDetected = new CallableDelegate(delegate(Vector3 position)
         {
             var num = 0;
             if (hoveringScenarioButton)
@@ -192,10 +192,10 @@ public class MainMenuController : MonoBehaviour
                 else if (hoveredButtonLocal == uiView.exitButton)
                     Application.Quit();
             }
-        };
-        userInputController.leftButtonUpDetected = delegate
+        });
+        userInputController.leftButtonUpDetected = new CallableDelegate(delegate()
         {
-        };
+        });
     }
 
     public virtual void AddActionsToButtons()
@@ -208,16 +208,16 @@ public class MainMenuController : MonoBehaviour
         {
             if (hoverToDelegate == uiView.loadGameButton && !loadingAvailable)
                 continue;
-            hoverToDelegate.cursorEntered = delegate(HoverToDelegate sender)
+            hoverToDelegate.cursorEntered = new CallableDelegate(delegate(HoverToDelegate sender)
             {
                 hoveredButton = sender;
                 UITools.AddMoreOpaqueHoverEffectToText(sender.gameObject.GetComponent<Text>());
-            };
-            hoverToDelegate.cursorLeft = delegate(HoverToDelegate sender)
+            });
+            hoverToDelegate.cursorLeft = new CallableDelegate(delegate(HoverToDelegate sender)
             {
                 hoveredButton = null;
                 UITools.RemoveMoreOpaqueHoverEffectToText(sender.gameObject.GetComponent<Text>());
-            };
+            });
         }
     }
 
@@ -228,51 +228,51 @@ public class MainMenuController : MonoBehaviour
         {
             if (scenarios[num].unlocked || debugModus)
             {
-                scenarioButton.GetComponent<HoverToDelegate>().cursorEntered = delegate(HoverToDelegate sender)
+                scenarioButton.GetComponent<HoverToDelegate>().cursorEntered = new CallableDelegate(delegate(HoverToDelegate sender)
                     {
                         hoveringScenarioButton = true;
                         hoveredButton = sender as HoverToDelegate;
                         UITools.AddMoreOpaqueHoverEffectToText(
                             hoveredButton.gameObject.transform.GetChild(1)
                                 .gameObject.GetComponent<Text>());
-                    };
-                scenarioButton.GetComponent<HoverToDelegate>().cursorLeft = delegate
+                    });
+                scenarioButton.GetComponent<HoverToDelegate>().cursorLeft = new CallableDelegate(delegate()
                     {
                         UITools.RemoveMoreOpaqueHoverEffectToText(
                             hoveredButton.gameObject.transform.GetChild(1)
                                 .gameObject.GetComponent<Text>());
                         hoveringScenarioButton = false;
                         hoveredButton = null;
-                    };
+                    });
             }
             else
             {
-                scenarioButton.GetComponent<HoverToDelegate>().cursorEntered = delegate
+                scenarioButton.GetComponent<HoverToDelegate>().cursorEntered = new CallableDelegate(delegate()
                     {
-                    };
-                scenarioButton.GetComponent<HoverToDelegate>().cursorLeft = delegate
+                    });
+                scenarioButton.GetComponent<HoverToDelegate>().cursorLeft = new CallableDelegate(delegate()
                     {
-                    };
+                    });
             }
             num++;
         }
         if (scenarios[1].unlocked)
         {
-            uiView.sandBoxButton.cursorEntered = delegate
+            uiView.sandBoxButton.cursorEntered = new CallableDelegate(delegate()
             {
                 hoveredButton = uiView.sandBoxButton;
                 UITools.AddMoreOpaqueHoverEffectToText(
                     hoveredButton.gameObject.transform.GetChild(1)
                         .gameObject.GetComponent<Text>());
-            };
-            uiView.sandBoxButton.cursorLeft = delegate
+            });
+            uiView.sandBoxButton.cursorLeft = new CallableDelegate(delegate()
             {
                 UITools.RemoveMoreOpaqueHoverEffectToText(
                     hoveredButton.gameObject.transform.GetChild(1)
                         .gameObject.GetComponent<Text>());
                 hoveringScenarioButton = false;
                 hoveredButton = null;
-            };
+            });
         }
     }
 

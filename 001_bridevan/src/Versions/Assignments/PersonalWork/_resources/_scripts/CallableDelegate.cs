@@ -35,6 +35,12 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
     }
 
+    public CallableDelegate(Action<bool> body) : this(args => { body((bool)args[0]); return null; }) {
+    }
+
+    public CallableDelegate(Action<HoverToDelegate> body) : this(args => { body((HoverToDelegate)args[0]); return null; }) {
+    }
+
     public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
     }
 
