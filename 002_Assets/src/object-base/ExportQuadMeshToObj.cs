@@ -13,7 +13,7 @@ public class ExportQuadMeshToObjTests : TestCollectionObject
 	{
 		return (ICallable[])new ICallable[0];
 	}
-	public override bool ExportingAnAnimalLeadsToTheCorrectFileContent ()
+	public virtual bool ExportingAnAnimalLeadsToTheCorrectFileContent ()
 	{
 		AnimalDefinition animalDefinition = new AnimalDefinition();
 		animalDefinition.torso = new TorsoPartDefinition[]

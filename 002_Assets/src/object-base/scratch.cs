@@ -15,7 +15,7 @@ public class scratch : MonoBehaviour
 	{
 		distanceBetweenOrganisms = 10;
 	}
-	public override void Start ()
+	public virtual void Start ()
 	{
 		PlantDefinition definitionToTest = null;
 		PlantObjectBuilder plantObjectBuilder = null;
@@ -105,7 +105,7 @@ public class scratch : MonoBehaviour
 		plantObject.transform.position = tempAnimalPositionSixth;
 		animalIndex++;
 	}
-	public override void Main ()
+	public virtual void Main ()
 	{
 	}
 }

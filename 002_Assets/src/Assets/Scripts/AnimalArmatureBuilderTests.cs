@@ -27,7 +27,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 										 new TestCallable(LimbsArePutInTheCorrectGroup), new TestCallable(AllVerticesGetCorrectWeights) };
 	}
 
-	public override AnimalDefinition CreateExampleAnimal()
+	public virtual AnimalDefinition CreateExampleAnimal()
 	{
 		var animalDefinition = new AnimalDefinition();
 		animalDefinition.torso = new TorsoPartDefinition[] {
@@ -45,7 +45,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return animalDefinition;
 	}
 
-	public override BoneWeight CreateBoneWeight()
+	public virtual BoneWeight CreateBoneWeight()
 	{
 		var boneWeight = new BoneWeight();
 		boneWeight.boneIndex0 = 0;
@@ -55,7 +55,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return boneWeight;
 	}
 
-	public override bool TransformPathIsCorrectlyCalculated()
+	public virtual bool TransformPathIsCorrectlyCalculated()
 	{
 		var transformRoot = new GameObject("AnimationAnimal").transform;
 		var transform1 = new GameObject("RootBone:0:N:0").transform;
@@ -83,7 +83,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool BoneWeightsAreCorrectlyReordered()
+	public virtual bool BoneWeightsAreCorrectlyReordered()
 	{
 		var boneWeight = new BoneWeight();
 
@@ -117,7 +117,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool BoneWeightsForSpineAreBasedOnDistanceToBones()
+	public virtual bool BoneWeightsForSpineAreBasedOnDistanceToBones()
 	{
 		var transform1 = new GameObject("SpineBone:0:N:0").transform;
 		var transform2 = new GameObject("SpineBone:1:N:0").transform;
@@ -164,7 +164,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());	
 	}
 
-	public override bool IndexOfLastTorsoPartWithLegsIsFound()
+	public virtual bool IndexOfLastTorsoPartWithLegsIsFound()
 	{
 		var animalDefinition = new AnimalDefinition();
 		animalDefinition.torso = new TorsoPartDefinition[] {
@@ -181,7 +181,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool BonesForBodyPartsAreAddedCorrectly()
+	public virtual bool BonesForBodyPartsAreAddedCorrectly()
 	{
 		var gameObject = new GameObject(string.Empty);
 		var builder = new AnimalArmatureBuilder(new AnimalDefinition(), gameObject, new AnimalMeshBuilder(new AnimalDefinition(), new UnityScript.Lang.Array()));
@@ -214,7 +214,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool BoneWeightsAreCorrectlyInterpolated()
+	public virtual bool BoneWeightsAreCorrectlyInterpolated()
 	{
 		var builder = new AnimalArmatureBuilder(new AnimalDefinition(), new GameObject(string.Empty), new AnimalMeshBuilder(new AnimalDefinition(), new UnityScript.Lang.Array()));
 		builder.numberOfVerticesUsedForWeightInterpolation = 1;
@@ -246,7 +246,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());	
 	}
 
-	public override bool LimbsArePutInTheCorrectGroup()
+	public virtual bool LimbsArePutInTheCorrectGroup()
 	{
 		var animal = CreateExampleAnimal();
 
@@ -274,7 +274,7 @@ public class AnimalArmatureBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodInfo.GetCurrentMethod());
 	}
 
-	public override bool AllVerticesGetCorrectWeights()
+	public virtual bool AllVerticesGetCorrectWeights()
 	{
 		var animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[4];

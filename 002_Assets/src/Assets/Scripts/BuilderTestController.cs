@@ -67,7 +67,7 @@ public class BuilderTestController : MonoBehaviour
 	organismBuilders = new List<OrganismObjectBuilder>();
 	restPoses = new List<Hashtable>();
 
-	userInputController.numberKeyDownDetected = delegate(KeyCode numberKey)
+	userInputController.numberKeyDownDetected = new CallableDelegate(delegate(KeyCode numberKey)
 	{
 		switch (numberKey)
 		{
@@ -142,11 +142,11 @@ public class BuilderTestController : MonoBehaviour
 		    AddAnimationToAnimal(item, (AnimalObjectBuilder)organismBuilders[index]);
 		    ++index;
 		}
-	};
+	});
 
-	userInputController.numberKeyUpDetected = delegate(KeyCode numberKey)
+	userInputController.numberKeyUpDetected = new CallableDelegate(delegate(KeyCode numberKey)
 	{
-	};
+	});
 
 	if (animals)
 	    ShowAnimals();

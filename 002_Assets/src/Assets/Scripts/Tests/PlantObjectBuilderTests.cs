@@ -65,12 +65,12 @@ public class PlantObjectBuilderTests : TestCollectionObject
         };
     }
 
-    public override bool AroundZero(float value)
+    public virtual bool AroundZero(float value)
     {
         return -0.1f < value && (value < 0.1f);
     }
 
-    public override PlantDefinition CreatePlantDefinitionWithThreeBranchParts()
+    public virtual PlantDefinition CreatePlantDefinitionWithThreeBranchParts()
     {
         BranchPartDefinition branchPart1 = new BranchPartDefinition(
             15,
@@ -96,7 +96,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return plant;
     }
 
-    public override BranchDefinition CreateABasicBranch()
+    public virtual BranchDefinition CreateABasicBranch()
     {
         BranchPartDefinition branch1 = new BranchPartDefinition(
             3,
@@ -125,7 +125,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return branch;
     }
 
-    public override PlantDefinition CreatePlantWithBranchesAndLeafs()
+    public virtual PlantDefinition CreatePlantWithBranchesAndLeafs()
     {
         BranchDefinition branch = CreateABasicBranch();
         LeafDefinition leaf = new LeafDefinition(
@@ -194,7 +194,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return plant;
     }
 
-    public override PlantDefinition CreatePlantWithSimpleFruit()
+    public virtual PlantDefinition CreatePlantWithSimpleFruit()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         ReleasablePartDefinition part = new ReleasablePartDefinition(10);
@@ -206,7 +206,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return plant;
     }
 
-    public override PlantMeshBuilder CreatePlantMeshBuilder(PlantDefinition plant, Array availableBodyParts)
+    public virtual PlantMeshBuilder CreatePlantMeshBuilder(PlantDefinition plant, Array availableBodyParts)
     {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
@@ -214,7 +214,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         builder.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
         return builder;
     }
-    public override PlantObjectBuilder CreatePlantObjectBuilder(PlantDefinition plant)
+    public virtual PlantObjectBuilder CreatePlantObjectBuilder(PlantDefinition plant)
     {
         assetBundleController = new AssetBundleController();
         assetBundleController.Start();
@@ -223,7 +223,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return builder;
     }
 
-    public override bool APlantWithThreeBranchPartsLeadsToAMeshWithSixteenVertices()
+    public virtual bool APlantWithThreeBranchPartsLeadsToAMeshWithSixteenVertices()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new Array());
@@ -232,7 +232,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(builder.baseMesh.vertices.Length == 16, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool APlantWithTwoLeafsLeadsToTwoLeafSubmeshes()
+    public virtual bool APlantWithTwoLeafsLeadsToTwoLeafSubmeshes()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         BranchPartDefinition part = plant.stem[0];
@@ -249,7 +249,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(leafSubMeshes.length == 2, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool TheNumberOfSubMeshesRelatesToTheNumberOfChildObjects()
+    public virtual bool TheNumberOfSubMeshesRelatesToTheNumberOfChildObjects()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         BranchPartDefinition part = plant.stem[0];
@@ -266,7 +266,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(plantObject.transform.childCount == 4, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool AddingABranchLeadsToFourExtraVertices()
+    public virtual bool AddingABranchLeadsToFourExtraVertices()
     {
         PlantDefinition plant1 = CreatePlantDefinitionWithThreeBranchParts();
         PlantDefinition plant2 = CreatePlantDefinitionWithThreeBranchParts();
@@ -290,7 +290,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(mesh1.vertices.Length == mesh2.vertices.Length - 4, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool BodyPartsGrowingToOppositeSidesHaveOppositeNormalsOnOneAxis()
+    public virtual bool BodyPartsGrowingToOppositeSidesHaveOppositeNormalsOnOneAxis()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         BranchPartDefinition part = plant.stem[0];
@@ -311,7 +311,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(UnityEngine.Mathf.Approximately(RoundTwoDecimals(normal1), RoundTwoDecimals(-normal2)), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool PlantsWithHigherStemPartsGrowLarger()
+    public virtual bool PlantsWithHigherStemPartsGrowLarger()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new Array());
@@ -334,7 +334,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return Complete(MethodInfo.GetCurrentMethod());
     }
 
-    public override bool AFruitIsCreatedForEachOvule()
+    public virtual bool AFruitIsCreatedForEachOvule()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         BranchPartDefinition part = plant.stem[0];
@@ -360,7 +360,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return Complete(MethodInfo.GetCurrentMethod());
     }
 
-    public override bool TheGrowingDirectionOfASubbranchInfluencesTheDisplacementAxes()
+    public virtual bool TheGrowingDirectionOfASubbranchInfluencesTheDisplacementAxes()
     {
         BranchPartDefinition branchPart = new BranchPartDefinition(
             3,
@@ -398,7 +398,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
             MethodInfo.GetCurrentMethod());
     }
 
-    public override bool WhenAddingABodyPartToAFaceItsStickyPartAligns() 
+    public virtual bool WhenAddingABodyPartToAFaceItsStickyPartAligns() 
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -420,7 +420,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool WhenAddingABodyPartWithALargerScaleToAFaceItsVerticesAreFurtherApart()
+    public virtual bool WhenAddingABodyPartWithALargerScaleToAFaceItsVerticesAreFurtherApart()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -447,7 +447,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool WhenAddingABodyPartToAFaceItIsMovedToThatFace()
+    public virtual bool WhenAddingABodyPartToAFaceItIsMovedToThatFace()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -469,7 +469,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool FruitWithThreePartsLeadsToSixteenVertices()
+    public virtual bool FruitWithThreePartsLeadsToSixteenVertices()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         FruitDefinition fruit = plant.fruit;
@@ -485,7 +485,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(fruitMesh.vertices.Length == 16, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool FruitPartsWithALargerDiameterHaveVerticesThatAreFurtherApart()
+    public virtual bool FruitPartsWithALargerDiameterHaveVerticesThatAreFurtherApart()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         FruitDefinition fruit = plant.fruit;
@@ -502,7 +502,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
                                 MethodInfo.GetCurrentMethod());
     }
 
-    public override bool AFruitWithTwoPappiLeadsToTwoPappusMeshes()
+    public virtual bool AFruitWithTwoPappiLeadsToTwoPappusMeshes()
     {
         PappusDefinition pappus = new PappusDefinition("basicPappus");
         PlantDefinition plant = CreatePlantWithSimpleFruit();
@@ -518,7 +518,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(pappusMeshes.Length == 2, MethodInfo.GetCurrentMethod());
     }
 
-    public override bool CreatingGameObjectsForRootsLeadsToOneMainGameObjectWithMultipleChildren()
+    public virtual bool CreatingGameObjectsForRootsLeadsToOneMainGameObjectWithMultipleChildren()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         plant.rootCoverage = 10;
@@ -540,7 +540,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
                                 MethodInfo.GetCurrentMethod());
     }
 
-    public override bool ApplyingAMovingMeshChangeMakesIndicesMove()
+    public virtual bool ApplyingAMovingMeshChangeMakesIndicesMove()
     {
         QuadMesh plane = QuadMesh.CreatePlane(10);
         MeshChange meshChange = new MeshChange();
@@ -555,7 +555,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool ApplyingAScalingMeshChangeMakesIndicesMoveAwayFromEachOther()
+    public virtual bool ApplyingAScalingMeshChangeMakesIndicesMoveAwayFromEachOther()
     {
         QuadMesh plane = QuadMesh.CreatePlane(10);
         MeshChange meshChange = new MeshChange();
@@ -570,7 +570,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool CalculatingTheBodyPartSpawnPositionReturnsTheExpectedValue()
+    public virtual bool CalculatingTheBodyPartSpawnPositionReturnsTheExpectedValue()
     {
         QuadMesh plane = QuadMesh.CreatePlane(10);
         QuadMeshFace face = plane.faces[0];
@@ -578,7 +578,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return AssertAndComplete(spawnPosition == new Vector3(0, -20, 0), MethodInfo.GetCurrentMethod());
     }
 
-    public override bool KeepingTheUpsideOfABodyPartUpLeadsToTheCorrectVertexPositions()
+    public virtual bool KeepingTheUpsideOfABodyPartUpLeadsToTheCorrectVertexPositions()
     {
         PlantDefinition plant = CreatePlantWithSimpleFruit();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -604,7 +604,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool BuildingAPlantLeadsToTheCorrectConnecationAreas()
+    public virtual bool BuildingAPlantLeadsToTheCorrectConnecationAreas()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         BranchDefinition branch = CreateABasicBranch();
@@ -636,7 +636,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool BuildingAPlantLeadsToTheCorrectBodyPartLocations()
+    public virtual bool BuildingAPlantLeadsToTheCorrectBodyPartLocations()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         LeafDefinition leaf = new LeafDefinition(0,
@@ -669,7 +669,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool TheHighestPositionOfTheStemIsTheCorrectLocation()
+    public virtual bool TheHighestPositionOfTheStemIsTheCorrectLocation()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -695,7 +695,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool TheFacesAtTheEndOfBranchesAreCorrectlyCalculated()
+    public virtual bool TheFacesAtTheEndOfBranchesAreCorrectlyCalculated()
     {
         PlantDefinition plant = CreatePlantWithBranchesAndLeafs();
         plant.stem[0].children[BranchPartSide.West] = new BranchDefinition();
@@ -711,7 +711,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return Complete(MethodInfo.GetCurrentMethod());
     }
 
-    public override bool TheBranchLocationsAreCorrectlySaved()
+    public virtual bool TheBranchLocationsAreCorrectlySaved()
     {
         PlantDefinition plant = CreatePlantWithBranchesAndLeafs();
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
@@ -727,7 +727,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool MaterialGeneratedForBodyPartsHasTheCorrectColor()
+    public virtual bool MaterialGeneratedForBodyPartsHasTheCorrectColor()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         PlantObjectBuilder builder = CreatePlantObjectBuilder(plant);
@@ -745,7 +745,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool IncludingBonesAddsTwoBones()
+    public virtual bool IncludingBonesAddsTwoBones()
     {
         PlantDefinition plant = CreatePlantDefinitionWithThreeBranchParts();
         PlantObjectBuilder builder = CreatePlantObjectBuilder(plant);
@@ -773,7 +773,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool IncludingBonesAddsBoneWeightsToMeshAndSubmeshes()
+    public virtual bool IncludingBonesAddsBoneWeightsToMeshAndSubmeshes()
     {
         FruitDefinition fruit = new FruitDefinition(10);
         ReleasablePartDefinition fruitPart = new ReleasablePartDefinition(10);
@@ -814,7 +814,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         );
     }
 
-    public override bool CollectMeshesFromChildrenWithNamesReturnTheCorrectAmountOfMeshes()
+    public virtual bool CollectMeshesFromChildrenWithNamesReturnTheCorrectAmountOfMeshes()
     {
         PlantDefinition plant = CreatePlantWithBranchesAndLeafs();
         BranchPartDefinition part = plant.stem[0];
@@ -846,10 +846,10 @@ public class PlantObjectBuilderTests : TestCollectionObject
         return Complete(MethodInfo.GetCurrentMethod());
     }
 
-    public override float RoundTwoDecimals(float f)
+    public virtual float RoundTwoDecimals(float f)
     {
         return Mathf.Round(f * 100) / 100;
     }
 
-    public override void Main(){}
+    public virtual void Main(){}
 }

@@ -9,7 +9,7 @@ public class RootBuilderTests: TestCollectionObject
 	public override ICallable[] GetTests (){return new ICallable[] {new TestCallable(ARootWithADepthOfTwoLeadsToSixteenVertices), new TestCallable(ASubRootWithADepthOfTwoLeadsToTwelveVertices), new TestCallable(ARootGrowingDownIsCorrectlyMovedAndScaled), new TestCallable(TwoSubRootsAddedToTheMainRootNeverGrowInTheSameDirection), new TestCallable(ARootBuilderWithALargerCoverageHasSubRootsThatGrowFurtherSideWays), new TestCallable(StatsAboutRootsAreSavedCorrectly)};}
 
 
-	public override bool ARootWithADepthOfTwoLeadsToSixteenVertices()
+	public virtual bool ARootWithADepthOfTwoLeadsToSixteenVertices()
 	{
 		var rootBuilder = new RootBuilder();
 
@@ -22,7 +22,7 @@ public class RootBuilderTests: TestCollectionObject
 	}
 
 
-	public override bool ASubRootWithADepthOfTwoLeadsToTwelveVertices()
+	public virtual bool ASubRootWithADepthOfTwoLeadsToTwelveVertices()
 	{	
 		var rootBuilder = new RootBuilder();
 
@@ -38,7 +38,7 @@ public class RootBuilderTests: TestCollectionObject
 			
 	}
 
-	public override bool ARootGrowingDownIsCorrectlyMovedAndScaled()
+	public virtual bool ARootGrowingDownIsCorrectlyMovedAndScaled()
 	{
 		var rootBuilder = new RootBuilder();
 		var mesh = (rootBuilder.Run (3,1,10,1))[0];
@@ -57,7 +57,7 @@ public class RootBuilderTests: TestCollectionObject
 	}
 
 
-	public override bool TwoSubRootsAddedToTheMainRootNeverGrowInTheSameDirection()
+	public virtual bool TwoSubRootsAddedToTheMainRootNeverGrowInTheSameDirection()
 	{
 
 		var rootBuilder = new RootBuilder();
@@ -83,7 +83,7 @@ public class RootBuilderTests: TestCollectionObject
 		return Complete (System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ARootBuilderWithALargerCoverageHasSubRootsThatGrowFurtherSideWays()
+	public virtual bool ARootBuilderWithALargerCoverageHasSubRootsThatGrowFurtherSideWays()
 	{
 		
 		var rootBuilder = new RootBuilder();
@@ -103,7 +103,7 @@ public class RootBuilderTests: TestCollectionObject
 		return Complete (System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool StatsAboutRootsAreSavedCorrectly()
+	public virtual bool StatsAboutRootsAreSavedCorrectly()
 	{
 		var rootBuilder = new RootBuilder();
 		var distanceFromMainRoot = 3;

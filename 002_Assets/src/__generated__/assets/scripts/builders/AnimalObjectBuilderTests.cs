@@ -33,7 +33,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return (new ICallable[]{new TestCallable(TheAnimalBuilderCreatesTheCorrectAmountOfSubmeshesInTheCorrectPlaces), new TestCallable(ATorsoWithLimbsLeadsToVerticesAtTheCorrectPlaces), new TestCallable(ThereIsBoneInformationForEveryBodyPart), new TestCallable(HueInformationCreatesTheCorrectColor), new TestCallable(BodyPartsAreRepositionedCorrectly)});
 	}
 
-	public override AnimalDefinition CreateAnimal()
+	public virtual AnimalDefinition CreateAnimal()
 	{
 		AnimalDefinition animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[]{new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2), new TorsoPartDefinition(0, 2)};
@@ -46,7 +46,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return animal;
 	}
 
-	public override AnimalObjectBuilder GetBuilder(AnimalDefinition animal)
+	public virtual AnimalObjectBuilder GetBuilder(AnimalDefinition animal)
 	{
 		assetBundleController = new AssetBundleController();
 		assetBundleController.Start();
@@ -55,7 +55,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return animalObjectBuilder;
 	}
 
-	public override bool TheAnimalBuilderCreatesTheCorrectAmountOfSubmeshesInTheCorrectPlaces()
+	public virtual bool TheAnimalBuilderCreatesTheCorrectAmountOfSubmeshesInTheCorrectPlaces()
 	{
 		AnimalObjectBuilder animalObjectBuilder = GetBuilder(CreateAnimal());
 		GameObject builtObject = animalObjectBuilder.Run(false, false);
@@ -79,7 +79,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ATorsoWithLimbsLeadsToVerticesAtTheCorrectPlaces()
+	public virtual bool ATorsoWithLimbsLeadsToVerticesAtTheCorrectPlaces()
 	{
 		AnimalObjectBuilder animalObjectBuilder = GetBuilder(CreateAnimal());
 		GameObject mesh = animalObjectBuilder.Run(false, false);
@@ -137,7 +137,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool ThereIsBoneInformationForEveryBodyPart()
+	public virtual bool ThereIsBoneInformationForEveryBodyPart()
 	{
 		AnimalObjectBuilder animalObjectBuilder = GetBuilder(CreateAnimal());
 		GameObject mesh = animalObjectBuilder.Run(false, false);
@@ -164,7 +164,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool HueInformationCreatesTheCorrectColor()
+	public virtual bool HueInformationCreatesTheCorrectColor()
 	{
 		AnimalObjectBuilder animalObjectBuilder = GetBuilder(CreateAnimal());
 		animalObjectBuilder.animalDefinition.color = 0.2f;
@@ -177,7 +177,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
-	public override bool BodyPartsAreRepositionedCorrectly()
+	public virtual bool BodyPartsAreRepositionedCorrectly()
 	{
 		AnimalDefinition animal = new AnimalDefinition();
 		animal.torso = new TorsoPartDefinition[]{new TorsoPartDefinition(0, 2)};
