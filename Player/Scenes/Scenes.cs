@@ -4,5 +4,6 @@ using UnityEngine;
 static partial class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Tests", Tests);
+		Engine.RegisterScene("BuilderTest", BuilderTest);
 	}
 }

@@ -9,6 +9,7 @@ using UnityScript.Lang;
 public class BuilderTestController : MonoBehaviour
 {
     public UserInputController userInputController;
+    public AssetBundleController assetBundleController;
     
     public bool animals;
     public int subdividerIterations;
@@ -434,6 +435,7 @@ public class BuilderTestController : MonoBehaviour
     {
 	var builder = new PlantObjectBuilder(plant);
 	builder.subdividerIterations = subdividerIterations;
+	builder.plantMeshBuilder.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
 	return builder;
     }
 
@@ -441,6 +443,7 @@ public class BuilderTestController : MonoBehaviour
     {
 	var builder = new AnimalObjectBuilder(animal);
 	builder.subdividerIterations = subdividerIterations;
+	builder.animalMeshBuilder.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
 	return builder;
     }
 
