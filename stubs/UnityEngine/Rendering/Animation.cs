@@ -20,6 +20,7 @@ namespace UnityEngine {
 			if (curve != null) curves.Add(new KeyValuePair<string, AnimationCurve>(key, curve));
 		}
 		public void ClearCurves() { curves.Clear(); }
+		public void EnsureQuaternionContinuity() { }
 		public float length {
 			get { return curves.Count == 0 ? 0f : curves.Max(c => c.Value.length == 0 ? 0f : c.Value[c.Value.length - 1].time); }
 		}
