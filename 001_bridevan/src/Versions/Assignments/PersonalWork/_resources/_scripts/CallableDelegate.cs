@@ -35,9 +35,6 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
     }
 
-    public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
-    }
-
     public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
     }
 
