@@ -245,12 +245,12 @@ public class WorldControllerTests : TestCollectionObject {
 		int numberOfSuccesses = 0;
 		int numberOfFailures = 0;
 		
-		wc.deadlinePassedCallBack = (bool success) => {
+		wc.deadlinePassedCallBack = new CallableDelegate((bool success) => {
 			if (success)
 				numberOfSuccesses++;
 			else
 				numberOfFailures++;
-		};
+		});
 				
 		
 		AssertEquals(numberOfSuccesses, 0);

@@ -1,4 +1,4 @@
 // Stand-in for UnityEngine.Sprite (Unity engine, not available here): a named image asset; nothing is drawn.
 namespace UnityEngine {
-	public sealed class Sprite : Object { }
+	public sealed partial class Sprite : Object { }
 }

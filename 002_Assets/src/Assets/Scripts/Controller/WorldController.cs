@@ -513,26 +513,26 @@ public class WorldController : MonoBehaviour {
 				else if (this.hoveredButton == this.speciesListView.currentSpeciesOptionButtons[2]) { //exterminate button
 					this.indexOfSpeciesToExterminate = this.indexOfHoveredSpecies + page;
 					this.speciesListView.ShowExterminationWarning();
-					this.alertViewController.exterminateSpeciesAlert.okayButtonCancelPresent.cursorEntered = delegate(object sender) {
+					this.alertViewController.exterminateSpeciesAlert.okayButtonCancelPresent.cursorEntered = new CallableDelegate(delegate(object sender) {
 						this.hoveredButton = this.alertViewController.exterminateSpeciesAlert.okayButtonCancelPresent;
 						UITools.AddDarkHoverEffect(
 							this.hoveredButton.gameObject.GetComponent<Image>()
 						);
-					};
-					this.alertViewController.exterminateSpeciesAlert.cancelButton.cursorEntered = delegate(object sender) {
+					});
+					this.alertViewController.exterminateSpeciesAlert.cancelButton.cursorEntered = new CallableDelegate(delegate(object sender) {
 						this.hoveredButton = this.alertViewController.exterminateSpeciesAlert.cancelButton;
 						UITools.AddDarkHoverEffect(
 							this.hoveredButton.gameObject.GetComponent<Image>()
 						);
-					};
+					});
 					
 					foreach (HoverToDelegate button in new HoverToDelegate[]{this.alertViewController.exterminateSpeciesAlert.okayButtonCancelPresent, this.alertViewController.exterminateSpeciesAlert.cancelButton}) {
-						button.cursorLeft = delegate(object sender) {
+						button.cursorLeft = new CallableDelegate(delegate(object sender) {
 							UITools.RemoveDarkHoverEffect(
 								this.hoveredButton.gameObject.GetComponent<Image>()
 							);
 							this.hoveredButton = null;
-						};
+						});
 					}
 				}
 				else if (this.hoveredButton == this.speciesListView.currentSpeciesOptionButtons[1] && !this.lockCreation) { //redesign button

@@ -17,6 +17,9 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Func<object> body) : this(args => body()) {
     }
 
+    public CallableDelegate(Action<bool> body) : this(args => { body((bool)args[0]); return null; }) {
+    }
+
     public CallableDelegate(Action<string> body) : this(args => { body((string)args[0]); return null; }) {
     }
 

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.UI.ContentSizeFitter (Unity engine, not available here): its fit modes, kept; no layout
+// runs here. (Written by issue 11 for ObjectiveListView; the UI folder is issue 3's.)
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI {
+	[RequireComponent(typeof(RectTransform))]
+	public class ContentSizeFitter : UIBehaviour {
+		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+		public FitMode horizontalFit;
+		public FitMode verticalFit;
+	}
+}
