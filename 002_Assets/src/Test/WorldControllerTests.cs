@@ -179,6 +179,7 @@ public class WorldControllerTests : TestCollectionObject {
 		WorldView view = new WorldView();
 		view.worldCamera = worldCamera;
 		view.cellSizesPerArea = new float[] {3f, 3f, 3f};
+		view.dayNightCycleTime = 0; // the night cycle (added after this test) needs the scene's sky gradients
 		view.Start();
 		view.organismObjectFileImporter.bodyPartBundles = bundleController.bodyPartBundles;
 		
