@@ -29,6 +29,11 @@ namespace Fixtures {
 			terrain.transform.localScale = new Vector3(100f, 100f, 100f);
 
 			GameObject button = Prefab(prefabs, "Button", typeof(Image), typeof(HoverToDelegate));
+			var canvas = new GameObject("Canvas", typeof(Canvas));
+			var example = new GameObject("ExampleButton", typeof(Image), typeof(HoverToDelegate));
+			example.transform.SetParent(canvas.transform, false);
+			var exampleText = new GameObject("ExampleText", typeof(Text));
+			exampleText.transform.SetParent(canvas.transform, false);
 
 			var worldControllerTests = tests.GetComponent<WorldControllerTests>();
 			worldControllerTests.buttonPrefab = button.GetComponent<HoverToDelegate>();
@@ -37,6 +42,24 @@ namespace Fixtures {
 			var worldViewTests = tests.GetComponent<WorldViewTests>();
 			worldViewTests.worldCamera = worldCamera;
 			worldViewTests.groundPlane = groundPlane;
+
+			tests.GetComponent<WeatherViewTests>().cloudPrefab = Prefab(prefabs, "Cloud", typeof(MeshFilter), typeof(MeshRenderer));
+			tests.GetComponent<DemographicsGraphViewTests>().exampleGameObject = Prefab(prefabs, "DataPoint", typeof(Image));
+
+			var objectiveListViewTests = tests.GetComponent<ObjectiveListViewTests>();
+			objectiveListViewTests.objectivePassedPrefab = Prefab(prefabs, "ObjectivePassedIcon", typeof(Image));
+			objectiveListViewTests.objectivePassedPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(25f, 25f);
+			objectiveListViewTests.objectiveNotYetPassedPrefab = Prefab(prefabs, "ObjectiveNotYetPassedIcon", typeof(Image));
+
+			var speciesListViewTests = tests.GetComponent<SpeciesListViewTests>();
+			speciesListViewTests.canvas = new GameObject("SpeciesListCanvas", typeof(Canvas)).transform;
+			speciesListViewTests.worldCamera = worldCamera;
+
+			var worldUIViewTests = tests.GetComponent<WorldUIViewTests>();
+			worldUIViewTests.canvas = canvas;
+			worldUIViewTests.exampleGameObject = example;
+			worldUIViewTests.exampleHoverToDelegate = example.GetComponent<HoverToDelegate>();
+			worldUIViewTests.exampleText = exampleText.GetComponent<Text>();
 		}
 
 		static GameObject Prefab(GameObject holder, string name, params Type[] components) {

@@ -92,7 +92,7 @@ namespace UnityEngine {
 		}
 		public Quaternion rotation {
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			set { localRotation = Quaternion.Normalize(parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value); }
 		}
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }

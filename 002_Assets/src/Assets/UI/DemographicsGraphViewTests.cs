@@ -51,6 +51,7 @@ public class DemographicsGraphViewTests : TestCollectionObject
 		demographicsGraphView.demographicsGraphViewCollectionObject = new GameObject("CollectionObject");
 		demographicsGraphView.yearsAgoLabel = new GameObject("YearsAgo");
 		demographicsGraphView.yearsAgoLabel.AddComponent<Text>();
+		demographicsGraphView.modelsCanvas = new GameObject("ModelsCanvas").transform; // the lines' parent, added to the view after this test
 		demographicsGraphView.PerformGraphPrecalculations();
 		return demographicsGraphView;
 	}
