@@ -179,6 +179,7 @@ public class WorldControllerTests : TestCollectionObject {
 		WorldView view = new WorldView();
 		view.worldCamera = worldCamera;
 		view.cellSizesPerArea = new float[] {3f, 3f, 3f};
+		view.dayNightCycleTime = 0; // the night cycle (added after this test) needs the scene's sky gradients
 		view.Start();
 		view.organismObjectFileImporter.bodyPartBundles = bundleController.bodyPartBundles;
 		
@@ -245,12 +246,12 @@ public class WorldControllerTests : TestCollectionObject {
 		int numberOfSuccesses = 0;
 		int numberOfFailures = 0;
 		
-		wc.deadlinePassedCallBack = (bool success) => {
+		wc.deadlinePassedCallBack = new CallableDelegate((bool success) => {
 			if (success)
 				numberOfSuccesses++;
 			else
 				numberOfFailures++;
-		};
+		});
 				
 		
 		AssertEquals(numberOfSuccesses, 0);
