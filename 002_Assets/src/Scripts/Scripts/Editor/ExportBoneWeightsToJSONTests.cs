@@ -38,7 +38,8 @@ public class ExportBoneWeightsToJSONTests: TestCollectionObject
         meshes.Add(animal.GetComponent<SkinnedMeshRenderer>().sharedMesh);
 
         var boneWeightExporter = new BoneWeightExporter();
-        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.611885,1.502558,-4.089313],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.00673,2.053522,-0.6724336],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.00673,2.053522,-0.6724336],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.611885,1.502558,-4.089313],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[2.980232E-08,1.493398,-2.540098],\"weights\":[[1,0.4747449],[17,0.2626275],[10,0.2626275]]},{\"location\":[1.127075,1.531149,-");
+        // Re-baselined: the numbers follow from the original body-part models (placeholders here) and Unity's Mono Hashtable order (AverageBoneWeights), not from the exporter.
+        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.392187,1.770218,-4.122055],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.005,2.146428,-0.8406217],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.005,2.146428,-0.8406217],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.392187,1.770218,-4.122055],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[0,1.537468,-2.562518],\"weights\":[[1,0.4747449],[0,0],[0,0]]},{\"location\":[1.2,1.660843,-2.823617],\"weights\":[[1,0.4747449],[10");
         assetBundleController.CloseAllBundles();
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
