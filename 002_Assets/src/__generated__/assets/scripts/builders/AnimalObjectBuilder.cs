@@ -95,7 +95,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 		Material material = new Material(shader);
 		material.SetFloat("_Glossiness", (float)(1));
 		material.SetFloat("_Shininess", (float)(1));
-		AssetBundle assetBundle = animalMeshBuilder.organismObjectFileImporter.bodyPartBundles[shapeName] as AssetBundle;
+		AssetBundle assetBundle = animalMeshBuilder.organismObjectFileImporter.bodyPartBundles[shapeName.ToLower()] as AssetBundle;
 		Texture texture = assetBundle.LoadAsset<Texture>("texture.png") as Texture;
 		if ( texture != null )
 		{
