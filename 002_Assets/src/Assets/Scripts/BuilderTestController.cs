@@ -9,6 +9,7 @@ using UnityScript.Lang;
 public class BuilderTestController : MonoBehaviour
 {
     public UserInputController userInputController;
+    public AssetBundleController assetBundleController;
     
     public bool animals;
     public int subdividerIterations;
@@ -67,7 +68,7 @@ public class BuilderTestController : MonoBehaviour
 	organismBuilders = new List<OrganismObjectBuilder>();
 	restPoses = new List<Hashtable>();
 
-	userInputController.numberKeyDownDetected = delegate(KeyCode numberKey)
+	userInputController.numberKeyDownDetected = new CallableDelegate(delegate(KeyCode numberKey)
 	{
 		switch (numberKey)
 		{
@@ -142,11 +143,11 @@ public class BuilderTestController : MonoBehaviour
 		    AddAnimationToAnimal(item, (AnimalObjectBuilder)organismBuilders[index]);
 		    ++index;
 		}
-	};
+	});
 
-	userInputController.numberKeyUpDetected = delegate(KeyCode numberKey)
+	userInputController.numberKeyUpDetected = new CallableDelegate(delegate(KeyCode numberKey)
 	{
-	};
+	});
 
 	if (animals)
 	    ShowAnimals();
@@ -434,6 +435,7 @@ public class BuilderTestController : MonoBehaviour
     {
 	var builder = new PlantObjectBuilder(plant);
 	builder.subdividerIterations = subdividerIterations;
+	builder.plantMeshBuilder.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
 	return builder;
     }
 
@@ -441,6 +443,7 @@ public class BuilderTestController : MonoBehaviour
     {
 	var builder = new AnimalObjectBuilder(animal);
 	builder.subdividerIterations = subdividerIterations;
+	builder.animalMeshBuilder.organismObjectFileImporter.bodyPartBundles = assetBundleController.bodyPartBundles;
 	return builder;
     }
 
