@@ -8,9 +8,6 @@ public class CallableDelegate : ICallable {
         this.body = body;
     }
 
-    public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
-    }
-
     public CallableDelegate(Action body) : this(args => { body(); return null; }) {
     }
 
@@ -18,6 +15,9 @@ public class CallableDelegate : ICallable {
     }
 
     public CallableDelegate(Func<object> body) : this(args => body()) {
+    }
+
+    public CallableDelegate(Action<bool> body) : this(args => { body((bool)args[0]); return null; }) {
     }
 
     public CallableDelegate(Action<string> body) : this(args => { body((string)args[0]); return null; }) {
@@ -35,7 +35,7 @@ public class CallableDelegate : ICallable {
     public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
     }
 
-    public CallableDelegate(Action<UnityEngine.KeyCode> body) : this(args => { body((UnityEngine.KeyCode)args[0]); return null; }) {
+    public CallableDelegate(Func<object, object, object> body) : this(args => body(args[0], args[1])) {
     }
 
     public CallableDelegate(Action<object> body) : this(args => { body(args.Length > 0 ? args[0] : null); return null; }) {
