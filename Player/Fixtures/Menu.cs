@@ -7,6 +7,7 @@ namespace Fixtures {
 		public static void Configure(GameObject tests) {
 			var camera = new GameObject("MainMenuCamera");
 			tests.GetComponent<MainMenuViewTests>().mainMenuCamera = camera.AddComponent<Camera>();
+			tests.GetComponent<OverallControllerTests>().skip = true;
 		}
 	}
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 
 static partial class Scenes {
 	public static void RegisterAll() {
+		Engine.RegisterScene("MainMenu", MainMenu);
 		Engine.RegisterScene("Tests", Tests);
 		Engine.RegisterScene("BuilderTest", BuilderTest);
 	}

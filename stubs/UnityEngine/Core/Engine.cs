@@ -48,8 +48,8 @@ namespace UnityEngine {
 		static void LoadPendingScene() {
 			string name = pendingScene;
 			pendingScene = null;
-			foreach (GameObject go in GameObject.AllAlive())
-				if (go.transform.parent == null && !go.dontDestroyOnLoad) DestroyNow(go);
+			foreach (GameObject go in Roots()) // the roots first: destroying one destroys its children
+				if (!go.dontDestroyOnLoad) DestroyNow(go);
 			timers.RemoveAll(t => !t.owner);
 			currentScene = name;
 			sceneBuilders[name]();
