@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AnimationCurve and Keyframe (Unity engine, not available here): keys kept sorted by time
 // (AddKey inserts in place and refuses a second key at the same time, as Unity does), with length, the indexer
-// and Linear. Evaluate is linear between keys (tangents are stored, not used).
+// and Linear (tangents are stored, not used; nothing evaluates a curve here).
 using System;
 using System.Collections.Generic;
 
@@ -36,17 +36,6 @@ namespace UnityEngine {
 			if (i < list.Count && list[i].time == key.time) return -1;
 			list.Insert(i, key);
 			return i;
-		}
-
-		public float Evaluate(float time) {
-			if (list.Count == 0) return 0f;
-			if (time <= list[0].time) return list[0].value;
-			for (int i = 1; i < list.Count; i++) {
-				if (time > list[i].time) continue;
-				Keyframe a = list[i - 1], b = list[i];
-				return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-			}
-			return list[list.Count - 1].value;
 		}
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {

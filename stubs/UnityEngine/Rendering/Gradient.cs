@@ -1,12 +1,9 @@
 // Stand-in for UnityEngine.Gradient (Unity engine, not available here): colour and alpha keys (kept sorted by time)
-// evaluated as Unity does: in Blend mode linear between neighbouring keys, held before the first and after the last;
-// in Fixed mode the first key at or after the time.
+// evaluated as Unity does in its Blend mode: linear between neighbouring keys, held before the first and after the last.
 using System;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum GradientMode { Blend = 0, Fixed = 1 }
-
 	[Serializable]
 	public struct GradientColorKey {
 		public Color color;
@@ -25,14 +22,10 @@ namespace UnityEngine {
 	public class Gradient {
 		GradientColorKey[] colors = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		GradientAlphaKey[] alphas = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-		public GradientMode mode = GradientMode.Blend;
-
-		public GradientColorKey[] colorKeys { get { return (GradientColorKey[])colors.Clone(); } set { colors = value.OrderBy(k => k.time).ToArray(); } }
-		public GradientAlphaKey[] alphaKeys { get { return (GradientAlphaKey[])alphas.Clone(); } set { alphas = value.OrderBy(k => k.time).ToArray(); } }
 
 		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) {
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
+			colors = colorKeys.OrderBy(k => k.time).ToArray();
+			alphas = alphaKeys.OrderBy(k => k.time).ToArray();
 		}
 
 		public Color Evaluate(float time) {
@@ -45,7 +38,6 @@ namespace UnityEngine {
 			if (t <= timeOf(0)) return valueOf(0);
 			for (int i = 1; i < count; i++) {
 				if (t > timeOf(i)) continue;
-				if (mode == GradientMode.Fixed) return valueOf(i);
 				float span = timeOf(i) - timeOf(i - 1);
 				return Color.LerpUnclamped(valueOf(i - 1), valueOf(i), span <= 0f ? 1f : (t - timeOf(i - 1)) / span);
 			}

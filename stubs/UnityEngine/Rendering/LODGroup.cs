@@ -14,10 +14,6 @@ namespace UnityEngine {
 
 	public sealed class LODGroup : Component {
 		LOD[] lods = new LOD[0];
-		public bool enabled = true;
-		public int lodCount { get { return lods.Length; } }
 		public void SetLODs(LOD[] scriptingLODs) { lods = (LOD[])scriptingLODs.Clone(); }
-		public LOD[] GetLODs() { return (LOD[])lods.Clone(); }
-		public void RecalculateBounds() { }
 	}
 }

@@ -20,17 +20,12 @@ namespace UnityEngine {
 			keywords = new HashSet<string>(source.keywords);
 		}
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
 		public void SetInt(string property, int value) { floats[property] = value; }
-		public int GetInt(string property) { return (int)GetFloat(property); }
 		public void SetTexture(string property, Texture value) { textures[property] = value; }
-		public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
 		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
 		protected internal override Object CloneAsset() { return new Material(this); }
 	}

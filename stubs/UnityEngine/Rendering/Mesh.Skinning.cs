@@ -30,14 +30,6 @@ namespace UnityEngine {
 		}
 
 		public int blendShapeCount { get { return blendShapeData.Length; } }
-		public string GetBlendShapeName(int shapeIndex) { return blendShapeData[shapeIndex].name; }
-		public int GetBlendShapeIndex(string blendShapeName) { return Array.FindIndex(blendShapeData, s => s.name == blendShapeName); }
-		public int GetBlendShapeFrameCount(int shapeIndex) { return blendShapeData[shapeIndex].frameWeights.Length; }
-		public float GetBlendShapeFrameWeight(int shapeIndex, int frameIndex) { return blendShapeData[shapeIndex].frameWeights[frameIndex]; }
-		public void GetBlendShapeFrameVertices(int shapeIndex, int frameIndex, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents) {
-			Vector3[] d = blendShapeData[shapeIndex].frameDeltas[frameIndex];
-			Array.Copy(d, deltaVertices, Math.Min(d.Length, deltaVertices.Length));
-		}
 
 		// Frames must come in increasing weight; normals and tangents are not kept.
 		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents) {
@@ -54,7 +46,6 @@ namespace UnityEngine {
 			}
 			blendShapeData = shapes.ToArray();
 		}
-		public void ClearBlendShapes() { blendShapeData = new BlendShape[0]; }
 
 		// The vertex offsets of a blend shape at a weight (0-100), interpolated between its frames as Unity does.
 		internal Vector3[] BlendShapeDelta(int shapeIndex, float weight) {

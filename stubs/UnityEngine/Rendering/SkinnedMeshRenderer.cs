@@ -7,8 +7,6 @@ namespace UnityEngine {
 	public class SkinnedMeshRenderer : Renderer {
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
-		public bool updateWhenOffscreen;
 		float[] blendShapeWeights = new float[0];
 
 		internal override Mesh RenderedMesh() { return sharedMesh; }
@@ -17,7 +15,6 @@ namespace UnityEngine {
 			if (index >= blendShapeWeights.Length) System.Array.Resize(ref blendShapeWeights, index + 1);
 			blendShapeWeights[index] = value;
 		}
-		public float GetBlendShapeWeight(int index) { return index < blendShapeWeights.Length ? blendShapeWeights[index] : 0f; }
 
 		// The posed vertices in world space.
 		Vector3[] PosedWorldVertices() {
@@ -71,6 +68,5 @@ namespace UnityEngine {
 				return result;
 			}
 		}
-		public Bounds localBounds { get { return sharedMesh == null ? new Bounds() : sharedMesh.bounds; } }
 	}
 }

@@ -4,25 +4,22 @@
 using System;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
 	public class Texture : Object {
 		protected int w, h;
 		public virtual int width { get { return w; } set { w = value; } }
 		public virtual int height { get { return h; } set { h = value; } }
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
 	}
 
 	public partial class Texture2D : Texture {
 		Color32[] pixels;
-		public readonly TextureFormat format;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
-			w = width; h = height; this.format = format;
+			w = width; h = height;
 			pixels = new Color32[width * height];
 		}
 
@@ -33,10 +30,7 @@ namespace UnityEngine {
 			pixels[y * w + x] = color;
 		}
 		public Color GetPixel(int x, int y) { return w == 0 || h == 0 ? Color.clear : (Color)pixels[Index(x, y)]; }
-		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-		public Color[] GetPixels() { return Array.ConvertAll(pixels, p => (Color)p); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		protected internal override Object CloneAsset() {
 			var copy = (Texture2D)base.CloneAsset();
