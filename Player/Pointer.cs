@@ -1,4 +1,5 @@
-// Moves the pointer onto an object given by name, sending the events the engine sends when the mouse moves there:
+// Moves the pointer onto an object given by name (to where it shows on the screen), sending the events the engine
+// sends when the mouse moves there:
 // OnMouseExit/OnMouseEnter to an object with a collider, and pointer exit/enter to a UI element (an object with a
 // RectTransform) and its parents, each once, exits first, as the event system does for the objects under the pointer.
 using System;
@@ -17,7 +18,7 @@ static class Pointer {
 		if (hovered == target) return;
 		GameObject previous = hovered;
 		hovered = target;
-		if (target) Input.SimulateMouseMove(target.transform.position);
+		if (target) Input.SimulateMouseMove(ScreenPosition(target));
 		if (previous && HasCollider(previous)) SendMouse(previous, "OnMouseExit");
 		var chain = new List<GameObject>();
 		if (target && target.transform is RectTransform)
@@ -26,6 +27,20 @@ static class Pointer {
 		foreach (GameObject go in chain.Where(g => !entered.Contains(g))) SendPointer(go, true);
 		entered = chain;
 		if (target && HasCollider(target)) SendMouse(target, "OnMouseEnter");
+	}
+
+	// Moves the pointer to a screen position (pixels from the bottom left) without changing what is hovered.
+	public static void Move(float x, float y) { Input.SimulateMouseMove(new Vector3(x, y, 0f)); }
+
+	// Where the object shows on the screen: a UI element at its position (the canvas is an overlay in screen
+	// pixels), an object in the world where the main camera sees its collider's (or else its own) centre.
+	static Vector3 ScreenPosition(GameObject target) {
+		Camera camera = Camera.main;
+		if (target.transform is RectTransform || camera == null) return target.transform.position;
+		Collider collider = target.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+		Vector3 world = collider != null && collider.bounds.size != Vector3.zero ? collider.bounds.center : target.transform.position;
+		Vector3 screen = camera.WorldToScreenPoint(world);
+		return new Vector3(screen.x, screen.y, 0f);
 	}
 
 	static bool HasCollider(GameObject go) { return go.GetComponents<Collider>().Any(c => c.enabled); }

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 static class Program {
-	const string Help = "commands: hover NAME | down [0|1|2] | up [0|1|2] | click [NAME] | key KEY | keydown KEY | keyup KEY | type LETTERS | scroll AMOUNT | frames N | print | quit";
+	const string Help = "commands: hover NAME | move X Y | down [0|1|2] | up [0|1|2] | click [NAME] | key KEY | keydown KEY | keyup KEY | type LETTERS | scroll AMOUNT | frames N | print | quit";
 
 	static int Main(string[] args) {
 		Scenes.RegisterAll();
@@ -31,6 +31,7 @@ static class Program {
 		string arg = parts.Length > 1 ? parts[1].Trim() : "";
 		switch (parts[0]) {
 			case "hover": Pointer.Hover(arg); Frames(1); break;
+			case "move": string[] xy = arg.Split(' '); Pointer.Move(float.Parse(xy[0]), float.Parse(xy[1])); Frames(1); break;
 			case "down": Input.SimulateMouseButton(Button(arg), true); Frames(1); break;
 			case "up": Input.SimulateMouseButton(Button(arg), false); Frames(1); break;
 			case "click":

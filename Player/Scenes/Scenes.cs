@@ -5,5 +5,7 @@ static partial class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Tests", Tests);
 		Engine.RegisterScene("BuilderTest", BuilderTest);
+		Engine.RegisterScene("PlantEditor", PlantEditor);
+		Engine.RegisterScene("AnimalEditor", AnimalEditor);
 	}
 }

@@ -62,7 +62,11 @@ namespace UnityEngine {
 				if (type == typeof(GameObject)) { found.Add(go); continue; }
 				foreach (Component c in go.components) if (type.IsInstanceOfType(c) && c) found.Add(c);
 			}
-			return found.ToArray();
+			// as in Unity, the array is of the type asked for (UnityScript code casts it to GameObject[] and the like)
+			if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);

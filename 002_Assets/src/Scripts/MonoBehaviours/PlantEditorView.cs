@@ -16,7 +16,7 @@ public class PlantEditorView : AbstractEditorView
 	[HideInInspector] public GameObject		currentlyGrowingFruit;
 	[HideInInspector] public	float		currentlyGrowingFruitProgress		= 0;
 	[HideInInspector] public	Vector3		fruitGoalScale;
-	[HideInInspector] public	List<Vector3>	fruitPositions;
+	[HideInInspector] public	List<Vector3>	fruitPositions					= new List<Vector3>();
 	[HideInInspector] public	GameObject		newestFruitGameObject;
 	[HideInInspector] public Boo.Lang.ICallable	cameraReachedGoalCallBack;
 
