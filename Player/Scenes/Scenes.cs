@@ -6,5 +6,7 @@ static partial class Scenes {
 		Engine.RegisterScene("MainMenu", MainMenu);
 		Engine.RegisterScene("Tests", Tests);
 		Engine.RegisterScene("BuilderTest", BuilderTest);
+		Engine.RegisterScene("PlantEditor", PlantEditor);
+		Engine.RegisterScene("AnimalEditor", AnimalEditor);
 	}
 }
