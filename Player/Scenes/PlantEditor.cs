@@ -11,7 +11,8 @@ static partial class Scenes {
 		var parts = new EditorParts(new Vector3(0f, 10f, -19f), new Vector3(7.6f, 0f, 0f));
 		Transform canvas = parts.canvas.transform;
 
-		// SaveGameController (issue 12): the object "SaveGameController" of this scene goes here.
+		// The scenario's SaveGameController: it persists from here on (another one coming with this scene destroys itself).
+		new GameObject("SaveGameController").AddComponent<SaveGameController>();
 
 		// 3-D view
 		var view = new GameObject("PlantEditorView").AddComponent<PlantEditorView>();

@@ -97,7 +97,7 @@ public class SaveGameController : MonoBehaviour
 		if(plantEditor != null) plantEditorController = plantEditor.GetComponent(typeof(PlantEditorController)) as PlantEditorController;
 		
 		//the scene is played directly: there is no overall controller to set the scenario
-		if(GameObject.FindWithTag("OverallController") == null && scenarioBundles != null) SetScenario(debugScenarioWithIndex);
+		if(FindObjectOfType(typeof(OverallController)) == null && scenarioBundles != null) SetScenario(debugScenarioWithIndex);
 	}
 	
 	public virtual void Update()
