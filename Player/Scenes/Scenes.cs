@@ -5,5 +5,6 @@ static partial class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Tests", Tests);
 		Engine.RegisterScene("BuilderTest", BuilderTest);
+		Engine.RegisterScene("World", World);
 	}
 }
