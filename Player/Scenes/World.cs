@@ -57,7 +57,7 @@ static class WorldScene {
 		controller.view = WorldView(prefabs, worldCamera, cameraScout, sun.GetComponent<Light>(), weather, groundPlane, pollen);
 		controller.uiView = WorldUIView(prefabs, canvas);
 		controller.alertViewController = AlertViewController(ui);
-		controller.speciesListView = SpeciesListView(ui, modelsCanvas.transform, worldCamera, controller.alertViewController);
+		controller.speciesListView = SpeciesListView(prefabs, ui, modelsCanvas.transform, worldCamera, controller.alertViewController);
 		controller.demographicsGraphView = DemographicsGraphView(prefabs, ui, modelsCanvas.transform);
 		controller.objectiveListView = ObjectiveListView(prefabs, ui, modelsCanvas.transform);
 		controller.successView = SuccessView(ui);
@@ -148,7 +148,7 @@ static class WorldScene {
 		view.worldViewModusButton = Button(ui, "WorldViewModusButton");
 		view.cellInfoButton = Button(ui, "CellInfoButton");
 		view.speciesListViewButton = Button(ui, "SpeciesListViewButton");
-		view.closeCross = Button(ui, "CloseCross");
+		view.closeCross = Button(ui, "DetailCloseCross");
 		view.timeJumpWaitingView = Ui(ui, "TimeJumpWaitingView", typeof(Image));
 		view.timeJumpWittyText = Label(view.timeJumpWaitingView.transform, "TimeJumpWittyText", "");
 		view.timeJumpWaitingView.SetActive(false);
@@ -178,8 +178,9 @@ static class WorldScene {
 		view.visualizationBackgroundPrefab = Sized(Prefab(prefabs, "DetailBackground", typeof(Image)), 130f, 30f);
 		view.longVisualizationBackgroundPrefab = Sized(Prefab(prefabs, "DetailLongBackground", typeof(Image)), 130f, 60f);
 		view.halveEnergyDotPrefab = Sized(Prefab(prefabs, "HalveEnergyDot", typeof(Image)), 10f, 10f);
-		view.orderedEmptyEnergyDotPrefabs = new[] { Sized(Prefab(prefabs, "EmptyEnergyDot", typeof(Image)), 10f, 10f) };
-		view.orderedEnergyDotPrefabs = new[] { Sized(Prefab(prefabs, "EnergyDot", typeof(Image)), 10f, 10f) };
+		// A dot for one unit and one for five.
+		view.orderedEmptyEnergyDotPrefabs = new[] { Sized(Prefab(prefabs, "EmptyEnergyDot", typeof(Image)), 10f, 10f), Sized(Prefab(prefabs, "EmptyFiveEnergyDot", typeof(Image)), 14f, 14f) };
+		view.orderedEnergyDotPrefabs = new[] { Sized(Prefab(prefabs, "EnergyDot", typeof(Image)), 10f, 10f), Sized(Prefab(prefabs, "FiveEnergyDot", typeof(Image)), 14f, 14f) };
 		view.sunLightPrefab = Sized(Prefab(prefabs, "SunLightIcon", typeof(Image)), 10f, 10f);
 		foreach (EnergyVisualizationView energy in new[] { view.energyCreatedVisualization, view.energyUsedVisualization }) {
 			energy.halveEnergyDotPrefab = view.halveEnergyDotPrefab;
@@ -251,7 +252,7 @@ static class WorldScene {
 		return alerts;
 	}
 
-	static SpeciesListView SpeciesListView(Transform ui, Transform modelsCanvas, Camera worldCamera, AlertViewController alerts) {
+	static SpeciesListView SpeciesListView(GameObject prefabs, Transform ui, Transform modelsCanvas, Camera worldCamera, AlertViewController alerts) {
 		var view = new GameObject("SpeciesListView").AddComponent<SpeciesListView>();
 		view.regularCanvas = ui;
 		view.organismModelsCanvas = modelsCanvas;
@@ -261,17 +262,15 @@ static class WorldScene {
 		Transform list = view.speciesListViewCollectionObject.transform;
 		view.speciesExamplesParent = new GameObject("SpeciesExamples");
 		view.pageIndicator = Ui(list, "PageIndicator").AddComponent<AmountVisualizationView>();
-		view.pageIndicator.prefab = Sized(Ui(list, "PageDot", typeof(Image)), 10f, 10f);
-		view.pageIndicator.prefab.SetActive(false);
-		view.closeCross = Button(list, "CloseCross");
+		view.pageIndicator.prefab = Sized(Prefab(prefabs, "PageDot", typeof(Image)), 10f, 10f);
+		view.closeCross = Button(list, "SpeciesListCloseCross");
 		view.leftArrowButton = Button(list, "LeftArrow");
 		view.rightArrowButton = Button(list, "RightArrow");
-		view.notAvailableIconPrefab = Ui(list, "NotAvailableIcon", typeof(Image)).GetComponent<Image>();
-		view.exterminateIconPrefab = Ui(list, "ExterminateIcon", typeof(Image)).GetComponent<Image>();
-		view.notAvailableIconPrefab.gameObject.SetActive(false);
-		view.exterminateIconPrefab.gameObject.SetActive(false);
-		view.orderedSpeciesOptionButtonPrefabs = new[] { Button(list, "CopyButton"), Button(list, "RedesignButton"), Button(list, "ExterminateButton"), Button(list, "GraphButton") };
-		foreach (HoverToDelegate b in view.orderedSpeciesOptionButtonPrefabs) b.gameObject.SetActive(false);
+		view.notAvailableIconPrefab = Prefab(prefabs, "NotAvailableIcon", typeof(Image)).GetComponent<Image>();
+		view.exterminateIconPrefab = Prefab(prefabs, "ExterminateIcon", typeof(Image)).GetComponent<Image>();
+		// The option buttons under a hovered species: copy, redesign, exterminate, graph.
+		view.orderedSpeciesOptionButtonPrefabs = new[] { Button(prefabs.transform, "CopyButton"), Button(prefabs.transform, "SpeciesRedesignButton"),
+			Button(prefabs.transform, "ExterminateButton"), Button(prefabs.transform, "GraphButton") };
 		view.transparantBackGroundMaterial = Material("TransparantBackGround");
 		view.speciesListViewCollectionObject.SetActive(false);
 		return view;
@@ -288,7 +287,7 @@ static class WorldScene {
 		view.dataPointPrefab = Sized(Prefab(prefabs, "DataPoint", typeof(Image)), 10f, 10f);
 		view.balloonArrowPrefab = Sized(Prefab(prefabs, "BalloonArrow", typeof(Image)), 14.4f, 14.4f);
 		view.lineMaterial = Material("GraphLine");
-		view.crossCloseButton = Button(graph, "CloseCross");
+		view.crossCloseButton = Button(graph, "GraphCloseCross");
 		view.scopeSmallerButton = Button(graph, "ScopeSmaller");
 		view.scopeLargerButton = Button(graph, "ScopeLarger");
 		view.demographicsGraphViewCollectionObject.SetActive(false);
@@ -302,11 +301,11 @@ static class WorldScene {
 		Transform list = view.objectiveListViewCollectionObject.transform;
 		view.scrollViewContent = Ui(list, "ScrollViewContent").transform;
 		view.slider = Ui(list, "Slider").AddComponent<Slider>();
-		view.closeCross = Button(list, "CloseCross");
+		view.closeCross = Button(list, "ObjectiveListCloseCross");
 		view.milestonesButton = Button(list, "MilestonesButton");
 		view.mainObjectiveButton = Button(list, "MainObjectiveButton");
-		view.milestonesLabel = Button(list, "MilestonesLabel", "Milestones");
-		view.mainObjectiveLabel = Button(list, "MainObjectiveLabel", "Main objective");
+		view.milestonesLabel = Label(list, "MilestonesLabel", "Milestones").gameObject.AddComponent<HoverToDelegate>();
+		view.mainObjectiveLabel = Label(list, "MainObjectiveLabel", "Main objective").gameObject.AddComponent<HoverToDelegate>();
 		view.labelUnderline = Ui(list, "LabelUnderline", typeof(Image));
 		view.objectivePassedPrefab = Sized(Prefab(prefabs, "ObjectivePassedIcon", typeof(Image)), 25f, 25f);
 		view.objectiveNotYetPassedPrefab = Sized(Prefab(prefabs, "ObjectiveNotYetPassedIcon", typeof(Image)), 25f, 25f);
@@ -327,7 +326,7 @@ static class WorldScene {
 		view.backToGameButton = Button(s, "BackToGameButton");
 		view.menuIcon = Ui(s, "MenuIcon", typeof(Image)).GetComponent<Image>();
 		view.menuLabel = Label(s, "MenuLabel", "Menu");
-		view.menuButton = Button(s, "MenuButton");
+		view.menuButton = Button(s, "SuccessMenuButton");
 		view.newScenarioIcon = Ui(s, "NewScenarioIcon", typeof(Image)).GetComponent<Image>();
 		view.newScenarioLabel = Label(s, "NewScenarioLabel", "");
 		view.newScenarioButton = Button(s, "NewScenarioButton");
