@@ -8,5 +8,6 @@ static partial class Scenes {
 		Engine.RegisterScene("BuilderTest", BuilderTest);
 		Engine.RegisterScene("PlantEditor", PlantEditor);
 		Engine.RegisterScene("AnimalEditor", AnimalEditor);
+		Engine.RegisterScene("World", World);
 	}
 }
