@@ -382,6 +382,7 @@ public class SaveGameController : MonoBehaviour
 	//writes the keys the overall controller reads when the game is loaded, and today's state of the world
 	public virtual void SaveGame()
 	{
+		UpdateUnlocks(); //milestones may have been completed in the world since
 		int phaseIndex = 0;
 		int stepIndex = 0;
 		bool phaseCompleted = false;
