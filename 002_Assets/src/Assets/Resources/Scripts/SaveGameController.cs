@@ -266,11 +266,9 @@ public class SaveGameController : MonoBehaviour
 		worldController.metTutorialCondition = new CallableDelegate(delegate(string stepName) { MetTutorialCondition(stepName); });
 		worldController.enterDebugModus = new CallableDelegate(EnterDebugModus);
 		
-		if(firstVisit)
-		{
-			worldController.view.StartCameraIntroAnimation();
-			worldController.firstMilestoneNeedsToBeShown = !currentScenario.sandBoxModus;
-		}
+		if(firstVisit) worldController.view.StartCameraIntroAnimation();
+		//the first milestone is shown once the first organism has been placed (and Done pressed)
+		worldController.firstMilestoneNeedsToBeShown = !currentScenario.sandBoxModus && timeLine.today.allPlantSpecies.Count + timeLine.today.allAnimalSpecies.Count == 0;
 		if(organismToPlace is PlantDefinition) worldController.StartCarryingAroundPlant(organismToPlace as PlantDefinition, !firstVisit, !organismToEditIsMutation);
 		else if(organismToPlace is AnimalDefinition) worldController.StartCarryingAroundAnimal(organismToPlace as AnimalDefinition, !firstVisit, !organismToEditIsMutation);
 		organismToPlace = null;
