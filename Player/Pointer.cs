@@ -29,8 +29,13 @@ static class Pointer {
 		if (target && HasCollider(target)) SendMouse(target, "OnMouseEnter");
 	}
 
-	// Moves the pointer to a screen position (pixels from the bottom left) without changing what is hovered.
-	public static void Move(float x, float y) { Input.SimulateMouseMove(new Vector3(x, y, 0f)); }
+	// Moves the pointer to a screen position (pixels from the bottom left), or by an offset when both numbers
+	// are signed ("+0 -40"), without changing what is hovered.
+	public static void Move(string[] xy) {
+		float x = float.Parse(xy[0]), y = float.Parse(xy[1]);
+		if ("+-".IndexOf(xy[0][0]) >= 0 && "+-".IndexOf(xy[1][0]) >= 0) { x += Input.mousePosition.x; y += Input.mousePosition.y; }
+		Input.SimulateMouseMove(new Vector3(x, y, 0f));
+	}
 
 	// Where the object shows on the screen: a UI element at its position (the canvas is an overlay in screen
 	// pixels), an object in the world where the main camera sees its collider's (or else its own) centre.

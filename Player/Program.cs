@@ -31,7 +31,7 @@ static class Program {
 		string arg = parts.Length > 1 ? parts[1].Trim() : "";
 		switch (parts[0]) {
 			case "hover": Pointer.Hover(arg); Frames(1); break;
-			case "move": string[] xy = arg.Split(' '); Pointer.Move(float.Parse(xy[0]), float.Parse(xy[1])); Frames(1); break;
+			case "move": Pointer.Move(arg.Split(' ')); Frames(1); break;
 			case "down": Input.SimulateMouseButton(Button(arg), true); Frames(1); break;
 			case "up": Input.SimulateMouseButton(Button(arg), false); Frames(1); break;
 			case "click":

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 static partial class Scenes {
 	static void AnimalEditor() {
-		var parts = new EditorParts(new Vector3(0f, 15f, -25f), new Vector3(25f, 0f, 0f));
+		var parts = new EditorParts(new Vector3(-22f, 14f, -22f), new Vector3(25f, 45f, 0f));
 		Transform canvas = parts.canvas.transform;
 
 		// SaveGameController (issue 12): the scenario's object "SaveGameController" comes from the plant editor.
@@ -26,7 +26,7 @@ static partial class Scenes {
 		handle.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
 		view.stepHandlePrefab = handle;
 		view.jointDotPrefab = parts.UiPrefab("JointDot", 20f, 20f, typeof(Image));
-		view.cursorDistanceToJointDotOpacityFactor = 2f;
+		view.cursorDistanceToJointDotOpacityFactor = 0.5f;
 		view.diameterToJointDotSizeFactor = 0.5f;
 		view.minimumJointDotSize = 0.3f;
 		view.hoveredJointDotOpacity = 0.8f;
@@ -77,6 +77,8 @@ static partial class Scenes {
 		ui.colorSeeingGradient = new Gradient();
 		ui.colorSeeingGradient.SetKeys(new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.blue, 1f) }, new[] { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) });
 		ui.colorPicker = ColorBar(parts, "ColorPicker", canvas, 500f, 110f);
+		// the general statistics show first
+		foreach (Transform panel in new[] { limb, mouth, ear, eye }) panel.gameObject.SetActive(false);
 
 		// the instinct view: four list items (the first holds the template's five parts: number, sense icon,
 		// arrow, action icon, trash can), the composer with sense and action buttons, colour and sound pickers

@@ -137,6 +137,9 @@ static partial class Scenes {
 			view.length = 200f;
 			view.leftBackGroundPrefab = view.rightBackGroundPrefab = barPiece;
 			view.leftForeGroundPrefab = view.rightForeGroundPrefab = barPiece;
+			view.backgroundColor = new Color(1f, 1f, 1f, 0.3f);
+			view.foreGroundColor = Color.white;
+			view.separatorColor = Color.black;
 			return view;
 		}
 

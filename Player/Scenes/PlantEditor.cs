@@ -26,7 +26,7 @@ static partial class Scenes {
 		view.stepHandlePrefab = handle;
 		view.jointDotPrefab = parts.UiPrefab("JointDot", 20f, 20f, typeof(Image));
 		view.distanceFromHandleToPlant = 3f;
-		view.cursorDistanceToJointDotOpacityFactor = 2f;
+		view.cursorDistanceToJointDotOpacityFactor = 0.5f;
 		view.diameterToJointDotSizeFactor = 0.5f;
 		view.minimumJointDotSize = 0.3f;
 		view.hoveredJointDotOpacity = 0.8f;
@@ -112,6 +112,9 @@ static partial class Scenes {
 		ui.stemEdibleVisualization = parts.Ui("StemEdible", edibility, 150f, 330f, 30f, 30f, typeof(Image)).GetComponent<Image>();
 		ui.booleanVisualizationIcons = new[] { new Sprite { name = "No" }, new Sprite { name = "Yes" } };
 		ui.ediblePartHeightVisualization = parts.Line("EdiblePartHeight", edibility, 150f, 300f);
+
+		// the general statistics show first
+		foreach (Transform panel in new[] { leaf, income, energy, environment, edibility }) panel.gameObject.SetActive(false);
 
 		GameObject barkHolder = parts.Ui("BarkToggleHolder", canvas, 60f, 130f, 60f, 60f);
 		GameObject bark = parts.Ui("BarkToggle", barkHolder.transform, 60f, 130f, 40f, 40f, typeof(Image), typeof(HoverToDelegate));
