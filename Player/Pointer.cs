@@ -13,7 +13,7 @@ static class Pointer {
 	static List<GameObject> entered = new List<GameObject>();
 
 	public static void Hover(string name) {
-		GameObject target = name.Length == 0 || name == "-" ? null : GameObject.Find(name);
+		GameObject target = name.Length == 0 || name == "-" ? null : Find(name);
 		if (name.Length > 0 && name != "-" && target == null) throw new ArgumentException("no active object named " + name);
 		if (hovered == target) return;
 		GameObject previous = hovered;
@@ -27,6 +27,15 @@ static class Pointer {
 		foreach (GameObject go in chain.Where(g => !entered.Contains(g))) SendPointer(go, true);
 		entered = chain;
 		if (target && HasCollider(target)) SendMouse(target, "OnMouseEnter");
+	}
+
+	// An active object by name (or path, as GameObject.Find); "NAME#N" is the Nth active object of that name,
+	// in the order they were made (clones of one prefab share a name).
+	static GameObject Find(string name) {
+		int hash = name.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+		string plain = name.Substring(0, hash);
+		return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == plain).Skip(n - 1).FirstOrDefault();
 	}
 
 	// Moves the pointer to a screen position (pixels from the bottom left), or by an offset when both numbers
