@@ -13,7 +13,7 @@ static class Pointer {
 	static List<GameObject> entered = new List<GameObject>();
 
 	public static void Hover(string name) {
-		GameObject target = name.Length == 0 || name == "-" ? null : GameObject.Find(name);
+		GameObject target = name.Length == 0 || name == "-" ? null : Find(name);
 		if (name.Length > 0 && name != "-" && target == null) throw new ArgumentException("no active object named " + name);
 		if (hovered == target) return;
 		GameObject previous = hovered;
@@ -29,8 +29,22 @@ static class Pointer {
 		if (target && HasCollider(target)) SendMouse(target, "OnMouseEnter");
 	}
 
-	// Moves the pointer to a screen position (pixels from the bottom left) without changing what is hovered.
-	public static void Move(float x, float y) { Input.SimulateMouseMove(new Vector3(x, y, 0f)); }
+	// An active object by name (or path, as GameObject.Find); "NAME#N" is the Nth active object of that name,
+	// in the order they were made (clones of one prefab share a name).
+	static GameObject Find(string name) {
+		int hash = name.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+		string plain = name.Substring(0, hash);
+		return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == plain).Skip(n - 1).FirstOrDefault();
+	}
+
+	// Moves the pointer to a screen position (pixels from the bottom left), or by an offset when both numbers
+	// are signed ("+0 -40"), without changing what is hovered.
+	public static void Move(string[] xy) {
+		float x = float.Parse(xy[0]), y = float.Parse(xy[1]);
+		if ("+-".IndexOf(xy[0][0]) >= 0 && "+-".IndexOf(xy[1][0]) >= 0) { x += Input.mousePosition.x; y += Input.mousePosition.y; }
+		Input.SimulateMouseMove(new Vector3(x, y, 0f));
+	}
 
 	// Where the object shows on the screen: a UI element at its position (the canvas is an overlay in screen
 	// pixels), an object in the world where the main camera sees its collider's (or else its own) centre.
