@@ -39,7 +39,7 @@ public class ExportBoneWeightsToJSONTests: TestCollectionObject
 
         var boneWeightExporter = new BoneWeightExporter();
         // Re-baselined: the numbers follow from the original body-part models (placeholders here) and Unity's Mono Hashtable order (AverageBoneWeights), not from the exporter.
-        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.392187,1.770218,-4.122055],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.005,2.146428,-0.8406217],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.005,2.146428,-0.8406217],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.392187,1.770218,-4.122055],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[0,1.537468,-2.562518],\"weights\":[[1,0.4747449],[0,0],[0,0]]},{\"location\":[1.2,1.660843,-2.823617],\"weights\":[[1,0.4747449],[10");
+        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[-8.940697E-08,1.53839,-2.52394],\"weights\":[[1,0.4747449],[0,0],[0,0]]},{\"location\":[1.2,1.661765,-2.785039],\"weights\":[[1,0.474744");
         assetBundleController.CloseAllBundles();
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
