@@ -321,15 +321,16 @@ static class WorldScene {
 		Transform s = view.collectionObject.transform;
 		view.title = Label(s, "Title", "");
 		view.description = Label(s, "Description", "");
-		view.backToGameIcon = Ui(s, "BackToGameIcon", typeof(Image)).GetComponent<Image>();
-		view.backToGameLabel = Label(s, "BackToGameLabel", "Back to game");
+		// Each button holds its label (child 0) and its icon (child 1), which WorldController's hover effects read.
 		view.backToGameButton = Button(s, "BackToGameButton");
-		view.menuIcon = Ui(s, "MenuIcon", typeof(Image)).GetComponent<Image>();
-		view.menuLabel = Label(s, "MenuLabel", "Menu");
+		view.backToGameLabel = Label(view.backToGameButton.transform, "BackToGameLabel", "Back to game");
+		view.backToGameIcon = Ui(view.backToGameButton.transform, "BackToGameIcon", typeof(Image)).GetComponent<Image>();
 		view.menuButton = Button(s, "SuccessMenuButton");
-		view.newScenarioIcon = Ui(s, "NewScenarioIcon", typeof(Image)).GetComponent<Image>();
-		view.newScenarioLabel = Label(s, "NewScenarioLabel", "");
+		view.menuLabel = Label(view.menuButton.transform, "MenuLabel", "Menu");
+		view.menuIcon = Ui(view.menuButton.transform, "MenuIcon", typeof(Image)).GetComponent<Image>();
 		view.newScenarioButton = Button(s, "NewScenarioButton");
+		view.newScenarioLabel = Label(view.newScenarioButton.transform, "NewScenarioLabel", "");
+		view.newScenarioIcon = Ui(view.newScenarioButton.transform, "NewScenarioIcon", typeof(Image)).GetComponent<Image>();
 		view.collectionObject.SetActive(false);
 		return view;
 	}
