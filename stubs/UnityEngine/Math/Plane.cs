@@ -14,21 +14,6 @@ namespace UnityEngine
             m_Normal = Vector3.Normalize(inNormal);
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
-        public Plane(Vector3 inNormal, float d) { m_Normal = Vector3.Normalize(inNormal); m_Distance = d; }
-        public Plane(Vector3 a, Vector3 b, Vector3 c)
-        {
-            m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
-            m_Distance = -Vector3.Dot(m_Normal, a);
-        }
-
-        public Vector3 normal { get => m_Normal; set => m_Normal = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
-
-        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
-        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
-        public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
-        public bool SameSide(Vector3 a, Vector3 b) => GetSide(a) == GetSide(b);
-        public Vector3 ClosestPointOnPlane(Vector3 point) => point - m_Normal * GetDistanceToPoint(point);
 
         // enter is the distance along the ray; false for a parallel ray or a crossing behind the origin.
         public bool Raycast(Ray ray, out float enter)
