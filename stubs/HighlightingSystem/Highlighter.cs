@@ -8,7 +8,6 @@ namespace HighlightingSystem {
 		public Color constantColor = Color.white;
 
 		public void ConstantOn(Color color, float time) { constantColor = color; constantly = true; }
-		public void ConstantOff(float time) { constantly = false; }
 	}
 
 	public class HighlightingRenderer : MonoBehaviour {

@@ -7,7 +7,7 @@ namespace UnityEngine.PostProcessing {
 
 	public class ColorGradingModel {
 		public struct LogWheelsSettings {
-			public Color slope, power, offset;
+			public Color offset;
 		}
 		public struct ColorWheelsSettings {
 			public LogWheelsSettings log;

@@ -34,14 +34,6 @@ namespace SimpleJSON
 
         public override void Add(string aKey, JSONNode aItem) { list.Add(aItem); }
 
-        public JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= list.Count) return null;
-            JSONNode node = list[aIndex];
-            list.RemoveAt(aIndex);
-            return node;
-        }
-
         internal override void WriteTo(StringBuilder sb)
         {
             sb.Append('[');

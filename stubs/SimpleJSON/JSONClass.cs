@@ -46,15 +46,6 @@ namespace SimpleJSON
             values[aKey] = aItem;
         }
 
-        public override JSONNode Remove(string aKey)
-        {
-            JSONNode node;
-            if (aKey == null || !values.TryGetValue(aKey, out node)) return null;
-            values.Remove(aKey);
-            keys.Remove(aKey);
-            return node;
-        }
-
         internal override void WriteTo(StringBuilder sb)
         {
             sb.Append('{');

@@ -8,10 +8,6 @@ namespace SimpleJSON
         string data;
 
         public JSONData(string aData) { data = aData ?? ""; }
-        public JSONData(int aData) { AsInt = aData; }
-        public JSONData(float aData) { AsFloat = aData; }
-        public JSONData(double aData) { AsDouble = aData; }
-        public JSONData(bool aData) { AsBool = aData; }
 
         public override string Value
         {

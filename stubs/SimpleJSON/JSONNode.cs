@@ -43,8 +43,6 @@ namespace SimpleJSON
 
         public void Add(JSONNode aItem) { Add(null, aItem); }
 
-        public virtual JSONNode Remove(string aKey) { return null; }
-
         // Enumerating a node yields its child nodes.
         public virtual IEnumerator GetEnumerator()
         {
@@ -72,30 +70,6 @@ namespace SimpleJSON
             }
             set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
-
-        public virtual double AsDouble
-        {
-            get
-            {
-                double d;
-                return TryParseDouble(Value, out d) ? d : 0.0;
-            }
-            set { Value = value.ToString("R", CultureInfo.InvariantCulture); }
-        }
-
-        public virtual bool AsBool
-        {
-            get
-            {
-                bool b;
-                return bool.TryParse(Value, out b) ? b : !string.IsNullOrEmpty(Value);
-            }
-            set { Value = value ? "true" : "false"; }
-        }
-
-        public virtual JSONArray AsArray { get { return this as JSONArray; } }
-
-        public virtual JSONClass AsObject { get { return this as JSONClass; } }
 
         static bool TryParseDouble(string s, out double d)
         {

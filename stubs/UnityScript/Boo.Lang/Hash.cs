@@ -9,9 +9,7 @@ namespace Boo.Lang
     public class Hash : Hashtable
     {
         public Hash() { }
-        public Hash(bool caseInsensitive) : base(caseInsensitive ? StringComparer.OrdinalIgnoreCase : null) { }
         public Hash(IDictionary other) : base(other) { }
-        protected Hash(SerializationInfo info, StreamingContext context) : base(info, context) { }
 
         public override object Clone() { return new Hash(this); }
     }

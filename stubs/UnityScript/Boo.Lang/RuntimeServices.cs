@@ -129,8 +129,6 @@ namespace Boo.Lang.Runtime
             return true;
         }
 
-        public static bool ToBool(decimal value) { return value != 0; }
-
         // Conversion as Boo's runtime cast: unchanged when it fits, ICoercible (UnityScript Array to a typed array),
         // numbers between numeric types, an implicit conversion operator, a System.Array to another element type; else unchanged.
         public static object Coerce(object value, Type toType)

@@ -16,19 +16,9 @@ namespace UnityScript.Lang
 
         public static int parseInt(float value) { return (int)value; }
 
-        public static int parseInt(double value) { return (int)value; }
-
-        public static int parseInt(int value) { return value; }
-
         public static float parseFloat(string value)
         {
             return float.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
         }
-
-        public static float parseFloat(float value) { return value; }
-
-        public static float parseFloat(double value) { return (float)value; }
-
-        public static float parseFloat(int value) { return value; }
     }
 }
