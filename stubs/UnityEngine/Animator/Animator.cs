@@ -7,8 +7,6 @@ using System.Text;
 namespace UnityEngine {
 	public struct AnimatorStateInfo {
 		internal string stateName;
-		public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + stateName); } }
 		public bool IsName(string name) { return stateName != null && (name == stateName || name == "Base Layer." + stateName); }
 	}
 

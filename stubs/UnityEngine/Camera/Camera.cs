@@ -41,7 +41,6 @@ namespace UnityEngine {
 		public Matrix4x4 worldToCameraMatrix {
 			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
 		}
-		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 
 		// Viewport: (0,0) bottom left, (1,1) top right; z is the distance in front of the camera, in world units.
 		public Vector3 WorldToViewportPoint(Vector3 position) {

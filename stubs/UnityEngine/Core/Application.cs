@@ -32,9 +32,7 @@ namespace UnityEngine {
 		}
 
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
-		public static void LoadLevel(int index) { Engine.RequestScene(index); }
 		public static string loadedLevelName { get { return Engine.currentScene; } }
-		public static int loadedLevel { get { return Engine.SceneIndex(Engine.currentScene); } }
 		public static void Quit() { Engine.quitRequested = true; }
 		public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
 	}

@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine {
 	public static class Engine {
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-		static readonly List<string> sceneOrder = new List<string>();
 		static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Timer> timers = new List<Timer>();
@@ -34,13 +33,11 @@ namespace UnityEngine {
 		class Timer { public MonoBehaviour owner; public string method; public float due, repeat; }
 
 		// The Player registers each scene's builder: it creates the objects that the scene holds.
-		public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; sceneOrder.Add(name); }
-		public static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
+		public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
 		public static void RequestScene(string name) {
 			if (!sceneBuilders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 			pendingScene = name;
 		}
-		public static void RequestScene(int index) { RequestScene(sceneOrder[index]); }
 
 		// The Player loads its first scene at once; the game's LoadLevel takes effect on the next frame.
 		public static void LoadScene(string name) { RequestScene(name); LoadPendingScene(); }
@@ -124,12 +121,6 @@ namespace UnityEngine {
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) {
 			timers.Add(new Timer { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) {
-			timers.RemoveAll(t => t.owner == owner && (method == null || t.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			return timers.Any(t => t.owner == owner && t.method == method);
 		}
 
 		// Calls a message method (public or not, without arguments) if the component's class declares one.

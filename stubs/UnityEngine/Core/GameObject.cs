@@ -28,7 +28,6 @@ namespace UnityEngine {
 		public bool activeInHierarchy {
 			get { return activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		internal static List<GameObject> AllAlive() { return all.Where(g => g).ToList(); }
 		internal static void Forget(GameObject go) { all.Remove(go); }
@@ -49,8 +48,6 @@ namespace UnityEngine {
 			return list;
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public Component AddComponent(Type type) {
 			if (type == typeof(RectTransform) && components.Count > 0 && !(components[0] is RectTransform)) {
 				transform.BecomeRect();
@@ -65,7 +62,6 @@ namespace UnityEngine {
 			return component;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 		internal void Replace(Component old, Component now) { components[components.IndexOf(old)] = now; }
 		internal void Remove(Component c) { components.Remove(c); }
 
@@ -74,26 +70,8 @@ namespace UnityEngine {
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
 		public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) {
-			return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-				.SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
-		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public Component GetComponentInParent(Type type) {
-			for (Transform t = transform; t != null; t = t.parent) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-
-		public void SendMessage(string methodName) {
-			foreach (Component c in components.ToArray()) if (c is MonoBehaviour) Engine.SendMessage(c, methodName);
-		}
 
 		// Find: an active object by name, or by a path "a/b/c" from a root.
 		public static GameObject Find(string name) {
@@ -107,8 +85,6 @@ namespace UnityEngine {
 			}
 			return AllAlive().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return AllAlive().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		internal override void OnEngineDestroy() {

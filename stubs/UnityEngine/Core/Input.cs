@@ -20,10 +20,8 @@ namespace UnityEngine {
 		public static string inputString { get; private set; } = "";
 		public static bool anyKeyDown { get { return down.Count > 0 || buttonDown[0] || buttonDown[1] || buttonDown[2]; } }
 
-		public static bool GetMouseButton(int button) { return buttonHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return buttonDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return buttonUp[button]; }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static float GetAxis(string axisName) {

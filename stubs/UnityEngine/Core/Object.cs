@@ -7,14 +7,11 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
-	public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
 	public class Object {
 		static int nextInstanceID = 1;
 		int instanceID = nextInstanceID++;
 		internal bool destroyed;
 		string objectName = "";
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -40,8 +37,6 @@ namespace UnityEngine {
 			if (!obj) return;
 			Engine.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		internal virtual void OnEngineDestroy() { destroyed = true; }
 
@@ -54,7 +49,6 @@ namespace UnityEngine {
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) {
 			var found = new List<Object>();
 			foreach (GameObject go in GameObject.AllAlive()) {
@@ -68,22 +62,13 @@ namespace UnityEngine {
 			found.CopyTo(typed);
 			return typed;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object {
-			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		}
 
 		// Instantiate: a deep copy of a GameObject's hierarchy (references inside it pointing at the copies),
 		// or a copy of an asset such as a Mesh or a Material.
 		public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object { return (T)Instantiate((Object)original, parent, worldSpace); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation) {
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");

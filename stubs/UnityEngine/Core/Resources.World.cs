@@ -12,7 +12,5 @@ namespace UnityEngine {
 	}
 
 	public class AsyncOperation {
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 }

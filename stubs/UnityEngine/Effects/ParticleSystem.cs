@@ -10,8 +10,6 @@ namespace UnityEngine {
 		bool playing = true, stopped;
 		float playedBefore, playStart = Time.time;
 
-		public bool isPlaying { get { return playing; } }
-		public bool isPaused { get { return !playing && !stopped; } }
 		public float time { get { return playedBefore + (playing ? Time.time - playStart : 0f); } }
 
 		public void Play() {
@@ -23,7 +21,6 @@ namespace UnityEngine {
 			if (!playing) return;
 			playedBefore = time; playing = false;
 		}
-		public void Stop() { playing = false; stopped = true; playedBefore = 0f; }
 		public bool IsAlive() { return !stopped && (loop || time < duration + startLifetime); }
 	}
 }

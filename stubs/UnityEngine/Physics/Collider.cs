@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public partial class Collider : Component {
 		public bool enabled = true;
-		public bool isTrigger;
 
 		// The collider's faces in world space, three corners a triangle, wound so that Cross(b - a, c - a) points out
 		// (none for a plain Collider, which the Player's fixtures use as a mere hover target).
@@ -20,10 +19,6 @@ namespace UnityEngine {
 				foreach (Vector3 c in corners) b.Encapsulate(c);
 				return b;
 			}
-		}
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
-			return Physics.Cast(this, ray, 0f, maxDistance, out hitInfo);
 		}
 	}
 }

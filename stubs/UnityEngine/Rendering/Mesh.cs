@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Mesh and MeshTopology (Unity engine, not available here): vertex positions, uv and
-// normals (getters return copies, in the order set), submeshes of triangles or quads, bounds computed from the
+// Stand-in for UnityEngine.Mesh and MeshTopology (Unity engine, not available here): vertex positions and uv
+// (getters return copies, in the order set), submeshes of triangles or quads, bounds computed from the
 // vertices, RecalculateNormals/Bounds, Instantiate as a deep copy. Partial: skinning data lives in Mesh.Skinning.cs.
 using System;
 using System.Collections.Generic;
@@ -25,10 +25,6 @@ namespace UnityEngine {
 		public Vector2[] uv {
 			get { return (Vector2[])m_UV.Clone(); }
 			set { m_UV = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-		}
-		public Vector3[] normals {
-			get { return (Vector3[])m_Normals.Clone(); }
-			set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
 		}
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
@@ -58,8 +54,6 @@ namespace UnityEngine {
 			if (calculateBounds) RecalculateBounds();
 		}
 		public int[] GetIndices(int submesh) { return (int[])m_Indices[submesh].Clone(); }
-		public MeshTopology GetTopology(int submesh) { return m_Topology[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) { SetIndices(triangles, MeshTopology.Triangles, submesh); }
 		public int[] GetTriangles(int submesh) {
 			int[] indices = m_Indices[submesh];
 			if (m_Topology[submesh] == MeshTopology.Triangles) return (int[])indices.Clone();
@@ -90,12 +84,6 @@ namespace UnityEngine {
 			}
 			for (int i = 0; i < sums.Length; i++) sums[i] = Vector3.Normalize(sums[i]);
 			m_Normals = sums;
-		}
-
-		public void Clear() {
-			m_Vertices = new Vector3[0]; m_UV = new Vector2[0]; m_Normals = new Vector3[0];
-			m_Indices = new List<int[]> { new int[0] }; m_Topology = new List<MeshTopology> { MeshTopology.Triangles };
-			m_Bounds = new Bounds();
 		}
 
 		// Instantiate: every array (also those of the other partial files) is copied, not shared.

@@ -19,7 +19,6 @@ namespace UnityEngine {
 			set { shadowCastingMode = value ? Rendering.ShadowCastingMode.On : Rendering.ShadowCastingMode.Off; }
 		}
 
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
 		public Material material {
 			get {
 				if (shared != null && !ReferenceEquals(shared.owner, this)) {

@@ -7,6 +7,5 @@ namespace UnityEngine.UI {
 	public class ContentSizeFitter : UIBehaviour {
 		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
 		public FitMode horizontalFit;
-		public FitMode verticalFit;
 	}
 }
