@@ -5,7 +5,7 @@ using System;
 using System.IO;
 
 namespace UnityEngine {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application {
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
-	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+	public enum MeshTopology { Triangles = 0, Quads = 2 }
 
 	public sealed partial class Mesh : Object {
 		Vector3[] m_Vertices = new Vector3[0];

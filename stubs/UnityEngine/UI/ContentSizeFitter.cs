@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform))]
 	public class ContentSizeFitter : UIBehaviour {
-		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+		public enum FitMode { Unconstrained = 0, PreferredSize = 2 }
 		public FitMode horizontalFit;
 	}
 }

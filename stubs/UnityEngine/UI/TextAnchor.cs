@@ -1,4 +1,4 @@
 // Stand-in for UnityEngine.TextAnchor (Unity engine, not available here): where a Text sits in its rectangle.
 namespace UnityEngine {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
 }
