@@ -7,7 +7,6 @@ namespace UnityEngine {
 		readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
 		public RuntimeAnimatorController runtimeAnimatorController;
 
-		public AnimatorOverrideController() { }
 		public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
 
 		public AnimationClip this[string name] {

@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public class TextAsset : Object {
 		readonly string content;
 
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text ?? ""; }
 
 		public string text { get { return content; } }
