@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.TextAsset (Unity engine, not available here): a text file loaded as an asset.
-using System.Text;
 
 namespace UnityEngine {
 	public class TextAsset : Object {

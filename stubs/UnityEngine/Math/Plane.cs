@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Plane (Unity engine, not available here): the plane dot(normal, p) + distance = 0.
-using System;
 using System.Globalization;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Ray (Unity engine, not available here): an origin and a normalised direction.
-using System;
 
 namespace UnityEngine
 {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Renderer, MeshRenderer and MeshFilter (Unity engine, not available here): they keep
 // their mesh and materials and nothing is drawn. As in Unity, reading `material` gives the renderer its own copy
 // of the shared material the first time ("… (Instance)"); `bounds` is the world-space box around the mesh.
-using System;
 
 namespace UnityEngine.Rendering {
 	public enum ShadowCastingMode { Off = 0, On = 1 }

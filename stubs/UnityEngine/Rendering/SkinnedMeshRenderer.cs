@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.SkinnedMeshRenderer (Unity engine, not available here): its mesh, bones and blend-shape
 // weights. The pose is computed for real where the game reads it: BakeMesh and bounds apply the blend shapes and,
 // when bones, bind poses and bone weights are set, linear blend skinning; nothing is drawn.
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class SkinnedMeshRenderer : Renderer {

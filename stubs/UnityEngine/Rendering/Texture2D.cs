@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Texture and Texture2D (Unity engine, not available here): a texture of width × height
 // pixels kept as 8-bit RGBA, as an ARGB32 texture holds them (a colour set is read back quantised to n/255).
 // Coordinates outside the texture are clamped on read and ignored on write. Apply uploads nothing.
-using System;
 
 namespace UnityEngine {
 	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }

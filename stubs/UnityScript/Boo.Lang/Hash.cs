@@ -1,7 +1,6 @@
 // Stand-in for the Boo runtime's Boo.Lang.Hash (not available here): Boo's hash literal type, a plain Hashtable.
 using System;
 using System.Collections;
-using System.Runtime.Serialization;
 
 namespace Boo.Lang
 {

@@ -1,5 +1,4 @@
 // Stand-in for the UnityScript runtime's UnityScript.Lang.UnityBuiltins (not available here): the global parseInt and parseFloat functions.
-using System;
 using System.Globalization;
 
 namespace UnityScript.Lang
