@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Mesh and MeshTopology (Unity engine, not available here): vertex positions and uv
 // (getters return copies, in the order set), submeshes of triangles or quads, bounds computed from the
-// vertices, RecalculateNormals/Bounds, Instantiate as a deep copy. Partial: skinning data lives in Mesh.Skinning.cs.
+// vertices, RecalculateBounds, Instantiate as a deep copy. Partial: skinning data lives in Mesh.Skinning.cs.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,7 +11,6 @@ namespace UnityEngine {
 	public sealed partial class Mesh : Object {
 		Vector3[] m_Vertices = new Vector3[0];
 		Vector2[] m_UV = new Vector2[0];
-		Vector3[] m_Normals = new Vector3[0];
 		List<int[]> m_Indices = new List<int[]> { new int[0] };
 		List<MeshTopology> m_Topology = new List<MeshTopology> { MeshTopology.Triangles };
 		Bounds m_Bounds;
@@ -73,18 +72,8 @@ namespace UnityEngine {
 			m_Bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 
-		// Each vertex gets the normalized sum of the (area-weighted) normals of the triangles that use it.
-		public void RecalculateNormals() {
-			var sums = new Vector3[m_Vertices.Length];
-			int[] tris = triangles;
-			for (int t = 0; t + 2 < tris.Length; t += 3) {
-				Vector3 a = m_Vertices[tris[t]], b = m_Vertices[tris[t + 1]], c = m_Vertices[tris[t + 2]];
-				Vector3 n = Vector3.Cross(b - a, c - a);
-				sums[tris[t]] += n; sums[tris[t + 1]] += n; sums[tris[t + 2]] += n;
-			}
-			for (int i = 0; i < sums.Length; i++) sums[i] = Vector3.Normalize(sums[i]);
-			m_Normals = sums;
-		}
+		// Normals are not kept: nothing reads them.
+		public void RecalculateNormals() { }
 
 		// Instantiate: every array (also those of the other partial files) is copied, not shared.
 		protected internal override Object CloneAsset() {
