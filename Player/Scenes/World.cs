@@ -428,6 +428,7 @@ static class WorldScene {
 		conductor.normalSnapshot = new AudioMixerSnapshot { name = "Normal", audioMixer = conductor.mixer };
 		conductor.bassUpSnapshot = new AudioMixerSnapshot { name = "BassUp", audioMixer = conductor.mixer };
 		conductor.pathToTrackDir = "Music/World/";
+		conductor.active = true;
 		conductor.attentionGetterAudio = new AudioClip { name = "AttentionGetter" };
 		return conductor;
 	}
