@@ -148,7 +148,6 @@ static partial class Scenes {
 		controller.startColor = 0.3f;
 		controller.senseBodyPartsAreUnlocked = true;
 
-		EditorSceneStarter.Add(parts.bundles, controller);
 	}
 
 	// A sense matrix: a square whose child 0 marks a range or a point.

@@ -16,14 +16,8 @@ static partial class Scenes {
 		public UserInputController input;
 		public SoundEffectController sound;
 		public Conductor music;
-		public AssetBundleController bundles;
 
 		public EditorParts(Vector3 cameraPosition, Vector3 cameraRotation) {
-			// The root that persists from the main menu: OverallController with its AssetBundleController (issue 12
-			// adds OverallController here; played directly, this scene loads the bundles itself).
-			var overall = new GameObject("OverallController") { tag = "OverallController" };
-			bundles = overall.AddComponent<AssetBundleController>();
-
 			var cameraObject = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 			cameraObject.transform.position = cameraPosition;
 			cameraObject.transform.rotation = Quaternion.Euler(cameraRotation);

@@ -7,11 +7,16 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 static partial class Scenes {
-	static void MainMenu() {
-		var overall = new GameObject("OverallController");
-		overall.tag = "OverallController";
-		var assetBundleController = overall.AddComponent<AssetBundleController>(); // loads the bundles before OverallController.Start uses them
+	// The root tagged OverallController: AssetBundleController, which loads the bundles before OverallController.Start
+	// uses them, and OverallController (only this root persists; a later one destroys itself).
+	static void OverallControllerRoot() {
+		var overall = new GameObject("OverallController") { tag = "OverallController" };
+		var assetBundleController = overall.AddComponent<AssetBundleController>();
 		overall.AddComponent<OverallController>().assetBundleController = assetBundleController;
+	}
+
+	static void MainMenu() {
+		OverallControllerRoot();
 
 		// the backdrop the menu camera pans over
 		var camera = new GameObject("MainMenuCamera");

@@ -2,7 +2,7 @@
 // (side bar with mode buttons, body-part tabs and the shape buttons generated into it, statistics panels and their
 // tabs, species line, problem text, Ready and Cancel, bark toggle, tutorial messages), the main objective panel,
 // the unlocked-shapes alert, input, sound and music. The controller initialises in its first Update, after its
-// caller has set it up: the scenario's SaveGameController (issue 12) goes where marked below.
+// caller has set it up (the scenario's SaveGameController; played directly, the OverallController root starts it).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -161,6 +161,8 @@ static partial class Scenes {
 		controller.newBranchPartDiameterProportion = 0.8f;
 		controller.sculptingToolsAreUnlocked = true;
 
-		EditorSceneStarter.Add(parts.bundles, controller);
+		// Played directly, the scene starts from its own OverallController root, made last so that its Start runs
+		// after the editor's (entered from the menu, the menu's root persists and this one destroys itself).
+		OverallControllerRoot();
 	}
 }
