@@ -47,6 +47,25 @@ static partial class Scenes {
 			music.attentionGetterAudio = Clip("AttentionGetter");
 		}
 
+		// The 3-D view's settings that both editors share: camera, canvas, handle materials, handle and joint-dot prefabs.
+		public void SetUpView(AbstractEditorView view) {
+			view.editorCamera = camera;
+			view.uiCanvas = canvas;
+			view.subdividerIterations = 1;
+			view.normalHandleMaterial = new Material(Shader.Find("Standard")) { name = "Handle" };
+			view.handleMaterialWhenHovered = new Material(Shader.Find("Standard")) { name = "HandleHovered" };
+			view.handleMaterialWhenDragged = new Material(Shader.Find("Standard")) { name = "HandleDragged" };
+			GameObject handle = Prefab("StepHandle", typeof(MeshRenderer), typeof(BoxCollider), typeof(HoverToDelegate));
+			handle.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+			view.stepHandlePrefab = handle;
+			view.jointDotPrefab = UiPrefab("JointDot", 20f, 20f, typeof(Image));
+			view.cursorDistanceToJointDotOpacityFactor = 0.5f;
+			view.diameterToJointDotSizeFactor = 0.5f;
+			view.minimumJointDotSize = 0.3f;
+			view.hoveredJointDotOpacity = 0.8f;
+			view.draggedJointDotOpacity = 1f;
+		}
+
 		static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
 		// A prefab: an object under the inactive holder (its clones are active).

@@ -16,22 +16,8 @@ static partial class Scenes {
 
 		// 3-D view
 		var view = new GameObject("PlantEditorView").AddComponent<PlantEditorView>();
-		view.editorCamera = parts.camera;
-		view.uiCanvas = parts.canvas;
-		view.subdividerIterations = 1;
-		view.normalHandleMaterial = new Material(Shader.Find("Standard")) { name = "Handle" };
-		view.handleMaterialWhenHovered = new Material(Shader.Find("Standard")) { name = "HandleHovered" };
-		view.handleMaterialWhenDragged = new Material(Shader.Find("Standard")) { name = "HandleDragged" };
-		GameObject handle = parts.Prefab("StepHandle", typeof(MeshRenderer), typeof(BoxCollider), typeof(HoverToDelegate));
-		handle.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
-		view.stepHandlePrefab = handle;
-		view.jointDotPrefab = parts.UiPrefab("JointDot", 20f, 20f, typeof(Image));
+		parts.SetUpView(view);
 		view.distanceFromHandleToPlant = 3f;
-		view.cursorDistanceToJointDotOpacityFactor = 0.5f;
-		view.diameterToJointDotSizeFactor = 0.5f;
-		view.minimumJointDotSize = 0.3f;
-		view.hoveredJointDotOpacity = 0.8f;
-		view.draggedJointDotOpacity = 1f;
 		view.generalPlantModeCameraHeight = 10f;
 		view.rootsModeCameraHeight = -5f;
 
