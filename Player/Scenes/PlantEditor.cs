@@ -2,7 +2,7 @@
 // (side bar with mode buttons, body-part tabs and the shape buttons generated into it, statistics panels and their
 // tabs, species line, problem text, Ready and Cancel, bark toggle, tutorial messages), the main objective panel,
 // the unlocked-shapes alert, input, sound and music. The controller initialises in its first Update, after its
-// caller has set it up: the scenario's SaveGameController (issue 12) goes where marked below.
+// caller has set it up (the scenario's SaveGameController; played directly, the OverallController root starts it).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,22 +16,8 @@ static partial class Scenes {
 
 		// 3-D view
 		var view = new GameObject("PlantEditorView").AddComponent<PlantEditorView>();
-		view.editorCamera = parts.camera;
-		view.uiCanvas = parts.canvas;
-		view.subdividerIterations = 1;
-		view.normalHandleMaterial = new Material(Shader.Find("Standard")) { name = "Handle" };
-		view.handleMaterialWhenHovered = new Material(Shader.Find("Standard")) { name = "HandleHovered" };
-		view.handleMaterialWhenDragged = new Material(Shader.Find("Standard")) { name = "HandleDragged" };
-		GameObject handle = parts.Prefab("StepHandle", typeof(MeshRenderer), typeof(BoxCollider), typeof(HoverToDelegate));
-		handle.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
-		view.stepHandlePrefab = handle;
-		view.jointDotPrefab = parts.UiPrefab("JointDot", 20f, 20f, typeof(Image));
+		parts.SetUpView(view);
 		view.distanceFromHandleToPlant = 3f;
-		view.cursorDistanceToJointDotOpacityFactor = 0.5f;
-		view.diameterToJointDotSizeFactor = 0.5f;
-		view.minimumJointDotSize = 0.3f;
-		view.hoveredJointDotOpacity = 0.8f;
-		view.draggedJointDotOpacity = 1f;
 		view.generalPlantModeCameraHeight = 10f;
 		view.rootsModeCameraHeight = -5f;
 
@@ -161,6 +147,8 @@ static partial class Scenes {
 		controller.newBranchPartDiameterProportion = 0.8f;
 		controller.sculptingToolsAreUnlocked = true;
 
-		EditorSceneStarter.Add(parts.bundles, controller);
+		// Played directly, the scene starts from its own OverallController root, made last so that its Start runs
+		// after the editor's (entered from the menu, the menu's root persists and this one destroys itself).
+		OverallControllerRoot();
 	}
 }
