@@ -28,20 +28,7 @@ static partial class Scenes {
 			parts.Button("LimbTab", canvas, 760f, 470f), parts.Button("MouthTab", canvas, 820f, 470f),
 			parts.Button("EarTab", canvas, 880f, 470f), parts.Button("EyeTab", canvas, 940f, 470f)
 		};
-		ui.bodyPartShapeButtonPrefab = parts.UiPrefab("ShapeButton", 100f, 100f, typeof(Image), typeof(HoverToDelegate));
-		ui.lockPrefab = parts.UiPrefab("Lock", 30f, 30f, typeof(Image)).GetComponent<Image>();
-		ui.buttonAreaRelativeLeft = 0.78f;
-		ui.buttonAreaRelativeTop = 0.65f;
-		ui.horizontalDistanceBetweenBodyPartShapeButtons = 0.06f;
-		ui.verticalDistanceBetweenBodyPartShapeButtons = 0.07f;
-		ui.lineColor = new Color(1f, 1f, 1f, 0.5f);
-		ui.speciesText = parts.Label("SpeciesText", canvas, 500f, 570f, "");
-		ui.readyButton = parts.Ui("ReadyButton", canvas, 920f, 50f, 120f, 40f, typeof(Image), typeof(HoverToDelegate)).GetComponent<HoverToDelegate>();
-		ui.readyButtonText = parts.Label("ReadyButtonText", canvas, 920f, 50f, "Ready");
-		ui.problemText = parts.Label("ProblemText", canvas, 760f, 50f, "");
-		ui.cancelButton = parts.Button("CancelButton", canvas, 60f, 50f, "Cancel");
-		ui.blackBackground = parts.Ui("BlackBackground", canvas, 500f, 300f, 1000f, 600f, typeof(Image)).GetComponent<Image>();
-		ui.blackBackground.color = Color.black;
+		parts.SetUpUIView(ui);
 
 		// statistics panels
 		Transform general = (ui.generalStatsCollectionObject = parts.Panel("GeneralStats", 150f, 250f)).transform;

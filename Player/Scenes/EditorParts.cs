@@ -66,6 +66,26 @@ static partial class Scenes {
 			view.draggedJointDotOpacity = 1f;
 		}
 
+		// The UI view's settings that both editors share: shape-button layout and prefabs, species line, Ready, Cancel,
+		// problem text and the black fade panel, on the canvas.
+		public void SetUpUIView(AbstractEditorUIView ui) {
+			Transform canvas = this.canvas.transform;
+			ui.bodyPartShapeButtonPrefab = UiPrefab("ShapeButton", 100f, 100f, typeof(Image), typeof(HoverToDelegate));
+			ui.lockPrefab = UiPrefab("Lock", 30f, 30f, typeof(Image)).GetComponent<Image>();
+			ui.buttonAreaRelativeLeft = 0.78f;
+			ui.buttonAreaRelativeTop = 0.65f;
+			ui.horizontalDistanceBetweenBodyPartShapeButtons = 0.06f;
+			ui.verticalDistanceBetweenBodyPartShapeButtons = 0.07f;
+			ui.lineColor = new Color(1f, 1f, 1f, 0.5f);
+			ui.speciesText = Label("SpeciesText", canvas, 500f, 570f, "");
+			ui.readyButton = Ui("ReadyButton", canvas, 920f, 50f, 120f, 40f, typeof(Image), typeof(HoverToDelegate)).GetComponent<HoverToDelegate>();
+			ui.readyButtonText = Label("ReadyButtonText", canvas, 920f, 50f, "Ready");
+			ui.problemText = Label("ProblemText", canvas, 760f, 50f, "");
+			ui.cancelButton = Button("CancelButton", canvas, 60f, 50f, "Cancel");
+			ui.blackBackground = Ui("BlackBackground", canvas, 500f, 300f, 1000f, 600f, typeof(Image)).GetComponent<Image>();
+			ui.blackBackground.color = Color.black;
+		}
+
 		static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
 		// A prefab: an object under the inactive holder (its clones are active).
