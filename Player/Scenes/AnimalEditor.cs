@@ -108,15 +108,11 @@ static partial class Scenes {
 		// the controller
 		var controller = new GameObject("AnimalEditorController").AddComponent<AnimalEditorController>();
 		controller.view = view;
-		controller.abstractView = view;
 		controller.uiView = ui;
-		controller.abstractUIView = ui;
+		parts.SetUpController(controller, view, ui);
 		controller.instinctView = instincts;
 		controller.speciesListView = speciesList;
 		controller.alertViewController = alerts;
-		controller.soundEffectController = parts.sound;
-		controller.userInputController = parts.input;
-		controller.musicConductor = parts.music;
 		controller.starterAnimalSizeBounds = new[] { new Vector2(1.5f, 2.5f), new Vector2(2f, 3f), new Vector2(1.5f, 2.5f) };
 		controller.startColor = 0.3f;
 		controller.senseBodyPartsAreUnlocked = true;

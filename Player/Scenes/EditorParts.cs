@@ -86,6 +86,16 @@ static partial class Scenes {
 			ui.blackBackground.color = Color.black;
 		}
 
+		// The controller's references that both editors share: its views as the abstract editor sees them, sound,
+		// input and music.
+		public void SetUpController(AbstractEditorController controller, AbstractEditorView view, AbstractEditorUIView ui) {
+			controller.abstractView = view;
+			controller.abstractUIView = ui;
+			controller.soundEffectController = sound;
+			controller.userInputController = input;
+			controller.musicConductor = music;
+		}
+
 		static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
 		// A prefab: an object under the inactive holder (its clones are active).

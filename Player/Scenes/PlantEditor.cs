@@ -115,14 +115,10 @@ static partial class Scenes {
 		// the controller
 		var controller = new GameObject("PlantEditorController").AddComponent<PlantEditorController>();
 		controller.view = view;
-		controller.abstractView = view;
 		controller.uiView = ui;
-		controller.abstractUIView = ui;
+		parts.SetUpController(controller, view, ui);
 		controller.mainObjectiveView = objective;
 		controller.alertViewController = alerts;
-		controller.soundEffectController = parts.sound;
-		controller.userInputController = parts.input;
-		controller.musicConductor = parts.music;
 		controller.maximumDisplacementStarterPlant = 1f;
 		controller.minimumPlantLength = 1;
 		controller.currentPlantLength = 3;
