@@ -67,8 +67,12 @@ static class Pointer {
 		var data = new PointerEventData(EventSystem.current);
 		foreach (Component c in target.GetComponents<Component>()) {
 			if (!(c is Behaviour b) || !b.isActiveAndEnabled) continue;
-			if (enter && c is IPointerEnterHandler e) e.OnPointerEnter(data);
-			if (!enter && c is IPointerExitHandler x) x.OnPointerExit(data);
+			// as the event system, a handler's exception is logged and the others still run
+			try {
+				if (enter && c is IPointerEnterHandler e) e.OnPointerEnter(data);
+				if (!enter && c is IPointerExitHandler x) x.OnPointerExit(data);
+			}
+			catch (Exception exception) { Debug.LogException(exception); }
 		}
 	}
 }

@@ -53,6 +53,7 @@ static partial class Scenes {
 		ui.disclaimerViewCollectionObject = Collection(canvas, "Disclaimer", "This game is a work of fiction.");
 		ui.creditsViewCollectionObject = Collection(canvas, "Credits", "Credits");
 		ui.graphicsCollectionObject = Collection(ui.creditsViewCollectionObject, "Graphics", "Graphics");
+		ui.graphicsCollectionObject.SetActive(true); // shown with the credits: FadeInGraphics only fades it in
 		ui.programmingCollectionObject = Collection(ui.creditsViewCollectionObject, "Programming", "Programming");
 		ui.musicCollectionObject = Collection(ui.creditsViewCollectionObject, "Music", "Music");
 		ui.titleViewCollectionObject = Collection(canvas, "TitleScreen", null);

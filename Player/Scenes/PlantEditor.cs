@@ -30,6 +30,7 @@ static partial class Scenes {
 			parts.Button("OvuleTab", canvas, 760f, 470f), parts.Button("LeafTab", canvas, 820f, 470f),
 			parts.Button("BranchTab", canvas, 880f, 470f), parts.Button("OrganTab", canvas, 940f, 470f)
 		};
+		ui.orderedTabButtons[3].gameObject.SetActive(false); // the plant organs' tab, shown when a scenario enables them
 		ui.complexBodyPartTabButtons = new[] { ui.orderedTabButtons[2] };
 		parts.SetUpUIView(ui);
 
@@ -105,7 +106,7 @@ static partial class Scenes {
 
 		// the scenario's main objective, shown by the caller
 		var objective = new GameObject("MainObjectiveView").AddComponent<MainObjectiveView>();
-		objective.collectionObject = parts.Panel("MainObjective", 500f, 300f);
+		objective.collectionObject = parts.Ui("MainObjective", null, 500f, 300f, 300f, 250f, typeof(Image)); // the panel with its background
 		objective.description = parts.Label("MainObjectiveDescription", objective.collectionObject.transform, 500f, 330f, "");
 		objective.letsGoButton = parts.Button("LetsGoButton", objective.collectionObject.transform, 500f, 230f, "Let's go");
 		objective.collectionObject.SetActive(false);
