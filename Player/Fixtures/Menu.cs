@@ -1,5 +1,4 @@
-// The Tests scene's inspector fields for the main menu and start-up tests: the menu camera that
-// MainMenuViewTests moves; OverallControllerTests is skipped, as it needs the game's server (there is no network).
+// The Tests scene's inspector fields for the main menu tests: the menu camera that MainMenuViewTests moves.
 using UnityEngine;
 
 namespace Fixtures {
@@ -7,7 +6,6 @@ namespace Fixtures {
 		public static void Configure(GameObject tests) {
 			var camera = new GameObject("MainMenuCamera");
 			tests.GetComponent<MainMenuViewTests>().mainMenuCamera = camera.AddComponent<Camera>();
-			tests.GetComponent<OverallControllerTests>().skip = true;
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace UnityEngine {
 
 		public static AssetBundle LoadFromFile(string path) {
 			if (!File.Exists(path)) {
-				Debug.LogError("Unable to open archive file: " + path);
+				Debug.LogError("no asset bundle file " + path);
 				return null;
 			}
 			var bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };

@@ -35,7 +35,7 @@ namespace UnityEngine {
 		// The Player registers each scene's builder: it creates the objects that the scene holds.
 		public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
 		public static void RequestScene(string name) {
-			if (!sceneBuilders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+			if (!sceneBuilders.ContainsKey(name)) throw new ArgumentException("the Player has no scene " + name);
 			pendingScene = name;
 		}
 

@@ -71,7 +71,7 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 
 		static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation) {
-			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (!original) throw new ArgumentException("Instantiate was given no object");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) {
 				Object copy = original.CloneAsset();

@@ -18,7 +18,7 @@ namespace UnityEngine {
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) {
-			if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+			if (index < 0 || index >= children.Count) throw new UnityException(name + " has no child " + index);
 			return children[index];
 		}
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }

@@ -1,20 +1,32 @@
-// Stand-in for UnityEngine.WWW and WWWForm (Unity engine, not available here). There is no network here:
-// every request completes at once with an error, and nothing connects to the address it names.
-using System.Collections.Generic;
+// Stand-in for UnityEngine.WWW and WWWForm (Unity engine, not available here). A request runs in the background
+// with System.Net, as Unity's does: a GET, or a POST of the form's fields. Mono sends it through the proxy that
+// the http_proxy environment setting names (the game's server stand-in, stubs/GameServer); without it, a
+// request to the game's server fails as it would offline.
+using System.Collections.Specialized;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public sealed class WWWForm {
-		internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+		internal readonly NameValueCollection fields = new NameValueCollection();
 		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
 	}
 
 	public sealed class WWW {
 		public readonly string url;
-		public WWW(string url) { this.url = url; }
-		public WWW(string url, WWWForm form) : this(url) { }
-		public bool isDone { get { return true; } }
-		public string error { get { return "Cannot connect to destination host (no network)"; } }
-		public string text { get { return ""; } }
+		readonly Task<string> answer;
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form) {
+			this.url = url;
+			answer = Task.Run(() => {
+				using (var client = new WebClient { Encoding = Encoding.UTF8 })
+					return form == null ? client.DownloadString(url) : Encoding.UTF8.GetString(client.UploadValues(url, form.fields));
+			});
+		}
+		public bool isDone { get { return answer.IsCompleted; } }
+		public string error { get { return answer.IsFaulted ? answer.Exception.InnerException.Message : null; } }
+		public string text { get { return answer.Status == TaskStatus.RanToCompletion ? answer.Result : ""; } }
 	}
 
 	public static class SystemInfo {

@@ -20,7 +20,7 @@ namespace UnityEngine {
 			get { return (BoneWeight[])boneWeightData.Clone(); }
 			set {
 				if (value != null && value.Length != 0 && value.Length != vertexCount)
-					throw new ArgumentException("Mesh.boneWeights is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+					throw new ArgumentException("Mesh.boneWeights takes one weight per vertex");
 				boneWeightData = value == null ? new BoneWeight[0] : (BoneWeight[])value.Clone();
 			}
 		}
@@ -33,7 +33,7 @@ namespace UnityEngine {
 
 		// Frames must come in increasing weight; normals and tangents are not kept.
 		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents) {
-			if (deltaVertices.Length != vertexCount) throw new ArgumentException("Mesh.AddBlendShapeFrame: wrong length of deltaVertices array!");
+			if (deltaVertices.Length != vertexCount) throw new ArgumentException("Mesh.AddBlendShapeFrame takes one delta per vertex");
 			var shapes = new List<BlendShape>(blendShapeData);
 			BlendShape shape = shapes.Find(s => s.name == shapeName);
 			var frame = (Vector3[])deltaVertices.Clone();

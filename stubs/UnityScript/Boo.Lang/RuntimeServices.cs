@@ -209,10 +209,10 @@ namespace Boo.Lang.Runtime
 
         public static IEnumerable GetEnumerable(object enumerable)
         {
-            if (enumerable == null) throw new ApplicationException("Cannot enumerate null.");
+            if (enumerable == null) throw new ApplicationException("GetEnumerable was given null");
             var e = enumerable as IEnumerable;
             if (e != null) return e;
-            throw new ApplicationException("Argument is not enumerable (does not implement System.Collections.IEnumerable).");
+            throw new ApplicationException("GetEnumerable was given a " + enumerable.GetType() + ", which is no IEnumerable");
         }
     }
 }
