@@ -858,11 +858,13 @@ public class AnimalArmatureBuilder
 			float weight = RuntimeServices.UnboxSingle(entry.Value);
 			if (!(weight <= weight0))
 			{
+				weight2 = weight1; boneIndex2 = boneIndex1; weight1 = weight0; boneIndex1 = boneIndex0;
 				weight0 = weight;
 				boneIndex0 = boneIndex;
 			}
 			else if (!(weight <= weight1))
 			{
+				weight2 = weight1; boneIndex2 = boneIndex1;
 				weight1 = weight;
 				boneIndex1 = boneIndex;
 			}
@@ -873,9 +875,9 @@ public class AnimalArmatureBuilder
 			}
 		}
 		BoneWeight average = default(BoneWeight);
-		average.weight0 = weight0;
-		average.weight1 = weight1;
-		average.weight2 = weight2;
+		average.weight0 = weight0 / (weight0 + weight1 + weight2);
+		average.weight1 = weight1 / (weight0 + weight1 + weight2);
+		average.weight2 = weight2 / (weight0 + weight1 + weight2);
 		average.boneIndex0 = boneIndex0;
 		average.boneIndex1 = boneIndex1;
 		average.boneIndex2 = boneIndex2;

@@ -38,8 +38,9 @@ public class ExportBoneWeightsToJSONTests: TestCollectionObject
         meshes.Add(animal.GetComponent<SkinnedMeshRenderer>().sharedMesh);
 
         var boneWeightExporter = new BoneWeightExporter();
-        // Re-baselined: the numbers follow from the original body-part models (placeholders here) and Unity's Mono Hashtable order (AverageBoneWeights), not from the exporter.
-        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[-8.940697E-08,1.53839,-2.52394],\"weights\":[[1,0.4747449],[0,0],[0,0]]},{\"location\":[1.2,1.661765,-2.785039],\"weights\":[[1,0.474744");
+        // Re-baselined: the locations follow the body-part models (placeholders here); the fifth vertex's two equal weights (bones 10 and 17) come in Hashtable order (AverageBoneWeights), which this Mono and Unity's differ in.
+        AssertEquals(boneWeightExporter.Export(meshes, string.Empty).Substring(0,500), "[{\"location\":[1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.005,2.14735,-0.8020436],\"weights\":[[1,0.9494898],[10,0.02525508],[17,0.02525508]]},{\"location\":[-1.392187,1.77114,-4.083477],\"weights\":[[17,0.5],[10,0.5],[10,0]]},{\"location\":[-8.940697E-08,1.53839,-2.52394],\"weights\":[[1,0.4747449],[10,0.2626275],[17,0.2626275]]},{\"location\":[1.2,1.661765,-2.785039],\"wei");
+        foreach (BoneWeight boneWeight in meshes[0].boneWeights) AssertApproximately(boneWeight.weight0 + boneWeight.weight1 + boneWeight.weight2, 1);
         assetBundleController.CloseAllBundles();
         return Complete(System.Reflection.MethodBase.GetCurrentMethod());
     }
