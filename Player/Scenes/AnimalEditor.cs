@@ -92,18 +92,12 @@ static partial class Scenes {
 		instincts.opacityOfDeselectedItems = 0.4f;
 		instinctPanel.SetActive(false);
 
-		// the existing species list the instinct composer opens
-		var speciesList = new GameObject("SpeciesListView").AddComponent<SpeciesListView>();
-		GameObject speciesPanel = parts.Panel("SpeciesList", 500f, 300f);
-		speciesList.speciesListViewCollectionObject = speciesPanel;
-		speciesList.regularCanvas = canvas;
-		speciesList.worldCamera = parts.camera;
-		speciesList.closeCross = parts.Ui("SpeciesListCloseCross", speciesPanel.transform, 800f, 500f, 30f, 30f, typeof(Image), typeof(HoverToDelegate)).GetComponent<HoverToDelegate>();
-		speciesList.leftArrowButton = parts.Ui("SpeciesListLeftArrow", speciesPanel.transform, 200f, 300f, 30f, 30f, typeof(Image), typeof(HoverToDelegate)).GetComponent<HoverToDelegate>();
-		speciesList.rightArrowButton = parts.Ui("SpeciesListRightArrow", speciesPanel.transform, 800f, 300f, 30f, 30f, typeof(Image), typeof(HoverToDelegate)).GetComponent<HoverToDelegate>();
-		speciesPanel.SetActive(false);
-
 		AlertViewController alerts = parts.Alerts();
+
+		// the existing species list the instinct composer opens: the world's, its models on a canvas of their own
+		var modelsCanvas = new GameObject("ModelsCanvas", typeof(Canvas));
+		parts.Ui("DarkTransparentBackground", modelsCanvas.transform, 500f, 300f, 1000f, 600f, typeof(Image));
+		SpeciesListView speciesList = WorldScene.SpeciesListView(parts.prefabs, canvas, modelsCanvas.transform, parts.camera, alerts);
 
 		// the controller
 		var controller = new GameObject("AnimalEditorController").AddComponent<AnimalEditorController>();

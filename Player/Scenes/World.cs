@@ -54,6 +54,7 @@ static class WorldScene {
 		controllerObject.SetActive(false);
 		var controller = controllerObject.AddComponent<WorldController>();
 		controller.userInputController = controllerObject.AddComponent<UserInputController>();
+		controller.numberOfDaysToJumpAhead = 100;
 		controller.view = WorldView(prefabs, worldCamera, cameraScout, sun.GetComponent<Light>(), weather, groundPlane, pollen);
 		controller.uiView = WorldUIView(prefabs, canvas);
 		controller.alertViewController = AlertViewController(ui);
@@ -84,10 +85,20 @@ static class WorldScene {
 		view.weatherView = weather;
 		view.groundPlane = groundPlane;
 		view.pollenParticleSystem = pollen;
+		view.zoomSpeed = 10;
+		view.minimumZoomDistance = 10;
+		view.maximumZoomDistance = 150;
+		view.horizontalRotationSpeed = 100;
+		view.verticalRotationSpeed = 50;
 		view.cellSizesPerArea = new float[] { 3f, 3f, 3f };
 		view.windAnimationSpeeds = new float[] { 0f, 1f, 2f, 3f };
 		view.risingIconSpeeds = new float[] { 0f, 2f, 4f, 8f };
 		view.stylisticFogBandColors = new Color[] { new Color(0.6f, 0.7f, 0.6f), new Color(0.7f, 0.8f, 0.7f), new Color(0.8f, 0.85f, 0.8f) };
+		view.droughtHighLightColor = new Color(0.9f, 0.7f, 0.2f);
+		view.burningHighLightColor = new Color(1f, 0.3f, 0.1f);
+		view.freezingHighLightColor = new Color(0.5f, 0.8f, 1f);
+		view.windDamageHighLightColor = new Color(0.8f, 0.8f, 0.8f);
+		view.dangerColor = new Color(0.9f, 0.2f, 0.2f);
 		view.speciesColors = new Color[] { Color.red, Color.green, Color.blue, Color.yellow, Color.cyan, Color.magenta, new Color(1f, 0.5f, 0f), new Color(0.5f, 0f, 1f) };
 		view.waterMaterial = Material("Water");
 		view.brownRockMaterial = Material("BrownRock");
@@ -172,6 +183,8 @@ static class WorldScene {
 			view.expectedNumberOfFruitsVisualization.gameObject, view.availableGroundWaterVisualization.gameObject, view.groundWaterExtractionCapacityVisualization.gameObject };
 		view.doneButton = Button(ui, "DoneButton", "Done");
 		view.redesignButton = Button(ui, "RedesignButton", "Redesign");
+		view.doneButton.gameObject.SetActive(false);
+		view.redesignButton.gameObject.SetActive(false);
 
 		view.detailExplanationCirclePrefab = Sized(Prefab(prefabs, "DetailCircle", typeof(Image)), 20f, 20f);
 		view.detailExplanationDiagonalLinePrefab = Sized(Prefab(prefabs, "DetailDiagonalLine", typeof(Image)), 12f, 12f);
@@ -192,6 +205,8 @@ static class WorldScene {
 		view.objectiveCompletedPrefab = Prefab(prefabs, "ObjectiveCompleted", typeof(Image)).GetComponent<Image>();
 		view.truePrefab = Prefab(prefabs, "True", typeof(Image));
 		view.falsePrefab = Prefab(prefabs, "False", typeof(Image));
+		view.healthBarForeGroundColor = new Color(0.4f, 0.8f, 0.3f);
+		view.ageBarForeGroundColor = new Color(0.9f, 0.8f, 0.4f);
 		view.healthBarLeftBackGroundPrefab = Sized(Prefab(prefabs, "HealthBarLeftBackGround", typeof(Image)), 9f, 15f);
 		view.healthBarRightBackGroundPrefab = Sized(Prefab(prefabs, "HealthBarRightBackGround", typeof(Image)), 9f, 15f);
 		view.healthBarLeftForeGroundPrefab = Sized(Prefab(prefabs, "HealthBarLeftForeGround", typeof(Image)), 9f, 15f);
@@ -248,11 +263,15 @@ static class WorldScene {
 		alerts.unlockedShapeNamesAlertIcon = Sprite("UnlockedShapesIcon");
 		alerts.newMilestoneOkayButtonText = "Okay";
 		alerts.completedMilestoneOkayButtonText = "Okay";
+		alerts.newMileStoneAlertColor = new Color(0.47f, 0.73f, 0.42f);
+		alerts.completedMilestoneAlertColor = new Color(0.47f, 0.73f, 0.42f);
+		alerts.unlockedShapeNamesAlertColor = new Color(0.42f, 0.6f, 0.73f);
 		panel.SetActive(false);
 		return alerts;
 	}
 
-	static SpeciesListView SpeciesListView(GameObject prefabs, Transform ui, Transform modelsCanvas, Camera worldCamera, AlertViewController alerts) {
+	// The species list; the animal editor's is the same.
+	public static SpeciesListView SpeciesListView(GameObject prefabs, Transform ui, Transform modelsCanvas, Camera worldCamera, AlertViewController alerts) {
 		var view = new GameObject("SpeciesListView").AddComponent<SpeciesListView>();
 		view.regularCanvas = ui;
 		view.organismModelsCanvas = modelsCanvas;
@@ -263,6 +282,11 @@ static class WorldScene {
 		view.speciesExamplesParent = new GameObject("SpeciesExamples");
 		view.pageIndicator = Ui(list, "PageIndicator").AddComponent<AmountVisualizationView>();
 		view.pageIndicator.prefab = Sized(Prefab(prefabs, "PageDot", typeof(Image)), 10f, 10f);
+		view.pageIndicator.highlightedPrefab = Sized(Prefab(prefabs, "CurrentPageDot", typeof(Image)), 10f, 10f);
+		view.speciesExampleModelStartPosition = new Vector3(0.25f, 0.3f, 0f);
+		view.tableCellWidth = 0.25f;
+		view.tableCellHeight = 0.4f;
+		view.speciesNotClickableColor = new Color(1f, 1f, 1f, 0.4f);
 		view.closeCross = Button(list, "SpeciesListCloseCross");
 		view.leftArrowButton = Button(list, "LeftArrow");
 		view.rightArrowButton = Button(list, "RightArrow");
@@ -331,6 +355,8 @@ static class WorldScene {
 		view.newScenarioButton = Button(s, "NewScenarioButton");
 		view.newScenarioLabel = Label(view.newScenarioButton.transform, "NewScenarioLabel", "");
 		view.newScenarioIcon = Ui(view.newScenarioButton.transform, "NewScenarioIcon", typeof(Image)).GetComponent<Image>();
+		view.nextScenarioIcon = Sprite("NextScenario");
+		view.retryScenarioIcon = Sprite("RetryScenario");
 		view.collectionObject.SetActive(false);
 		return view;
 	}
@@ -378,6 +404,8 @@ static class WorldScene {
 		view.softnessOkayIcon = Ui(p, "SoftnessOkay", typeof(Image)).GetComponent<Image>();
 		view.groundWaterOkayIcon = Ui(p, "GroundWaterOkay", typeof(Image)).GetComponent<Image>();
 		view.survivalText = Label(p, "SurvivalText", "");
+		view.willSurviveHereColor = new Color(0.47f, 0.73f, 0.42f);
+		view.willNotSurviveHereColor = new Color(0.73f, 0.42f, 0.42f);
 		view.collectionObject.SetActive(false);
 		return view;
 	}
@@ -416,6 +444,7 @@ static class WorldScene {
 		view.buttons = new[] { Button(menu, "SaveButton", "Save"), Button(menu, "MenuButton", "Menu"), Button(menu, "QuitButton", "Quit") };
 		view.saveText = Label(menu, "SaveText", "");
 		view.saveCheck = Ui(menu, "SaveCheck", typeof(Image)).GetComponent<Image>();
+		view.saveFeedBackTextColor = new Color(0.47f, 0.73f, 0.42f);
 		view.collectionObject.SetActive(false);
 		return view;
 	}
@@ -428,6 +457,7 @@ static class WorldScene {
 		conductor.normalSnapshot = new AudioMixerSnapshot { name = "Normal", audioMixer = conductor.mixer };
 		conductor.bassUpSnapshot = new AudioMixerSnapshot { name = "BassUp", audioMixer = conductor.mixer };
 		conductor.pathToTrackDir = "Music/World/";
+		conductor.fadeDurationBetweenMixerSnapshots = 1;
 		conductor.active = true;
 		conductor.attentionGetterAudio = new AudioClip { name = "AttentionGetter" };
 		return conductor;
