@@ -179,13 +179,15 @@ public class SaveGameController : MonoBehaviour
 	
 	public virtual void UpdateUnlockedFunctionalityForThePlantEditor()
 	{
-		plantEditorController.sculptingToolsAreUnlocked = sculptingToolsAreUnlocked;
+		plantEditorController.sculptingToolsAreUnlocked = sculptingToolsAreUnlocked || currentScenario.sandBoxModus;
 		plantEditorController.complexBodyPartsAreUnlocked = complexBodypartsAreUnlocked;
 		plantEditorController.bodyPartsAreUnlocked = bodyPartTabsAreUnlocked;
 		plantEditorController.environmentToolsEnabled = currentScenario.environmentFeaturesEnabled;
 		plantEditorController.edibilityFeaturesEnabled = currentScenario.edibilityFeaturesEnabled;
 		plantEditorController.sexualPlantOrgansEnabled = currentScenario.sexualPlantOrgansEnabled;
 		plantEditorController.sandBoxModus = currentScenario.sandBoxModus;
+		plantEditorController.uiView.SetEnvironmentTabActivity(currentScenario.environmentFeaturesEnabled);
+		plantEditorController.uiView.SetEdibilityTabActivity(currentScenario.edibilityFeaturesEnabled);
 		if(plantEditorController.initialized) plantEditorController.UpdateUnlockedFunctionality(); //otherwise its initialization does
 	}
 	
@@ -251,6 +253,10 @@ public class SaveGameController : MonoBehaviour
 		bool firstVisit = timeLine == null;
 		worldController.currentScenario = currentScenario;
 		if(firstVisit) timeLine = worldController.CreateEmptyTimeLine();
+		//a loaded time line has neither the scenario's events nor mutators, and holds today only (the days before it are empty states): the world animates from today
+		timeLine.events = currentScenario.events;
+		if(timeLine.evolution && timeLine.plantMutator == null) timeLine.PrepareMutators(worldController.bodyPartBundles);
+		if(timeLine.line.Count > 1 && (timeLine.line[timeLine.line.Count - 2] as WorldState).areas == null) timeLine.line[timeLine.line.Count - 2] = timeLine.today;
 		worldController.SetTimeLine(timeLine);
 		worldController.SetScenario(currentScenario);
 		worldController.CollectAllObjectives();
@@ -324,16 +330,18 @@ public class SaveGameController : MonoBehaviour
 		return allSpecies;
 	}
 	
-	//tutorial: a step shows in the scene its phase belongs to, once the tools it points at are there
+	//tutorial: the next phase begins once the tools its steps point at are unlocked (so the current step is one to show, as a loaded game
+	//shows it), and a step shows in the scene its phase belongs to
 	public virtual string GetTutorialStepNameInScene(TutorialScene scene)
 	{
 		if(tutorialController == null || tutorialController.phases == null) return string.Empty;
+		if(tutorialController.phases[tutorialController.currentPhaseIndex].completed && tutorialController.currentPhaseIndex < tutorialController.phases.Length - 1)
+		{
+			string nextStepName = tutorialController.phases[tutorialController.currentPhaseIndex + 1].stepNames[0];
+			if((nextStepName != "displacement" || sculptingToolsAreUnlocked) && (nextStepName != "branch" || complexBodypartsAreUnlocked)) tutorialController.currentPhaseIndex++;
+		}
 		if(tutorialController.phases[tutorialController.currentPhaseIndex].scene != scene) return string.Empty;
-		
-		string stepName = tutorialController.GetCurrentStepName();
-		if((stepName == "displacement" || stepName == "diameter") && !sculptingToolsAreUnlocked) return string.Empty;
-		if(stepName == "branch" && !complexBodypartsAreUnlocked) return string.Empty;
-		return stepName;
+		return tutorialController.GetCurrentStepName();
 	}
 	
 	public virtual void ShowTutorialStepIfInScene(TutorialScene scene)
@@ -356,8 +364,6 @@ public class SaveGameController : MonoBehaviour
 		phase.CompleteStep();
 		if(phase.scene == TutorialScene.PlantEditor) plantEditorController.StopShowingTutorial();
 		else if(phase.scene == TutorialScene.World) worldController.StopShowingTutorial();
-		
-		if(phase.completed && tutorialController.currentPhaseIndex < tutorialController.phases.Length - 1) tutorialController.currentPhaseIndex++;
 		ShowTutorialStepIfInScene(phase.scene);
 	}
 	
