@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 static class Pointer {
 	static GameObject hovered;
@@ -15,10 +16,32 @@ static class Pointer {
 	public static void Hover(string name) {
 		GameObject target = name.Length == 0 || name == "-" ? null : Find(name);
 		if (name.Length > 0 && name != "-" && target == null) throw new ArgumentException("no active object named " + name);
+		if (target) Input.SimulateMouseMove(ScreenPosition(target));
+		HoverObject(target);
+	}
+
+	// A click where the pointer is (after "move X Y"): the topmost UI element there that takes the pointer (an
+	// active Graphic with raycastTarget, the last made where several overlap) gets hovered first; where there is
+	// none, what is hovered stays. Says whether the hover changed.
+	public static bool HoverUIAtPointer() {
+		Vector3 p = Input.mousePosition;
+		GameObject top = null;
+		foreach (Graphic g in UnityEngine.Object.FindObjectsOfType(typeof(Graphic))) {
+			var r = g.transform as RectTransform;
+			if (!g.enabled || !g.raycastTarget || r == null) continue;
+			Rect rect = r.rect;
+			Vector3 c = r.position, s = r.lossyScale;
+			if (p.x >= c.x + rect.xMin * s.x && p.x <= c.x + rect.xMax * s.x && p.y >= c.y + rect.yMin * s.y && p.y <= c.y + rect.yMax * s.y) top = g.gameObject;
+		}
+		if (!top || top == hovered) return false;
+		HoverObject(top);
+		return true;
+	}
+
+	static void HoverObject(GameObject target) {
 		if (hovered == target) return;
 		GameObject previous = hovered;
 		hovered = target;
-		if (target) Input.SimulateMouseMove(ScreenPosition(target));
 		if (previous && HasCollider(previous)) SendMouse(previous, "OnMouseExit");
 		var chain = new List<GameObject>();
 		if (target && target.transform is RectTransform)

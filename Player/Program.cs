@@ -36,6 +36,7 @@ static class Program {
 			case "up": Input.SimulateMouseButton(Button(arg), false); Frames(1); break;
 			case "click":
 				if (arg.Length > 0) { Pointer.Hover(arg); Frames(1); }
+				else if (Pointer.HoverUIAtPointer()) Frames(1);
 				Input.SimulateMouseButton(0, true); Frames(1);
 				Input.SimulateMouseButton(0, false); Frames(1);
 				break;
