@@ -217,6 +217,9 @@ static partial class Scenes {
 			controller.extraSectionTitles = new[] { Label("AlertExtraTitle0", controller.extraSection.transform, 450f, 270f, ""), Label("AlertExtraTitle1", controller.extraSection.transform, 550f, 270f, "") };
 			controller.extraSectionBodies = new[] { Label("AlertExtraBody0", controller.extraSection.transform, 450f, 250f, ""), Label("AlertExtraBody1", controller.extraSection.transform, 550f, 250f, "") };
 			controller.extraSectionShapeIconArea = Ui("AlertExtraShapeIcons", controller.extraSection.transform, 500f, 230f, 250f, 40f).GetComponent<RectTransform>();
+			// the one alert the editors show: new body parts unlocked (as the world's)
+			controller.unlockedShapeNamesAlertIcon = new Sprite { name = "UnlockedShapesIcon" };
+			controller.unlockedShapeNamesAlertColor = new Color(0.42f, 0.6f, 0.73f);
 			panel.SetActive(false);
 			return controller;
 		}
