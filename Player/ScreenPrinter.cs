@@ -1,4 +1,5 @@
-// Prints what the screen holds: the hierarchy of every root with active flags, Text contents and Image alpha.
+// Prints what the screen holds: the hierarchy of every root with active flags, Text contents and Image alpha, where
+// a camera stands and where a UI element that takes the pointer (HoverToDelegate) shows (for "move X Y", "click").
 using System;
 using UnityEngine;
 
@@ -20,6 +21,7 @@ static class ScreenPrinter {
 	static string Describe(Component c) {
 		if (c is UnityEngine.UI.Text text) return " Text:\"" + text.text + "\"";
 		if (c is UnityEngine.UI.Image image) return " Image(alpha " + (image.color.a * image.canvasRenderer.GetAlpha()).ToString("0.##") + ")";
+		if (c is Camera || (c is HoverToDelegate && c.transform is RectTransform)) return " at " + c.transform.position;
 		return "";
 	}
 }
