@@ -32,13 +32,14 @@ static class GameServer {
 		reader.ReadBlock(form, 0, length);
 		string path = Regex.Replace(uri.AbsolutePath, "/+", "/"), status = "200 OK", text = "";
 		Match number = Regex.Match(uri.Query, @"^\?random_number=(-?\d+)$"), logFile = Regex.Match(path, @"^/thesapling/test_logs/(-?\d+\.log)$");
+		string logPath = Path.Combine(folder, "test_logs", logFile.Groups[1].Value);
 		if (path == "/thesapling/ping.php" || path == "/thesapling/report_error.php")
 			File.AppendAllText(Path.Combine(folder, "server.log"), DateTime.Now.ToString("HH:mm:ss ") + path.Substring(12) + " "
 				+ Uri.UnescapeDataString((uri.Query.TrimStart('?') + new string(form)).Replace('+', ' ')) + "\n");
 		else if (path == "/thesapling/test.php" && number.Success)
 			File.WriteAllText(Path.Combine(folder, "test_logs", number.Groups[1].Value + ".log"), "OK");
-		else if (logFile.Success && File.Exists(Path.Combine(folder, "test_logs", logFile.Groups[1].Value)))
-			text = File.ReadAllText(Path.Combine(folder, "test_logs", logFile.Groups[1].Value));
+		else if (logFile.Success && File.Exists(logPath))
+			text = File.ReadAllText(logPath);
 		else status = "404 Not Found";
 		byte[] body = Encoding.UTF8.GetBytes(text), head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
 		stream.Write(head, 0, head.Length);

@@ -875,9 +875,10 @@ public class AnimalArmatureBuilder
 			}
 		}
 		BoneWeight average = default(BoneWeight);
-		average.weight0 = weight0 / (weight0 + weight1 + weight2);
-		average.weight1 = weight1 / (weight0 + weight1 + weight2);
-		average.weight2 = weight2 / (weight0 + weight1 + weight2);
+		float sum = weight0 + weight1 + weight2;
+		average.weight0 = weight0 / sum;
+		average.weight1 = weight1 / sum;
+		average.weight2 = weight2 / sum;
 		average.boneIndex0 = boneIndex0;
 		average.boneIndex1 = boneIndex1;
 		average.boneIndex2 = boneIndex2;
