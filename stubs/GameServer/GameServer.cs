@@ -24,7 +24,9 @@ static class GameServer {
 	// A request to a proxy names the absolute URI: "GET http://HOST/thesapling/ping.php?QUERY HTTP/1.1".
 	static void Answer(NetworkStream stream, string folder) {
 		var reader = new StreamReader(stream, Encoding.UTF8);
-		var uri = new Uri(reader.ReadLine().Split(' ')[1]);
+		string requestLine = reader.ReadLine();
+		if (requestLine == null) return; // closed without a request (the game quit during a ping): drop it
+		var uri = new Uri(requestLine.Split(' ')[1]);
 		int length = 0;
 		for (string line; (line = reader.ReadLine()) != "";)
 			if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15));

@@ -117,9 +117,11 @@ public class SaveGameController : MonoBehaviour
 	{
 		var scenarios = new ScenarioImporter().ImportAllScenarios(scenarioBundles, false);
 		
-		if(scenarioIndex == 999) //the sandbox: scenario 0's world with everything unlocked and no objectives
+		if(scenarioIndex == 999) //the sandbox: its own config (a bundle the AssetBundleController leaves out) in scenario 0's world, everything unlocked, no objectives
 		{
-			currentScenario = scenarios[0].Clone();
+			var sandboxBundle = AssetBundle.LoadFromFile(Path.Combine(Path.Combine(Application.dataPath, "Resources/Scenarios/"), ScenarioDefinition.ScenarioIndexToName(scenarioIndex)));
+			currentScenario = ScenarioDefinition.ParsedJsonToScenario(SimpleJSON.JSON.Parse(sandboxBundle.LoadAsset<TextAsset>("config.json").text) as SimpleJSON.JSONClass);
+			sandboxBundle.Unload(false);
 			currentScenario.index = 999;
 			currentScenario.sandBoxModus = true;
 			currentScenario.milestones = new MilestoneDefinition[0];
@@ -132,6 +134,7 @@ public class SaveGameController : MonoBehaviour
 			tutorialController.currentPhaseIndex = loadedTutorialPhaseIndex;
 			tutorialController.phases[loadedTutorialPhaseIndex].currentStepIndex = loadedTutorialStepIndex;
 			tutorialController.phases[loadedTutorialPhaseIndex].completed = loadedTutorialPhaseCompleted;
+			if(mainObjectiveHasBeenShown) tutorialController.phases[loadedTutorialPhaseIndex].startWithPause = false; //a loaded game shows no main objective to wait for
 		}
 		
 		if(currentScenario.bodyPartTabsEnabled || currentScenario.sandBoxModus) bodyPartTabsAreUnlocked = true;
@@ -188,6 +191,7 @@ public class SaveGameController : MonoBehaviour
 		plantEditorController.sandBoxModus = currentScenario.sandBoxModus;
 		plantEditorController.uiView.SetEnvironmentTabActivity(currentScenario.environmentFeaturesEnabled);
 		plantEditorController.uiView.SetEdibilityTabActivity(currentScenario.edibilityFeaturesEnabled);
+		if(bodyPartTabsAreUnlocked) plantEditorController.uiView.SetBodyPartTabsVisibility(true, complexBodypartsAreUnlocked || currentScenario.sandBoxModus, currentScenario.sexualPlantOrgansEnabled);
 		if(plantEditorController.initialized) plantEditorController.UpdateUnlockedFunctionality(); //otherwise its initialization does
 	}
 	
@@ -210,7 +214,6 @@ public class SaveGameController : MonoBehaviour
 		if(openPlantEditorCallBack != null) openPlantEditorCallBack();
 		UpdateUnlocks();
 		UpdateUnlockedFunctionalityForThePlantEditor();
-		if(bodyPartTabsAreUnlocked) plantEditorController.uiView.SetBodyPartTabsVisibility(true, complexBodypartsAreUnlocked || currentScenario.sandBoxModus, currentScenario.sexualPlantOrgansEnabled);
 		if(organismToEdit != null) plantEditorController.ChangePlantBeingEdited(organismToEdit as PlantDefinition, organismToEditIsMutation ? organismToEdit as PlantDefinition : null);
 		ShowTutorialStepIfInScene(TutorialScene.PlantEditor);
 	}
@@ -350,7 +353,7 @@ public class SaveGameController : MonoBehaviour
 		if(stepName == string.Empty) return;
 		
 		bool startWithPause = tutorialController.phases[tutorialController.currentPhaseIndex].startWithPause && tutorialController.phases[tutorialController.currentPhaseIndex].currentStepIndex == 0;
-		if(scene == TutorialScene.PlantEditor) plantEditorController.ShowTutorial(stepName, startWithPause);
+		if(scene == TutorialScene.PlantEditor) plantEditorController.ShowTutorial(stepName, startWithPause && plantEditorController.mainObjectiveView.active); //the pause waits for the main objective's Let's go
 		else if(scene == TutorialScene.World) worldController.ShowTutorial(stepName);
 	}
 	
