@@ -115,8 +115,6 @@ public class SaveGameController : MonoBehaviour
 	
 	public virtual void SetScenario(int scenarioIndex)
 	{
-		var scenarios = new ScenarioImporter().ImportAllScenarios(scenarioBundles, false);
-		
 		if(scenarioIndex == 999) //the sandbox: its own config (a bundle the AssetBundleController leaves out) in scenario 0's world, everything unlocked, no objectives
 		{
 			var sandboxBundle = AssetBundle.LoadFromFile(Path.Combine(Path.Combine(Application.dataPath, "Resources/Scenarios/"), ScenarioDefinition.ScenarioIndexToName(scenarioIndex)));
@@ -126,7 +124,7 @@ public class SaveGameController : MonoBehaviour
 			currentScenario.sandBoxModus = true;
 			currentScenario.milestones = new MilestoneDefinition[0];
 		}
-		else currentScenario = scenarios[scenarioIndex];
+		else currentScenario = new ScenarioImporter().ImportAllScenarios(scenarioBundles, false)[scenarioIndex];
 		
 		tutorialController = TutorialController.GetTutorialControllerByName(currentScenario.tutorialName);
 		if(tutorialController != null && tutorialController.phases != null)
