@@ -204,7 +204,7 @@ public class UIAnimator : MonoBehaviour
         {
             if (((item_).gameObject.GetComponent<UIAnimator>() == null))
             {
-                FadeOut(item_.gameObject.GetComponent<RectTransform>(), duration, delay, callBack);
+                FadeOut(item_.gameObject.GetComponent<RectTransform>(), duration, delay, null);
             }
         }
     }
@@ -234,7 +234,8 @@ public class UIAnimator : MonoBehaviour
 
         if ((uiAnimator != null))
         {
-            gameObject.transform.position = uiAnimator.goalPosition;
+            if (uiAnimator.animatePosition)
+                gameObject.GetComponent<RectTransform>().anchoredPosition = uiAnimator.goalPosition;
             Destroy(uiAnimator);
         }
 
