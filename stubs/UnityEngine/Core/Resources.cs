@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources (Unity engine, not available here): Load finds the asset at
-// Application.dataPath/Resources/<path>.<extension> and reads it in the stand-in's plain formats (one reader per
-// file extension). Each file is read once and the same object returned after, as Unity keeps a loaded asset.
+// Application.dataPath/Resources/<path>.<extension> (LoadAll: every asset in the folder <path>) and reads it in the
+// stand-in's plain formats (one reader per file extension). Each file is read once and the same object returned
+// after, as Unity keeps a loaded asset.
 // Another asset class adds its reader from a partial file of this class, in a static field initializer:
 //   static readonly bool fooReader = AddReader(".foo", typeof(Foo), file => ...);
 using System;
@@ -41,6 +42,14 @@ namespace UnityEngine {
 				return asset;
 			}
 			return null;
+		}
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance) {
+			string dir = Path.Combine(Path.Combine(Application.dataPath, "Resources"), path.Replace('\\', '/'));
+			if (!Directory.Exists(dir)) return new Object[0];
+			return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
+				.Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance))
+				.Where(asset => asset != null).Distinct().ToArray();
 		}
 	}
 }

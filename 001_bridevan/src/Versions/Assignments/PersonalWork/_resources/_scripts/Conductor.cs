@@ -318,19 +318,12 @@ public class Conductor : MonoBehaviour {
         UnityScript.Lang.Array colorList = new UnityScript.Lang.Array();
         UnityScript.Lang.Array epicList = new UnityScript.Lang.Array();
         UnityScript.Lang.Array bassList = new UnityScript.Lang.Array();
-        string name = null;
         AudioClip audioClip = null;
-        string path = System.IO.Path.Combine(Application.dataPath, pathToResources);
         {
-            FileInfo[] files = new DirectoryInfo((System.IO.Path.Combine(path, pathToTrackDir))).GetFiles();
+            UnityEngine.Object[] files = Resources.LoadAll(pathToTrackDir, typeof(AudioClip));
             for (int i = 0, fileCount = files.Length; i < fileCount; i++) {
-                FileInfo fileInfo = files[i];
-                if ((fileInfo).Extension == ".meta") {
-                    continue;
-                }
-                name = pathToTrackDir + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name);
-                audioClip = (AudioClip)Resources.Load(name, typeof(AudioClip));
-                string str = (fileInfo).Name.Substring(0, 2);
+                audioClip = (AudioClip)files[i];
+                string str = audioClip.name.Substring(0, 2);
                 if (str == "FG") {
                     foregroundList.Push(audioClip);
                 }
