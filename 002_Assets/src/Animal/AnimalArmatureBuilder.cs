@@ -256,9 +256,9 @@ public class AnimalArmatureBuilder
 		Transform bone = parent;
 		string bonePath = null;
 		string[] boneNames = limbBoneNames[reversedLimbIndex];
-		Hashtable[] vertexWeights = limbBoneVertexWeights[limbIndex];
-		Quaternion rotation = limbBoneRotations[limbIndex];
-		Vector3 rotationNormal = limbBoneRotationNormals[limbIndex];
+		Hashtable[] vertexWeights = limbBoneVertexWeights[reversedLimbIndex];
+		Quaternion rotation = limbBoneRotations[reversedLimbIndex];
+		Vector3 rotationNormal = limbBoneRotationNormals[reversedLimbIndex];
 		Vector3[] bonePositions = limbBonePositions[reversedLimbIndex];
 		for (int boneIndex = 0; boneIndex < bonePositions.Length; boneIndex++)
 		{
