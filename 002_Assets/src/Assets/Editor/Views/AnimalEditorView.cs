@@ -139,7 +139,10 @@ public class AnimalEditorView: AbstractEditorView {
 		Color convertedColor = AnimalObjectBuilder.HueFloatToAnimalColor(color);
 		animal.GetComponent<SkinnedMeshRenderer>().material.color = convertedColor;
 		foreach(Transform child in animal.transform) {
-			child.gameObject.GetComponent<SkinnedMeshRenderer>().material.color = convertedColor;
+			SkinnedMeshRenderer childRenderer = child.gameObject.GetComponent<SkinnedMeshRenderer>();
+			if(childRenderer != null) {
+				childRenderer.material.color = convertedColor;
+			}
 		}
 	}
 
