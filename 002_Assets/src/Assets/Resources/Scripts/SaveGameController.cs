@@ -181,7 +181,7 @@ public class SaveGameController : MonoBehaviour
 	public virtual void UpdateUnlockedFunctionalityForThePlantEditor()
 	{
 		plantEditorController.sculptingToolsAreUnlocked = sculptingToolsAreUnlocked || currentScenario.sandBoxModus;
-		plantEditorController.complexBodyPartsAreUnlocked = complexBodypartsAreUnlocked;
+		plantEditorController.complexBodyPartsAreUnlocked = complexBodypartsAreUnlocked || currentScenario.sandBoxModus;
 		plantEditorController.bodyPartsAreUnlocked = bodyPartTabsAreUnlocked;
 		plantEditorController.environmentToolsEnabled = currentScenario.environmentFeaturesEnabled;
 		plantEditorController.edibilityFeaturesEnabled = currentScenario.edibilityFeaturesEnabled;
@@ -225,6 +225,7 @@ public class SaveGameController : MonoBehaviour
 		BindEditorCallBacks(animalEditorController);
 		animalEditorController.existingAnimalSpecies = GetSpecies(true);
 		animalEditorController.allExistingSpecies = GetAllSpecies();
+		UpdateUnlocks(); //milestones may have been completed in the world since
 		animalEditorController.senseBodyPartsAreUnlocked = senseBodyPartsAreUnlocked || currentScenario.sandBoxModus;
 		animalEditorController.sandBoxModus = currentScenario.sandBoxModus;
 		
