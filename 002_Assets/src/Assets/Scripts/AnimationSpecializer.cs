@@ -55,7 +55,7 @@ public class AnimationSpecializer {
 	}
 	
 	public virtual void AddPositionInfoToAnimation (SimpleJSON.JSONNode keyFramedData, string boneQuery) {
-		var dataPerKeyFrame = this.CollectDataPerKeyFrame(keyFramedData, (boneQuery.Substring(0,5) == "Spine" || boneQuery.Substring(0,4) == "Root"), false);
+		var dataPerKeyFrame = this.CollectDataPerKeyFrame(keyFramedData, (boneQuery.StartsWith("Spine", System.StringComparison.Ordinal) || boneQuery.StartsWith("Root", System.StringComparison.Ordinal)), false);
         var paths = traverser.Query(boneQuery);
 		for (int i = 0, c = paths.Length; i < c; i++)
 		{
@@ -71,7 +71,7 @@ public class AnimationSpecializer {
 	}
 	
 	public virtual void AddRotationInfoToAnimation (SimpleJSON.JSONNode keyFramedData, string boneQuery) {
-		var dataPerKeyFrame = this.CollectDataPerKeyFrame(keyFramedData, (boneQuery.Substring(0,5) == "Spine" || boneQuery.Substring(0,4) == "Root" || boneQuery.Substring(0,4) == "Head"), true);
+		var dataPerKeyFrame = this.CollectDataPerKeyFrame(keyFramedData, (boneQuery.StartsWith("Spine", System.StringComparison.Ordinal) || boneQuery.StartsWith("Root", System.StringComparison.Ordinal) || boneQuery.StartsWith("Head", System.StringComparison.Ordinal)), true);
         var paths = this.traverser.Query(boneQuery);
 		for (int i = 0, c = paths.Length; i < c; i++) {
 			var curves = this.CreateAnimationCurves(true, paths[i], dataPerKeyFrame);
@@ -184,9 +184,9 @@ public class AnimationSpecializer {
 				var firstLocalPositionFound = false;
 				
 				foreach (string frameKey in valuesPerFrame.Keys) {
-					var x = valuesPerFrame[frameKey][0].AsFloat;
-					var y = -1 * valuesPerFrame[frameKey][2].AsFloat;
-					var z = valuesPerFrame[frameKey][1].AsFloat;
+					var x = valuesPerFrame[frameKey]["global"][0].AsFloat;
+					var y = -1 * valuesPerFrame[frameKey]["global"][2].AsFloat;
+					var z = valuesPerFrame[frameKey]["global"][1].AsFloat;
 					if (!firstLocalPositionFound) {
 						firstTime = (float.Parse((string) frameKey) * 0.1f);
 						firstLocalPosition = new Vector3(x, y, z);
@@ -205,7 +205,7 @@ public class AnimationSpecializer {
 				for (int i = 0, c = paths.Length; i < c; i++)
 				{
 				bone = armature.parent.Find(paths[i]);
-				pathRotation = (Quaternion) boneRotations[(object) paths[i]];
+				pathRotation = boneRotations[(object) paths[i]] != null ? (Quaternion) boneRotations[(object) paths[i]] : Quaternion.identity;
 				firstAddedPosition = pathRotation * firstLocalPosition + bone.localPosition;
 				secondAddedPosition = pathRotation * secondLocalPosition + bone.localPosition;
 				
