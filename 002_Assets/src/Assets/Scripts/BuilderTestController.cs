@@ -368,9 +368,13 @@ public class BuilderTestController : MonoBehaviour
 		      pos_.z = zOffset;
 		      go.transform.position = pos_;
 
+		      boneRestPoses = new Hashtable();
+		      AnimalArmatureBuilder.StoreBoneRestPoses(go.transform.Find("RootBone:0:N:0"), boneRestPoses);
+		      restPoses.Add(boneRestPoses);
 		      AddAnimationToAnimal(go, (AnimalObjectBuilder)builder);
 		      organismGameObjects.Add(go);
 		      organismBuilders.Add(builder);
+		      animalSpeeds.Add(calculator.speed);
 		  }
 
 		  ++counter;
@@ -387,9 +391,16 @@ public class BuilderTestController : MonoBehaviour
 	    pos = go.transform.position;
 	    pos.x += distanceBetweenAnimals;
 	    go.transform.position = pos;
+	    boneRestPoses = new Hashtable();
+	    AnimalArmatureBuilder.StoreBoneRestPoses(go.transform.Find("RootBone:0:N:0"), boneRestPoses);
+	    restPoses.Add(boneRestPoses);
 	    AddAnimationToAnimal(go, (AnimalObjectBuilder)builder);
 	    organismGameObjects.Add(go);
 	    organismBuilders.Add(builder);
+
+	    calculator = new AnimalStatsCalculator();
+	    calculator.Calculate(animal);
+	    animalSpeeds.Add(calculator.speed);
 	}
     }
 
