@@ -248,7 +248,7 @@ public class WorldController : MonoBehaviour {
 		float zoomDirection = this.userInputController.GetScrollMovement();
 		
 		//can't rotate and move the camera simultaniously
-		if (horizontalMouseMovement != 0 && verticalMouseMovement != 0) {
+		if (horizontalMouseMovement != 0 || verticalMouseMovement != 0) {
 			
 			//if the player is trying to rotate the camera
 			if (this.rotatingCamera) {
@@ -507,7 +507,7 @@ public class WorldController : MonoBehaviour {
 					
 					AddActionsToDataPoints();
 					
-					this.indexOfLastSpeciesInDemographicsGraph = this.indexOfHoveredSpecies;
+					this.indexOfLastSpeciesInDemographicsGraph = this.indexOfHoveredSpecies + page;
 					this.uiView.SetTopRowButtonsActiveness(false);
 				}
 				else if (this.hoveredButton == this.speciesListView.currentSpeciesOptionButtons[2]) { //exterminate button
@@ -635,7 +635,7 @@ public class WorldController : MonoBehaviour {
 						WorldCell cellInFocus = this.timeLine.today.areas[this.areaIndexOfOrganismInFocus].cells[this.cellIndexOfOrganismInFocus];
 						if (this.detailModus == DetailModus.Plant) {
 							LivingPlant plantInFocus = cellInFocus.plant as LivingPlant;
-							if (!plantInFocus.manuallyAdded || plantInFocus.age > this.naturalSpeciesAgeThreshold) MutateOrganism(plantInFocus.definition);
+							if (plantInFocus != null && (!plantInFocus.manuallyAdded || plantInFocus.age > this.naturalSpeciesAgeThreshold)) MutateOrganism(plantInFocus.definition);
 						}
 						else if (this.detailModus == DetailModus.Animal) {
 							LivingAnimal animalInFocus = cellInFocus.animal as LivingAnimal;
