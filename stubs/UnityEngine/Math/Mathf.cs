@@ -14,6 +14,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
 
         public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(params int[] values)
         {

@@ -166,6 +166,7 @@ using Array = UnityScript.Lang.Array;
 		float topLeftOffset=0;
 		float verticalOffset=0f;
 		int row=-1;
+		int generationIndex=-1;
 		int column=0;
 		int lastGeneration2=-1;
 		Hashtable buttonPositionByChildName = new Hashtable();
@@ -175,8 +176,9 @@ using Array = UnityScript.Lang.Array;
 			if(generations[shape_num]!=lastGeneration2){
 				column=0;
 				row++;
+				generationIndex++;
 				horizontalCenter = (spaceNeeded * 0.5f);
-				topLeftOffset=horizontalCenter-CalculateSpaceNeededForNButtons(buttonsInGenVec[row])*0.5f;
+				topLeftOffset=horizontalCenter-CalculateSpaceNeededForNButtons(Mathf.Min(buttonsInGenVec[generationIndex], maximumNumberOfBodyPartShapeButtonsPerRow))*0.5f;
 			}
 			int zValue = 1000;
 			float xpos=topLeftOffset+screenWidth*(buttonAreaRelativeLeft + column * horizontalDistanceBetweenBodyPartShapeButtons);
@@ -236,8 +238,10 @@ using Array = UnityScript.Lang.Array;
 			lastGeneration2=generations[shape_num];
 			column++;
 			shape_num++;
-			if(column==maximumNumberOfBodyPartShapeButtonsPerRow)
+			if(column==maximumNumberOfBodyPartShapeButtonsPerRow && shape_num<generations.Length && generations[shape_num]==lastGeneration2){
 				column=0;
+				row++;
+			}
 		}
 		return bodyPartShapeButtons;
 	}	
