@@ -333,7 +333,7 @@ public class PlantStatsCalculator
             this.bodyPartHeights.Sort();
             this.medianBodyPartHeight = this.bodyPartHeights[index];
             float num = this.bodyPartHeights[0];
-            this.lowestEdibleBodyPart = (num - 1f) / (float)(plant.stem.Length - 1);
+            this.lowestEdibleBodyPart = plant.stem.Length > 1 ? (num - 1f) / (float)(plant.stem.Length - 1) : 0f;
         }
         else
         {
