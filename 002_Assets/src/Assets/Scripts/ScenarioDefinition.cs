@@ -159,6 +159,13 @@ public class ScenarioDefinition
 		scenarioDefinition.sexualPlantOrgansEnabled = this.sexualPlantOrgansEnabled;
 		scenarioDefinition.environmentFeaturesEnabled = this.environmentFeaturesEnabled;
 		scenarioDefinition.edibilityFeaturesEnabled = this.edibilityFeaturesEnabled;
+		scenarioDefinition.tutorialName = this.tutorialName;
+		scenarioDefinition.objective = this.objective;
+		scenarioDefinition.milestones = this.milestones;
+		scenarioDefinition.indexOfFirstMilestoneAvailable = this.indexOfFirstMilestoneAvailable;
+		scenarioDefinition.indexOfLastMilestoneAvailable = this.indexOfLastMilestoneAvailable;
+		scenarioDefinition.unlocked = this.unlocked;
+		scenarioDefinition.completed = this.completed;
 		scenarioDefinition.cameraPresetButtonPositions = this.CloneListOfVectors(this.cameraPresetButtonPositions);
 		scenarioDefinition.cameraPresetButtonSizes = this.CloneListOfVectors(this.cameraPresetButtonSizes);
 		scenarioDefinition.events = new MeteoriteEvent[this.events.Length];
