@@ -97,11 +97,11 @@ public class AlertView : MonoBehaviour {
         int index = 0;
         var iconSize = iconArea.GetComponent<RectTransform>().sizeDelta.y;
         var padding = iconSize * 0.5f;
-        var countActual = (icons.Length * iconSize) + (icons.Length - 1 * padding);
+        var countActual = (icons.Length * iconSize) + ((icons.Length - 1) * padding);
         var horizontal = (iconSize * 0.5f) + (countActual * 0.5f * -1);
         foreach (var current in icons) {
             var position = Vector3.zero;
-            position.x = (index * iconSize) + (index - 1 * padding) + horizontal;
+            position.x = (index * iconSize) + (index * padding) + horizontal;
             this.DisplayIcon(current, iconArea, position);
             ++index;
         }
