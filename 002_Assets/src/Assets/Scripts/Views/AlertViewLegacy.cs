@@ -129,7 +129,7 @@ public class AlertViewLegacy : MonoBehaviour {
             tempRT = extraSectionBackground.gameObject.GetComponent<RectTransform>();
             tempRT.sizeDelta = new Vector2(size.x, size.y * extraSectionRelativeSize);
             tempRT.position = new Vector3(centralPosition.x, centralPosition.y - (size.y * relativePositionExtraSection), 0);
-            size += new Vector2(0, size.y + extraSectionRelativeSize);
+            size += new Vector2(0, size.y * extraSectionRelativeSize);
             int index4 = 0;
             var tempPosition = new Vector3();
             float sectionsSize = size.x / (extraSectionTitles.Length + 1);
