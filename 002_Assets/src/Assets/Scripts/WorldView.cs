@@ -2090,6 +2090,7 @@ public class WorldView : MonoBehaviour
 					plantIndex++;
 				}
 			}
+			animalIndex = plantIndex;
 			animalViews = this.GetAnimalViewsForArea(areaIndex);
 			foreach (AnimalView animalView in animalViews)
 			{
