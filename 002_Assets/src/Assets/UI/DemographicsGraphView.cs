@@ -270,7 +270,7 @@ public class DemographicsGraphView : MonoBehaviour
 		valueBalloon.transform.position = ((Component)dataPointObjects[index]).transform.position;
 		valueBalloon.transform.parent = ((Component)demographicsGraphViewCollectionObject.transform).transform;
 		BalloonView balloon = (BalloonView)(object)valueBalloon.AddComponent(typeof(BalloonView));
-		balloon.text = string.Empty + dataPoints[index];
+		balloon.text = string.Empty + dataPoints[dataPoints.Length - dataPointObjects.Length + index];
 		balloon.arrowPrefab = balloonArrowPrefab;
 		balloon.UpdateView();
 	}
