@@ -162,7 +162,7 @@ public class AnimalView: OrganismView
 			modelColor = rend.material.color;
 		}
 		
-		if(lastRotation != null)
+		if(!lastRotation.Equals(new Quaternion()))
 		{
 			gameObject.transform.rotation = lastRotation;
 		}
@@ -305,10 +305,13 @@ public class AnimalView: OrganismView
 			}
 			UpdateAbstractFormColor (true);
 			
-			foreach (Transform t in gameObjectYoungVersion.transform)
+			if(gameObjectYoungVersion != null)
 			{
-			    t.gameObject.SetActive (!use);
-			}	
+				foreach (Transform t in gameObjectYoungVersion.transform)
+				{
+				    t.gameObject.SetActive (!use);
+				}
+			}
 		}
 	}
 

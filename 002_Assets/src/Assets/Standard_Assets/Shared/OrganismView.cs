@@ -26,6 +26,7 @@ public class OrganismView
             currentModel = gameObjectYoungVersion;
         else
             currentModel = gameObjectOldVersion;
+        if (currentModel == null) return; //no young version is made when young versions are off
         SkinnedMeshRenderer meshRenderer = currentModel.GetComponent<SkinnedMeshRenderer>();
         if (abstractedForm == true) {
             meshRenderer.material.shader = Shader.Find("Unlit/Color");
