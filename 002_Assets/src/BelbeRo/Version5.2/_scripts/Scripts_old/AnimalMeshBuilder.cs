@@ -436,7 +436,7 @@ public class AnimalMeshBuilder : OrganismMeshBuilder {
 			foreach(QuadMeshVertex vert in bodyPartMesh.vertices) {
 				AnimalObjectBuilder.ApplyDoubleRotationAroundAnchorToVertex(vert, rotation, anchor);
 			}
-			foreach(QuadMesh submesh in bodyPartMesh.submeshes) {
+			if (bodyPartMesh.submeshes != null) foreach(QuadMesh submesh in bodyPartMesh.submeshes) {
 				foreach(QuadMeshVertex vert in submesh.vertices) {
 					AnimalObjectBuilder.ApplyDoubleRotationAroundAnchorToVertex(vert, rotation, anchor);
 				}
@@ -468,7 +468,7 @@ public class AnimalMeshBuilder : OrganismMeshBuilder {
 		foreach (QuadMesh bodyPartMesh in bodyPartsPreviousTorsoPart) {
 			bodyPartMeshMovement = sourceFacesForBodyPartsOnPreviousTorsoPart[i].CalculateCenter() - sourceFaceCentersForBodyPartsOnPreviousTorsoPart[i];
 			bodyPartMesh.Move(bodyPartMeshMovement);
-			foreach (QuadMesh submesh in bodyPartMesh.submeshes) {
+			if (bodyPartMesh.submeshes != null) foreach (QuadMesh submesh in bodyPartMesh.submeshes) {
 				submesh.Move(bodyPartMeshMovement);
 			}
 			i++;
