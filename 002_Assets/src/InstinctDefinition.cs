@@ -120,7 +120,7 @@ public class InstinctDefinition : IClonable
 		}
 	}
 
-	return "{\"sense\":\"" + conditionSense + "\",\"conditionValue\":" + conditionValue + ",\"action\":\"" + action + "\"}";
+	return "{\"sense\":\"" + conditionSense + "\",\"conditionValue\":" + conditionValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"action\":\"" + action + "\"}";
     }
 
     public static InstinctDefinition JsonToInstinct(SimpleJSON.JSONClass json)
