@@ -104,7 +104,7 @@ public class AnimalEditorController : AbstractEditorController
     var horizontalMovement = userInputController.GetHorizontalMouseMovement ();
     var verticalMovement = userInputController.GetVerticalMouseMovement ();
     var cursorPosition = new Vector3 ();
-    if (horizontalMovement != 0 && verticalMovement != 0) {
+    if (horizontalMovement != 0 || verticalMovement != 0) {
       cursorPosition = userInputController.GetCursorPosition ();
       // Handle rotating camera
       if (rotatingCamera) {
