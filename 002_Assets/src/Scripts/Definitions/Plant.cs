@@ -133,6 +133,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
             returnValue[index] = bodyPartDefinition.shapeName;
             index++;
         }
+        Array.Resize(ref returnValue, index);
         return returnValue;
     }
 
