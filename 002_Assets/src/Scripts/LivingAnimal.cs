@@ -153,9 +153,9 @@ public class LivingAnimal : LifeForm, IWorldCellContent
     {
         string result = "{\"description\":\"" + definition.CreateMinifiedDescription() + "\",";
         result += "\"age\":" + age + ",";
-        result += "\"energy\":" + energy + ",";
-        result += "\"health\":" + health + ",";
-        result += "\"maximumHealth\":" + maximumHealth + ",";
+        result += "\"energy\":" + energy.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+        result += "\"health\":" + health.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+        result += "\"maximumHealth\":" + maximumHealth.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
         result += "\"dying\":" + JSONTools.BoolToJSON(dying) + ",";
         result += "\"maximumAge\":" + maximumAge + ",";
         result += "\"manuallyAdded\":" + JSONTools.BoolToJSON(manuallyAdded) + ",";
