@@ -17,6 +17,10 @@ public class OrganismComparator
 		var similarChildren = 0;
 		
 		foreach (DictionaryEntry childA in childrenA) {				
+			if (childA.Value.GetType () != typeof(BranchDefinition)) {
+				//Collect all types
+				allShapeNamesInCurrentOrganism.Push((childA.Value as BodyPartDefinition).shapeName);
+			}
 			foreach (DictionaryEntry childB in childrenB) {
 
 				if (childA.Value.GetType () == typeof(BranchDefinition) || childB.Value.GetType () == typeof(BranchDefinition)) {
@@ -29,9 +33,6 @@ public class OrganismComparator
 					var bodyPartA = childA.Value as BodyPartDefinition;
 					var bodyPartB = childB.Value as BodyPartDefinition;
 
-					//Collect all types
-					allShapeNamesInCurrentOrganism.Push(bodyPartA.shapeName);
-
 					if (bodyPartA.shapeName == bodyPartB.shapeName) {
 						similarChildren++;
 						break;
@@ -42,7 +43,7 @@ public class OrganismComparator
 		
 		//Imagine there are no childen those should also be considered for calculating similarities
 		if (childrenA.Count < 4 && childrenB.Count < 4) {
-			similarChildren = similarChildren + (4 - childrenA.Count);
+			similarChildren = similarChildren + (4 - Math.Max (childrenA.Count, childrenB.Count));
 		}
 
 		return similarChildren;
