@@ -146,7 +146,7 @@ public class PlantComparator:OrganismComparator
 			branchPartA.displacement.y - branchPartB.displacement.y,
 			maximumBranchPartDisplacement.y);
 
-		var calculatedScore = SpeciesDefinition.CalculateMean(similairityScore2,similairityScore2,displacementX,displacementY);
+		var calculatedScore = SpeciesDefinition.CalculateMean(similairityScore,similairityScore2,displacementX,displacementY);
 		var calculatedChildrenSimilarityScore = 0.25f*DetectNumberOfSimilarChildren(branchPartA.children,branchPartB.children);
 		
 		return SpeciesDefinition.CalculateMean(calculatedScore,calculatedChildrenSimilarityScore,calculatedChildrenSimilarityScore,calculatedChildrenSimilarityScore);
@@ -158,6 +158,10 @@ public class PlantComparator:OrganismComparator
 		var similarChildren = 0;
 		
 		foreach (DictionaryEntry childA in childrenA) {				
+			if (childA.Value.GetType () != typeof(BranchDefinition)) {
+				//Collect all types
+				allShapeNamesInCurrentOrganism.Push((childA.Value as BodyPartDefinition).shapeName);
+			}
 			foreach (DictionaryEntry childB in childrenB) {
 
 				if (childA.Value.GetType () == typeof(BranchDefinition) || childB.Value.GetType () == typeof(BranchDefinition)) {
@@ -168,9 +172,6 @@ public class PlantComparator:OrganismComparator
 				} else {
 					var bodyPartA = childA.Value as BodyPartDefinition;
 					var bodyPartB = childB.Value as BodyPartDefinition;
-
-					//Collect all types
-					allShapeNamesInCurrentOrganism.Push(bodyPartA.shapeName);
 
 					if (bodyPartA.shapeName == bodyPartB.shapeName) {
 						similarChildren++;
@@ -184,7 +185,7 @@ public class PlantComparator:OrganismComparator
 		
 		//Imagine there are no childen those should also be considered for calculating similarities
 		if (childrenA.Count < 4 && childrenB.Count < 4) {
-			similarChildren = similarChildren + (4 - childrenA.Count);
+			similarChildren = similarChildren + (4 - Math.Max (childrenA.Count, childrenB.Count));
 		}
 
 		return similarChildren;
