@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Boo.Lang;
 using System.IO;
 using UnityEngine;
@@ -41,9 +42,9 @@ public class ArmatureExporter
             result = result + ", ";
         }
         this.result += "[\"" + bone.gameObject.name + "\"," + "[" + 
-            bone.position.x.ToString("F2") + "," +
-            bone.position.y.ToString("F2") + "," +
-            bone.position.z.ToString("F2") + "]," + 
+            bone.position.x.ToString("F2", CultureInfo.InvariantCulture) + "," +
+            bone.position.y.ToString("F2", CultureInfo.InvariantCulture) + "," +
+            bone.position.z.ToString("F2", CultureInfo.InvariantCulture) + "]," + 
             "\"" + bone.parent.gameObject.name + "\"]";
     }
 }
