@@ -27,7 +27,8 @@ public class AssetBundleController: MonoBehaviour
                 continue;
             }
             path = Path.Combine(scenarioDir, scenarioInfo.Name);
-            scenarioBundles.Add(AssetBundle.LoadFromFile(path));
+            AssetBundle scenarioBundle = AssetBundle.LoadFromFile(path);
+            if (scenarioBundle != null) scenarioBundles.Add(scenarioBundle);
         }
 
         //load all bodypart bundles, put them in a hashtable mapping body part names to bundles
