@@ -8,6 +8,10 @@ public class AnimalStats : MonoBehaviour
 	{
 		AnimalStatsCalculator calculator = new AnimalStatsCalculator();
 		calculator.Calculate(animal);
+		if (calculator.stepSound == null)
+		{
+			return 1f;
+		}
 		return calculator.stepSound.pitches[0];
 	}
 
@@ -15,6 +19,10 @@ public class AnimalStats : MonoBehaviour
 	{
 		AnimalStatsCalculator calculator = new AnimalStatsCalculator();
 		calculator.Calculate(animal);
+		if (calculator.crySound == null)
+		{
+			return 1f;
+		}
 		return calculator.crySound.pitches[0];
 	}
 
