@@ -425,8 +425,17 @@ public class TimeLineTests : TestCollectionObject {
 		speciesDef.numberOfLivingOrganisms = 10;
 		
 		timeline.ManuallyAddPlantToLocation(this.CreateSimplePlantDefinition(), 0, 55);
+		var replaced = speciesDef.numberOfLivingOrganisms == 10;
 		
-		return this.AssertAndComplete(speciesDef.numberOfLivingOrganisms == 10, MethodBase.GetCurrentMethod());
+		// a plant that can't survive the cell's softness leaves the plant that is there, and its count
+		var cell = timeline.today.areas[0].cells[55];
+		var plantThere = cell.plant;
+		cell.softness = 0;
+		var deepRooted = this.CreateSimplePlantDefinition();
+		deepRooted.rootCoverage = 10;
+		timeline.ManuallyAddPlantToLocation(deepRooted, 0, 55);
+		
+		return this.AssertAndComplete(replaced && cell.plant == plantThere && speciesDef.numberOfLivingOrganisms == 10, MethodBase.GetCurrentMethod());
 	}
 	
 	public virtual bool GetNumberOfSpeciesWithAgeReturnsTheCorrectNumber() {

@@ -722,7 +722,7 @@ public class TimeLine
 	
 	public WorldState  GetYesterday()
 	{
-		WorldState yesterday = line[line.Count-2] as WorldState;
+		WorldState yesterday = line.Count > 1 ? line[line.Count-2] as WorldState : null;
 		return yesterday != null ? yesterday : this.today;
 	}
 	
@@ -734,7 +734,7 @@ public class TimeLine
 		
 		WorldCell cell = this.today.areas[areaIndex].cells[cellIndex];
 		
-		if( cell.plant != null )
+		if( cell.plant != null && new PlantStatsCalculator().PlantCanSurviveAtGroundSoftness(plant, cell.softness) == true )
 		{
 			LivingPlant oldPlant = (LivingPlant)cell.plant;
 			PlantBelongsToSpecies( oldPlant.definition, oldPlant.manuallyAdded ).SubtractLifeForm(oldPlant.manuallyAdded);
