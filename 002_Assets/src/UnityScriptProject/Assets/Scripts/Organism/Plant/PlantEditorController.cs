@@ -201,7 +201,7 @@ public class PlantEditorController : AbstractEditorController
         float horizontalMouseMovement = userInputController.GetHorizontalMouseMovement();
         float verticalMouseMovement = userInputController.GetVerticalMouseMovement();        
 
-        if (horizontalMouseMovement != 0 && verticalMouseMovement != 0)
+        if (horizontalMouseMovement != 0 || verticalMouseMovement != 0)
         {
             Vector3 cursorPosition = userInputController.GetCursorPosition();
             
