@@ -50,7 +50,7 @@ public class SoundEffectController : MonoBehaviour
 
 	public virtual void PlaySoundWithName(string name)
 	{
-		audioSource.clip = Resources.Load(Path.Combine("EventSoundEffects", name)) as AudioClip;
+		audioSource.clip = Resources.Load("EventSoundEffects/" + name) as AudioClip;
 		audioSource.Play();	
 	}
 
