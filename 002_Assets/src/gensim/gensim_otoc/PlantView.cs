@@ -50,7 +50,7 @@ public class PlantView : OrganismView {
         foreach ( var name  in  namesOfSupportedChildren) { 
             detailMaterialOfChildren [ count ] = GetMaterialForChildWithName (name); count ++; 
         }
-        CreateWavingAnimationForObject (gameObjectYoungVersion); 
+        if (gameObjectYoungVersion  !=  null) CreateWavingAnimationForObject (gameObjectYoungVersion); 
         CreateWavingAnimationForObject (gameObjectOldVersion); 
         if (renderer  !=  null) { 
             modelMeshOldVersion  =  renderer.sharedMesh ; 
@@ -104,7 +104,7 @@ public class PlantView : OrganismView {
         var  rotation  =  gameObjectOldVersion.transform.rotation ; 
         rotation . eulerAngles  =  new  Vector3 ( rotation . eulerAngles . x , RuntimeServices . UnboxSingle (random_value), rotation . eulerAngles . z ); 
         gameObjectOldVersion.transform.rotation  =  rotation ; 
-        gameObjectYoungVersion.transform.rotation  =  gameObjectOldVersion.transform.rotation ; 
+        if (gameObjectYoungVersion  !=  null) gameObjectYoungVersion.transform.rotation  =  gameObjectOldVersion.transform.rotation ; 
         RememberFruitInformation (); 
         return  gameObjectOldVersion.transform.rotation.eulerAngles.y ; 
     }
@@ -113,7 +113,7 @@ public class PlantView : OrganismView {
         var  currentRotation  =  gameObjectOldVersion.transform.rotation ; 
         currentRotation . eulerAngles  =  new  Vector3 ( currentRotation . eulerAngles . x , y_axis , currentRotation . eulerAngles . z ); 
         gameObjectOldVersion.transform.rotation  =  currentRotation ; 
-        gameObjectYoungVersion.transform.rotation  =  gameObjectOldVersion.transform.rotation ; 
+        if (gameObjectYoungVersion  !=  null) gameObjectYoungVersion.transform.rotation  =  gameObjectOldVersion.transform.rotation ; 
         RememberFruitInformation (); 
     }
     public virtual  Material  GetMaterialForChildWithName ( string  name )  {
@@ -185,7 +185,7 @@ public class PlantView : OrganismView {
         UpdateAbstractFormColor ( false ); 
         foreach ( Transform go  in  gameObjectOldVersion.transform) go . gameObject . SetActive ( ! use ); 
         UpdateAbstractFormColor ( true ); 
-        foreach ( Transform go  in  gameObjectYoungVersion.transform) go . gameObject . SetActive ( ! use ); 
+        if (gameObjectYoungVersion  !=  null) foreach ( Transform go  in  gameObjectYoungVersion.transform) go . gameObject . SetActive ( ! use ); 
     }
     public Vector3 centerPointOfStem;
     public Vector3 centerPointOfStemOldVersion;
