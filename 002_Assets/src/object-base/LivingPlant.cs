@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Boo.Lang;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
@@ -266,11 +267,11 @@ public class LivingPlant : LifeForm, IWorldCellContent
 	public virtual string CreateJsonRepresentation ()
 	{
 		string json = "{\"description\":\"" + definition.CreateMinifiedDescription() + "\",";
-		json = json + ("\"age\":" + age + ",");
-		json = json + ("\"health\":" + health + ",");
-		json = json + ("\"maximumHealth\":" + maximumHealth + ",");
+		json = json + ("\"age\":" + Convert.ToString(age, CultureInfo.InvariantCulture) + ",");
+		json = json + ("\"health\":" + Convert.ToString(health, CultureInfo.InvariantCulture) + ",");
+		json = json + ("\"maximumHealth\":" + Convert.ToString(maximumHealth, CultureInfo.InvariantCulture) + ",");
 		json = json + ("\"dying\":" + JSONTools.BoolToJSON(dying) + ",");
-		json = json + ("\"maximumAge\":" + maximumAge + ",");
+		json = json + ("\"maximumAge\":" + Convert.ToString(maximumAge, CultureInfo.InvariantCulture) + ",");
 		json = json + ("\"manuallyAdded\":" + JSONTools.BoolToJSON(manuallyAdded) + ",");
 		json = json + "\"energySavedPerFruit\":[";
 		int count = 0;
@@ -279,7 +280,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		{
 			if(count > 0)
 				json = json + ",";
-			json = json + savedEnergies[fruitIndex];
+			json = json + savedEnergies[fruitIndex].ToString(CultureInfo.InvariantCulture);
 			count++;
 		}
 		json = json + "]}";
