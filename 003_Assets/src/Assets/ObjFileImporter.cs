@@ -1,6 +1,7 @@
 using System;
 
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -180,7 +181,7 @@ public class ObjFileImporter : MonoBehaviour{
 
         // This is used to determine the biggest mesh.
         if (idInMeshName < currentIdInMeshName ||
-            currentIdInMeshName == -1){
+            biggestMesh == null){
           currentIdInMeshName = idInMeshName;
           biggestMesh = currentMesh;
         }
@@ -201,7 +202,7 @@ public class ObjFileImporter : MonoBehaviour{
     currentMesh.name = meshName;
     idInMeshName = FindIdInMeshName(meshName);
 
-    if (idInMeshName < currentIdInMeshName || currentIdInMeshName == -1){
+    if (idInMeshName < currentIdInMeshName || biggestMesh == null){
       currentIdInMeshName = idInMeshName;
       biggestMesh = currentMesh;
     }
@@ -252,16 +253,16 @@ public class ObjFileImporter : MonoBehaviour{
   }
 
   public static QuadMeshVertex ParseVertex(string[] rawCoordinates){
-    float x = float.Parse(rawCoordinates[1]);
-    float y = float.Parse(rawCoordinates[2]);
-    float z = float.Parse(rawCoordinates[3]);
+    float x = float.Parse(rawCoordinates[1], CultureInfo.InvariantCulture);
+    float y = float.Parse(rawCoordinates[2], CultureInfo.InvariantCulture);
+    float z = float.Parse(rawCoordinates[3], CultureInfo.InvariantCulture);
 
     return new QuadMeshVertex(new Vector3(x, y, z));
   }
 
   public static Vector2 ParseVector2(string[] rawCoordinates){
-    float x = float.Parse(rawCoordinates[1]);
-    float y = float.Parse(rawCoordinates[2]);
+    float x = float.Parse(rawCoordinates[1], CultureInfo.InvariantCulture);
+    float y = float.Parse(rawCoordinates[2], CultureInfo.InvariantCulture);
 
     return new Vector2(x, y);
   }
@@ -336,8 +337,10 @@ public class ObjFileImporter : MonoBehaviour{
   }
 
   public static int FindIdInMeshName(string s){
-    if (s.Contains(".")){
-      return int.Parse(s.Substring(s.Length - 3));
+    int id;
+    if (s != null && s.Contains(".") && s.Length >= 3 &&
+        int.TryParse(s.Substring(s.Length - 3), out id)){
+      return id;
     }
 
     return -1;

@@ -60,6 +60,9 @@ public class QuadMeshTests : TestCollectionObject {
 		AssertSmallDistance(mesh.CalculateCenter(), Vector3.zero);
 		AssertSmallDistance(mesh.submeshes[0].vertices[0].position, new Vector3(-2, 1, -1));
 		AssertSmallDistance(mesh.vertices[3].uv, new Vector2(0, 1));
+		// a main object named without a number stays the main mesh
+		lines[0] = "o Body";
+		AssertEquals(ObjFileImporter.ObjStringsToQuadMeshWithSubmeshes(lines).name, "Body");
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 }
