@@ -88,7 +88,7 @@ public class QuadMesh {
 		foreach (QuadMeshVertex vertex in vertices) {
 			var p = vertex.position;
 			var vector = p - center;
-			vertex.position = new Vector3(vector.x * factor.x, vector.y * factor.y, vector.z * factor.z);
+			vertex.position = center + new Vector3(vector.x * factor.x, vector.y * factor.y, vector.z * factor.z);
 		}
 	}
 	virtual public QuadMeshFace ExtrudeFromFace(QuadMeshFace face) {
