@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [System.Serializable]
@@ -95,9 +96,9 @@ public class AnimalDefinition : OrganismDefinition, IClonable {
 	// t<displacement>,<diameter> and, for the sides top, bottom, side, front and back,
 	// either the description of the attached child or "n" when the side is empty.
 	public override string CreateMinifiedDescription(){
-		string minifiedDescription = color + String.Empty; // toString
+		string minifiedDescription = color.ToString(CultureInfo.InvariantCulture); // toString
 		foreach(TorsoPartDefinition torsoPart in torso){
-			minifiedDescription += "t"+torsoPart.displacement+","+torsoPart.diameter; // t, displacement, comma, diameter
+			minifiedDescription += "t"+torsoPart.displacement.ToString(CultureInfo.InvariantCulture)+","+torsoPart.diameter.ToString(CultureInfo.InvariantCulture); // t, displacement, comma, diameter
 			TorsoPartSide[] loop = new TorsoPartSide[]{TorsoPartSide.Top, TorsoPartSide.Bottom, TorsoPartSide.Side, TorsoPartSide.Front, TorsoPartSide.Back};
 			foreach(TorsoPartSide h in loop){
 				if(torsoPart.children.ContainsKey(h)){
@@ -115,16 +116,16 @@ public class AnimalDefinition : OrganismDefinition, IClonable {
 		string childDescriptionFragment = String.Empty;
 		if(type == typeof(LimbDefinition)){
 			LimbDefinition limb = child as LimbDefinition;
-			childDescriptionFragment += "l"+limb.shapeIndex+","+limb.scale; // l, index, comma, scale
+			childDescriptionFragment += "l"+limb.shapeIndex+","+limb.scale.ToString(CultureInfo.InvariantCulture); // l, index, comma, scale
 		} else if (type == typeof(MouthDefinition)){
 			MouthDefinition mouth = child as MouthDefinition;
-			childDescriptionFragment += "m"+mouth.shapeIndex+","+mouth.scale;  // m, index, comma, scale
+			childDescriptionFragment += "m"+mouth.shapeIndex+","+mouth.scale.ToString(CultureInfo.InvariantCulture);  // m, index, comma, scale
 		} else if (type == typeof(EarDefinition)){
 			EarDefinition ear = child as EarDefinition;
-			childDescriptionFragment += "e"+ear.shapeIndex+","+ear.scale;// e, index, comma, scale
+			childDescriptionFragment += "e"+ear.shapeIndex+","+ear.scale.ToString(CultureInfo.InvariantCulture);// e, index, comma, scale
 		} else if (type == typeof(EyeDefinition)){
 			EyeDefinition eye = child as EyeDefinition;
-			childDescriptionFragment += "o"+eye.shapeIndex+","+eye.scale;// o, index, comma, scale
+			childDescriptionFragment += "o"+eye.shapeIndex+","+eye.scale.ToString(CultureInfo.InvariantCulture);// o, index, comma, scale
 		}
 		return childDescriptionFragment;
 	} 

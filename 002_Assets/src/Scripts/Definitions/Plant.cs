@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using System;
+using System.Globalization;
 using System.Linq;
 
 [Serializable]
@@ -200,7 +201,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
         minifiedDesc += "," + this.rootDepth + "," + this.rootCoverage;
         foreach (BranchPartDefinition bp in this.stem)
         {
-            minifiedDesc += "s" + bp.height.ToString() + "," + bp.displacement.x.ToString() + "," + bp.displacement.y.ToString() + "," + bp.diameter.ToString();
+            minifiedDesc += "s" + bp.height.ToString(CultureInfo.InvariantCulture) + "," + bp.displacement.x.ToString(CultureInfo.InvariantCulture) + "," + bp.displacement.y.ToString(CultureInfo.InvariantCulture) + "," + bp.diameter.ToString(CultureInfo.InvariantCulture);
             int i = 0;
             BranchPartSide[] directions = new BranchPartSide[]
             {
@@ -233,18 +234,18 @@ public class PlantDefinition : OrganismDefinition, IClonable
         {
             case var leafType when leafType == typeof(LeafDefinition):
                 LeafDefinition leaf = child as LeafDefinition;
-                text += "l" + leaf.shapeIndex + "," + leaf.scale;
+                text += "l" + leaf.shapeIndex + "," + leaf.scale.ToString(CultureInfo.InvariantCulture);
                 break;
             case var ovuleType when ovuleType == typeof(OvuleDefinition):
                 OvuleDefinition ovule = child as OvuleDefinition;
-                text += "o" + ovule.scale;
+                text += "o" + ovule.scale.ToString(CultureInfo.InvariantCulture);
                 break;
             case var branchType when branchType == typeof(BranchDefinition):
                 BranchDefinition branch = child as BranchDefinition;
                 text += "b";
                 foreach (BranchPartDefinition bp in branch.parts)
                 {
-                    text += "p" + bp.height.ToString() + "," + bp.displacement.x.ToString() + "," + bp.displacement.y.ToString() + "," + bp.diameter.ToString();
+                    text += "p" + bp.height.ToString(CultureInfo.InvariantCulture) + "," + bp.displacement.x.ToString(CultureInfo.InvariantCulture) + "," + bp.displacement.y.ToString(CultureInfo.InvariantCulture) + "," + bp.diameter.ToString(CultureInfo.InvariantCulture);
                     int i = 0;
                     BranchPartSide[] directions = new BranchPartSide[]
                     {

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 [System.Serializable]
@@ -9,10 +11,28 @@ public class TimeLineJsonTests : TestCollectionObject
 {
 	public override Boo.Lang.ICallable[] GetTests()
 	{
-		return new Boo.Lang.ICallable[] { new TestCallable(ATimeLineSavedToJsonAndLoadedBackHoldsTheSameOrganismsAndSpecies) };
+		return new Boo.Lang.ICallable[] {
+			new TestCallable(ATimeLineSavedToJsonAndLoadedBackHoldsTheSameOrganismsAndSpecies),
+			new TestCallable(ATimeLineSavedWhereTheDecimalSeparatorIsACommaLoadsBackTheSame)
+		};
 	}
 
 	public virtual bool ATimeLineSavedToJsonAndLoadedBackHoldsTheSameOrganismsAndSpecies()
+	{
+		AssertSavedTimeLineLoadsBackTheSame();
+		return Complete(MethodBase.GetCurrentMethod());
+	}
+
+	public virtual bool ATimeLineSavedWhereTheDecimalSeparatorIsACommaLoadsBackTheSame()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
+		try { AssertSavedTimeLineLoadsBackTheSame(); }
+		finally { Thread.CurrentThread.CurrentCulture = culture; }
+		return Complete(MethodBase.GetCurrentMethod());
+	}
+
+	public virtual void AssertSavedTimeLineLoadsBackTheSame()
 	{
 		float[] soil = new float[25];
 		for (int i = 0; i < soil.Length; i++) soil[i] = 1;
@@ -51,7 +71,6 @@ public class TimeLineJsonTests : TestCollectionObject
 			AssertEquals(DescribeSpecies(loadedSpecies[speciesIndex]), DescribeSpecies(species[speciesIndex]));
 		}
 		AssertEquals(loaded.today.GetSpeciesOfAnimalWithIndex(0, 44).name, timeLine.today.GetSpeciesOfAnimalWithIndex(0, 44).name);
-		return Complete(MethodBase.GetCurrentMethod());
 	}
 
 	public virtual string DescribeCell(WorldCell cell)
