@@ -3,7 +3,7 @@
 // Eye tabs and the shape buttons generated into them, statistics panels with their sense matrices, the colour bar
 // picker, species line, problem text, Ready and Cancel), the instinct view with its list, composer and pickers,
 // the existing-species list it opens, the unlocked-shapes alert, input, sound and music. The controller
-// initialises in its first Update, after its caller (the scenario's SaveGameController, issue 12) has set it up.
+// initialises in its first Update, after its caller (the scenario's SaveGameController) has set it up.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,7 @@ static partial class Scenes {
 		var parts = new EditorParts(new Vector3(-22f, 14f, -22f), new Vector3(25f, 45f, 0f));
 		Transform canvas = parts.canvas.transform;
 
-		// SaveGameController (issue 12): the scenario's object "SaveGameController" comes from the plant editor.
+		// SaveGameController: the scenario's object "SaveGameController" comes from the plant editor.
 
 		// 3-D view
 		var view = new GameObject("AnimalEditorView").AddComponent<AnimalEditorView>();

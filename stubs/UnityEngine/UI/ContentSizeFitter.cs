@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.ContentSizeFitter (Unity engine, not available here): its fit modes, kept; no layout
-// runs here. (Written by issue 11 for ObjectiveListView; the UI folder is issue 3's.)
+// runs here. (ObjectiveListView uses it.)
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Slider (Unity engine, not available here): its value, clamped to its range as in
-// Unity; nothing is drawn. (Written by issue 11 for ObjectiveListView; the UI folder is issue 3's.)
+// Unity; nothing is drawn. (ObjectiveListView uses it.)
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
