@@ -1,4 +1,4 @@
-// The "World" scene: the world screen's objects and the references the scene sets (flow.md §1): the world
+// The "World" scene: the world screen's objects and the references the scene sets: the world
 // camera (tagged MainCamera, with its highlighting renderer and image effects), the sun, the clouds, the ground
 // plane, the pollen, the WorldController with its views and input, the UI canvas with its buttons, panels, drop-down
 // menus and alert, a canvas for the species models, an EventSystem, the music Conductor and the sound effects.
