@@ -134,7 +134,7 @@ static class WorldScene {
 		dustParticles.duration = 1f;
 		dustParticles.startLifetime = 1f;
 		view.dustEffectWhenLandingPrefab = dust;
-		view.animalAnimatorController = Resources.Load("AnimalAnimatorController", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
+		view.animalAnimatorController = Resources.Load<RuntimeAnimatorController>("AnimalAnimatorController");
 		return view;
 	}
 
