@@ -61,7 +61,7 @@ namespace UnityEngine
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float mag = axis.magnitude;
-            if (mag <= 0.000001f) return identity;
+            if (mag <= kEpsilon) return identity;
             float half = angle * Mathf.Deg2Rad * 0.5f;
             float s = (float)Math.Sin(half) / mag;
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
@@ -176,7 +176,7 @@ namespace UnityEngine
             if (fromMag < Vector3.kEpsilon || toMag < Vector3.kEpsilon) return identity;
             Vector3 from = fromDirection / fromMag, to = toDirection / toMag;
             float e = Vector3.Dot(from, to);
-            if (Math.Abs(e) > 1f - 0.000001f)
+            if (Math.Abs(e) > 1f - kEpsilon)
             {
                 float ax = Math.Abs(from.x), ay = Math.Abs(from.y), az = Math.Abs(from.z);
                 Vector3 axis;
