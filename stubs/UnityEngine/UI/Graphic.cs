@@ -21,14 +21,12 @@ namespace UnityEngine.UI {
 		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) {
 			CanvasRenderer target = canvasRenderer;
 			float start = target.GetAlpha(), elapsed = 0f;
-			System.Func<bool> step = null;
-			step = () => {
+			Engine.StartTween(this, "alpha", () => {
 				if (!target) return false;
 				elapsed += Time.deltaTime;
 				target.SetAlpha(duration <= 0f ? alpha : Mathf.Lerp(start, alpha, elapsed / duration));
 				return elapsed < duration;
-			};
-			Engine.StartTween(this, "alpha", step);
+			});
 		}
 	}
 
