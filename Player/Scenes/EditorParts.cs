@@ -82,7 +82,7 @@ static partial class Scenes {
 			ui.readyButtonText = Label("ReadyButtonText", canvas, 920f, 50f, "Ready");
 			ui.problemText = Label("ProblemText", canvas, 760f, 50f, "");
 			ui.cancelButton = Button("CancelButton", canvas, 60f, 50f, "Cancel");
-			ui.blackBackground = Ui("BlackBackground", canvas, 500f, 300f, 1000f, 600f, typeof(Image)).GetComponent<Image>();
+			ui.blackBackground = Ui("BlackBackground", canvas, 500f, 300f, Screen.width, Screen.height, typeof(Image)).GetComponent<Image>();
 			ui.blackBackground.color = Color.black;
 		}
 
