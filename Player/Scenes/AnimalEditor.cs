@@ -96,7 +96,7 @@ static partial class Scenes {
 
 		// the existing species list the instinct composer opens: the world's, its models on a canvas of their own
 		var modelsCanvas = new GameObject("ModelsCanvas", typeof(Canvas));
-		parts.Ui("DarkTransparentBackground", modelsCanvas.transform, 500f, 300f, 1000f, 600f, typeof(Image));
+		parts.Ui("DarkTransparentBackground", modelsCanvas.transform, 500f, 300f, Screen.width, Screen.height, typeof(Image));
 		SpeciesListView speciesList = WorldScene.SpeciesListView(parts.prefabs, canvas, modelsCanvas.transform, parts.camera, alerts);
 
 		// the controller
