@@ -63,8 +63,8 @@ static partial class Scenes {
 			GameObject item = parts.Ui("InstinctListItem" + i, instinctPanel.transform, 300f, 450f - 50f * i, 250f, 40f, typeof(Image), typeof(HoverToDelegate));
 			instincts.instinctListItems[i] = item.GetComponent<RectTransform>();
 		}
-		Transform template = instincts.instinctListItems[0];
-		instincts.instinctTemplate = (RectTransform)template;
+		RectTransform template = instincts.instinctListItems[0];
+		instincts.instinctTemplate = template;
 		parts.Label("InstinctNumber", template, 200f, 450f, "1");
 		parts.Ui("InstinctSense", template, 240f, 450f, 30f, 30f, typeof(Image));
 		parts.Ui("InstinctArrow", template, 280f, 450f, 30f, 30f, typeof(Image));
