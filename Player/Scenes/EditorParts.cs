@@ -33,8 +33,7 @@ static partial class Scenes {
 			prefabs.SetActive(false);
 
 			input = new GameObject("UserInputController").AddComponent<UserInputController>();
-			var soundObject = new GameObject("SoundEffectController", typeof(AudioSource));
-			sound = soundObject.AddComponent<SoundEffectController>();
+			sound = new GameObject("SoundEffectController", typeof(AudioSource)).AddComponent<SoundEffectController>();
 			sound.clickSound = Clip("Click");
 			sound.bodyExtendSound = Clip("ExtendBody");
 			sound.rootExtendSound = Clip("ExtendRoot");
