@@ -19,9 +19,9 @@ static partial class Scenes {
 		OverallControllerRoot();
 
 		// the backdrop the menu camera pans over
-		var camera = new GameObject("MainMenuCamera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0f, 2f, -10f);
+		var cameraObject = new GameObject("MainMenuCamera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.transform.position = new Vector3(0f, 2f, -10f);
 		var sunshafts = new GameObject("Sunshafts");
 		sunshafts.AddComponent<Light>();
 		sunshafts.SetActive(false);
@@ -30,7 +30,7 @@ static partial class Scenes {
 		var treeRight = new GameObject("TreeRight");
 		treeRight.transform.position = new Vector3(20f, 0f, 0f);
 		var view = new GameObject("MainMenuView").AddComponent<MainMenuView>();
-		view.mainMenuCamera = camera.AddComponent<Camera>();
+		view.mainMenuCamera = cameraObject.AddComponent<Camera>();
 		view.cameraSpeed = 0.5f;
 		view.sunshafts = sunshafts.GetComponent<Light>();
 		view.treeLeft = treeLeft.transform;
@@ -91,9 +91,9 @@ static partial class Scenes {
 		controller.music = music;
 		controller.uiView = ui;
 		controller.userInputController = controllerObject.AddComponent<UserInputController>();
-		var sound = new GameObject("SoundEffectController");
-		sound.AddComponent<AudioSource>();
-		controller.soundEffectController = sound.AddComponent<SoundEffectController>();
+		var soundObject = new GameObject("SoundEffectController");
+		soundObject.AddComponent<AudioSource>();
+		controller.soundEffectController = soundObject.AddComponent<SoundEffectController>();
 		controller.soundEffectController.clickSound = new AudioClip { name = "Click" };
 
 		new GameObject("EventSystem").AddComponent<EventSystem>();
