@@ -4,8 +4,7 @@ using UnityEngine;
 namespace Fixtures {
 	static class Menu {
 		public static void Configure(GameObject tests) {
-			var camera = new GameObject("MainMenuCamera");
-			tests.GetComponent<MainMenuViewTests>().mainMenuCamera = camera.AddComponent<Camera>();
+			tests.GetComponent<MainMenuViewTests>().mainMenuCamera = new GameObject("MainMenuCamera").AddComponent<Camera>();
 		}
 	}
 }
