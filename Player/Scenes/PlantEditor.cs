@@ -92,8 +92,7 @@ static partial class Scenes {
 		foreach (Transform panel in new[] { leaf, income, energy, environment, edibility }) panel.gameObject.SetActive(false);
 
 		GameObject barkHolder = parts.Ui("BarkToggleHolder", canvas, 60f, 130f, 60f, 60f);
-		GameObject bark = parts.Ui("BarkToggle", barkHolder.transform, 60f, 130f, 40f, 40f, typeof(Image), typeof(HoverToDelegate));
-		ui.barkToggle = bark.AddComponent<ToggleView>();
+		ui.barkToggle = parts.Ui("BarkToggle", barkHolder.transform, 60f, 130f, 40f, 40f, typeof(Image), typeof(HoverToDelegate)).AddComponent<ToggleView>();
 		ui.barkToggle.images = new[] { new Sprite { name = "NoBark" }, new Sprite { name = "Bark" } };
 
 		ui.smallAttentionGetterPrefab = parts.UiPrefab("SmallAttentionGetter", 60f, 60f, typeof(Image)).GetComponent<Image>();
