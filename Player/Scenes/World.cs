@@ -464,8 +464,7 @@ static class WorldScene {
 	}
 
 	static SoundEffectController SoundEffectController() {
-		var go = new GameObject("SoundEffectController", typeof(AudioSource));
-		var sounds = go.AddComponent<SoundEffectController>();
+		var sounds = new GameObject("SoundEffectController", typeof(AudioSource)).AddComponent<SoundEffectController>();
 		sounds.clickSound = new AudioClip { name = "Click" };
 		sounds.landingSound = new AudioClip { name = "Landing" };
 		sounds.bodyExtendSound = new AudioClip { name = "BodyExtend" };
