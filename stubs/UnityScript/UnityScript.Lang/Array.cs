@@ -26,7 +26,7 @@ namespace UnityScript.Lang
 
         public static implicit operator Array(System.Array a)
         {
-            return a == null ? null : new Array((IEnumerable)a);
+            return a == null ? null : new Array(a);
         }
 
         public int length
@@ -66,7 +66,7 @@ namespace UnityScript.Lang
         // A new Array: these elements followed by those of each collection given.
         public Array Concat(ICollection value, params object[] items)
         {
-            var result = new Array((IEnumerable)InnerList);
+            var result = new Array(InnerList);
             result.InnerList.AddRange(value);
             foreach (ICollection item in items) result.InnerList.AddRange(item);
             return result;
