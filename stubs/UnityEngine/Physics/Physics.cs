@@ -38,8 +38,7 @@ namespace UnityEngine {
 		static bool Nearest(Ray ray, float radius, float maxDistance, int layerMask, out RaycastHit hitInfo) {
 			hitInfo = default(RaycastHit);
 			bool found = false;
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider))) {
-				var c = (Collider)o;
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider))) {
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				if (Cast(c, ray, radius, found ? hitInfo.distance : maxDistance, out RaycastHit hit)) { hitInfo = hit; found = true; }
 			}
