@@ -46,38 +46,38 @@ namespace UnityEngine {
 		}
 
 		// A sphere of the radius (0 for a ray) moving along the ray: the first touch of the collider's faces within maxDistance.
-		internal static bool Cast(Collider c, Ray ray, float radius, float maxDistance, out RaycastHit hitInfo) {
+		internal static bool Cast(Collider collider, Ray ray, float radius, float maxDistance, out RaycastHit hitInfo) {
 			hitInfo = default(RaycastHit);
-			var t = new List<Vector3>();
-			c.CollectWorldTriangles(t);
+			var corners = new List<Vector3>();
+			collider.CollectWorldTriangles(corners);
 			Vector3 o = ray.origin, d = ray.direction;
 			float best = maxDistance;
 			bool found = false;
-			for (int i = 0; i + 2 < t.Count; i += 3) {
-				Vector3 a = t[i], b = t[i + 1], e = t[i + 2];
-				Vector3 n = Vector3.Cross(b - a, e - a);
+			for (int i = 0; i + 2 < corners.Count; i += 3) {
+				Vector3 a = corners[i], b = corners[i + 1], c = corners[i + 2];
+				Vector3 n = Vector3.Cross(b - a, c - a);
 				if (n.sqrMagnitude < 1e-20f) continue;
 				n = n.normalized;
 				float denom = Vector3.Dot(d, n);
 				if (denom < 0f) {
 					float distance = (Vector3.Dot(o - a, n) - radius) / -denom;
 					Vector3 contact = o + d * distance - n * radius;
-					if (distance > 0f && distance <= best && Inside(contact, a, b, e, n)) {
+					if (distance > 0f && distance <= best && Inside(contact, a, b, c, n)) {
 						best = distance; found = true;
-						hitInfo = new RaycastHit { point = contact, normal = n, distance = distance, collider = c };
+						hitInfo = new RaycastHit { point = contact, normal = n, distance = distance, collider = collider };
 					}
 				}
 				if (radius <= 0f) continue;
-				foreach (var edge in new[] { new[] { a, b }, new[] { b, e }, new[] { e, a } }) {
+				foreach (var edge in new[] { new[] { a, b }, new[] { b, c }, new[] { c, a } }) {
 					if (EdgeCast(o, d, radius, edge[0], edge[1], out float distance, out Vector3 contact) && distance <= best) {
 						best = distance; found = true;
-						hitInfo = new RaycastHit { point = contact, normal = (o + d * distance - contact).normalized, distance = distance, collider = c };
+						hitInfo = new RaycastHit { point = contact, normal = (o + d * distance - contact).normalized, distance = distance, collider = collider };
 					}
 				}
-				foreach (Vector3 p in new[] { a, b, e }) {
+				foreach (Vector3 p in new[] { a, b, c }) {
 					if (PointCast(o, d, radius, p, out float distance) && distance <= best) {
 						best = distance; found = true;
-						hitInfo = new RaycastHit { point = p, normal = (o + d * distance - p).normalized, distance = distance, collider = c };
+						hitInfo = new RaycastHit { point = p, normal = (o + d * distance - p).normalized, distance = distance, collider = collider };
 					}
 				}
 			}
