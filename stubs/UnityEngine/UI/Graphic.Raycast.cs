@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Graphic.raycastTarget (Unity engine, not available here): whether the graphic
-// catches the pointer; kept only (the Player's hover goes by name).
+// catches the pointer; the Player's click at a screen point (Pointer.HoverUIAtPointer) skips a graphic that does not.
 namespace UnityEngine.UI {
 	public partial class Graphic {
 		public bool raycastTarget = true;
