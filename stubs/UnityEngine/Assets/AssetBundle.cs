@@ -2,7 +2,7 @@
 // stand-in reads a plain text file of its own instead, each asset starting with a header line:
 //   --- text NAME                  the lines up to the next header are the asset's text (a TextAsset)
 //   --- text NAME from PATH        the text is the file at PATH, relative to the bundle file (shared data)
-//   --- image NAME WIDTH HEIGHT    a blank image: loaded as a Sprite, or as a Texture2D where that class exists
+//   --- image NAME WIDTH HEIGHT    a blank image: loaded as a Sprite or as a Texture2D
 //   --- prefab NAME                the lines up to the next header describe a GameObject (see PrefabText)
 //   --- mesh NAME                  the lines up to the next header are a Mesh in OBJ form (AssetBundle.Mesh.cs)
 // Lines before the first header are comments. LoadAsset finds an asset by name, ignoring case and a missing
@@ -91,10 +91,8 @@ namespace UnityEngine {
 				case "prefab":
 					return type.IsAssignableFrom(typeof(GameObject)) ? PrefabText.Read(entry.text, n => LoadAsset(n)) : null;
 				case "image":
-					// Texture2D belongs to the rendering stand-ins; it is made here only when it exists.
-					Type texture = typeof(Object).Assembly.GetType("UnityEngine.Texture2D");
-					if (texture != null && type.IsAssignableFrom(texture))
-						return (Object)Activator.CreateInstance(texture, entry.width, entry.height);
+					if (type.IsAssignableFrom(typeof(Texture2D)))
+						return new Texture2D(entry.width, entry.height);
 					return type.IsAssignableFrom(typeof(Sprite)) ? new Sprite() : null;
 			}
 			return null;
