@@ -111,20 +111,20 @@ public class CatmullClarkSubdivider:Subdivider{
     QuadMeshEdge upperLeftEdge = originalMesh.FindEdgeForVertices(
         upperLeftVertex.originalVertex,
         upperRightVertex.originalVertex);
-    QuadMeshEdge lowerLeftEdge = originalMesh.FindEdgeForVertices(
+    QuadMeshEdge upperRightEdge = originalMesh.FindEdgeForVertices(
         upperRightVertex.originalVertex,
         lowerRightVertex.originalVertex);
     QuadMeshEdge lowerRightEdge = originalMesh.FindEdgeForVertices(
         lowerRightVertex.originalVertex,
         lowerLeftVertex.originalVertex);
-    QuadMeshEdge upperRightEdge = originalMesh.FindEdgeForVertices(
+    QuadMeshEdge lowerLeftEdge = originalMesh.FindEdgeForVertices(
         upperLeftVertex.originalVertex,
         lowerLeftVertex.originalVertex);
 
     EdgePoint upperLeftEdgePoint = CalculateEdgePointForEdge(upperLeftEdge);
-    EdgePoint lowerLeftEdgePoint = CalculateEdgePointForEdge(lowerLeftEdge);
-    EdgePoint lowerRightEdgePoint = CalculateEdgePointForEdge(lowerRightEdge);
     EdgePoint upperRightEdgePoint = CalculateEdgePointForEdge(upperRightEdge);
+    EdgePoint lowerRightEdgePoint = CalculateEdgePointForEdge(lowerRightEdge);
+    EdgePoint lowerLeftEdgePoint = CalculateEdgePointForEdge(lowerLeftEdge);
 
     // for debugging purposes, the newly created edge points are saved
     // it is also used to create a mesh with additional vertices (but no
@@ -132,11 +132,11 @@ public class CatmullClarkSubdivider:Subdivider{
     newlyCreatedEdgePointPositions.Add(
         upperLeftEdgePoint.vertex.position);
     newlyCreatedEdgePointPositions.Add(
-        lowerLeftEdgePoint.vertex.position);
+        upperRightEdgePoint.vertex.position);
     newlyCreatedEdgePointPositions.Add(
         lowerRightEdgePoint.vertex.position);
     newlyCreatedEdgePointPositions.Add(
-        upperRightEdgePoint.vertex.position);
+        lowerLeftEdgePoint.vertex.position);
 
     // to actually be able to track this glorious thing, remember which
     // verticess are related to each other. since all vertices of the new
@@ -148,19 +148,19 @@ public class CatmullClarkSubdivider:Subdivider{
       upperLeftVertex.originalVertex.verticesRelatedTo.Add(
           upperLeftEdgePoint.vertex);
       upperLeftVertex.originalVertex.verticesRelatedTo.Add(
-          upperRightEdgePoint.vertex);
+          lowerLeftEdgePoint.vertex);
       upperLeftVertex.originalVertex.verticesRelatedTo.Add(
           faceMidPoint);
 
       upperRightVertex.originalVertex.verticesRelatedTo.Add(
           upperLeftEdgePoint.vertex);
       upperRightVertex.originalVertex.verticesRelatedTo.Add(
-          lowerLeftEdgePoint.vertex);
+          upperRightEdgePoint.vertex);
       upperRightVertex.originalVertex.verticesRelatedTo.Add(
           faceMidPoint);
 
       lowerRightVertex.originalVertex.verticesRelatedTo.Add(
-          lowerLeftEdgePoint.vertex);
+          upperRightEdgePoint.vertex);
       lowerRightVertex.originalVertex.verticesRelatedTo.Add(
           lowerRightEdgePoint.vertex);
       lowerRightVertex.originalVertex.verticesRelatedTo.Add(
@@ -169,7 +169,7 @@ public class CatmullClarkSubdivider:Subdivider{
       lowerLeftVertex.originalVertex.verticesRelatedTo.Add(
           lowerRightEdgePoint.vertex);
       lowerLeftVertex.originalVertex.verticesRelatedTo.Add(
-          upperRightEdgePoint.vertex);
+          lowerLeftEdgePoint.vertex);
       lowerLeftVertex.originalVertex.verticesRelatedTo.Add(
           faceMidPoint);
     }
@@ -183,18 +183,18 @@ public class CatmullClarkSubdivider:Subdivider{
         upperLeftEdgePoint.vertex);
     QuadMeshEdge upperLeftEdgePointUpperRightEdge = FindOrCreateEdgeWithVertices(
         upperLeftVertex.newVertex,
-        upperRightEdgePoint.vertex);
+        lowerLeftEdgePoint.vertex);
 
     QuadMeshEdge upperRightEdgePointLowerLeftEdge = FindOrCreateEdgeWithVertices(
         upperRightVertex.newVertex,
         upperLeftEdgePoint.vertex);
     QuadMeshEdge upperRightEdgePointLowerRightEdge = FindOrCreateEdgeWithVertices(
         upperRightVertex.newVertex,
-        lowerLeftEdgePoint.vertex);
+        upperRightEdgePoint.vertex);
 
     QuadMeshEdge lowerRightEdgePointUpperRightEdge = FindOrCreateEdgeWithVertices(
         lowerRightVertex.newVertex,
-        lowerLeftEdgePoint.vertex);
+        upperRightEdgePoint.vertex);
     QuadMeshEdge lowerRightEdgePointLowerLeftEdge = FindOrCreateEdgeWithVertices(
         lowerRightVertex.newVertex,
         lowerRightEdgePoint.vertex);
@@ -204,7 +204,7 @@ public class CatmullClarkSubdivider:Subdivider{
         lowerRightEdgePoint.vertex);
     QuadMeshEdge lowerLeftEdgePointUpperLeftEdge = FindOrCreateEdgeWithVertices(
         lowerLeftVertex.newVertex,
-        upperRightEdgePoint.vertex);
+        lowerLeftEdgePoint.vertex);
 
     /// 4. Connect the faces-points with the edge-points
     // these edges are the "inbetweeners" that connect the edge points
@@ -213,13 +213,13 @@ public class CatmullClarkSubdivider:Subdivider{
         upperLeftEdgePoint.vertex,
         faceMidPoint);
     QuadMeshEdge rightEdgeMidPointConnection1 = FindOrCreateEdgeWithVertices(
-        lowerLeftEdgePoint.vertex,
+        upperRightEdgePoint.vertex,
         faceMidPoint);
     QuadMeshEdge lowerEdgeMidPointConnection1 = FindOrCreateEdgeWithVertices(
         lowerRightEdgePoint.vertex,
         faceMidPoint);
     QuadMeshEdge leftEdgeMidPointConnection1 = FindOrCreateEdgeWithVertices(
-        upperRightEdgePoint.vertex,
+        lowerLeftEdgePoint.vertex,
         faceMidPoint);
 
     /// 5. Create one subdivided Mesh
