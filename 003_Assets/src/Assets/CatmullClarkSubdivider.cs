@@ -393,8 +393,7 @@ public class CatmullClarkSubdivider:Subdivider{
       }
     }
 
-    Vector3[] arrayOfPositions = positions.ToArray();
-    return arrayOfPositions;
+    return positions.ToArray();
   }
 
   public virtual Vector3[] CollectEdgeMidPointsAroundVertex(QuadMeshVertex vertex){
