@@ -53,11 +53,11 @@ public class EnergyVisualizationView : MonoBehaviour {
 
         // remove previous visualization, unless an animation is still running
         {
-            UIAnimator child2 = null;
+            UIAnimator animator = null;
             foreach (Transform child in transform)
             {
-                child2 = child.GetComponent<UIAnimator>();
-                if (child2 != null && !child2.done)
+                animator = child.GetComponent<UIAnimator>();
+                if (animator != null && !animator.done)
                 {
                     return;
                 }
@@ -65,16 +65,16 @@ public class EnergyVisualizationView : MonoBehaviour {
             }
         }
         //determine how many dots need to be drawn
-        var fullDotWorth = Mathf.FloorToInt(maximumAmountOfEnergy/5);
-	    var maximumDotCount = Mathf.FloorToInt(maximumAmountOfEnergy-fullDotWorth * 5); //casting to float can cause problems!
+        var fullEmptyDotCount = Mathf.FloorToInt(maximumAmountOfEnergy/5);
+	    var leftEmptyDotCount = Mathf.FloorToInt(maximumAmountOfEnergy-fullEmptyDotCount * 5); //casting to float can cause problems!
 	    var fullDotCount = Mathf.FloorToInt(amountOfEnergy/5);
 	    var leftDotCount = Mathf.FloorToInt(amountOfEnergy-fullDotCount * 5); //casting to float can cause problems!
-        var remainder2 = Mathf.CeilToInt(amountOfEnergy)-Mathf.FloorToInt(amountOfEnergy);
-	    var halfDotCount = (remainder2 > 0.5f ? true : false);
+        var remainder = Mathf.CeilToInt(amountOfEnergy)-Mathf.FloorToInt(amountOfEnergy);
+	    var showHalfDot = (remainder > 0.5f ? true : false);
 
 	    var totalDotCount = fullDotCount + leftDotCount;
-	    if (halfDotCount) { totalDotCount += 1; }
-	    if ((fullDotWorth + maximumDotCount) > totalDotCount) { totalDotCount = fullDotWorth + maximumDotCount; }
+	    if (showHalfDot) { totalDotCount += 1; }
+	    if ((fullEmptyDotCount + leftEmptyDotCount) > totalDotCount) { totalDotCount = fullEmptyDotCount + leftEmptyDotCount; }
 
         //When screenSizeInfluencesDistanceBetweenDots, bigger screens show larger distances between dots
 	    if (screenSizeInfluencesDistanceBetweenDots) { distanceBetweenDots = screenWidth * distanceBetweenDotsFactor; }
@@ -98,17 +98,17 @@ public class EnergyVisualizationView : MonoBehaviour {
         {
 		    CreateEnergyDot(i, orderedEnergyDotPrefabs[0]);
         }
-	    if (halfDotCount == true)
+	    if (showHalfDot == true)
         {
 		  CreateEnergyDot(i, halveEnergyDotPrefab);
         }
-	    if (fullDotWorth+maximumDotCount > 0)
+	    if (fullEmptyDotCount+leftEmptyDotCount > 0)
         {
-            for (i = 0; i < fullDotWorth; i++)
+            for (i = 0; i < fullEmptyDotCount; i++)
             {
                 CreateEnergyDot(i, orderedEmptyEnergyDotPrefabs[1]);
             }
-            for (i = fullDotWorth; i < maximumDotCount + fullDotWorth; i++)
+            for (i = fullEmptyDotCount; i < leftEmptyDotCount + fullEmptyDotCount; i++)
             {
                 CreateEnergyDot(i, orderedEmptyEnergyDotPrefabs[0]);
             }
