@@ -35,65 +35,65 @@ public class UITools : MonoBehaviour
 	public static void RemoveDarkHoverEffectToText(Text button) => UITools.ChangeDarknessOfTextColor(button, 0.5f);
 	
 	
-	public static void ChangeDarknessOfImageColor(Image image, float opacityDelta)
+	public static void ChangeDarknessOfImageColor(Image image, float brightnessDelta)
 	{
 		Color currentColor = image.color;
 		float h;
 		float s;
 		float v;
 		Color.RGBToHSV(currentColor, out h, out s, out v);
-		image.color = Color.HSVToRGB(h, s, v + opacityDelta);
+		image.color = Color.HSVToRGB(h, s, v + brightnessDelta);
 		
-		float num = currentColor.a;
-		Color color2 = image.color;
-		color2.a = num;
-		image.color = color2;
+		float alpha = currentColor.a;
+		Color color = image.color;
+		color.a = alpha;
+		image.color = color;
 	}
 	
-	public static void ChangeDarknessOfTextColor(Text text, float opacityDelta)
+	public static void ChangeDarknessOfTextColor(Text text, float brightnessDelta)
 	{
 		Color currentColor = text.color;
 		float h;
 		float s;
 		float v;
 		Color.RGBToHSV(currentColor, out h, out s, out v);
-		text.color = Color.HSVToRGB(h, s, v + opacityDelta);
+		text.color = Color.HSVToRGB(h, s, v + brightnessDelta);
 		
-		float num = currentColor.a;
-		Color color2 = text.color;
-		color2.a = num;
-		text.color = color2;
+		float alpha = currentColor.a;
+		Color color = text.color;
+		color.a = alpha;
+		text.color = color;
 	}
 	
 	public static void AddMoreOpaqueHoverEffectToImage(Image button)
 	{
-		float num = button.color.a + 0.2f;
-		Color color2 = button.color;
-		color2.a = num;
-		button.color = color2;
+		float alpha = button.color.a + 0.2f;
+		Color color = button.color;
+		color.a = alpha;
+		button.color = color;
 	}
 	
 	public static void RemoveMoreOpaqueHoverEffectToImage(Image button)
 	{
-		float num = button.color.a - 0.2f;
-		Color color2 = button.color;
-		color2.a = num;
-		button.color = color2;
+		float alpha = button.color.a - 0.2f;
+		Color color = button.color;
+		color.a = alpha;
+		button.color = color;
 	}
 	
 	public static void AddMoreOpaqueHoverEffectToText(Text button)
 	{
-		float num = button.color.a + 0.2f;
-		Color color2 = button.color;
-		color2.a = num;
-		button.color = color2;
+		float alpha = button.color.a + 0.2f;
+		Color color = button.color;
+		color.a = alpha;
+		button.color = color;
 	}
 	
 	public static void RemoveMoreOpaqueHoverEffectToText(Text button)
 	{
-		float num = button.color.a - 0.2f;
-		Color color2 = button.color;
-		color2.a = num;
-		button.color = color2;
+		float alpha = button.color.a - 0.2f;
+		Color color = button.color;
+		color.a = alpha;
+		button.color = color;
 	}
 }
