@@ -139,7 +139,7 @@ public class DetailExplanationView  {
 		var textComponent = (Text) label.AddComponent(typeof(Text));
 		textComponent.text = labelText;
 		textComponent.font = Resources.Load("Fonts/Muli") as Font;
-		((Graphic)textComponent).color = new Color(0, 0, 0, darkStuffOpacity);
+		textComponent.color = new Color(0, 0, 0, darkStuffOpacity);
 		textComponent.alignment = TextAnchor.MiddleCenter;
 		
 		label.transform.parent = parentObject.transform;
@@ -217,7 +217,7 @@ public class DetailExplanationView  {
 			var textComponentSecond = (Text) secondLabel.AddComponent(typeof(Text));
 			textComponentSecond.text = secondLabelText;
 			textComponentSecond.font = Resources.Load("Fonts/Muli") as Font;
-			((Graphic)textComponentSecond).color = new Color(0, 0, 0, darkStuffOpacity);
+			textComponentSecond.color = new Color(0, 0, 0, darkStuffOpacity);
 			textComponentSecond.alignment = TextAnchor.MiddleCenter;
 			
 			secondLabel.transform.parent = parentObject.transform;
@@ -240,7 +240,7 @@ public class DetailExplanationView  {
 			var numberTextComponent = (Text) visualization.AddComponent(typeof(Text));
 			numberTextComponent.text = string.Empty + amount;
 			numberTextComponent.font = Resources.Load("Fonts/Muli") as Font;
-			((Graphic)numberTextComponent).color = new Color(1, 1, 1);
+			numberTextComponent.color = new Color(1, 1, 1);
 			numberTextComponent.alignment = TextAnchor.MiddleCenter;
 			
 			visualizationRectTransform.position = new Vector3 (secondLPos.x, visualizationRectTransform.position.y, visualizationRectTransform.position.z);
