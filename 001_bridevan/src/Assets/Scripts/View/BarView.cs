@@ -143,7 +143,7 @@ public class BarView : MonoBehaviour
 		var leftPositionVector = new Vector3 (centerPiece.transform.position.x - centerLength * 0.5f - width * 0.5f, position.y, position.z);
 
 		var leftPiece = (GameObject) Instantiate (leftPiecePrefab, leftPositionVector, Quaternion.identity);
-		((Image)leftPiece.GetComponent<Image>()).color = color;
+		leftPiece.GetComponent<Image>().color = color;
 		leftPiece.transform.parent = transform;
 	}
 
