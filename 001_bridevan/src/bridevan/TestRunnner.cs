@@ -33,13 +33,13 @@ using Boo.Lang;
 		}
  
 		virtual public void RunTestsForScript(TestCollectionObject testCollectionObject) {
-			var functions = (testCollectionObject as TestCollectionObject).GetTests();
+			var functions = testCollectionObject.GetTests();
 			var i = 1;
 			var total = 0;
 			var passed = 0;
 			if (testCollectionObject.solo==true) {testCollectionObject.verbose=true;}
 			
-			if (testCollectionObject.verbose) {Debug.Log("<color=blue>=== START TESTING ROUND FOR " + ((object)testCollectionObject).GetType() + " ===</color>"); }
+			if (testCollectionObject.verbose) {Debug.Log("<color=blue>=== START TESTING ROUND FOR " + testCollectionObject.GetType() + " ===</color>"); }
 			foreach (var f in functions) {
 				testCollectionObject.PrepareForNewTestMethod();
 				var successful = (bool)f.Call(new object[0]);
@@ -77,10 +77,10 @@ using Boo.Lang;
 			
 			if (testCollectionObject.verbose) {
 			Debug.Log("<color=" + colorName + ">"+passed+"/"+total+" tests passed</color>");
-			Debug.Log("<color=blue>=== " + ((object)testCollectionObject).GetType() + ": "+ successString + " ===</color>");
+			Debug.Log("<color=blue>=== " + testCollectionObject.GetType() + ": "+ successString + " ===</color>");
 			}
 			else {
-			Debug.Log("<color=blue>===</color><color=" + colorName + "> " + ((object)testCollectionObject).GetType() + ": "+passed+"/"+total+" tests passed</color> <color=blue>===</color>");
+			Debug.Log("<color=blue>===</color><color=" + colorName + "> " + testCollectionObject.GetType() + ": "+passed+"/"+total+" tests passed</color> <color=blue>===</color>");
 			}
 			
 		}
