@@ -246,29 +246,29 @@ public class QuadMesh {
 		var edges = new QuadMeshEdge[this.edges.Length];
 		var faces = new QuadMeshFace[this.faces.Length];
 
-		var verticesbyVertexIndex = new Dictionary<QuadMeshVertex, QuadMeshVertex>();
-		var edgesbyEdge = new Dictionary<QuadMeshEdge, QuadMeshEdge>();
+		var cloneByVertex = new Dictionary<QuadMeshVertex, QuadMeshVertex>();
+		var cloneByEdge = new Dictionary<QuadMeshEdge, QuadMeshEdge>();
 
 		int index = 0;
 
 		index = 0;
 		foreach (var vertex in this.vertices) {
-			verticesbyVertexIndex[vertex] = vertex.Clone();
-			vertices[index] = verticesbyVertexIndex[vertex];
+			cloneByVertex[vertex] = vertex.Clone();
+			vertices[index] = cloneByVertex[vertex];
 			index++;
 		}
 
 		index = 0;
 		foreach (var edge in this.edges) {
-			edgesbyEdge[edge] = new QuadMeshEdge(verticesbyVertexIndex[edge.pointA], verticesbyVertexIndex[edge.pointB]);
-			edges[index] = edgesbyEdge[edge];
+			cloneByEdge[edge] = new QuadMeshEdge(cloneByVertex[edge.pointA], cloneByVertex[edge.pointB]);
+			edges[index] = cloneByEdge[edge];
 			index++;
 		}
 
 		index = 0;
 		QuadMeshEdge edgeOne = null, edgeTwo = null, edgeThree = null, edgeFour = null;
 		foreach (var face in this.faces) {
-			edgeOne = edgesbyEdge[face.edges[0]]; edgeTwo = edgesbyEdge[face.edges[1]]; edgeThree = edgesbyEdge[face.edges[2]]; edgeFour = edgesbyEdge[face.edges[3]];
+			edgeOne = cloneByEdge[face.edges[0]]; edgeTwo = cloneByEdge[face.edges[1]]; edgeThree = cloneByEdge[face.edges[2]]; edgeFour = cloneByEdge[face.edges[3]];
 			faces[index] = new QuadMeshFace(new QuadMeshEdge[]{edgeOne, edgeTwo, edgeThree, edgeFour});
 			index++;
 		}
