@@ -168,7 +168,7 @@ public class QuadMesh {
 		return result;
 	}
 	public static Vector3 AverageVector3Positions (Vector3[] positions) {
-		var intensity = (1.0f / (float)positions.Length);
+		var intensity = (1.0f / positions.Length);
 		float newX = 0, newY = 0, newZ = 0;
 		foreach (Vector3 position in positions) {
 			newX += intensity * position.x;
@@ -178,7 +178,7 @@ public class QuadMesh {
 		return new Vector3 (newX, newY, newZ);
 	}
 	public static Vector2 AverageVector2Positions (Vector2[] positions) {
-		var intensity = (1.0f / (float)positions.Length);
+		var intensity = (1.0f / positions.Length);
 		float newX = 0, newY = 0;
 		foreach (Vector2 position in positions) {
 			newX += intensity * position.x;
