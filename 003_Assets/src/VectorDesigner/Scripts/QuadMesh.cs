@@ -25,8 +25,7 @@ public class QuadMesh {
 			positions[index] = vertex.position;
 			index++;
 		}
-		Vector3 center = AverageVector3Positions(positions);
-		return center;
+		return AverageVector3Positions(positions);
 	}
 	virtual public void Move (Vector3 delta) {
 		foreach (QuadMeshVertex vertex in vertices) {
@@ -79,9 +78,7 @@ public class QuadMesh {
 		var allMyfaces = faces.ToList(); allMyfaces.Add(newFaceOne); allMyfaces.Add(newFaceTwo); allMyfaces.Add(newFaceThree); allMyfaces.Add(newFaceFour); allMyfaces.Add(newFaceMiddle);
 		faces = allMyfaces.ToArray();
 
-		var results = new QuadMeshFace[]{newFaceMiddle, newFaceOne, newFaceTwo, newFaceThree, newFaceFour};
-
-		return results;
+		return new QuadMeshFace[]{newFaceMiddle, newFaceOne, newFaceTwo, newFaceThree, newFaceFour};
 	}
 	virtual public void Scale(Vector3 factor) {
 		var center = CalculateCenter();
