@@ -10,7 +10,7 @@ public class UIAnimator : MonoBehaviour
     public UIAnimator()
     {
         defaultOriginalScale = new Vector2(0.85f, 0.85f);
-        originalScale = (new Vector2((float) 1, (float) 1));
+        originalScale = (new Vector2(1, 1));
         currentlyDoingStateA = true;
     }
 
@@ -54,7 +54,7 @@ public class UIAnimator : MonoBehaviour
     {
         var rectTransform = GetComponent<RectTransform>();
 
-        if (!((System.Convert.ToDouble(currentTime) < System.Convert.ToDouble(startTime))))
+        if (!((currentTime < startTime)))
         {
             if ((animatePosition && rectTransform.anchoredPosition != (Vector2) goalPosition))
                 rectTransform.anchoredPosition = Vector3.Lerp(rectTransform.anchoredPosition, goalPosition,
@@ -88,7 +88,7 @@ public class UIAnimator : MonoBehaviour
             }
 
 
-            if (!(System.Convert.ToDouble(currentTime) <= System.Convert.ToDouble(startTime + duration)))
+            if (!(currentTime <= startTime + duration))
             {
                 if (alternatingTwoStates)
                 {
