@@ -124,8 +124,7 @@ public class UIAnimator : MonoBehaviour
 
     public static UIAnimator FlyInFrom(RectTransform item, Vector3 from, float duration, float delay, ICallable callBack)
     {
-        var uiAnimator = (UIAnimator) RuntimeServices.Coerce((item).gameObject.AddComponent(typeof (UIAnimator)),
-            typeof (UIAnimator));
+        var uiAnimator = (UIAnimator) (item).gameObject.AddComponent(typeof (UIAnimator));
         uiAnimator.SetGoalPosition(item.anchoredPosition);
         uiAnimator.StartAnimation(duration, delay, callBack);
         item.anchoredPosition = from;
@@ -135,8 +134,7 @@ public class UIAnimator : MonoBehaviour
 
     public static UIAnimator Grow(RectTransform item, bool scale, float duration, float delay, ICallable callBack)
     {
-        var uiAnimator = (UIAnimator) RuntimeServices.Coerce((item).gameObject.AddComponent(typeof (UIAnimator)),
-            typeof (UIAnimator));
+        var uiAnimator = (UIAnimator) (item).gameObject.AddComponent(typeof (UIAnimator));
         if (scale) uiAnimator.SetGoalScale(item.localScale);
         else uiAnimator.SetGoalSize(item.sizeDelta);
 
@@ -168,8 +166,7 @@ public class UIAnimator : MonoBehaviour
         {
             uiAnimator =
                 (UIAnimator)
-                    RuntimeServices.Coerce(((canvasRenderer).gameObject.AddComponent(typeof (UIAnimator))),
-                        typeof (UIAnimator));
+                    ((canvasRenderer).gameObject.AddComponent(typeof (UIAnimator)));
             uiAnimator.SetGoalOpacity(1f);
             uiAnimator.StartAnimation(duration, delay, callBack);
 
@@ -194,8 +191,7 @@ public class UIAnimator : MonoBehaviour
         {
             uiAnimator =
                 (UIAnimator)
-                    RuntimeServices.Coerce(((canvasRenderer).gameObject.AddComponent(typeof (UIAnimator))),
-                        typeof (UIAnimator));
+                    ((canvasRenderer).gameObject.AddComponent(typeof (UIAnimator)));
             uiAnimator.SetGoalOpacity(0f);
             uiAnimator.StartAnimation(duration, delay, callBack);
         }
@@ -213,7 +209,7 @@ public class UIAnimator : MonoBehaviour
     {
         var uiAnimator =
             (UIAnimator)
-                RuntimeServices.Coerce((item).gameObject.AddComponent(typeof (UIAnimator)), typeof (UIAnimator));
+                (item).gameObject.AddComponent(typeof (UIAnimator));
         uiAnimator.goalScaleA = maximumScale;
         uiAnimator.goalScaleB = item.localScale;
         uiAnimator.alternatingTwoStates = true;
@@ -239,7 +235,7 @@ public class UIAnimator : MonoBehaviour
             Destroy(uiAnimator);
         }
 
-        return (UIAnimator) RuntimeServices.Coerce(gameObject.AddComponent(typeof (UIAnimator)), typeof (UIAnimator));
+        return (UIAnimator) gameObject.AddComponent(typeof (UIAnimator));
     }
 
     public virtual void Main()
