@@ -148,9 +148,9 @@ public class UIAnimator : MonoBehaviour
         else
         {
             item.sizeDelta = Vector2.zero;
-            foreach (Transform item_ in (item).gameObject.transform)
+            foreach (Transform child in (item).gameObject.transform)
             {
-                Grow(item_.gameObject.GetComponent<RectTransform>(), scale, duration, delay, null);
+                Grow(child.gameObject.GetComponent<RectTransform>(), scale, duration, delay, null);
             }
         }
 
@@ -173,11 +173,11 @@ public class UIAnimator : MonoBehaviour
             canvasRenderer.SetAlpha(0);
         }
 
-        foreach (Transform item_ in (item).gameObject.transform)
+        foreach (Transform child in (item).gameObject.transform)
         {
-            if (((item_).gameObject.GetComponent<UIAnimator>() == null))
+            if (((child).gameObject.GetComponent<UIAnimator>() == null))
             {
-                Fade(item_.gameObject.GetComponent<RectTransform>(), duration, delay, null);
+                Fade(child.gameObject.GetComponent<RectTransform>(), duration, delay, null);
             }
         }
     }
@@ -196,11 +196,11 @@ public class UIAnimator : MonoBehaviour
             uiAnimator.StartAnimation(duration, delay, callBack);
         }
 
-        foreach (Transform item_ in (item).gameObject.transform)
+        foreach (Transform child in (item).gameObject.transform)
         {
-            if (((item_).gameObject.GetComponent<UIAnimator>() == null))
+            if (((child).gameObject.GetComponent<UIAnimator>() == null))
             {
-                FadeOut(item_.gameObject.GetComponent<RectTransform>(), duration, delay, null);
+                FadeOut(child.gameObject.GetComponent<RectTransform>(), duration, delay, null);
             }
         }
     }
@@ -216,9 +216,9 @@ public class UIAnimator : MonoBehaviour
         uiAnimator.SetGoalScale(maximumScale);
         uiAnimator.StartAnimation(duration, delay, null);
 
-        foreach (Transform item_ in (item).gameObject.transform)
+        foreach (Transform child in (item).gameObject.transform)
         {
-            Pulsate(item_.gameObject.GetComponent<RectTransform>(), maximumScale, duration, delay);
+            Pulsate(child.gameObject.GetComponent<RectTransform>(), maximumScale, duration, delay);
         }
 
         return uiAnimator;
