@@ -15,8 +15,8 @@ using Boo.Lang;
 		virtual public bool UpdatingTheViewLeadsToTheCorrectObjectsOnTheCorrectLocation() {
 			var viewHolder = new GameObject("visualization holder");
 			viewHolder.AddComponent<EnergyVisualizationView>();
-			var screenSizePos = viewHolder.AddComponent<RectTransform>();		
-			screenSizePos.localScale = new Vector3(100,100,100); //needed because Screen.width results in 1000
+			var rectTransform = viewHolder.AddComponent<RectTransform>();		
+			rectTransform.localScale = new Vector3(100,100,100); //needed because Screen.width results in 1000
 			var view = viewHolder.GetComponent<EnergyVisualizationView>();
 			view.amountOfEnergy = 14;
 			view.screenWidth = 100;
