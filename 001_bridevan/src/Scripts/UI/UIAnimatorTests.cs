@@ -70,25 +70,25 @@ public class UIAnimatorTests : TestCollectionObject {
 
 		float currentTime = 0;
 
-		AssertSmallDistance((Vector3) animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(100, 100, 0));
+		AssertSmallDistance(animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(100, 100, 0));
 		for (int i = 0; i < 5; i++) {
 			animator.UpdateAnimation(currentTime);
 			currentTime += 1;
 		}
 
-		AssertSmallDistance((Vector3) animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(86, 86, 0));
+		AssertSmallDistance(animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(86, 86, 0));
 		for (int i = 0; i < 5; i++) {
 			animator.UpdateAnimation(currentTime);
 			currentTime += 1;
 		}
 
-		AssertSmallDistance((Vector3) animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(50.9f, 50.9f, 0));
+		AssertSmallDistance(animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(50.9f, 50.9f, 0));
 		for (int i = 0; i < 5; i++) {
 			animator.UpdateAnimation(currentTime);
 			currentTime += 1;
 		}
 
-		AssertSmallDistance((Vector3) animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(50, 50, 0));
+		AssertSmallDistance(animator.gameObject.GetComponent<UnityEngine.RectTransform>().sizeDelta, new Vector3(50, 50, 0));
 
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
