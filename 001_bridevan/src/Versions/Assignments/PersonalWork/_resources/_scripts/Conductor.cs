@@ -151,8 +151,8 @@ public class Conductor : MonoBehaviour {
     }
 
     public virtual void CalculateBeatAndMeasureTimes() {
-        secondsBetweenBeats = 60f / ((float)beatsPerMinute * 1f);
-        secondsPerMeasure = (float)beatsPerMeasure * secondsBetweenBeats;
+        secondsBetweenBeats = 60f / (beatsPerMinute * 1f);
+        secondsPerMeasure = beatsPerMeasure * secondsBetweenBeats;
     }
 
     public virtual void Update() {
