@@ -13,11 +13,9 @@ public class ObjFileImporter : MonoBehaviour{
     string fileContent = reader.ReadToEnd();
     reader.Close();
 
-    string[] objFileLines = fileContent.Split(new char[] {
+    return fileContent.Split(new char[] {
       '\n'
     });
-
-    return objFileLines;
   }
 
   public static QuadMesh ObjFileToQuadMesh(string objFilePath){
@@ -132,8 +130,7 @@ public class ObjFileImporter : MonoBehaviour{
         verticesTuple.Add(vert);
         break;
       case "vt":
-        Vector2 vector2 = ParseVector2(splittedLine);
-        uvCoords.Add(vector2);
+        uvCoords.Add(ParseVector2(splittedLine));
         break;
       case "f":
         if (splittedLine.Length != 5){
@@ -329,11 +326,9 @@ public class ObjFileImporter : MonoBehaviour{
         vertices[2], vertices[3], existingEdges);
     QuadMeshEdge upperLeftRight = FindOrCreateEdge(
         vertices[3], vertices[0], existingEdges);
-    QuadMeshEdge[] edgesInFace = new QuadMeshEdge[]{
+    return new QuadMeshEdge[]{
       upperLeftLeft, upperRightBottom, lowerLeftBottom, upperLeftRight
     };
-
-    return edgesInFace;
   }
 
   public static int FindIdInMeshName(string s){
