@@ -34,8 +34,7 @@ public class HandleView{
 	public virtual float CalculateLocalDistanceBetweenStartPositionAndPointOnMovementLine(Vector3 pointOnMovementLine)
 	{
 		Vector3 distance = pointOnMovementLine - positionWhenMostRecentDragStarted;
-		float localDistance = VectorMath.GlobalDistanceToLocalDistance(distance, normal);
-		return localDistance;
+		return VectorMath.GlobalDistanceToLocalDistance(distance, normal);
 	}
 
 	public virtual void RotateToMatchNormal() => gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, normal);
