@@ -290,9 +290,8 @@ public class CatmullClarkSubdivider:Subdivider{
         averageEdgeMidPoint.z,
         vertex.position.z);
 
-    Vector3 smoothedPosition = new Vector3(
+    return new Vector3(
         smoothedX, smoothedY, smoothedZ);
-    return smoothedPosition;
   }
 
   public virtual void FindAndCacheAllUpwardRelations(){
