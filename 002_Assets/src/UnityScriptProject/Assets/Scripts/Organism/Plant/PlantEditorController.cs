@@ -1675,18 +1675,18 @@ public class PlantEditorController : AbstractEditorController
 
     virtual public float GetRelativeRootDepth()
     {
-        float tempEff;
-        float minEff;
-        float InMaxRange;
+        float depth;
+        float minDepth;
+        float depthRange;
         float scale;
 
-        tempEff = (float)plantDefinition.rootDepth;
-        minEff = (float)minimumRootDepth;
-        InMaxRange = (float)maximumRootDepth;
+        depth = (float)plantDefinition.rootDepth;
+        minDepth = (float)minimumRootDepth;
+        depthRange = (float)maximumRootDepth;
 
-        tempEff = (tempEff - minEff);
-        InMaxRange = (InMaxRange - minEff);
-        scale = tempEff / InMaxRange;
+        depth = (depth - minDepth);
+        depthRange = (depthRange - minDepth);
+        scale = depth / depthRange;
 
         return scale;
     }
