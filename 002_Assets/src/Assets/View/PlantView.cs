@@ -214,7 +214,7 @@ public class PlantView : OrganismView {
     public virtual  void  RememberFruitInformation ()  {
         var  fruits  =  new  Array(); 
         var  ovules  =  new  Array(); 
-        var  randoms  =  new  Array(); 
+        var  ovulePositions  =  new  Array(); 
         var  basePositions  =  new  Array(); 
         foreach ( Transform child  in  gameObjectOldVersion.transform) { 
             if (child . gameObject . name .Length > 4 && child . gameObject . name . Substring ( 0 , 5 ) == "Fruit") { 
@@ -223,13 +223,13 @@ public class PlantView : OrganismView {
                 basePositions . Push (child.Find ("Cube").position); 
             } else if (child . gameObject . name .Length > 4 && child . gameObject . name . Substring ( 0 , 5 ) == "Ovule") { 
                 ovules.Push (child.gameObject); 
-                randoms . Push (GetRealTimeOvulePosition (child.gameObject.GetComponent < SkinnedMeshRenderer > ())); 
+                ovulePositions . Push (GetRealTimeOvulePosition (child.gameObject.GetComponent < SkinnedMeshRenderer > ())); 
             }
         }
         this.fruits  =  (fruits.ToBuiltin(typeof(GameObject)) as GameObject[]); 
         fruitBasePositions  =  (basePositions.ToBuiltin(typeof(Vector3))as Vector3[]); 
         this.ovules  =  (ovules.ToBuiltin(typeof(GameObject))as GameObject[]); 
-        ovuleBasePositions  =  (randoms.ToBuiltin(typeof(Vector3))as Vector3[]); 
+        ovuleBasePositions  =  (ovulePositions.ToBuiltin(typeof(Vector3))as Vector3[]); 
     }
     public virtual  void  AnimateFruitProgress ( int  fruitIndex  ,  float  progress )  {
         var count  =  0; 
