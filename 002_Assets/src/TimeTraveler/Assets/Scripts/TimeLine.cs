@@ -447,23 +447,23 @@ public class TimeLine
 			if( animal.lastInstinctAction == InstinctAction.GoTowards || animal.lastInstinctAction == InstinctAction.GoAwayFrom )
 			{
 					
-				int targetDirection = -1;
+				int targetCellIndex = -1;
 					
 					if( animal.instinctivelyInterestedInCellWithIndex != -1 )
-						targetDirection = WorldArea.MoveInDirectionOfCell( cellIndex, animal.instinctivelyInterestedInCellWithIndex, 1, false );
+						targetCellIndex = WorldArea.MoveInDirectionOfCell( cellIndex, animal.instinctivelyInterestedInCellWithIndex, 1, false );
 					else {
 						WindDirection randomDirection = WorldArea.GetRandomWindDirection();
 						
-						targetDirection = WorldArea.StepFromCellWithIndexInDirection( cellIndex, randomDirection );
+						targetCellIndex = WorldArea.StepFromCellWithIndexInDirection( cellIndex, randomDirection );
 					}
 					
-					if( targetDirection != -1 && this.today.areas[areaIndex].cells[ targetDirection ].animal == null )
-						if( travelsByGoal[targetDirection] == null  )
+					if( targetCellIndex != -1 && this.today.areas[areaIndex].cells[ targetCellIndex ].animal == null )
+						if( travelsByGoal[targetCellIndex] == null  )
 				{
-					travelRef = new Travel( animal, cellIndex, targetDirection );
+					travelRef = new Travel( animal, cellIndex, targetCellIndex );
 					
 					travelsBySource[cellIndex] = travelRef;
-					travelsByGoal[targetDirection] = travelRef;
+					travelsByGoal[targetCellIndex] = travelRef;
 					
 					this.today.travelsPerAreaBySource[areaIndex] = travelsBySource;
 					this.today.travelsPerAreaByGoal[areaIndex] = travelsByGoal;
