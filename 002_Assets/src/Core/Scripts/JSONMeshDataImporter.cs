@@ -11,7 +11,7 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 	public JSONMeshDataImporter(){}
 
-	public virtual JSONNode JSONFiletoHashTable (string filePath) {
+	public virtual JSONNode ReadJSONFile (string filePath) {
 		string file = Path.Combine(Application.dataPath, filePath);
 		StreamReader fileReader = new StreamReader(file);
 		
@@ -23,7 +23,7 @@ public class JSONMeshDataImporter : MeshDataImporter {
 	//MESH MODIFIERS
 	public override MeshChange[] ImportMeshChangesForShapeParameter (string fileLocation, string shapeParameterName){
 
-		JSONNode json = JSONFiletoHashTable(fileLocation);
+		JSONNode json = ReadJSONFile(fileLocation);
 		JSONNode shapeParameters = json["shapeParameters"];
 
 		if(shapeParameters[shapeParameterName] == null) {
@@ -79,7 +79,7 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 	public override int ImportIndexOfFaceToAttachForBodyPartShape (string fileLocation){
 
-		JSONNode json = JSONFiletoHashTable(fileLocation);
+		JSONNode json = ReadJSONFile(fileLocation);
 		return json["indexOfFaceToAttach"].AsInt;
 
 	}
@@ -87,7 +87,7 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 	public virtual float ImportStatistic(string fileLocation, string statisticName){
 
-		JSONNode json = JSONFiletoHashTable(fileLocation);
+		JSONNode json = ReadJSONFile(fileLocation);
 		return json[statisticName].AsFloat;
 
 	}
@@ -95,14 +95,14 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 	public virtual bool ImportBoolean(string fileLocation, string statisticName){
 
-		string statistic = JSONFiletoHashTable(fileLocation)[statisticName];
+		string statistic = ReadJSONFile(fileLocation)[statisticName];
 		return statistic == "true" ? true : false;
 
 	}
 
 	public virtual string ImportParentName(string fileLocation){
 
-		JSONNode json = JSONFiletoHashTable(fileLocation);
+		JSONNode json = ReadJSONFile(fileLocation);
 		return json["parent"];
 
 	}
@@ -178,7 +178,7 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 	public virtual float[] ImportArrayOfFloats (string fileLocation, string keyName){
 
-		JSONNode json = JSONFiletoHashTable(fileLocation);
+		JSONNode json = ReadJSONFile(fileLocation);
 
 		bool keyExists = false;
 		foreach (string key in json.Keys){
