@@ -1316,7 +1316,7 @@ public class AnimalEditorController : AbstractEditorController
   public virtual void ShowUnlockedShapesAlert ()
   {
     alertViewController.bodyPartBundles = bodyPartBundles;
-    alertViewController.ShowUnlockedShapeNamesAlert (firstTimeUsedShapeNames.ToArray () as string[], firstTimeUnlockedShapeNames.ToArray () as string[]);
+    alertViewController.ShowUnlockedShapeNamesAlert (firstTimeUsedShapeNames.ToArray (), firstTimeUnlockedShapeNames.ToArray ());
     alertViewController.unlockedShapeNamesAlert.okayButtonExtraSection.cursorEntered = Callable (delegate(object sender) {
       hoveredMiscButton = alertViewController.unlockedShapeNamesAlert.okayButtonExtraSection;
       UITools.AddDarkHoverEffect (hoveredMiscButton.gameObject.GetComponent<Image> ());
