@@ -100,7 +100,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
                 }
             }
         }
-        return returnValue.ToArray() as BranchDefinition[];
+        return returnValue.ToArray();
     }
 
     public virtual BodyPartDefinition[] GetAllBodyParts()
@@ -116,7 +116,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
                 }
             }
         }
-        return returnValue.ToArray() as BodyPartDefinition[];
+        return returnValue.ToArray();
     }
 
 
