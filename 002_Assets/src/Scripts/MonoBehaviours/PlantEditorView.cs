@@ -315,7 +315,7 @@ public class PlantEditorView : AbstractEditorView
 	{
 		if (plantObjectBuilder == null) return;
 		
-		connectionAreas = plantObjectBuilder.plantMeshBuilder.connectionAreas.ToArray() as ConnectionArea[];
+		connectionAreas = plantObjectBuilder.plantMeshBuilder.connectionAreas.ToArray();
 
 		UpdateConnectionAreaGameObjects();
 	}
