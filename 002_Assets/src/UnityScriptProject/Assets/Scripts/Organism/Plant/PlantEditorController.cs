@@ -1826,7 +1826,7 @@ public class PlantEditorController : AbstractEditorController
     virtual public void ShowUnlockedShapesAlert()
     {
         alertViewController.bodyPartBundles = bodyPartBundles;
-        alertViewController.ShowUnlockedShapeNamesAlert(firstTimeUsedShapeNames.ToArray() as string[], firstTimeUnlockedShapeNames.ToArray() as string[]);
+        alertViewController.ShowUnlockedShapeNamesAlert(firstTimeUsedShapeNames.ToArray(), firstTimeUnlockedShapeNames.ToArray());
 
         alertViewController.unlockedShapeNamesAlert.okayButtonExtraSection.cursorEntered = ToCallable(delegate (object sender)
         {
