@@ -308,7 +308,7 @@ public class WorldArea : IWorldCellContent
                 var finishedEnergies = new List<float>();
                 foreach (var energy in plantJson["energySavedPerFruit"].Childs)
                     finishedEnergies.Add(UnityScript.Lang.UnityBuiltins.parseFloat(energy.ToString().Substring(1, energy.ToString().Length-2)));
-                plant.energySavedPerFruit = finishedEnergies.ToArray() as float[];
+                plant.energySavedPerFruit = finishedEnergies.ToArray();
                 cell.plant = plant;
             }
             JSONClass animalJson = cellJsonContent["animal"] as JSONClass;
