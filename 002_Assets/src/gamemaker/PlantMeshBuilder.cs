@@ -169,7 +169,7 @@ public class PlantMeshBuilder : OrganismMeshBuilder
 
     public virtual void BuildBranchFromFace(BranchDefinition branch, QuadMeshFace face, QuadMesh mesh, PlantLocation baseLocation)
     {
-        var parts = branch.parts.ToArray() as BranchPartDefinition[];
+        var parts = branch.parts.ToArray();
         if (parts.Length == 0)
         {
             if (saveFacesAtTheEndOfBranches)
