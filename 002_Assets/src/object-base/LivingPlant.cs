@@ -275,7 +275,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		json = json + ("\"manuallyAdded\":" + JSONTools.BoolToJSON(manuallyAdded) + ",");
 		json = json + "\"energySavedPerFruit\":[";
 		int count = 0;
-		float[] savedEnergies = (float[])this.energySavedPerFruit;
+		float[] savedEnergies = this.energySavedPerFruit;
 		for(int fruitIndex = 0; fruitIndex < savedEnergies.Length;++fruitIndex)
 		{
 			if(count > 0)
