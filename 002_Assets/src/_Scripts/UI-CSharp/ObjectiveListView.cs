@@ -84,7 +84,7 @@ public class ObjectiveListView : MonoBehaviour, IUIView {
 		}	
 		//If some of the objective icons are yet to be positioned then do so.
 		//Replacing these objectiveIcons is necessary when the size of the parent container is not known at the
-		//moment the icon is instantiated. This is the case for the milestones of scenario 1642 
+		//moment the icon is instantiated. This is the case for the milestones of the scenario
 		//(in which extrapolations non modelling sources are shown):
 		//we need the size of the previous milestone to be known before we can instantiate the next milestone,
 		//but this size is only known after it has been instantiated.
