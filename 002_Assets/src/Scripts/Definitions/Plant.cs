@@ -415,7 +415,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
             branch1,
             branch1_0
         }.ToList();
-        BranchPartDefinition svelte_base = new BranchPartDefinition(15, new Vector2(0, 0), 4);
+        BranchPartDefinition base_trunk = new BranchPartDefinition(15, new Vector2(0, 0), 4);
         BranchPartDefinition first_level_trunk = new BranchPartDefinition(15, new Vector2(3, 2), 3.2f);
         BranchPartDefinition second_level_trunk = new BranchPartDefinition(15, new Vector2(-1, 0), 2.05f);
         BranchPartDefinition third_level_trunk = new BranchPartDefinition(15, new Vector2(0, -4), 1.65f);
@@ -439,7 +439,7 @@ public class PlantDefinition : OrganismDefinition, IClonable
         plant = new PlantDefinition(5);
         plant.stem = new BranchPartDefinition[]
         {
-            svelte_base,
+            base_trunk,
             first_level_trunk,
             second_level_trunk,
             third_level_trunk,
