@@ -714,9 +714,9 @@ public class AnimalEditorController : AbstractEditorController
 
   public virtual string ShowMinifiedDescription ()
   {
-    var mp = animalDefinition.CreateMinifiedDescription ();
-    Debug.Log (mp);
-    return mp;
+    var minifiedDescription = animalDefinition.CreateMinifiedDescription ();
+    Debug.Log (minifiedDescription);
+    return minifiedDescription;
   }
 
   public virtual void UseMinifiedDescriptionAsAnimal (string minifiedDescription)
