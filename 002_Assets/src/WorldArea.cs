@@ -278,7 +278,7 @@ public class WorldArea : IWorldCellContent
 
     public static int ConvertFromMaxTenCoordinateSystemToMaxFiveCoordinateSystem(int originalIndex) {
         int row = (int)Mathf.Floor(originalIndex / 10);
-        int column = (int)originalIndex - row * 10;
+        int column = originalIndex - row * 10;
         return (int)Mathf.Floor(row / 2) * 5 + (int)Mathf.Floor(column / 2);
     }
     
@@ -294,9 +294,9 @@ public class WorldArea : IWorldCellContent
             string body = plantJson["description"];
             WorldCell cell = worldArea.cells[i];
             if (body != null) {
-                int age = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["age"]);
+                int age = UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["age"]);
                 float health = UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["health"]);
-                int maximumAge = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["maximumAge"]);
+                int maximumAge = UnityScript.Lang.UnityBuiltins.parseInt((string)plantJson["maximumAge"]);
                 float maximumHealth = UnityScript.Lang.UnityBuiltins.parseFloat((string)plantJson["maximumHealth"]);
                 bool manuallyAdded = JSONTools.JSONToBool(plantJson["manuallyAdded"]);
                 LivingPlant plant = new LivingPlant(MinifiedDescription.MinifiedDescriptionToPlant(body, bodyPartBundles, bodyPartFolder), cell.windStrength, cell.temperature, cell.shallowGroundWater, cell.deepGroundWater, worldArea.sunLightFactor, false);
@@ -314,9 +314,9 @@ public class WorldArea : IWorldCellContent
             JSONClass animalJson = cellJsonContent["animal"] as JSONClass;
             string animalBody = animalJson["description"];
             if (animalBody != null) {
-                int age = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["age"]);
+                int age = UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["age"]);
                 float health = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["health"]);
-                int maximumAge = (int) UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["maximumAge"]);
+                int maximumAge = UnityScript.Lang.UnityBuiltins.parseInt((string)animalJson["maximumAge"]);
                 float maximumHealth = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["maximumHealth"]);
                 bool manuallyAdded = JSONTools.JSONToBool(animalJson["manuallyAdded"]);
                 float energy = UnityScript.Lang.UnityBuiltins.parseFloat((string)animalJson["energy"]);
