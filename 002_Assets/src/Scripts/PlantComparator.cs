@@ -29,7 +29,7 @@ public class PlantComparator:OrganismComparator
 		if (SpeciesDefinition.NoStringOccursInOnlyOneOfTheArrays (shapeTypes1, shapeTypes2)) {
 			if (!((plantA.GetAllBranches ().Length == 0 && plantB.GetAllBranches ().Length != 0) ||
 				(plantA.GetAllBranches ().Length != 0 && plantB.GetAllBranches ().Length == 0))) {
-				return SpeciesDefinition.CalculateMean ((float)result1, (float)result2);
+				return SpeciesDefinition.CalculateMean (result1, result2);
 			} else {
 				return 0;
 			}
@@ -84,8 +84,8 @@ public class PlantComparator:OrganismComparator
 		var similarityScore = (float)0;
 		
 		foreach (BranchDefinition branch in branchesToCompare) {
-			similarityScore = SpeciesDefinition.CalculateMean ((float[])(CompareStemOrBranch (baseBranch.parts.ToArray () as BranchPartDefinition[],
-			                                                                        branch.parts.ToArray () as BranchPartDefinition[])).ToBuiltin (typeof(float)));
+			similarityScore = SpeciesDefinition.CalculateMean ((float[])(CompareStemOrBranch (baseBranch.parts.ToArray (),
+			                                                                        branch.parts.ToArray ())).ToBuiltin (typeof(float)));
 			if (similarityScore > mostSimilarBranchScore) {
 				mostSimilarBranchScore = similarityScore;
 			}
