@@ -18,7 +18,7 @@ public class AnimalComparator:OrganismComparator
 
 		//If both have a different part, don't match them
 		if (SpeciesDefinition.NoStringOccursInOnlyOneOfTheArrays (shapeTypes1, shapeTypes2)) {
-			return SpeciesDefinition.CalculateMean((float)result1,(float)result2);
+			return SpeciesDefinition.CalculateMean(result1,result2);
 		}
 		else
 			return 0;
