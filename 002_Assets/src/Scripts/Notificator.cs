@@ -122,8 +122,8 @@ public class Notificator
 
             index++;
         }
-        indicesOfLivingPlantSpecies = (int[])(currentlyLivingIndices.ToBuiltin(typeof(int)) as int[]);
-        indicesOfExtinctPlantSpecies = (int[])(currentlyExtinctIndices.ToBuiltin(typeof(int)) as int[]);
+        indicesOfLivingPlantSpecies = currentlyLivingIndices.ToBuiltin(typeof(int)) as int[];
+        indicesOfExtinctPlantSpecies = currentlyExtinctIndices.ToBuiltin(typeof(int)) as int[];
 
 
         // --- ANIMAL SPECIES ---
@@ -169,8 +169,8 @@ public class Notificator
 
             index++;
         }
-        indicesOfLivingAnimalSpecies = (int[])(currentlyLivingIndices.ToBuiltin(typeof(int)) as int[]);
-        indicesOfExtinctAnimalSpecies = (int[])(currentlyExtinctIndices.ToBuiltin(typeof(int)) as int[]);
+        indicesOfLivingAnimalSpecies = currentlyLivingIndices.ToBuiltin(typeof(int)) as int[];
+        indicesOfExtinctAnimalSpecies = currentlyExtinctIndices.ToBuiltin(typeof(int)) as int[];
     }
 
     public virtual AbstractNotification GetLatestNotification()
