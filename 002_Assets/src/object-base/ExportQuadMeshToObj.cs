@@ -11,7 +11,7 @@ public class ExportQuadMeshToObjTests : TestCollectionObject
 	}
 	public override ICallable[] GetTests ()
 	{
-		return (ICallable[])new ICallable[0];
+		return new ICallable[0];
 	}
 	public virtual bool ExportingAnAnimalLeadsToTheCorrectFileContent ()
 	{
