@@ -43,7 +43,7 @@ public class PlantView : OrganismView {
             gameObject  =  gameObjectYoungVersion ; 
             gameObjectOldVersion  . SetActive ( false ); 
         }  else  gameObject  =  gameObjectOldVersion ; 
-        var renderer  =  (gameObjectOldVersion . GetComponent < SkinnedMeshRenderer > ())  as  SkinnedMeshRenderer; 
+        var renderer  =  gameObjectOldVersion . GetComponent < SkinnedMeshRenderer > (); 
         if (renderer  !=  null) generalDetailMaterial  =  renderer.material ; 
         var count  =  0 ; 
         detailMaterialOfChildren  =  new  Material[ namesOfSupportedChildren.Length ]; 
@@ -119,7 +119,7 @@ public class PlantView : OrganismView {
     public virtual  Material  GetMaterialForChildWithName ( string  name )  {
         var  child  =  gameObjectOldVersion.transform.Find (name); 
         if (child  !=  null) { 
-            var renderer  =  child.gameObject.GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+            var renderer  =  child.gameObject.GetComponent < SkinnedMeshRenderer > (); 
             return  renderer.material ; 
         }
         return  null; 
@@ -128,19 +128,19 @@ public class PlantView : OrganismView {
     public float modelScale;
     public virtual  void  SetDistanceMode ( bool  distanceMode )  {
         this.distanceMode  =  distanceMode ; 
-        var renderer  =  gameObject.GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+        var renderer  =  gameObject.GetComponent < SkinnedMeshRenderer > (); 
         if ( distanceMode ) { 
             var material  =  new  Material ( Shader.Find ("Toon/Basic") ); 
             renderer.material  =  material ; 
             foreach ( Transform go  in  gameObject.transform) { 
-                renderer  =  go . GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+                renderer  =  go . GetComponent < SkinnedMeshRenderer > (); 
                 if (renderer  !=  null) renderer.material  =  material ; 
             }
         }  else { 
             renderer.material  =  generalDetailMaterial ; 
             var  index  =  0; 
             foreach ( Transform child  in  gameObject.transform) { 
-                renderer  =  child . GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+                renderer  =  child . GetComponent < SkinnedMeshRenderer > (); 
                 index  =  ArrayUtils.IndexOf(namesOfSupportedChildren, child.name); 
                 if (index  !=  -1) renderer.material  =  detailMaterialOfChildren [ index ]; 
             }
@@ -150,10 +150,10 @@ public class PlantView : OrganismView {
         if ( distanceMode ) { 
             SkinnedMeshRenderer renderer; 
             stylisticFogBand  =  index ; 
-            renderer  =  gameObject.GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+            renderer  =  gameObject.GetComponent < SkinnedMeshRenderer > (); 
             renderer.material.color  =  color ; 
             foreach ( Transform go  in  gameObject.transform) { 
-                renderer  =  go . GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+                renderer  =  go . GetComponent < SkinnedMeshRenderer > (); 
                 if (renderer  !=  null) renderer.material.color  =  color ; 
             }
         }  else Debug . LogWarning ("Warning, trying to change fog color while not in distance mode"); 
@@ -163,7 +163,7 @@ public class PlantView : OrganismView {
         SetWindAnimationSpeedAndCycleOffset ( animator  ,  speed ); 
     }
     public virtual  void  CreateWavingAnimationForObject ( GameObject  go )  {
-        var animator  =  go.GetComponent < Animator > ()  as  Animator; 
+        var animator  =  go.GetComponent < Animator > (); 
         if (animator  !=  null) { 
             RuntimeAnimatorController animation_controller  =  null; 
             animation_controller  =  Resources.Load ("WindAnimationController" , typeof (RuntimeAnimatorController))  as  RuntimeAnimatorController; 
@@ -255,7 +255,7 @@ public class PlantView : OrganismView {
     }
     public virtual  void  SetFruitProgress ( GameObject  fruit  ,  float  progress )  {
         fruit.SetActive ( progress  >  0  &&  progress  <  1 ); 
-        var fruitRenderer  =  fruit.GetComponent < SkinnedMeshRenderer > ()  as  SkinnedMeshRenderer; 
+        var fruitRenderer  =  fruit.GetComponent < SkinnedMeshRenderer > (); 
         fruitRenderer.SetBlendShapeWeight (  0  , (1  -  progress) * 100 ); 
         var appearance  =  progress  *  2 ; 
         if ( appearance  >  1 ) appearance  =  1 ; 
