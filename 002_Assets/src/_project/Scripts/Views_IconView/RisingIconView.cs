@@ -13,11 +13,11 @@ public class RisingIconView : MonoBehaviour
     public SpriteRenderer spriteComponent = (SpriteRenderer)(null);
 
     [HideInInspector()]
-    public TextMesh textComponent = (TextMesh)(null);
+    public TextMesh textComponent = null;
 
     public int tempIndex = 0;
 
-    public string text = (string)(null);
+    public string text = null;
 
     public float verticalSpeed = 1;
 
