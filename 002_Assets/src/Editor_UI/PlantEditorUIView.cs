@@ -105,7 +105,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.energyUsedVisualization.amountOfEnergy = energyUsed;
 		this.energyProfitVisualization.amountOfEnergy = energyProfit;
 		this.energyNeededForFruitVisualization.amountOfEnergy = energyNeededPerFruit;
-		this.expectedFruitsVisualization.amount = (float)Mathf.Round((float)expectedNumberOfFruits);
+		this.expectedFruitsVisualization.amount = Mathf.Round((float)expectedNumberOfFruits);
 		this.energyUsedBarVisualization.scaleFactor = this.uiCanvas.scaleFactor;
 		this.energyUsedBarVisualization.maximumAmount = energyCreated;
 		this.energyUsedBarVisualization.amount = energyUsed;
