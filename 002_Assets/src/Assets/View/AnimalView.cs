@@ -73,8 +73,8 @@ public class AnimalView: OrganismView
 				CreateAnimations(gameObjectOldVersion,anim,animatorController);
 			}
 
-			int numberOfJoints = (int) Mathf.Round(builder.animalMeshBuilder.jointPositions.Length*0.5f);
-			centerPointOfTorso = builder.animalMeshBuilder.jointPositions[numberOfJoints];
+			int middleJointIndex = (int) Mathf.Round(builder.animalMeshBuilder.jointPositions.Length*0.5f);
+			centerPointOfTorso = builder.animalMeshBuilder.jointPositions[middleJointIndex];
 		}
 		else
 		{
