@@ -14,12 +14,12 @@ public class PlantView : OrganismView {
     public int stylisticFogBand;
     public virtual  void  Start ( PlantDefinition  definition  ,  Vector3  location  ,  int  builderSubdividerIterations  ,  float  animationSpeed  )  {
         this.animationSpeed = animationSpeed ; 
-        var number  =  0 ; 
+        var middleJointIndex  =  0 ; 
         if (gameObjectOldVersion  ==  null) { 
             builder  =  new PlantObjectBuilder ( definition ); 
             gameObjectOldVersion  =  CreateAndPrepareGameObject ( builder  ,  builderSubdividerIterations  ,  location  , false );
-            number  =  Mathf.RoundToInt ( builder.plantMeshBuilder.jointPositions .Length  *  .5f ); 
-            centerPointOfStem  =  builder.plantMeshBuilder.jointPositions [ number ] ; 
+            middleJointIndex  =  Mathf.RoundToInt ( builder.plantMeshBuilder.jointPositions .Length  *  .5f ); 
+            centerPointOfStem  =  builder.plantMeshBuilder.jointPositions [ middleJointIndex ] ; 
         } else { 
             gameObjectOldVersion  =  UnityEngine.Object.Instantiate (gameObjectOldVersion)  as  GameObject; 
             gameObjectOldVersion . SetActive ( true ); 
@@ -31,8 +31,8 @@ public class PlantView : OrganismView {
                 builder  =  new PlantObjectBuilder ( definition ); 
                 gameObjectYoungVersion  =  CreateAndPrepareGameObject ( builder  ,  builderSubdividerIterations  ,  location , true ); 
                 centerPointOfStemOldVersion  =  centerPointOfStem ; 
-                number  =  Mathf.RoundToInt ( builder.plantMeshBuilder.jointPositions .Length  *  .5f ); 
-                centerPointOfStem  =  builder.plantMeshBuilder.jointPositions [ number ] ; 
+                middleJointIndex  =  Mathf.RoundToInt ( builder.plantMeshBuilder.jointPositions .Length  *  .5f ); 
+                centerPointOfStem  =  builder.plantMeshBuilder.jointPositions [ middleJointIndex ] ; 
                 timesTheYoungVersionWillGrow  =  1  /  builder.plantMeshBuilder.sizeFactorWhenYoung ; 
             } else { 
                 gameObjectYoungVersion  =  UnityEngine.Object.Instantiate (gameObjectYoungVersion)  as  GameObject; 
