@@ -153,7 +153,7 @@ public class TimeLine
 			else if( eachPlant.damageByHighTemperature ) this.areaAndCellIndexOfPlantsRecentlyDamagedByHighTemperature.Push( new Vector2(areaIndex, cellIndex) );
 			else if( eachPlant.damageByLowTemperature ) this.areaAndCellIndexOfPlantsRecentlyDamagedByLowTemperature.Push( new Vector2(areaIndex, cellIndex) );
 			
-			int stemCellIndex = 0;
+			int stamenIndex = 0;
 			
 			foreach( int pollen in eachPlant.pollenCreatedPerStamen )
 			{
@@ -169,7 +169,7 @@ public class TimeLine
 					}
 				}
 				
-				stemCellIndex++;
+				stamenIndex++;
 			}
 			
 			foreach (object fruitIndex in eachPlant.indicesOfFruitsThatAreReady)
