@@ -1252,7 +1252,7 @@ public class TimeLine
 		
 		foreach(object TimeObject in jsonObject["line"])
 		{
-			state = WorldState.JsonToWorldState( TimeObject as SimpleJSON.JSONClass, scenario, bodyPartBundles, bodyPartFolder ) as WorldState;
+			state = WorldState.JsonToWorldState( TimeObject as SimpleJSON.JSONClass, scenario, bodyPartBundles, bodyPartFolder );
 			timeLine.line.Push( state );
 		}
 		
