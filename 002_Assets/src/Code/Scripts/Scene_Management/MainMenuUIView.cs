@@ -195,60 +195,60 @@ public class MainMenuUIView : MonoBehaviour
 
     public virtual void ShowScenarios(ScenarioDefinition[] scenarios)
     {
-        var num = 0;
-        var vector3 = scenarioAreaObject.transform.position;
-        RectTransform recttransform = null;
+        var scenarioIndex = 0;
+        var areaPosition = scenarioAreaObject.transform.position;
+        RectTransform buttonRectTransform = null;
         Text text = null;
         Image image = null;
-        var vector31 = new Vector3();
-        RectTransform recttransform1 = null;
-        var array = new UnityScript.Lang.Array();
+        var scenarioPosition = new Vector3();
+        RectTransform iconRectTransform = null;
+        var buttons = new UnityScript.Lang.Array();
         foreach (var scenarioDefinition in scenarios)
         {
-            float single;
-            float single1;
+            float titleOpacity;
+            float descriptionOpacity;
             if (scenarioDefinition.unlocked)
             {
-                single = opacityOfTitle;
-                single1 = opacityOfDescription;
+                titleOpacity = opacityOfTitle;
+                descriptionOpacity = opacityOfDescription;
             }
             else
             {
-                single = disabledScenarioOpacity;
-                single1 = disabledScenarioOpacity;
+                titleOpacity = disabledScenarioOpacity;
+                descriptionOpacity = disabledScenarioOpacity;
             }
-            vector31 = vector3 - new Vector3(0f, num * spaceBetweenScenarios, 0f);
-            recttransform = new GameObject("ScenarioButton").AddComponent<RectTransform>();
-            recttransform.gameObject.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
-            recttransform.anchorMin = new Vector2(0.5f, 0f);
-            recttransform.anchorMax = new Vector2(0.5f, 0f);
-            recttransform.position = vector31 -
+            scenarioPosition = areaPosition - new Vector3(0f, scenarioIndex * spaceBetweenScenarios, 0f);
+            buttonRectTransform = new GameObject("ScenarioButton").AddComponent<RectTransform>();
+            buttonRectTransform.gameObject.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
+            buttonRectTransform.anchorMin = new Vector2(0.5f, 0f);
+            buttonRectTransform.anchorMax = new Vector2(0.5f, 0f);
+            buttonRectTransform.position = scenarioPosition -
                                      new Vector3(distanceBetweenScenarioAndIcon + iconSize.x, 0f, 0f);
-            recttransform.sizeDelta = textBlockSize + new Vector2(0f, textBlockSize.y);
-            recttransform.pivot = new Vector2(0f, 1f);
-            recttransform.SetParent(scenarioScrollingViewPort.transform, true);
-            array.Push(recttransform.gameObject.AddComponent<HoverToDelegate>());
-            text = CreateText("ScenarioTitle", scenarioDefinition.name, vector31,
-                scenarioTitleFontSize, single);
-            text.transform.SetParent(recttransform, true);
+            buttonRectTransform.sizeDelta = textBlockSize + new Vector2(0f, textBlockSize.y);
+            buttonRectTransform.pivot = new Vector2(0f, 1f);
+            buttonRectTransform.SetParent(scenarioScrollingViewPort.transform, true);
+            buttons.Push(buttonRectTransform.gameObject.AddComponent<HoverToDelegate>());
+            text = CreateText("ScenarioTitle", scenarioDefinition.name, scenarioPosition,
+                scenarioTitleFontSize, titleOpacity);
+            text.transform.SetParent(buttonRectTransform, true);
             text = CreateText("ScenarioDescription", scenarioDefinition.description,
-                vector31 - new Vector3(0f, spaceBetweenTitleAndDescription, 0f),
-                scenarioDescriptionFontSize, single1);
-            text.transform.SetParent(recttransform, true);
+                scenarioPosition - new Vector3(0f, spaceBetweenTitleAndDescription, 0f),
+                scenarioDescriptionFontSize, descriptionOpacity);
+            text.transform.SetParent(buttonRectTransform, true);
             image = new GameObject("ScenarioIcon").AddComponent<Image>();
             image.sprite =
-                scenarioBundles[num].LoadAsset<Sprite>("icon.png");
-            image.color = new Color(1f, 1f, 1f, single);
-            recttransform1 =
+                scenarioBundles[scenarioIndex].LoadAsset<Sprite>("icon.png");
+            image.color = new Color(1f, 1f, 1f, titleOpacity);
+            iconRectTransform =
                 image.gameObject.GetComponent<RectTransform>();
-            recttransform1.position = new Vector3(vector3.x - distanceBetweenScenarioAndIcon,
-                vector31.y, 0f);
-            recttransform1.pivot = new Vector2(1f, 1f);
-            recttransform1.sizeDelta = iconSize;
-            recttransform1.SetParent(recttransform, true);
-            num++;
+            iconRectTransform.position = new Vector3(areaPosition.x - distanceBetweenScenarioAndIcon,
+                scenarioPosition.y, 0f);
+            iconRectTransform.pivot = new Vector2(1f, 1f);
+            iconRectTransform.sizeDelta = iconSize;
+            iconRectTransform.SetParent(buttonRectTransform, true);
+            scenarioIndex++;
         }
-        scenarioButtons = (array.ToBuiltin(typeof (HoverToDelegate)) as HoverToDelegate[]);
+        scenarioButtons = (buttons.ToBuiltin(typeof (HoverToDelegate)) as HoverToDelegate[]);
         if (sandBoxButton != null)
             SetSandBoxScenarioActivity(scenarios[1].unlocked);
     }
