@@ -255,57 +255,57 @@ public class MainMenuUIView : MonoBehaviour
 
     public virtual void SetSandBoxScenarioActivity(bool active)
     {
-        var component =
+        var titleText =
             sandBoxButton.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
-        var text =
+        var descriptionText =
             sandBoxButton.gameObject.transform.GetChild(1).gameObject.GetComponent<Text>();
         var image =
             sandBoxButton.gameObject.transform.GetChild(2)
                 .gameObject.GetComponent<Image>();
         if (active)
         {
-            var color = component.color;
-            color.a = opacityOfTitle;
-            component.color = color;
-            var color2 = text.color;
-            color2.a = opacityOfDescription;
-            text.color = color2;
-            var color4 = image.color;
-            color4.a = 1f;
-            image.color = color4;
+            var titleColor = titleText.color;
+            titleColor.a = opacityOfTitle;
+            titleText.color = titleColor;
+            var descriptionColor = descriptionText.color;
+            descriptionColor.a = opacityOfDescription;
+            descriptionText.color = descriptionColor;
+            var iconColor = image.color;
+            iconColor.a = 1f;
+            image.color = iconColor;
         }
         else
         {
-            var color6 = component.color;
-            color6.a = disabledScenarioOpacity;
-            component.color = color6;
-            var color8 = text.color;
-            color8.a = disabledScenarioOpacity;
-            text.color = color8;
-            var color10 = image.color;
-            color10.a = disabledScenarioOpacity;
-            image.color = color10;
+            var titleColor = titleText.color;
+            titleColor.a = disabledScenarioOpacity;
+            titleText.color = titleColor;
+            var descriptionColor = descriptionText.color;
+            descriptionColor.a = disabledScenarioOpacity;
+            descriptionText.color = descriptionColor;
+            var iconColor = image.color;
+            iconColor.a = disabledScenarioOpacity;
+            image.color = iconColor;
         }
     }
 
     public virtual Text CreateText(string name, string text, Vector3 position, float fontSize, object opacity)
     {
         var gameObject = new GameObject(name);
-        Text text2 = null;
-        RectTransform recttransform = null;
-        recttransform = gameObject.AddComponent<RectTransform>();
-        recttransform.anchorMin = new Vector2(0.5f, 0f);
-        recttransform.anchorMax = new Vector2(0.5f, 0f);
-        recttransform.position = position;
-        recttransform.sizeDelta = textBlockSize;
-        recttransform.pivot = new Vector2(0f, 1f);
-        text2 = gameObject.AddComponent<Text>();
-        text2.text = text;
-        text2.font = Resources.Load("Fonts/Muli") as Font;
-        text2.fontSize = (int) fontSize;
-        text2.color = new Color(1f, 1f, 1f,
+        Text textComponent = null;
+        RectTransform rectTransform = null;
+        rectTransform = gameObject.AddComponent<RectTransform>();
+        rectTransform.anchorMin = new Vector2(0.5f, 0f);
+        rectTransform.anchorMax = new Vector2(0.5f, 0f);
+        rectTransform.position = position;
+        rectTransform.sizeDelta = textBlockSize;
+        rectTransform.pivot = new Vector2(0f, 1f);
+        textComponent = gameObject.AddComponent<Text>();
+        textComponent.text = text;
+        textComponent.font = Resources.Load("Fonts/Muli") as Font;
+        textComponent.fontSize = (int) fontSize;
+        textComponent.color = new Color(1f, 1f, 1f,
             RuntimeServices.UnboxSingle(opacity));
-        return text2;
+        return textComponent;
     }
 
     public virtual void ShowIntro()
