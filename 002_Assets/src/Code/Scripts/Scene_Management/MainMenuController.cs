@@ -149,18 +149,18 @@ public class MainMenuController : MonoBehaviour
     {
         userInputController.leftButtonDownDetected = new CallableDelegate(delegate(Vector3 position)
         {
-            var num = 0;
+            var scenarioIndex = 0;
             if (hoveringScenarioButton)
             {
                 foreach (var scenarioButton in uiView.scenarioButtons)
                 {
                     if (scenarioButton == hoveredButton)
                     {
-                        indexOfLastHoveredScenario = num;
+                        indexOfLastHoveredScenario = scenarioIndex;
                         PrepareScenario(new CallableMethod(StartScenario));
                         break;
                     }
-                    num++;
+                    scenarioIndex++;
                 }
             }
             else if (hoveredButton != null)
@@ -223,10 +223,10 @@ public class MainMenuController : MonoBehaviour
 
     public virtual void AddActionsToScenarioButtons()
     {
-        var num = 0;
+        var scenarioIndex = 0;
         foreach (var scenarioButton in uiView.scenarioButtons)
         {
-            if (scenarios[num].unlocked || debugModus)
+            if (scenarios[scenarioIndex].unlocked || debugModus)
             {
                 scenarioButton.GetComponent<HoverToDelegate>().cursorEntered = new CallableDelegate(delegate(HoverToDelegate sender)
                     {
@@ -254,7 +254,7 @@ public class MainMenuController : MonoBehaviour
                     {
                     });
             }
-            num++;
+            scenarioIndex++;
         }
         if (scenarios[1].unlocked)
         {
