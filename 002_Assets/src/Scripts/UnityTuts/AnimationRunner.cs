@@ -14,7 +14,7 @@ public partial class AnimationRunner : MonoBehaviour
 		this.animationClip.legacy = true;
 		this.animationClip.wrapMode = WrapMode.Loop;
 
-		var anim = (Animation)this.gameObject.GetComponent<Animation>();
+		var anim = this.gameObject.GetComponent<Animation>();
 		Debug.Log("animation component" + anim);
 		Debug.Log("animation clip" + animationClip);
 		
@@ -34,7 +34,7 @@ public partial class AnimationRunner : MonoBehaviour
 
 	public virtual void StartPlaying()
 	{
-		((Animation)this.gameObject.GetComponent<Animation>()).Play("Default Take");
+		this.gameObject.GetComponent<Animation>().Play("Default Take");
 		Debug.Log("started playing animation");
 		this.playing = true;
 	}
