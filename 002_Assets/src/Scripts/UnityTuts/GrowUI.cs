@@ -14,7 +14,7 @@ public partial class GrowUI : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		this.rectTransform = (RectTransform)this.gameObject.GetComponent<RectTransform>();
+		this.rectTransform = this.gameObject.GetComponent<RectTransform>();
 	}
 	
 	public virtual void Update()
