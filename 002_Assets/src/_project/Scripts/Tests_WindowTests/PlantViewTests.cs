@@ -7,7 +7,7 @@ using System.Reflection;
 [System.Serializable()]
 public class PlantViewTests : TestCollectionObject
 {
-    public AssetBundleController assetBundleController = (AssetBundleController)(null);
+    public AssetBundleController assetBundleController = null;
 
     public PlantViewTests() : base()
     {
