@@ -10,7 +10,7 @@ public class RisingIconView : MonoBehaviour
     public float alphaDelta = 0;
 
     [HideInInspector()]
-    public SpriteRenderer spriteComponent = (SpriteRenderer)(null);
+    public SpriteRenderer spriteComponent = null;
 
     [HideInInspector()]
     public TextMesh textComponent = null;
