@@ -9,11 +9,11 @@ using UnityEngine.UI;
 public class SpeciesLegendView : MonoBehaviour
 {
     /* The part of the view that can be moved on and off-screen. */
-    public GameObject collectionObject = (GameObject)(null);
+    public GameObject collectionObject = null;
 
-    public Text[] texts = (Text[])(null);
+    public Text[] texts = null;
 
-    public Image[] icons = (Image[])(null);
+    public Image[] icons = null;
 
     public SpeciesLegendView() : base()
     {
