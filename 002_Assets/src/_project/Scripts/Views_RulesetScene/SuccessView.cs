@@ -9,29 +9,29 @@ using UnityEngine.UI;
 public class SuccessView : MonoBehaviour
 {
     /* The part of the view that can be moved on and off-screen. */
-    public GameObject collectionObject = (GameObject)(null);
+    public GameObject collectionObject = null;
 
-    public Text title = (Text)(null);
+    public Text title = null;
 
-    public Text description = (Text)(null);
+    public Text description = null;
 
-    public Image backToGameIcon = (Image)(null);
+    public Image backToGameIcon = null;
 
-    public Text backToGameLabel = (Text)(null);
+    public Text backToGameLabel = null;
 
-    public HoverToDelegate backToGameButton = (HoverToDelegate)(null);
+    public HoverToDelegate backToGameButton = null;
 
-    public Image menuIcon = (Image)(null);
+    public Image menuIcon = null;
 
-    public Text menuLabel = (Text)(null);
+    public Text menuLabel = null;
 
-    public HoverToDelegate menuButton = (HoverToDelegate)(null);
+    public HoverToDelegate menuButton = null;
 
-    public Image newScenarioIcon = (Image)(null);
+    public Image newScenarioIcon = null;
 
-    public Text newScenarioLabel = (Text)(null);
+    public Text newScenarioLabel = null;
 
-    public HoverToDelegate newScenarioButton = (HoverToDelegate)(null);
+    public HoverToDelegate newScenarioButton = null;
 
     public string titleTextSuccess = "Congratulations";
 
@@ -47,9 +47,9 @@ public class SuccessView : MonoBehaviour
 
     public string retryScenarioLabelText = "Retry";
 
-    public Sprite nextScenarioIcon = (Sprite)(null);
+    public Sprite nextScenarioIcon = null;
 
-    public Sprite retryScenarioIcon = (Sprite)(null);
+    public Sprite retryScenarioIcon = null;
 
     /* The time during which buttons are disabled to prevent accidental clicks. */
     public int timeBeforeButtonsAreActive = 6;
