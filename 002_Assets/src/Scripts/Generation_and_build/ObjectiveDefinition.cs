@@ -363,7 +363,7 @@
 		//Checks if a species matches the specific properties and constraints that an objective might have
 		public static bool CheckWhetherSpeciesMatchesObjectiveGoalSpecies(int speciesIndex, ObjectiveDefinition objective, TimeLine timeLine)
 		{
-			SpeciesDefinition species = timeLine.today.GetAllSpecies()[speciesIndex] as SpeciesDefinition;
+			SpeciesDefinition species = timeLine.today.GetAllSpecies()[speciesIndex];
 			if(objective.goalSpeciesRequireLeaves == true && species.hasLeaves == false)
 			{
 				return false;
