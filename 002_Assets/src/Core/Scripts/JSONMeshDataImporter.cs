@@ -45,11 +45,11 @@ public class JSONMeshDataImporter : MeshDataImporter {
 
 			newMeshChange.changeVector = new Vector3( UnityBuiltins.parseInt(iChange), UnityBuiltins.parseInt(jChange), UnityBuiltins.parseInt(kChange) );
 
-			JSONNode changeVector = dict["indicesOfVerticesAffected"];
-			newMeshChange.indicesOfVerticesAffected = new int[changeVector.Count];
+			JSONNode indicesOfVerticesAffected = dict["indicesOfVerticesAffected"];
+			newMeshChange.indicesOfVerticesAffected = new int[indicesOfVerticesAffected.Count];
 			int index = 0;
 
-			foreach (JSONNode indexOfVertexAffected in changeVector.Childs) {
+			foreach (JSONNode indexOfVertexAffected in indicesOfVerticesAffected.Childs) {
 				newMeshChange.indicesOfVerticesAffected[index] = UnityBuiltins.parseInt((string)indexOfVertexAffected);
 				index++;
 			}
