@@ -185,7 +185,7 @@ public class PlantMeshBuilder : OrganismMeshBuilder
             var crownIndex = 0;
             for (int j = 0; j < parts.Length; j++)
             {
-                var v = parts[j];
+                var part = parts[j];
                 var newFaces = mesh.ExtrudeFromFaceAndReturnAllNewFaces(processingFace);
                 processingFace = newFaces[0];
                 if(first)
@@ -197,9 +197,9 @@ public class PlantMeshBuilder : OrganismMeshBuilder
                 {
                     processingFace.FlipUVsVertically();
                 }
-                var displacement = v.displacement;
-                var scale = v.diameter / lastDiameter;
-                var height = v.height;
+                var displacement = part.displacement;
+                var scale = part.diameter / lastDiameter;
+                var height = part.height;
                 if (youngVersion)
                 {
                     if(!first)
@@ -225,7 +225,7 @@ public class PlantMeshBuilder : OrganismMeshBuilder
                 }
 
                 processingFace.Scale(new Vector3(scale, scale, scale));
-                lastDiameter = v.diameter;
+                lastDiameter = part.diameter;
                 if (youngVersion)
                 {
                     if(!first)
@@ -238,32 +238,32 @@ public class PlantMeshBuilder : OrganismMeshBuilder
                 processingFace.Move(moveVector);
                 PlantLocation createdLocation = null;
                 createdLocation = PlantDefinition.CreatePlantLocationOfChild(baseLocation, crownIndex, BranchPartSide.North);
-                if (v.children.ContainsKey(BranchPartSide.North))
+                if (part.children.ContainsKey(BranchPartSide.North))
                 {
-                    ProcessChildOnFace(v.children[BranchPartSide.North], newFaces[1], mesh, createdLocation);
+                    ProcessChildOnFace(part.children[BranchPartSide.North], newFaces[1], mesh, createdLocation);
                 }
                 else if (saveConnectionAreas && createdLocation != null)
                 {
                     connectionAreas.Add(new ConnectionArea(createdLocation, newFaces[1], false));
                 }
                 createdLocation = PlantDefinition.CreatePlantLocationOfChild(baseLocation, crownIndex, BranchPartSide.East);
-                if (v.children.ContainsKey(BranchPartSide.East))
+                if (part.children.ContainsKey(BranchPartSide.East))
                 {
-                    ProcessChildOnFace(v.children[BranchPartSide.East], newFaces[2], mesh, createdLocation);
+                    ProcessChildOnFace(part.children[BranchPartSide.East], newFaces[2], mesh, createdLocation);
                 }
                 createdLocation = PlantDefinition.CreatePlantLocationOfChild(baseLocation, crownIndex, BranchPartSide.South);
-                if (v.children.ContainsKey(BranchPartSide.South))
+                if (part.children.ContainsKey(BranchPartSide.South))
                 {
-                    ProcessChildOnFace(v.children[BranchPartSide.South], newFaces[3], mesh, createdLocation);
+                    ProcessChildOnFace(part.children[BranchPartSide.South], newFaces[3], mesh, createdLocation);
                 }
                 else if (saveConnectionAreas && createdLocation != null)
                 {
                     connectionAreas.Add(new ConnectionArea(createdLocation, newFaces[3], false));
                 }
                 createdLocation = PlantDefinition.CreatePlantLocationOfChild(baseLocation, crownIndex, BranchPartSide.West);
-                if (v.children.ContainsKey(BranchPartSide.West))
+                if (part.children.ContainsKey(BranchPartSide.West))
                 {
-                    ProcessChildOnFace(v.children[BranchPartSide.West], newFaces[4], mesh, createdLocation);
+                    ProcessChildOnFace(part.children[BranchPartSide.West], newFaces[4], mesh, createdLocation);
                 }
                 crownIndex++;
             }
