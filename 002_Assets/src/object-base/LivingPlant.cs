@@ -122,10 +122,10 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		plantStatsCalculator.SetGroundWater(this.deepGroundWater, this.shallowGroundWater);
 		plantStatsCalculator.SetWindStrength(this.windStrength);
 		plantStatsCalculator.Calculate(this.definition);
-		this.ovuleSizes = plantStatsCalculator.ovuleSizes.ToArray () as System.Single[];
-		this.leafCapacities = plantStatsCalculator.leafCapacities.ToArray () as System.Single[];
-		this.stamenSizes = plantStatsCalculator.stamenSizes.ToArray () as System.Single[];
-		this.stigmaSizes = plantStatsCalculator.stigmaSizes.ToArray () as System.Single[];
+		this.ovuleSizes = plantStatsCalculator.ovuleSizes.ToArray ();
+		this.leafCapacities = plantStatsCalculator.leafCapacities.ToArray ();
+		this.stamenSizes = plantStatsCalculator.stamenSizes.ToArray ();
+		this.stigmaSizes = plantStatsCalculator.stigmaSizes.ToArray ();
 		this.waterCollectedPerDay = plantStatsCalculator.waterCollectedPerDay;
 		this.sunLightCollectedPerDay = plantStatsCalculator.sunLightCollectedPerDay;
 		this.waterUsedPerDay = plantStatsCalculator.waterUsedPerDay;
