@@ -72,7 +72,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		int physicalIndex = 0;
 		if(this.useSexualReproduction && this.fertilized == false)
 		{
-			float[] stamens = (float[])this.stamenSizes;
+			float[] stamens = this.stamenSizes;
 			for(int stamenIndex = 0; stamenIndex < stamens.Length;++stamenIndex)
 			{
 				if(!(currentEnergyProfit < this.energyNeededForPollenProduction))
@@ -86,7 +86,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 				this.pollenSpreadPerStamen = this.pollenSpreadPerStamen + 1;
 		}
 		physicalIndex = 0;
-		float[] ovules = (float[])this.ovuleSizes;
+		float[] ovules = this.ovuleSizes;
 		for(int ovuleIndex = 0; ovuleIndex < ovules.Length;++ovuleIndex)
 		{
 			if(this.energySavedPerFruit[physicalIndex] == -1)
@@ -156,7 +156,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		{
 			physicalIndex = 0;
 			this.energySavedPerFruit = new float[this.ovuleSizes.Length];
-			float[] ovules = (float[])this.ovuleSizes;
+			float[] ovules = this.ovuleSizes;
 			for(int ovuleIndex = 0; ovuleIndex < ovules.Length;++ovuleIndex)
 			{
 				this.energySavedPerFruit[physicalIndex] = 0;
@@ -167,7 +167,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		{
 			physicalIndex = 0;
 			this.pollenCreatedPerStamen = new int[this.stamenSizes.Length];
-			float[] stamens = (float[])this.stamenSizes;
+			float[] stamens = this.stamenSizes;
 			for(int stamenIndex = 0; stamenIndex < stamens.Length;++stamenIndex)
 			{
 				this.pollenCreatedPerStamen[physicalIndex] = 0;
@@ -242,7 +242,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		{
 			physicalIndex = 0;
 			newLivingPlant.energySavedPerFruit = new float[this.ovuleSizes.Length];
-			float[] ovules = (float[])this.ovuleSizes;
+			float[] ovules = this.ovuleSizes;
 			for(int ovuleIndex = 0; ovuleIndex < ovules.Length;++ovuleIndex)
 			{
 				newLivingPlant.energySavedPerFruit[physicalIndex] = 0;
@@ -253,7 +253,7 @@ public class LivingPlant : LifeForm, IWorldCellContent
 		{
 			physicalIndex = 0;
 			newLivingPlant.pollenCreatedPerStamen = new int[this.stamenSizes.Length];
-			float[] stamens = (float[])this.stamenSizes;
+			float[] stamens = this.stamenSizes;
 			for(int stamenIndex = 0; stamenIndex < stamens.Length;++stamenIndex)
 			{
 				newLivingPlant.pollenCreatedPerStamen[physicalIndex] = 0;
