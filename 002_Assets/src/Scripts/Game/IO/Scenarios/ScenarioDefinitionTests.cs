@@ -33,16 +33,16 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		branchPartDefinition3.children[BranchPartSide.North] = leafDefinition;
 		branchPartDefinition3.children[BranchPartSide.South] = ovuleDefinition;
 		branchPartDefinition3.children[BranchPartSide.West] = ovuleDefinition;
-		PlantDefinition obj = new PlantDefinition(5);
-		obj.stem = new BranchPartDefinition[3]
+		PlantDefinition plant = new PlantDefinition(5);
+		plant.stem = new BranchPartDefinition[3]
 		{
 			branchPartDefinition,
 			branchPartDefinition2,
 			branchPartDefinition3
 		};
-		obj.rootDepth = 10;
-		obj.rootCoverage = 10;
-		return obj;
+		plant.rootDepth = 10;
+		plant.rootCoverage = 10;
+		return plant;
 	}
 
 	public virtual AnimalDefinition CreateSimpleAnimalWithLegs()
@@ -91,26 +91,26 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		milestoneDefinition3.completed = true;
 		MilestoneDefinition milestoneDefinition4 = new MilestoneDefinition();
 		milestoneDefinition4.completed = true;
-		ScenarioDefinition obj = new ScenarioDefinition();
-		obj.milestones = new MilestoneDefinition[3] { milestoneDefinition, milestoneDefinition2, milestoneDefinition3 };
-		obj.indexOfLastMilestoneAvailable = 4;
-		ScenarioDefinition obj2 = new ScenarioDefinition();
-		obj2.milestones = new MilestoneDefinition[3] { milestoneDefinition3, milestoneDefinition2, milestoneDefinition2 };
-		obj2.indexOfLastMilestoneAvailable = 4;
-		ScenarioDefinition obj3 = new ScenarioDefinition();
-		obj3.milestones = new MilestoneDefinition[4] { milestoneDefinition3, milestoneDefinition4, milestoneDefinition, milestoneDefinition2 };
-		obj3.indexOfLastMilestoneAvailable = 4;
-		ScenarioDefinition obj4 = new ScenarioDefinition();
-		obj4.milestones = new MilestoneDefinition[2] { milestoneDefinition3, milestoneDefinition4 };
-		obj4.indexOfLastMilestoneAvailable = 4;
-		ScenarioDefinition obj5 = new ScenarioDefinition();
-		obj5.milestones = new MilestoneDefinition[4] { milestoneDefinition3, milestoneDefinition4, milestoneDefinition, milestoneDefinition2 };
-		obj5.indexOfLastMilestoneAvailable = 1;
-		AssertEquals(obj.GetIndexOfFirstNonCompletedMilestone(), 0);
-		AssertEquals(obj2.GetIndexOfFirstNonCompletedMilestone(), 1);
-		AssertEquals(obj3.GetIndexOfFirstNonCompletedMilestone(), 2);
-		AssertEquals(obj4.GetIndexOfFirstNonCompletedMilestone(), -1);
-		AssertEquals(obj5.GetIndexOfFirstNonCompletedMilestone(), -1);
+		ScenarioDefinition scenario1 = new ScenarioDefinition();
+		scenario1.milestones = new MilestoneDefinition[3] { milestoneDefinition, milestoneDefinition2, milestoneDefinition3 };
+		scenario1.indexOfLastMilestoneAvailable = 4;
+		ScenarioDefinition scenario2 = new ScenarioDefinition();
+		scenario2.milestones = new MilestoneDefinition[3] { milestoneDefinition3, milestoneDefinition2, milestoneDefinition2 };
+		scenario2.indexOfLastMilestoneAvailable = 4;
+		ScenarioDefinition scenario3 = new ScenarioDefinition();
+		scenario3.milestones = new MilestoneDefinition[4] { milestoneDefinition3, milestoneDefinition4, milestoneDefinition, milestoneDefinition2 };
+		scenario3.indexOfLastMilestoneAvailable = 4;
+		ScenarioDefinition scenario4 = new ScenarioDefinition();
+		scenario4.milestones = new MilestoneDefinition[2] { milestoneDefinition3, milestoneDefinition4 };
+		scenario4.indexOfLastMilestoneAvailable = 4;
+		ScenarioDefinition scenario5 = new ScenarioDefinition();
+		scenario5.milestones = new MilestoneDefinition[4] { milestoneDefinition3, milestoneDefinition4, milestoneDefinition, milestoneDefinition2 };
+		scenario5.indexOfLastMilestoneAvailable = 1;
+		AssertEquals(scenario1.GetIndexOfFirstNonCompletedMilestone(), 0);
+		AssertEquals(scenario2.GetIndexOfFirstNonCompletedMilestone(), 1);
+		AssertEquals(scenario3.GetIndexOfFirstNonCompletedMilestone(), 2);
+		AssertEquals(scenario4.GetIndexOfFirstNonCompletedMilestone(), -1);
+		AssertEquals(scenario5.GetIndexOfFirstNonCompletedMilestone(), -1);
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
@@ -120,34 +120,34 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
 		assetBundleController.Start();
 		ScenarioImporter scenarioImporter = new ScenarioImporter();
-		ScenarioDefinition[] array = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false);
-		AssertEquals(array[0].name, "The island");
-		AssertEquals(array[0].indexOfLastMilestoneAvailable, 2);
-		AssertEquals(array[0].unlocked, true);
-		AssertEquals(array[0].environmentFeaturesEnabled, true);
-		AssertEquals(array[0].softness0[0], 1);
-		AssertEquals(array[0].deepGroundWater1[0], 0.5f);
-		AssertEquals(array[0].cameraPresetButtonPositions[0], new UnityEngine.Vector2(1f, 1f));
-		AssertEquals(array[0].cameraPresetButtonPositions[2], new UnityEngine.Vector2(3f, 3f));
-		AssertEquals(array[0].cameraPresetButtonSizes[1], new UnityEngine.Vector2(5f, 5f));
-		AssertEquals(array[0].objective.requiredNumber, 2);
-		AssertEquals(array[0].objective.deadline, 1000);
-		AssertEquals(array[0].objective.goalSpeciesAge, -1);
-		AssertEquals(array[0].objective.goalSpeciesRequireLeaves, false);
-		AssertEquals(array[0].objective.goalSpeciesRequireLocationWithIndex, -1);
-		AssertEquals(array[0].objective.goalSpeciesLocationName, string.Empty);
-		AssertEquals(array[1].name, "The mountain");
-		AssertEquals(array[1].indexOfLastMilestoneAvailable, 2);
-		AssertEquals(array[1].unlocked, false);
-		AssertEquals(array[1].environmentFeaturesEnabled, true);
-		AssertEquals(array[1].softness0[0], 0);
-		AssertEquals(array[1].deepGroundWater1, null);
-		AssertEquals(array[1].objective.requiredNumber, 1);
-		AssertEquals(array[1].objective.deadline, 456);
-		AssertEquals(array[1].objective.goalSpeciesAge, 100);
-		AssertEquals(array[1].objective.goalSpeciesRequireLeaves, true);
-		AssertEquals(array[1].objective.goalSpeciesRequireLocationWithIndex, 2);
-		AssertEquals(array[1].objective.goalSpeciesLocationName, "in Seatle");
+		ScenarioDefinition[] scenarios = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false);
+		AssertEquals(scenarios[0].name, "The island");
+		AssertEquals(scenarios[0].indexOfLastMilestoneAvailable, 2);
+		AssertEquals(scenarios[0].unlocked, true);
+		AssertEquals(scenarios[0].environmentFeaturesEnabled, true);
+		AssertEquals(scenarios[0].softness0[0], 1);
+		AssertEquals(scenarios[0].deepGroundWater1[0], 0.5f);
+		AssertEquals(scenarios[0].cameraPresetButtonPositions[0], new UnityEngine.Vector2(1f, 1f));
+		AssertEquals(scenarios[0].cameraPresetButtonPositions[2], new UnityEngine.Vector2(3f, 3f));
+		AssertEquals(scenarios[0].cameraPresetButtonSizes[1], new UnityEngine.Vector2(5f, 5f));
+		AssertEquals(scenarios[0].objective.requiredNumber, 2);
+		AssertEquals(scenarios[0].objective.deadline, 1000);
+		AssertEquals(scenarios[0].objective.goalSpeciesAge, -1);
+		AssertEquals(scenarios[0].objective.goalSpeciesRequireLeaves, false);
+		AssertEquals(scenarios[0].objective.goalSpeciesRequireLocationWithIndex, -1);
+		AssertEquals(scenarios[0].objective.goalSpeciesLocationName, string.Empty);
+		AssertEquals(scenarios[1].name, "The mountain");
+		AssertEquals(scenarios[1].indexOfLastMilestoneAvailable, 2);
+		AssertEquals(scenarios[1].unlocked, false);
+		AssertEquals(scenarios[1].environmentFeaturesEnabled, true);
+		AssertEquals(scenarios[1].softness0[0], 0);
+		AssertEquals(scenarios[1].deepGroundWater1, null);
+		AssertEquals(scenarios[1].objective.requiredNumber, 1);
+		AssertEquals(scenarios[1].objective.deadline, 456);
+		AssertEquals(scenarios[1].objective.goalSpeciesAge, 100);
+		AssertEquals(scenarios[1].objective.goalSpeciesRequireLeaves, true);
+		AssertEquals(scenarios[1].objective.goalSpeciesRequireLocationWithIndex, 2);
+		AssertEquals(scenarios[1].objective.goalSpeciesLocationName, "in Seatle");
 		assetBundleController.CloseAllBundles();
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
@@ -158,9 +158,9 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
 		assetBundleController.Start();
 		ScenarioImporter scenarioImporter = new ScenarioImporter();
-		int num = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false).Length;
+		int numberOfScenarios = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false).Length;
 		assetBundleController.CloseAllBundles();
-		return AssertAndComplete(num == 2, System.Reflection.MethodBase.GetCurrentMethod());
+		return AssertAndComplete(numberOfScenarios == 2, System.Reflection.MethodBase.GetCurrentMethod());
 	}
 
 	public virtual bool AllScenariosAreWonAtTheCorrectMoments()
@@ -169,8 +169,8 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		assetBundleController.scenarioFolder = "Resources/TestScenarios/";
 		assetBundleController.Start();
 		ScenarioImporter scenarioImporter = new ScenarioImporter();
-		ScenarioDefinition[] array = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false);
-		AssertEquals(array.Length, 2);
+		ScenarioDefinition[] scenarios = scenarioImporter.ImportAllScenarios(assetBundleController.scenarioBundles, false);
+		AssertEquals(scenarios.Length, 2);
 		SpeciesDefinition speciesDefinition = new SpeciesDefinition(CreateSimplePlantDefinition(), string.Empty, 0);
 		SpeciesDefinition speciesDefinition2 = new SpeciesDefinition(CreateSimpleAnimalWithLegs(), string.Empty, 0);
 		SpeciesDefinition speciesDefinition3 = new SpeciesDefinition(CreateSimpleAnimalWithLegs(), string.Empty, 0);
@@ -178,20 +178,20 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		timeLine.today.allPlantSpecies.Push(speciesDefinition);
 		timeLine.today.allPlantSpecies.Push(speciesDefinition2);
 		timeLine.today.allPlantSpecies.Push(speciesDefinition3);
-		ObjectiveDefinition.UpdateObjective(array[0].objective, timeLine);
-		AssertEquals(array[0].objective.currentlyMet, false);
+		ObjectiveDefinition.UpdateObjective(scenarios[0].objective, timeLine);
+		AssertEquals(scenarios[0].objective.currentlyMet, false);
 		speciesDefinition.numberOfYearsNotExtinct = 101;
-		ObjectiveDefinition.UpdateObjective(array[0].objective, timeLine);
-		AssertEquals(array[0].objective.currentlyMet, false);
+		ObjectiveDefinition.UpdateObjective(scenarios[0].objective, timeLine);
+		AssertEquals(scenarios[0].objective.currentlyMet, false);
 		speciesDefinition2.numberOfYearsNotExtinct = 101;
-		ObjectiveDefinition.UpdateObjective(array[0].objective, timeLine);
-		AssertEquals(array[0].objective.currentlyMet, true);
-		ObjectiveDefinition.UpdateObjective(array[1].objective, timeLine);
-		AssertEquals(array[1].objective.currentlyMet, false);
+		ObjectiveDefinition.UpdateObjective(scenarios[0].objective, timeLine);
+		AssertEquals(scenarios[0].objective.currentlyMet, true);
+		ObjectiveDefinition.UpdateObjective(scenarios[1].objective, timeLine);
+		AssertEquals(scenarios[1].objective.currentlyMet, false);
 		speciesDefinition.hasLeaves = true;
 		timeLine.today.allIndicesOfSpeciesPerArea[2] = new int[1];
-		ObjectiveDefinition.UpdateObjective(array[1].objective, timeLine);
-		AssertEquals(array[1].objective.currentlyMet, true);
+		ObjectiveDefinition.UpdateObjective(scenarios[1].objective, timeLine);
+		AssertEquals(scenarios[1].objective.currentlyMet, true);
 		assetBundleController.CloseAllBundles();
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
@@ -199,8 +199,8 @@ public class ScenarioDefinitionTests : TestCollectionObject
 	public virtual bool ObjectiveToFocusOnIsCorrectObjective()
 	{
 		ObjectiveDefinition objectiveDefinition = new ObjectiveDefinition();
-		MilestoneDefinition obj = new MilestoneDefinition();
-		obj.objectives = new ObjectiveDefinition[1] { objectiveDefinition };
+		MilestoneDefinition firstMilestoneDefinition = new MilestoneDefinition();
+		firstMilestoneDefinition.objectives = new ObjectiveDefinition[1] { objectiveDefinition };
 		ObjectiveDefinition objectiveDefinition2 = new ObjectiveDefinition();
 		MilestoneDefinition milestoneDefinition = new MilestoneDefinition();
 		milestoneDefinition.objectives = new ObjectiveDefinition[1] { objectiveDefinition2 };
@@ -211,17 +211,17 @@ public class ScenarioDefinitionTests : TestCollectionObject
 		MilestoneDefinition milestoneDefinition3 = new MilestoneDefinition();
 		milestoneDefinition3.objectives = new ObjectiveDefinition[1] { objectiveDefinition4 };
 		ObjectiveDefinition objectiveDefinition5 = new ObjectiveDefinition();
-		ScenarioDefinition obj2 = new ScenarioDefinition();
-		obj2.milestones = new MilestoneDefinition[4] { obj, milestoneDefinition, milestoneDefinition2, milestoneDefinition3 };
-		obj2.indexOfLastMilestoneAvailable = 2;
-		obj2.objective = objectiveDefinition5;
-		AssertEquals(obj2.GetObjectiveToFocusOn(), objectiveDefinition);
-		obj.completed = true;
-		AssertEquals(obj2.GetObjectiveToFocusOn(), objectiveDefinition2);
+		ScenarioDefinition scenario = new ScenarioDefinition();
+		scenario.milestones = new MilestoneDefinition[4] { firstMilestoneDefinition, milestoneDefinition, milestoneDefinition2, milestoneDefinition3 };
+		scenario.indexOfLastMilestoneAvailable = 2;
+		scenario.objective = objectiveDefinition5;
+		AssertEquals(scenario.GetObjectiveToFocusOn(), objectiveDefinition);
+		firstMilestoneDefinition.completed = true;
+		AssertEquals(scenario.GetObjectiveToFocusOn(), objectiveDefinition2);
 		milestoneDefinition.completed = true;
-		AssertEquals(obj2.GetObjectiveToFocusOn(), objectiveDefinition3);
+		AssertEquals(scenario.GetObjectiveToFocusOn(), objectiveDefinition3);
 		milestoneDefinition2.completed = true;
-		AssertEquals(obj2.GetObjectiveToFocusOn(), objectiveDefinition5);
+		AssertEquals(scenario.GetObjectiveToFocusOn(), objectiveDefinition5);
 		return Complete(System.Reflection.MethodBase.GetCurrentMethod());
 	}
 }
