@@ -274,8 +274,8 @@ public class PlantEditorUIView : AbstractEditorUIView
 			Image getter = this.currentAttentionGetters[0] as Image;
 			getter.gameObject.transform.position = position;
 		}
-		foreach (Image obj in this.tutorialMessages) {
-			obj.gameObject.transform.position = position;
+		foreach (Image tutorialMessage in this.tutorialMessages) {
+			tutorialMessage.gameObject.transform.position = position;
 		}
 	}
 
@@ -477,8 +477,8 @@ public class PlantEditorUIView : AbstractEditorUIView
 
 	public virtual void DisableTutorialMessages()
 	{
-		foreach (Image obj in this.tutorialMessages) {
-			obj.gameObject.SetActive(false);
+		foreach (Image tutorialMessage in this.tutorialMessages) {
+			tutorialMessage.gameObject.SetActive(false);
 		}
 	}
 }
