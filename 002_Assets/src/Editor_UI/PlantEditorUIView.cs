@@ -80,7 +80,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		foreach (EnergyVisualizationView visualization in new EnergyVisualizationView[] { this.energyCreatedVisualization, this.energyUsedVisualization, this.energyNeededForFruitVisualization, this.energyProfitVisualization }) {
 			visualization.canvasScaleFactor = this.uiCanvas.scaleFactor;
 		}
-		foreach (AmountVisualizationView visualization2 in new AmountVisualizationView[] {
+		foreach (AmountVisualizationView amountVisualization in new AmountVisualizationView[] {
 			this.expectedFruitsVisualization,
 			this.sunLightCaughtVisualization,
 			this.waterLossVisualization,
@@ -95,7 +95,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 			this.plantRequiredSoftnessVisualization,
 			this.plantWindResistanceVisualization
 		}) {
-			visualization2.canvasScaleFactor = this.uiCanvas.scaleFactor;
+			amountVisualization.canvasScaleFactor = this.uiCanvas.scaleFactor;
 		}
 	}
 
@@ -158,7 +158,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 		this.energyProfitBarVisualization.UpdateView();
 		this.energyNeededForFruitBarVisualization.UpdateView();
 		this.resultingEnergyBarVisualization.UpdateView();
-		foreach (AmountVisualizationView visualization2 in new AmountVisualizationView[] {
+		foreach (AmountVisualizationView amountVisualization in new AmountVisualizationView[] {
 			this.expectedFruitsVisualization,
 			this.stemVisualization,
 			this.leavesVisualization,
@@ -170,7 +170,7 @@ public class PlantEditorUIView : AbstractEditorUIView
 			this.plantWindResistanceVisualization,
 			this.plantRequiredSoftnessVisualization
 		}) {
-			visualization2.UpdateView();
+			amountVisualization.UpdateView();
 		}
 		this.noneText.gameObject.SetActive(expectedNumberOfFruits == 0);
 	}
