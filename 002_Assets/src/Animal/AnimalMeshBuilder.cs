@@ -331,7 +331,7 @@ public class AnimalMeshBuilder : OrganismMeshBuilder {
 				extraBonePositions.Add(bonePosition + legMeshMovement);
 			}
 			limbBoneNames.Add(organismObjectFileImporter.ImportBoneNamesForBodyPartShape(limb.shapeName));
-			limbBonePositions.Add(extraBonePositions.ToArray() as Vector3[]);
+			limbBonePositions.Add(extraBonePositions.ToArray());
 
 			limbBoneVertexWeights.Add(organismObjectFileImporter.ImportBoneWeightsForBodyPartShape(limb.shapeName));
 			limbChildBoneIndices.Add(organismObjectFileImporter.ImportChildBoneIndicesForBodyPartShape(limb.shapeName));
@@ -360,7 +360,7 @@ public class AnimalMeshBuilder : OrganismMeshBuilder {
 			mouthBonePositionsList.Add(transMoveMouth + AnimalObjectBuilder.RotatePositionToMatchDirectionOfFace(mouthBonesCorrectedArray[i], face));
 		}
 		mouthBoneNames.Add(organismObjectFileImporter.ImportBoneNamesForBodyPartShape(mouth.shapeName));
-		mouthBonePositions.Add(mouthBonePositionsList.ToArray() as Vector3[]);
+		mouthBonePositions.Add(mouthBonePositionsList.ToArray());
 		mouthBoneVertexWeights.Add(organismObjectFileImporter.ImportBoneWeightsForBodyPartShape(mouth.shapeName));
 		mouthChildBoneIndices.Add(organismObjectFileImporter.ImportChildBoneIndicesForBodyPartShape(mouth.shapeName));
 		mouthBoneRotations.Add(AnimalObjectBuilder.CalculateBoneRotationForFace(face, true));
