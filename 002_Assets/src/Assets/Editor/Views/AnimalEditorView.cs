@@ -93,7 +93,7 @@ public class AnimalEditorView: AbstractEditorView {
 		if(animalObjectBuilder == null) {
 			return;
 		}
-		connectionAreas = animalObjectBuilder.animalMeshBuilder.connectionAreas.ToArray() as ConnectionArea[];
+		connectionAreas = animalObjectBuilder.animalMeshBuilder.connectionAreas.ToArray();
 		this.UpdateConnectionAreaGameObjects();
 		foreach(GameObject connectionAreaGameObject in this.connectionAreaGameObjects) {
 			connectionAreaGameObject.transform.position -= animalPosition;
