@@ -108,7 +108,7 @@ public class WorldState{
 				}
 			}
 		}
-		return organisms.ToArray() as LifeForm[];
+		return organisms.ToArray();
 	}
 
 	public virtual WorldState Clone(){
