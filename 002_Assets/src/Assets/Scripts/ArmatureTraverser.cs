@@ -27,7 +27,7 @@ public class ArmatureTraverser {
 		
 		CheckChildrenForQuery(this.armature, rootBoneName + "/", q);
 		
-		return pathsOfMatchingBones.ToArray() as string[];
+		return pathsOfMatchingBones.ToArray();
     }
 	
 	public virtual void CheckChildrenForQuery (Transform bone, string path, string q) {
