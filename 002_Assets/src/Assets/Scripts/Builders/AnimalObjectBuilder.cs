@@ -54,7 +54,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 				}
 			}
 			meshName = GetNameForBodyPartClass(providedBodyPartType);
-			CreateGameObjectsForBodyPartMeshArray((animalMeshBuilder.subMeshes[providedBodyPartType] as UnityScript.Lang.Array), meshName, GenerateMaterialForBaseMesh(), materialsForSubmeshesOfThisPart.ToArray() as Material[], creature, providedBodyPartType == typeof(LimbDefinition));
+			CreateGameObjectsForBodyPartMeshArray((animalMeshBuilder.subMeshes[providedBodyPartType] as UnityScript.Lang.Array), meshName, GenerateMaterialForBaseMesh(), materialsForSubmeshesOfThisPart.ToArray(), creature, providedBodyPartType == typeof(LimbDefinition));
 		}
 		Material baseMaterial = GenerateMaterialForBaseMesh();
 		((Renderer)(skinnedMeshRenderer)).material = baseMaterial;
