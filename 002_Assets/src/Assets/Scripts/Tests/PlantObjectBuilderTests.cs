@@ -616,7 +616,7 @@ public class PlantObjectBuilderTests : TestCollectionObject
         plant.stem[2].children[BranchPartSide.West] = branch;
         PlantMeshBuilder builder = CreatePlantMeshBuilder(plant, new System.Type[] {typeof(LeafDefinition)});
         builder.Run(false);
-        ConnectionArea[] connectionAreas = builder.connectionAreas.ToArray() as ConnectionArea[];
+        ConnectionArea[] connectionAreas = builder.connectionAreas.ToArray();
         Vector3 connectionArea1Center     = connectionAreas[0].face.CalculateCenter();
         Vector3 connectionArea5Center     = connectionAreas[4].face.CalculateCenter();
         Vector3 connectionArea7Center     = connectionAreas[6].face.CalculateCenter();
