@@ -165,14 +165,14 @@ public class WorldUIViewTests : TestCollectionObject {
 		bool mutateIsActiveNoDetail = worldUIView.mutateFruitButton.gameObject.activeSelf;
 		worldUIView.SetDetailModus(DetailModus.Plant);
 		bool mustateIsActivePlant = worldUIView.mutateFruitButton.gameObject.activeSelf;
-		float mutateIsInactiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
+		float mutateIsActiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
 		worldUIView.mutateButtonIsActive = false;
 		worldUIView.SetDetailModus(DetailModus.Plant);
-		float mutateIsActiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
+		float mutateIsInactiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
 		AssertEquals(mutateIsActiveNoDetail, false);
 		AssertEquals(mustateIsActivePlant, true);
-		AssertEquals(mutateIsInactiveOpacity, 0.25f);
-		AssertEquals(mutateIsActiveOpacity, 0.12f);
+		AssertEquals(mutateIsActiveOpacity, 0.25f);
+		AssertEquals(mutateIsInactiveOpacity, 0.12f);
 		return Complete(MethodInfo.GetCurrentMethod());
 	}
 
