@@ -164,13 +164,13 @@ public class WorldUIViewTests : TestCollectionObject {
 		worldUIView.Start();
 		bool mutateIsActiveNoDetail = worldUIView.mutateFruitButton.gameObject.activeSelf;
 		worldUIView.SetDetailModus(DetailModus.Plant);
-		bool mustateIsActivePlant = worldUIView.mutateFruitButton.gameObject.activeSelf;
+		bool mutateIsActivePlant = worldUIView.mutateFruitButton.gameObject.activeSelf;
 		float mutateIsActiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
 		worldUIView.mutateButtonIsActive = false;
 		worldUIView.SetDetailModus(DetailModus.Plant);
 		float mutateIsInactiveOpacity = worldUIView.mutateFruitButton.GetComponent<Image>().color.a;
 		AssertEquals(mutateIsActiveNoDetail, false);
-		AssertEquals(mustateIsActivePlant, true);
+		AssertEquals(mutateIsActivePlant, true);
 		AssertEquals(mutateIsActiveOpacity, 0.25f);
 		AssertEquals(mutateIsInactiveOpacity, 0.12f);
 		return Complete(MethodInfo.GetCurrentMethod());
