@@ -26,7 +26,7 @@ public class AnimationSpecializer {
 		specializedAnimation.name = "SpecializedAnimation";
 		specializedAnimation.legacy = this.useLegacyAnimationSystem;
 		
-		var keyFrameData = this.JSONFiletoHashTable(animationName + ".gen_anim");
+		var keyFrameData = this.ReadJSONFile(animationName + ".gen_anim");
         foreach (string key in keyFrameData.Keys) {
 			var keyArr = (key as string).Split("."[0]);
 			var boneQuery = keyArr[0];
@@ -168,7 +168,7 @@ public class AnimationSpecializer {
 		AnimationCurve xCurve = null;
 		Transform bone = null;
 		
-		var keyFrameData = this.JSONFiletoHashTable(animationName + ".gen_anim");
+		var keyFrameData = this.ReadJSONFile(animationName + ".gen_anim");
         foreach (string key in keyFrameData.Keys) {
 			var keyArr = (key as string).Split("."[0]);
 			var boneQuery = keyArr[0];
@@ -222,7 +222,7 @@ public class AnimationSpecializer {
 		return clip;
 	}
 	
-    public virtual SimpleJSON.JSONNode JSONFiletoHashTable (string filePath) {
+    public virtual SimpleJSON.JSONNode ReadJSONFile (string filePath) {
         var gameAssetsPath = System.IO.Path.Combine(UnityEngine.Application.dataPath, animationPath);
         var streamReader = new System.IO.StreamReader(System.IO.Path.Combine(gameAssetsPath, filePath));
         var json = streamReader.ReadToEnd();
