@@ -56,7 +56,7 @@ public class ScenarioImporter
 		}
 		return list.ToBuiltin(typeof(ScenarioDefinition)) as ScenarioDefinition[];
 	}
-	public virtual JSONNode JSONFiletoHashTable(string filePath)
+	public virtual JSONNode ReadJSONFile(string filePath)
 	{
 		StreamReader streamReader = new StreamReader(filePath);
 		string aCString = streamReader.ReadToEnd();
