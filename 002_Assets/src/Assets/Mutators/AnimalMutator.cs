@@ -69,14 +69,14 @@ public class AnimalMutator{
 	// copies an arbitraty child in the hierarchy structure and puts it somewhere
 	// else
 	public virtual void CopyChild(AnimalDefinition animal){
-		BodyPartDefinition[] kin = animal.GetAllBodyParts();
-		if (kin.Length == 0){
+		BodyPartDefinition[] allBodyParts = animal.GetAllBodyParts();
+		if (allBodyParts.Length == 0){
 			return;
 		}
-		int chosenIndex = RandomInt(0, kin.Length);
+		int chosenIndex = RandomInt(0, allBodyParts.Length);
 		int chosenTorsoIndex = RandomInt(0, animal.torso.Length);
 		TorsoPartSide side = TorsoPartSide.Side;	
-		if (kin[chosenIndex].GetType() == typeof(MouthDefinition)){
+		if (allBodyParts[chosenIndex].GetType() == typeof(MouthDefinition)){
 			int chance = RandomInt(0, 2);
 			if (chance == 0){
 				if (chosenTorsoIndex == 0){
@@ -87,7 +87,7 @@ public class AnimalMutator{
 			}
 		}
 		TorsoPartDefinition torsoPart = animal.torso[chosenTorsoIndex];
-		torsoPart.children[side] = kin[chosenIndex];
+		torsoPart.children[side] = allBodyParts[chosenIndex];
 	}
 	
 	// adds new child somewhere in the structure
@@ -142,11 +142,11 @@ public class AnimalMutator{
 
 	// upgrades an arbitraty child
 	public virtual void UpgradeChild(AnimalDefinition animal){
-		BodyPartDefinition[] kin = animal.GetAllBodyParts();
-		if (kin.Length == 0){
+		BodyPartDefinition[] allBodyParts = animal.GetAllBodyParts();
+		if (allBodyParts.Length == 0){
 			return;
 		}
-		BodyPartDefinition chosenBP = kin[RandomInt(0, kin.Length)];
+		BodyPartDefinition chosenBP = allBodyParts[RandomInt(0, allBodyParts.Length)];
 		UnityScript.Lang.Array shapeNames = new UnityScript.Lang.Array();
 		if (chosenBP.GetType() == typeof(MouthDefinition)){
 			OrganismDefinition.AddAvailableShapeNamesForBodyPart(animal.GetAllShapeNames(), "Mouth", shapeNames, organismObjectFileImporter);
