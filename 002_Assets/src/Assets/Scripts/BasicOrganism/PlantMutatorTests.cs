@@ -163,8 +163,8 @@ public class PlantMutatorTests : TestCollectionObject {
     public virtual bool AddChildAddsTheCorrectChildToTheCorrectLocation() {
         PlantDefinition plant = CreateExamplePlant();
 
-        BranchDefinition berryBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
-        BranchPartDefinition part1      = berryBranch.parts[0] as BranchPartDefinition;
+        BranchDefinition firstBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
+        BranchPartDefinition part1      = firstBranch.parts[0] as BranchPartDefinition;
         bool bp1Flag                    = part1.children.ContainsKey(BranchPartSide.North);
         bool plantFlag                  = plant.stem[0].children.ContainsKey(BranchPartSide.North);
 
@@ -266,8 +266,8 @@ public class PlantMutatorTests : TestCollectionObject {
 
     public virtual bool ModifyBranchPartMakesTheCorrectModifications() {
         PlantDefinition plant = CreateExamplePlant();
-        BranchDefinition berryBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
-        BranchPartDefinition part1      = berryBranch.parts[0] as BranchPartDefinition;
+        BranchDefinition firstBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [0] as BranchDefinition;
+        BranchPartDefinition part1      = firstBranch.parts[0] as BranchPartDefinition;
 
         float x     = part1.height;
         PlantMutator plantMutator = new PlantMutator();
@@ -278,8 +278,8 @@ public class PlantMutatorTests : TestCollectionObject {
 
         float xx        = part1.height;
 
-        BranchDefinition durianBranch   = PlantMutator.CollectBranchesOfPlantDefinition(plant) [1] as BranchDefinition;
-        BranchPartDefinition part2      = durianBranch.parts[1] as BranchPartDefinition;
+        BranchDefinition secondBranch   = PlantMutator.CollectBranchesOfPlantDefinition(plant) [1] as BranchDefinition;
+        BranchPartDefinition part2      = secondBranch.parts[1] as BranchPartDefinition;
 
         float y         = part2.diameter;
         plantMutator.randomRangeInt = new CallableDelegate((from, to) => 1);
@@ -287,8 +287,8 @@ public class PlantMutatorTests : TestCollectionObject {
         plantMutator.ModifyBranchPart(plant);
         float yy        = part2.diameter;
 
-        BranchDefinition pawpawBranch   = PlantMutator.CollectBranchesOfPlantDefinition(plant) [2] as BranchDefinition;
-        BranchPartDefinition part3      = pawpawBranch.parts[2] as BranchPartDefinition;
+        BranchDefinition thirdBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [2] as BranchDefinition;
+        BranchPartDefinition part3      = thirdBranch.parts[2] as BranchPartDefinition;
 
         var z       = part3.displacement;
         plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
@@ -301,14 +301,14 @@ public class PlantMutatorTests : TestCollectionObject {
 
     public virtual bool CopyBranchPartMakesTheCorrectModifications() {
         PlantDefinition plant = CreateExamplePlant();
-        BranchDefinition pawpawBranch   = PlantMutator.CollectBranchesOfPlantDefinition(plant) [2] as BranchDefinition;
-        int numberOfBranchParts1        = pawpawBranch.parts.Count;
+        BranchDefinition thirdBranch    = PlantMutator.CollectBranchesOfPlantDefinition(plant) [2] as BranchDefinition;
+        int numberOfBranchParts1        = thirdBranch.parts.Count;
 
         PlantMutator plantMutator = new PlantMutator();
         plantMutator.randomRangeInt = new CallableDelegate((from, to) => 2);
         plantMutator.CopyBranchPart(plant);
 
-        int numberOfBranchParts2        = pawpawBranch.parts.Count;
+        int numberOfBranchParts2        = thirdBranch.parts.Count;
         return AssertAndComplete(numberOfBranchParts1 == 4 && numberOfBranchParts2 == 5, MethodInfo.GetCurrentMethod());
     }
 }
