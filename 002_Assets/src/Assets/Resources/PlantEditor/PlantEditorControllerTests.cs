@@ -143,17 +143,17 @@ public class PlantEditorControllerTests : TestCollectionObject {
     view.verticalCameraSpeed = 10;
     CreatePlantAndJointDotsForPlantEditorController (plantEditorController);
     plantEditorController.UpdateJointDotPositions ();
-    var room = plantEditorController.jointDotControllers [0] as JointDotController;
-    var window = plantEditorController.jointDotControllers [2] as JointDotController;
-    var indoorPosition = room.view.gameObject.transform.position;
-    var outdoorPosition = window.view.gameObject.transform.position;
+    var firstJointDotController = plantEditorController.jointDotControllers [0] as JointDotController;
+    var thirdJointDotController = plantEditorController.jointDotControllers [2] as JointDotController;
+    var firstJointDotPosition = firstJointDotController.view.gameObject.transform.position;
+    var thirdJointDotPosition = thirdJointDotController.view.gameObject.transform.position;
     plantEditorController.view.MoveCameraFromOrTowardsCenter (1);
     plantEditorController.UpdateJointDotPositions ();
-    var indoorPositionAfter = room.view.gameObject.transform.position;
-    var outdoorPositionAfter = window.view.gameObject.transform.position;
+    var firstJointDotPositionAfter = firstJointDotController.view.gameObject.transform.position;
+    var thirdJointDotPositionAfter = thirdJointDotController.view.gameObject.transform.position;
 	assetBundleController.CloseAllBundles ();
 
-    return AssertAndComplete((indoorPosition != indoorPositionAfter) && (indoorPosition != outdoorPosition) && (outdoorPosition != outdoorPositionAfter), MethodBase.GetCurrentMethod());
+    return AssertAndComplete((firstJointDotPosition != firstJointDotPositionAfter) && (firstJointDotPosition != thirdJointDotPosition) && (thirdJointDotPosition != thirdJointDotPositionAfter), MethodBase.GetCurrentMethod());
   }
 
   public virtual bool MouseMovementUpdatesJointDotOpacities() {
@@ -167,12 +167,12 @@ public class PlantEditorControllerTests : TestCollectionObject {
     var userInputController = new ControllableUserInputController();
     plantEditorController.userInputController = userInputController;
 
-    var room = plantEditorController.jointDotControllers [0] as JointDotController;
-    var imageBeforeMovement = room.view.gameObject.GetComponent<Image>();
+    var jointDotController = plantEditorController.jointDotControllers [0] as JointDotController;
+    var imageBeforeMovement = jointDotController.view.gameObject.GetComponent<Image>();
     var alphaBeforeMovement = imageBeforeMovement.color.a;
     plantEditorController.Update();
-    room = plantEditorController.jointDotControllers [0] as JointDotController;
-    var imageAfterMovement = room.view.gameObject.GetComponent<Image>();
+    jointDotController = plantEditorController.jointDotControllers [0] as JointDotController;
+    var imageAfterMovement = jointDotController.view.gameObject.GetComponent<Image>();
     var alphaAfterMovement = imageAfterMovement.color.a;
     AssertApproximately (alphaBeforeMovement, 1);
     AssertNotEquals (alphaAfterMovement, 1);
@@ -193,9 +193,9 @@ public class PlantEditorControllerTests : TestCollectionObject {
     var userInputController = new ControllableUserInputController();
     userInputController.scrollMovement = 1;
     plantEditorController.userInputController = userInputController;
-    var room = plantEditorController.jointDotControllers [0] as JointDotController;
-    room.hovered = true;
-    var view = room.view as JointDotView;
+    var jointDotController = plantEditorController.jointDotControllers [0] as JointDotController;
+    jointDotController.hovered = true;
+    var view = jointDotController.view as JointDotView;
     var diameterBefore = view.GetSize();
     plantEditorController.Update();
     var diameterAfter = view.GetSize();
@@ -213,13 +213,13 @@ public class PlantEditorControllerTests : TestCollectionObject {
     var userInputController = new ControllableUserInputController();
     plantEditorController.userInputController = userInputController;
     plantEditorController.BindAllMouseActions();
-    var room = plantEditorController.jointDotControllers [0] as JointDotController;
-    room.hovered = true;
-    var wasDraggedBefore = room.dragged;
+    var jointDotController = plantEditorController.jointDotControllers [0] as JointDotController;
+    jointDotController.hovered = true;
+    var wasDraggedBefore = jointDotController.dragged;
     userInputController.leftButtonDownDetected.Call(new object[] {new Vector3(1, 1, 1)});
-    var wasDraggedAfter = room.dragged;
+    var wasDraggedAfter = jointDotController.dragged;
     userInputController.leftButtonUpDetected.Call(new object[] {new Vector3(1, 1, 1)});
-    var wasDraggedAfterRelease = room.dragged;
+    var wasDraggedAfterRelease = jointDotController.dragged;
     assetBundleController.CloseAllBundles ();
     return AssertAndComplete(!wasDraggedBefore && wasDraggedAfter == areTrue && !wasDraggedAfterRelease, MethodBase.GetCurrentMethod());
   }
