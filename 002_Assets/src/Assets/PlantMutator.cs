@@ -417,10 +417,10 @@ public class PlantMutator
 	{
 		Array leafBodyPartShapesAppearableForPlant = new Array();
 		OrganismDefinition.AddAvailableShapeNamesForBodyPart(plant.GetAllShapeNames(false), "Leaf", leafBodyPartShapesAppearableForPlant, organismObjectFileImporter);
-		int animationstate = 0;
+		int shapeIndex = 0;
 		object selectedShape = leafBodyPartShapesAppearableForPlant[RuntimeServices.UnboxInt32(randomRangeInt.Call(new object[]{0, leafBodyPartShapesAppearableForPlant.Count}))];
 		string selectedShapeName = (string) RuntimeServices.Coerce(selectedShape, typeof(string));
-		LeafDefinition leaf = new LeafDefinition(animationstate, selectedShapeName);
+		LeafDefinition leaf = new LeafDefinition(shapeIndex, selectedShapeName);
 		leaf.sunLightCaught = organismObjectFileImporter.ImportStatisticForBodyPartShape(leaf.shapeName, "sunLightCaught");
 		leaf.minimumTemperature = organismObjectFileImporter.ImportStatisticForBodyPartShape(leaf.shapeName, "minimumTemperature");
 		leaf.maximumTemperature = organismObjectFileImporter.ImportStatisticForBodyPartShape(leaf.shapeName, "maximumTemperature");
