@@ -115,12 +115,12 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 
 	public static QuadMesh MergeQuadMeshesAtFaces(QuadMesh meshA, QuadMesh meshB, int faceIndexMeshA, int faceIndexMeshB)
 	{
-		QuadMeshEdge[] edgesA = meshB.faces[faceIndexMeshB].edges;
-		QuadMeshVertex[] verticesA = meshB.faces[faceIndexMeshB].vertices;
-		QuadMeshEdge[] edgesB = meshA.faces[faceIndexMeshA].edges;
-		QuadMeshVertex[] verticesB = meshA.faces[faceIndexMeshA].vertices;
-		edgesA = ReorderEdgesBasedOnOtherEdges(edgesA, edgesB);
-		verticesA = ReorderVerticesBasedOnOtherVertices(verticesA, verticesB);
+		QuadMeshEdge[] edgesB = meshB.faces[faceIndexMeshB].edges;
+		QuadMeshVertex[] verticesB = meshB.faces[faceIndexMeshB].vertices;
+		QuadMeshEdge[] edgesA = meshA.faces[faceIndexMeshA].edges;
+		QuadMeshVertex[] verticesA = meshA.faces[faceIndexMeshA].vertices;
+		edgesB = ReorderEdgesBasedOnOtherEdges(edgesB, edgesA);
+		verticesB = ReorderVerticesBasedOnOtherVertices(verticesB, verticesA);
 		List<QuadMeshVertex> verticesMerged = new List<QuadMeshVertex>();
 		List<QuadMeshEdge> edgesMerged = new List<QuadMeshEdge>();
 		List<QuadMeshFace> facesMerged = new List<QuadMeshFace>();
@@ -130,7 +130,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 		}
 		foreach ( QuadMeshVertex vertexMeshB in meshB.vertices )
 		{
-			if ( !ArrayUtils.Contains(verticesA, vertexMeshB) )
+			if ( !ArrayUtils.Contains(verticesB, vertexMeshB) )
 			{
 				verticesMerged.Add(vertexMeshB);
 			}
@@ -141,7 +141,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 		}
 		foreach ( QuadMeshEdge edgeMeshB in meshB.edges )
 		{
-			if ( !ArrayUtils.Contains(edgesA, edgeMeshB) )
+			if ( !ArrayUtils.Contains(edgesB, edgeMeshB) )
 			{
 				edgesMerged.Add(edgeMeshB);
 			}
@@ -170,25 +170,25 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 				{
 					iterator_vertexIndex_A = 0;
 					newEdgeList[iterator_edgeIndex] = edge;
-					foreach ( QuadMeshEdge edgeA in edgesA )
+					foreach ( QuadMeshEdge edgeB in edgesB )
 					{
-						if ( edge == edgeA )
+						if ( edge == edgeB )
 						{
-							newEdgeList[iterator_edgeIndex] = edgesB[iterator_vertexIndex_A];
+							newEdgeList[iterator_edgeIndex] = edgesA[iterator_vertexIndex_A];
 							break;
 						}
 						iterator_vertexIndex_A++;
 					}
 					iterator_vertexIndex_B = 0;
-					foreach ( QuadMeshVertex vertexA in verticesA )
+					foreach ( QuadMeshVertex vertexB in verticesB )
 					{
-						if ( edge.pointA == vertexA )
+						if ( edge.pointA == vertexB )
 						{
-							edge.pointA = verticesB[iterator_vertexIndex_B] as QuadMeshVertex;
+							edge.pointA = verticesA[iterator_vertexIndex_B] as QuadMeshVertex;
 						}
-						else if ( edge.pointB == vertexA )
+						else if ( edge.pointB == vertexB )
 						{
-							edge.pointB = verticesB[iterator_vertexIndex_B] as QuadMeshVertex;
+							edge.pointB = verticesA[iterator_vertexIndex_B] as QuadMeshVertex;
 						}
 						iterator_vertexIndex_B++;
 					}
