@@ -29,7 +29,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 		animalMeshBuilder.Run(youngVersion);
 		GameObject creature = new GameObject("Organism", new System.Type[]{typeof(SkinnedMeshRenderer), typeof(MeshCollider)});
 		QuadMesh finalMesh = animalMeshBuilder.baseMesh;
-		CatmullClarkSubdivider subdivider = null as CatmullClarkSubdivider;
+		CatmullClarkSubdivider subdivider = null;
 		for ( var different_subdivision_i = 0; different_subdivision_i < subdividerIterations; different_subdivision_i++ )
 		{
 			subdivider = new CatmullClarkSubdivider(finalMesh);
@@ -184,11 +184,11 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 					{
 						if ( edge.pointA == vertexB )
 						{
-							edge.pointA = verticesA[iterator_vertexIndex_B] as QuadMeshVertex;
+							edge.pointA = verticesA[iterator_vertexIndex_B];
 						}
 						else if ( edge.pointB == vertexB )
 						{
-							edge.pointB = verticesA[iterator_vertexIndex_B] as QuadMeshVertex;
+							edge.pointB = verticesA[iterator_vertexIndex_B];
 						}
 						iterator_vertexIndex_B++;
 					}
@@ -210,13 +210,13 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 	public static QuadMeshVertex[] ReorderVerticesBasedOnOtherVertices(QuadMeshVertex[] verticesToReorder, QuadMeshVertex[] referenceVertices)
 	{
 		float shorterDistance = 0;
-		QuadMeshVertex currentClosestVertex = null as QuadMeshVertex;
+		QuadMeshVertex currentClosestVertex = null;
 		float distance = 0;
 		QuadMeshVertex[] reorderedVertices = new QuadMeshVertex[4];
 		int reorderedVerticesIndex = 0;
 		foreach ( QuadMeshVertex refVertex in referenceVertices )
 		{
-			currentClosestVertex = null as QuadMeshVertex;
+			currentClosestVertex = null;
 			foreach ( QuadMeshVertex vertexToReorder in verticesToReorder )
 			{
 				distance = Vector3.Distance(refVertex.position, vertexToReorder.position);
@@ -240,13 +240,13 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 	public static QuadMeshEdge[] ReorderEdgesBasedOnOtherEdges(QuadMeshEdge[] edgesToReorder, QuadMeshEdge[] referenceEdges)
 	{
 		float shorterDistance = 0;
-		QuadMeshEdge currentClosestEdge = null as QuadMeshEdge;
+		QuadMeshEdge currentClosestEdge = null;
 		float distance = 0;
 		QuadMeshEdge[] reorderedEdges = new QuadMeshEdge[4];
 		var reorderedEdgesIndex = 0;
 		foreach ( QuadMeshEdge refEdge in referenceEdges )
 		{
-			currentClosestEdge = null as QuadMeshEdge;
+			currentClosestEdge = null;
 			foreach ( QuadMeshEdge edgeToReorder in edgesToReorder )
 			{
 				distance = Vector3.Distance(refEdge.CalculateMidPoint(), edgeToReorder.CalculateMidPoint());
