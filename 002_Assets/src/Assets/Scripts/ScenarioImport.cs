@@ -59,8 +59,8 @@ public class ScenarioImporter
 	public virtual JSONNode ReadJSONFile(string filePath)
 	{
 		StreamReader streamReader = new StreamReader(filePath);
-		string aCString = streamReader.ReadToEnd();
+		string json = streamReader.ReadToEnd();
 		streamReader.Close();
-		return JSON.Parse(aCString);
+		return JSON.Parse(json);
 	}
 }
