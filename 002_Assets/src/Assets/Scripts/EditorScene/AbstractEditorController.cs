@@ -351,16 +351,16 @@ public class AbstractEditorController : MonoBehaviour
 		if (abstractUIView != null && abstractUIView.orderedTabButtons != null)
 			abstractUIView.SetBodyPartTabState(indexOfSelectedBodyPartTab, ButtonState.Selected);
 
-		Array bodyPartShapeButtonControllersOfTabGenerationIndex1 = bodyPartShapeButtonControllersPerTab[indexOfSelectedBodyPartTab];
+		Array bodyPartShapeButtonControllersOfTab = bodyPartShapeButtonControllersPerTab[indexOfSelectedBodyPartTab];
 		
 		// parallel arrays for shapeNames, whether each shapeName is unlocked, the generationIndex and a Hashtable with children per shapeName
-		string[] bodyPartShapeNamesInTab = new string[bodyPartShapeButtonControllersOfTabGenerationIndex1.length];
-		bool[] bodyPartShapeNameIsUnlocked = new bool[bodyPartShapeButtonControllersOfTabGenerationIndex1.length];
-		int[] bodyPartShapeNameGenerationIndex = new int[bodyPartShapeButtonControllersOfTabGenerationIndex1.length];
+		string[] bodyPartShapeNamesInTab = new string[bodyPartShapeButtonControllersOfTab.length];
+		bool[] bodyPartShapeNameIsUnlocked = new bool[bodyPartShapeButtonControllersOfTab.length];
+		int[] bodyPartShapeNameGenerationIndex = new int[bodyPartShapeButtonControllersOfTab.length];
 		Hashtable childrenNamesPerParent = new Hashtable();
 		
 		int bodyPartIndex = 0;
-		foreach(BodyPartShapeButtonController invisibleShapeButtonController in bodyPartShapeButtonControllersOfTabGenerationIndex1)
+		foreach(BodyPartShapeButtonController invisibleShapeButtonController in bodyPartShapeButtonControllersOfTab)
 		{
 			bodyPartShapeNamesInTab[bodyPartIndex] = invisibleShapeButtonController.shapeName;
 			bodyPartShapeNameGenerationIndex[bodyPartIndex] = invisibleShapeButtonController.generationIndex;
