@@ -374,9 +374,7 @@ public class AbstractEditorController : MonoBehaviour
 			bodyPartIndex++;
 		}
 		
-		GameObject[] bodyPartGameObjects = abstractUIView.GenerateBodyPartShapeButtonsForNames(bodyPartName, bodyPartShapeNamesInTab, bodyPartShapeNameIsUnlocked, bodyPartShapeNameGenerationIndex, childrenNamesPerParent);
-
-		return bodyPartGameObjects;
+		return abstractUIView.GenerateBodyPartShapeButtonsForNames(bodyPartName, bodyPartShapeNamesInTab, bodyPartShapeNameIsUnlocked, bodyPartShapeNameGenerationIndex, childrenNamesPerParent);
 	}
 
 	#endregion
