@@ -170,7 +170,7 @@ using Array = UnityScript.Lang.Array;
 		int column=0;
 		int lastGeneration2=-1;
 		Hashtable buttonPositionByChildName = new Hashtable();
-		UnityEngine.UI.Image blackBackGround = null;
+		UnityEngine.UI.Image lockIcon = null;
 		spaceNeeded = CalculateSpaceNeededForNButtons(maximumNumberOfBodyPartShapeButtonsPerRow);
 		foreach( string shape in bodyPartShapeNames ){
 			if(generations[shape_num]!=lastGeneration2){
@@ -198,9 +198,9 @@ using Array = UnityScript.Lang.Array;
 				if(!availabilities[shape_num]){
 					image.color = new Color(1,1,1,opacityOfBodyPartShapeNotAvailable);
 					if (lockPrefab != null && sideBarCollectionObject != null) {
-						blackBackGround = (Image)Instantiate(lockPrefab, buttonPosition, Quaternion.identity);
-						blackBackGround.transform.SetParent(sideBarCollectionObject.transform, true);
-						lockIcons.Push(blackBackGround);
+						lockIcon = (Image)Instantiate(lockPrefab, buttonPosition, Quaternion.identity);
+						lockIcon.transform.SetParent(sideBarCollectionObject.transform, true);
+						lockIcons.Push(lockIcon);
 					}
 				}
 				else
