@@ -69,7 +69,7 @@ public class AnimalObjectBuilderTests : TestCollectionObject
 		AssertSmallDistance(mouthMeshes[0].CalculateCenter(), new Vector3(0, 2.2f, -3.1f));
 		AssertSmallDistance(mouthMeshes[1].CalculateCenter(), new Vector3(-1, 2.2f, 2.9f));
 		AssertSmallDistance(mouthMeshes[2].CalculateCenter(), new Vector3(1, 2.2f, 2.9f));
-		Transform limbsChildrenParent = builtObject.transform.GetChild(3) as Transform;
+		Transform limbsChildrenParent = builtObject.transform.GetChild(3);
 		AssertEquals(limbsChildrenParent.childCount, 24);
 		AssertSmallDistance((limbsChildrenParent.GetChild(3).gameObject.GetComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer).bounds.center, new Vector3(-2, 2.1f, 2.5f));
 		AssertSmallDistance((limbsChildrenParent.GetChild(10).gameObject.GetComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer).bounds.center, new Vector3(-1.7f, 2.1f, 3.6f));
