@@ -170,7 +170,7 @@ public class WorldView : MonoBehaviour
 			scenarioIndex = 0;
 		}
 		AssetBundle assetBundle = this.scenarioBundles[scenarioIndex];
-		GameObject terrain = UnityEngine.Object.Instantiate<GameObject>(assetBundle.LoadAsset<GameObject>("terrain")) as GameObject;
+		GameObject terrain = UnityEngine.Object.Instantiate<GameObject>(assetBundle.LoadAsset<GameObject>("terrain"));
 		terrain.layer = this.terrainLayerIndex;
 		terrain.transform.localScale = new Vector3(73f, 73f, 73f);
 		terrain.transform.position = new Vector3(22f, -15f, 22f);
