@@ -105,11 +105,11 @@ public class TimeLineTests : TestCollectionObject {
 		limb.stepLoudness = stepLoudness;
 		limb.stepPitch = 0.5f;
 		animaldef.torso[0].children[TorsoPartSide.Side] = limb;
-		var limb1Top = new MouthDefinition(0, "teeth");
-		animaldef.torso[0].children[TorsoPartSide.Top] = limb1Top;
+		var mouth1Top = new MouthDefinition(0, "teeth");
+		animaldef.torso[0].children[TorsoPartSide.Top] = mouth1Top;
 		animaldef.torso[1].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
-		var limb1Top2 = new MouthDefinition(0, "teeth");
-		animaldef.torso[1].children[TorsoPartSide.Top] = limb1Top2;
+		var mouth1Top2 = new MouthDefinition(0, "teeth");
+		animaldef.torso[1].children[TorsoPartSide.Top] = mouth1Top2;
 		animaldef.torso[2].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
 		animaldef.torso[5].children[TorsoPartSide.Top] = new MouthDefinition(0, "hole");
 		animaldef.torso[6].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
