@@ -162,7 +162,7 @@ public class TimeLineTests : TestCollectionObject {
 		for (var i = 0; i < ageOfDemoPerYear; i++) {
 			timeline.LiveADay();
 		}
-		int numberOfPlants = ((int)(timeline.today.areas[0].allPlants.Length));
+		int numberOfPlants = timeline.today.areas[0].allPlants.Length;
 		AssertEquals(numberOfPlants, 1);
 		speciesOfFirstPlant = ((SpeciesDefinition)(timeline.today.allPlantSpecies[0]));
 		AssertEquals(speciesOfFirstPlant.numberOfLivingOrganisms, 0);
@@ -172,7 +172,7 @@ public class TimeLineTests : TestCollectionObject {
 		for (var i = 0; i < lengthOfStableSpecies; i++) {
 			timeline.LiveADay();
 		}
-		int numberOfPlants2 = ((int)(timeline.today.areas[0].allPlants.Length));
+		int numberOfPlants2 = timeline.today.areas[0].allPlants.Length;
 		AssertEquals(numberOfPlants2, 24);
 		speciesOfFirstPlant = ((SpeciesDefinition)(timeline.today.allPlantSpecies[0]));
 		AssertEquals(speciesOfFirstPlant.numberOfLivingOrganisms, lengthOfStableSpecies - 7);
@@ -181,7 +181,7 @@ public class TimeLineTests : TestCollectionObject {
 		for (var i = 0; i < lengthOfExtinctionOfSpecies; i++) {
 			timeline.LiveADay();
 		}
-		int numberOfPlants3 = ((int)(timeline.today.areas[0].allPlants.Length));
+		int numberOfPlants3 = timeline.today.areas[0].allPlants.Length;
 		AssertEquals(numberOfPlants3, lengthOfExtinctionOfSpecies - 274);
 		speciesOfFirstPlant = ((SpeciesDefinition)(timeline.today.allPlantSpecies[0]));
 		AssertEquals(speciesOfFirstPlant.numberOfLivingOrganisms, lengthOfExtinctionOfSpecies - 275);
@@ -268,9 +268,9 @@ public class TimeLineTests : TestCollectionObject {
 		timeline.today.areas[0].cells[99].AddParticle(new LivingFruit(this.CreateSimplePlantDefinition()));
 		timeline.today.areas[0].UpdateLists();
 		
-		int numberOfParticles1 = ((int)(timeline.today.areas[0].cells[99].particles.Length));
+		int numberOfParticles1 = timeline.today.areas[0].cells[99].particles.Length;
 		timeline.LiveADay();
-		int numberOfParticles2 = ((int)(timeline.today.areas[0].cells[99].particles.Length));
+		int numberOfParticles2 = timeline.today.areas[0].cells[99].particles.Length;
 		
 		AssertEquals(numberOfParticles1, 1);
 		AssertEquals(numberOfParticles2, 1);
@@ -331,7 +331,7 @@ public class TimeLineTests : TestCollectionObject {
 		plantDef3.bark = true;
 		plantDef3.stem = new BranchPartDefinition[] { plantDef3.stem[0] };
 		timeline.PlantBelongsToSpecies(plantDef3, false);
-		var numberOfSpecies = ((int)(timeline.today.allPlantSpecies.Count));
+		var numberOfSpecies = timeline.today.allPlantSpecies.Count;
 		
 		return this.AssertAndComplete(timeline.PlantBelongsToSpecies(this.CreateSimplePlantDefinition(), false) == speciesDef1 && timeline.PlantBelongsToSpecies(plantDef2, false) == speciesDef2 && numberOfSpecies == 3, MethodBase.GetCurrentMethod());
 	}
@@ -455,9 +455,9 @@ public class TimeLineTests : TestCollectionObject {
 		timeline.today.allPlantSpecies.Push(speciesDef3);
 		timeline.today.allPlantSpecies.Push(speciesDef4);
 		
-		AssertEquals(((int)(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(100)).Length), 3);
-		AssertEquals(((int)(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(120)).Length), 2);
-		AssertEquals(((int)(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(200)).Length), 1);
+		AssertEquals(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(100).Length, 3);
+		AssertEquals(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(120).Length, 2);
+		AssertEquals(timeline.GetIndicesOfAllSpeciesWithAgeOfAtLeast(200).Length, 1);
 
 		return this.Complete(MethodBase.GetCurrentMethod());
 	}
@@ -495,8 +495,8 @@ public class TimeLineTests : TestCollectionObject {
 		var speciesDef2Living1 = speciesDef2.numberOfLivingOrganisms;
 		var speciesDef3Living1 = speciesDef3.numberOfLivingOrganisms;
 		
-		var particlesInCell55Before = ((int)(timeline.today.areas[0].cells[55].particles.Length));
-		var particlesInCell56Before = ((int)(timeline.today.areas[0].cells[56].particles.Length));
+		var particlesInCell55Before = timeline.today.areas[0].cells[55].particles.Length;
+		var particlesInCell56Before = timeline.today.areas[0].cells[56].particles.Length;
 		
 		timeline.ExterminateSpecies(0);
 		
@@ -504,8 +504,8 @@ public class TimeLineTests : TestCollectionObject {
 		var speciesDef2Living2 = speciesDef2.numberOfLivingOrganisms;
 		var speciesDef3Living2 = speciesDef3.numberOfLivingOrganisms;
 		
-		var particlesInCell55After = ((int)(timeline.today.areas[0].cells[55].particles.Length));
-		var particlesInCell56After = ((int)(timeline.today.areas[0].cells[56].particles.Length));
+		var particlesInCell55After = timeline.today.areas[0].cells[55].particles.Length;
+		var particlesInCell56After = timeline.today.areas[0].cells[56].particles.Length;
 		
 		AssertEquals(speciesDef1Living1, 8);
 		AssertEquals(speciesDef2Living1, 8);
