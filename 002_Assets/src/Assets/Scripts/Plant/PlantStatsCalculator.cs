@@ -426,8 +426,8 @@ public class PlantStatsCalculator
 
     public virtual void ProcessLeaf(LeafDefinition leaf)
     {
-        this.sunLightCollectedByLeaves += this.amountOfSunlightALeafCollectsPerDay * (float)leaf.sunLightCaught;
-        this.sunLightCollectedPerDay += this.amountOfSunlightALeafCollectsPerDay * (float)leaf.sunLightCaught * this.sunLightAvailable;
+        this.sunLightCollectedByLeaves += this.amountOfSunlightALeafCollectsPerDay * leaf.sunLightCaught;
+        this.sunLightCollectedPerDay += this.amountOfSunlightALeafCollectsPerDay * leaf.sunLightCaught * this.sunLightAvailable;
         this.energyUsedPerDay += this.amountOfEnergyALeafUsesPerDay;
         this.leafSizes.Add(leaf.scale);
         this.leafCapacities.Add(leaf.sunLightCaught);
