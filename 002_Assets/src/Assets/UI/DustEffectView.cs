@@ -14,14 +14,14 @@ public class DustEffectView : MonoBehaviour
 
 	public virtual void Start()
 	{
-		ps = (ParticleSystem)(object)((Component)this).GetComponent(typeof(ParticleSystem));
+		ps = (ParticleSystem)GetComponent(typeof(ParticleSystem));
 	}
 
 	public virtual void Update()
 	{
 		if (ps != null && !ps.IsAlive())
 		{
-			Object.Destroy((Object)((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
