@@ -69,30 +69,30 @@ public class DropDownView : MonoBehaviour
 
 	public virtual void Start()
 	{
-		textObjectName = ((Object)((Component)this.firstItemTextTemplate).gameObject).name;
-		iconObjectName = ((Object)((Component)this.firstItemIconTemplate).gameObject).name;
-		textColor = ((Graphic)this.firstItemTextTemplate).color;
-		iconColor = ((Graphic)this.firstItemIconTemplate).color;
+		textObjectName = this.firstItemTextTemplate.gameObject.name;
+		iconObjectName = this.firstItemIconTemplate.gameObject.name;
+		textColor = this.firstItemTextTemplate.color;
+		iconColor = this.firstItemIconTemplate.color;
 		if (menuHasBeenBuiltUp)
 		{
 			return;
 		}
-		distanceBetweenItems = ((Transform)firstItemTemplate.GetComponent<RectTransform>()).localPosition.y - ((Transform)secondItemTemplate.GetComponent<RectTransform>()).localPosition.y;
+		distanceBetweenItems = firstItemTemplate.GetComponent<RectTransform>().localPosition.y - secondItemTemplate.GetComponent<RectTransform>().localPosition.y;
 		items = new HoverToDelegate[optionLabels.Length];
-		((Component)this.firstItemTemplate.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = this.optionLabels[0];
-		((Component)this.secondItemTemplate.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = this.optionLabels[1];
-		((Component)this.firstItemTemplate.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = this.optionIcons[0];
-		((Component)this.secondItemTemplate.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = this.optionIcons[1];
-		items[0] = (HoverToDelegate)(object)firstItemTemplate.AddComponent(typeof(HoverToDelegate));
-		items[1] = (HoverToDelegate)(object)secondItemTemplate.AddComponent(typeof(HoverToDelegate));
+		this.firstItemTemplate.transform.Find(textObjectName).gameObject.GetComponent<Text>().text = this.optionLabels[0];
+		this.secondItemTemplate.transform.Find(textObjectName).gameObject.GetComponent<Text>().text = this.optionLabels[1];
+		this.firstItemTemplate.transform.Find(iconObjectName).gameObject.GetComponent<Image>().sprite = this.optionIcons[0];
+		this.secondItemTemplate.transform.Find(iconObjectName).gameObject.GetComponent<Image>().sprite = this.optionIcons[1];
+		items[0] = (HoverToDelegate)firstItemTemplate.AddComponent(typeof(HoverToDelegate));
+		items[1] = (HoverToDelegate)secondItemTemplate.AddComponent(typeof(HoverToDelegate));
 		GameObject item = null;
 		for (int i = 0; i < optionLabels.Length - 2; i++)
 		{
 			item = (Object.Instantiate((Object)firstItemTemplate) as GameObject);
-			((Object)item).name = "Item";
-			((Transform)item.GetComponent<RectTransform>()).localPosition = ((Transform)secondItemTemplate.GetComponent<RectTransform>()).localPosition - new Vector3(0f, (i + 1) * distanceBetweenItems, 0f);
-			((Component)item.transform.Find(textObjectName)).gameObject.GetComponent<Text>().text = optionLabels[i + 2];
-			((Component)item.transform.Find(iconObjectName)).gameObject.GetComponent<Image>().sprite = optionIcons[i + 2];
+			item.name = "Item";
+			item.GetComponent<RectTransform>().localPosition = secondItemTemplate.GetComponent<RectTransform>().localPosition - new Vector3(0f, (i + 1) * distanceBetweenItems, 0f);
+			item.transform.Find(textObjectName).gameObject.GetComponent<Text>().text = optionLabels[i + 2];
+			item.transform.Find(iconObjectName).gameObject.GetComponent<Image>().sprite = optionIcons[i + 2];
 			item.transform.SetParent(collectionObject.transform, false);
 			items[i + 2] = item.GetComponent<HoverToDelegate>();
 		}
@@ -173,16 +173,16 @@ public class DropDownView : MonoBehaviour
 
 	public virtual void MarkItemWithDarkColor(HoverToDelegate item, Color color)
 	{
-		((Graphic)((Component)item).GetComponent<Image>()).color = color;
-		((Graphic)((Component)((Component)item).transform.Find(textObjectName)).GetComponent<Text>()).color = markedTextColor;
-		((Graphic)((Component)((Component)item).transform.Find(iconObjectName)).GetComponent<Image>()).color = markedItemColor;
+		item.GetComponent<Image>().color = color;
+		item.transform.Find(textObjectName).GetComponent<Text>().color = markedTextColor;
+		item.transform.Find(iconObjectName).GetComponent<Image>().color = markedItemColor;
 	}
 
 	public virtual void RemoveItemMarking(HoverToDelegate item)
 	{
-		((Graphic)((Component)item).GetComponent<Image>()).color = new Color(0f, 0f, 0f, 0f);
-		((Graphic)((Component)((Component)item).transform.Find(textObjectName)).GetComponent<Text>()).color = textColor;
-		((Graphic)((Component)((Component)item).transform.Find(iconObjectName)).GetComponent<Image>()).color = iconColor;
+		item.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
+		item.transform.Find(textObjectName).GetComponent<Text>().color = textColor;
+		item.transform.Find(iconObjectName).GetComponent<Image>().color = iconColor;
 	}
 
 	public virtual void DeselectAll()
