@@ -45,24 +45,24 @@ public class DropDownViewTests : TestCollectionObject
 		dropDownView.firstItemTemplate.AddComponent(typeof(Image));
 		dropDownView.secondItemTemplate = new GameObject("second item parent");
 		dropDownView.secondItemTemplate.AddComponent(typeof(Image));
-		dropDownView.firstItemTextTemplate = (Text)(object)new GameObject("textItem").AddComponent(typeof(Text));
-		dropDownView.firstItemIconTemplate = (Image)(object)new GameObject("iconItem").AddComponent(typeof(Image));
-		Text secondTextItem = (Text)(object)new GameObject("textItem").AddComponent(typeof(Text));
-		Image secondIconItem = (Image)(object)new GameObject("iconItem").AddComponent(typeof(Image));
+		dropDownView.firstItemTextTemplate = (Text)new GameObject("textItem").AddComponent(typeof(Text));
+		dropDownView.firstItemIconTemplate = (Image)new GameObject("iconItem").AddComponent(typeof(Image));
+		Text secondTextItem = (Text)new GameObject("textItem").AddComponent(typeof(Text));
+		Image secondIconItem = (Image)new GameObject("iconItem").AddComponent(typeof(Image));
 		dropDownView.optionLabels = new string[5] { "a", "b", "c", "d", "e" };
 		dropDownView.optionIcons = new Sprite[5] { testSprite, testSprite, testSprite, testSprite, testSprite };
 		dropDownView.hoveredItemColor = new Color(0.1f, 0.2f, 0.3f);
 		dropDownView.selectedItemColor = new Color(0.4f, 0.5f, 0.6f);
 		dropDownView.markedTextColor = new Color(0.6f, 0.5f, 0.4f);
 		dropDownView.markedItemColor = new Color(1f, 0.8f, 0.7f);
-		((Transform)dropDownView.firstItemTemplate.GetComponent<RectTransform>()).position = new Vector3(10f, 10f, 10f);
-		((Transform)dropDownView.secondItemTemplate.GetComponent<RectTransform>()).position = new Vector3(10f, 30f, 10f);
+		dropDownView.firstItemTemplate.GetComponent<RectTransform>().position = new Vector3(10f, 10f, 10f);
+		dropDownView.secondItemTemplate.GetComponent<RectTransform>().position = new Vector3(10f, 30f, 10f);
 		dropDownView.firstItemTemplate.transform.SetParent(dropDownView.collectionObject.transform);
 		dropDownView.secondItemTemplate.transform.SetParent(dropDownView.collectionObject.transform);
-		((Component)dropDownView.firstItemTextTemplate).transform.SetParent(dropDownView.firstItemTemplate.transform);
-		((Component)dropDownView.firstItemIconTemplate).transform.SetParent(dropDownView.firstItemTemplate.transform);
-		((Component)secondTextItem).transform.SetParent(dropDownView.secondItemTemplate.transform);
-		((Component)secondIconItem).transform.SetParent(dropDownView.secondItemTemplate.transform);
+		dropDownView.firstItemTextTemplate.transform.SetParent(dropDownView.firstItemTemplate.transform);
+		dropDownView.firstItemIconTemplate.transform.SetParent(dropDownView.firstItemTemplate.transform);
+		secondTextItem.transform.SetParent(dropDownView.secondItemTemplate.transform);
+		secondIconItem.transform.SetParent(dropDownView.secondItemTemplate.transform);
 		dropDownView.Start();
 		return dropDownView;
 	}
@@ -70,10 +70,10 @@ public class DropDownViewTests : TestCollectionObject
 	public virtual bool ExtraItemsAreCreatedAtTheCorrectPositions()
 	{
 		DropDownView dropDownView = CreateDropDownView();
-		AssertEquals((object)((Component)dropDownView.items[2]).transform.position, (object)new Vector3(10f, 50f, 10f));
-		AssertEquals((object)((Component)dropDownView.items[4]).transform.position, (object)new Vector3(10f, 90f, 10f));
-		Text component = ((Component)((Component)dropDownView.items[4]).transform.Find("textItem")).gameObject.GetComponent<Text>();
-		AssertEquals((object)component.text, (object)"e");
+		AssertEquals(dropDownView.items[2].transform.position, new Vector3(10f, 50f, 10f));
+		AssertEquals(dropDownView.items[4].transform.position, new Vector3(10f, 90f, 10f));
+		Text component = dropDownView.items[4].transform.Find("textItem").gameObject.GetComponent<Text>();
+		AssertEquals(component.text, "e");
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 
@@ -82,12 +82,12 @@ public class DropDownViewTests : TestCollectionObject
 		DropDownView dropDownView = CreateDropDownView();
 		dropDownView.indexOfHoveredItem = 3;
 		dropDownView.SelectCurrentlyHoveredItem();
-		AssertEquals((object)dropDownView.indexOfSelectedItem, (object)3);
+		AssertEquals(dropDownView.indexOfSelectedItem, 3);
 		dropDownView.indexOfHoveredItem = 2;
 		dropDownView.SelectCurrentlyHoveredItem();
-		AssertEquals((object)dropDownView.indexOfSelectedItem, (object)2);
+		AssertEquals(dropDownView.indexOfSelectedItem, 2);
 		dropDownView.SelectCurrentlyHoveredItem();
-		AssertEquals((object)dropDownView.indexOfSelectedItem, (object)(-1));
+		AssertEquals(dropDownView.indexOfSelectedItem, -1);
 		return Complete(MethodBase.GetCurrentMethod());
 	}
 }
