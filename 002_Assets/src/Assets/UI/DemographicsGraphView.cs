@@ -115,7 +115,7 @@ public class DemographicsGraphView : MonoBehaviour
 		active = true;
 		demographicsGraphViewCollectionObject.SetActive(true);
 		Transform child = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)((Component)this.modelsCanvas).transform);
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.modelsCanvas.transform);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -124,19 +124,19 @@ public class DemographicsGraphView : MonoBehaviour
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			child = (Transform)current;
-			((Component)child).gameObject.SetActive(true);
-			UnityRuntimeServices.Update(enumerator, (object)child);
+			child.gameObject.SetActive(true);
+			UnityRuntimeServices.Update(enumerator, child);
 		}
 		DrawGraph(dataPoints);
 		UpdateScopeLabel(startingScope);
-		speciesNameLabel.text = (object)demographicsText + " " + speciesName + "s";
+		speciesNameLabel.text = demographicsText + " " + speciesName + "s";
 	}
 
 	public virtual void Deactivate()
 	{
 		demographicsGraphViewCollectionObject.SetActive(false);
 		Transform child = null;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)((Component)this.modelsCanvas).transform);
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.modelsCanvas.transform);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -145,8 +145,8 @@ public class DemographicsGraphView : MonoBehaviour
 				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
 			child = (Transform)current;
-			((Component)child).gameObject.SetActive(false);
-			UnityRuntimeServices.Update(enumerator, (object)child);
+			child.gameObject.SetActive(false);
+			UnityRuntimeServices.Update(enumerator, child);
 		}
 		HoverToDelegate[] points = dataPointObjects;
 		for (int i = 0; i < points.Length; i++)
@@ -154,7 +154,7 @@ public class DemographicsGraphView : MonoBehaviour
 			HoverToDelegate point = points[i];
 			if (point != null)
 			{
-				Object.Destroy((Object)((Component)point).gameObject);
+				Object.Destroy(point.gameObject);
 			}
 		}
 		RemoveValueBalloon();
@@ -177,7 +177,7 @@ public class DemographicsGraphView : MonoBehaviour
 			HoverToDelegate point = oldPoints[i];
 			if (point != null)
 			{
-				Object.Destroy((Object)((Component)point).gameObject);
+				Object.Destroy(point.gameObject);
 			}
 		}
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(lines);
@@ -189,8 +189,8 @@ public class DemographicsGraphView : MonoBehaviour
 				current = RuntimeServices.Coerce(current, typeof(GameObject));
 			}
 			GameObject line = (GameObject)current;
-			Object.Destroy((Object)line);
-			UnityRuntimeServices.Update(enumerator, (object)line);
+			Object.Destroy(line);
+			UnityRuntimeServices.Update(enumerator, line);
 		}
 		RemoveValueBalloon();
 		Array newPoints = new Array();
@@ -218,15 +218,15 @@ public class DemographicsGraphView : MonoBehaviour
 				continue;
 			}
 			value = valuesToPlot[index];
-			if (RuntimeServices.EqualityOperator((object)value, (object)null))
+			if (RuntimeServices.EqualityOperator(value, null))
 			{
 				slot++;
 				continue;
 			}
 			position = new Vector3(startingPositionForGraph.x + (float)slot * horizontalDistanceBetweenDataPoints, startingPositionForGraph.y + verticalScale * (float)value, startingPositionForGraph.z);
 			dataPoint = (Object.Instantiate((Object)dataPointPrefab, position, Quaternion.identity) as GameObject);
-			((Component)dataPoint.transform).transform.parent = ((Component)demographicsGraphViewCollectionObject.transform).transform;
-			newPoints.Push((object)((Component)dataPoint.transform).gameObject.AddComponent<HoverToDelegate>());
+			dataPoint.transform.parent = demographicsGraphViewCollectionObject.transform;
+			newPoints.Push(dataPoint.transform.gameObject.AddComponent<HoverToDelegate>());
 			if (previousPosition != Vector3.zero)
 			{
 				DrawLine(previousPosition, position);
@@ -246,13 +246,13 @@ public class DemographicsGraphView : MonoBehaviour
 	public virtual void DrawLine(Vector3 pointA, Vector3 pointB)
 	{
 		GameObject lineObject = new GameObject("Line");
-		((Component)lineObject.transform).transform.parent = ((Component)modelsCanvas).transform;
-		lines.Push((object)lineObject);
-		RectTransform rectTransform = (RectTransform)(object)lineObject.AddComponent(typeof(RectTransform));
-		((Component)rectTransform).transform.localScale = new Vector3(1f, 1f, 1f);
-		((Component)rectTransform).transform.localPosition = Vector3.zero;
-		((Component)rectTransform).transform.localRotation = Quaternion.identity;
-		LineRenderer lineRenderer = (LineRenderer)(object)lineObject.AddComponent(typeof(LineRenderer));
+		lineObject.transform.parent = modelsCanvas.transform;
+		lines.Push(lineObject);
+		RectTransform rectTransform = (RectTransform)lineObject.AddComponent(typeof(RectTransform));
+		rectTransform.localScale = new Vector3(1f, 1f, 1f);
+		rectTransform.localPosition = Vector3.zero;
+		rectTransform.localRotation = Quaternion.identity;
+		LineRenderer lineRenderer = (LineRenderer)lineObject.AddComponent(typeof(LineRenderer));
 		lineRenderer.useWorldSpace = false;
 		((Renderer)lineRenderer).receiveShadows = false;
 		((Renderer)lineRenderer).shadowCastingMode = ShadowCastingMode.Off;
@@ -267,9 +267,9 @@ public class DemographicsGraphView : MonoBehaviour
 	{
 		RemoveValueBalloon();
 		valueBalloon = new GameObject("ValueBalloon");
-		valueBalloon.transform.position = ((Component)dataPointObjects[index]).transform.position;
-		valueBalloon.transform.parent = ((Component)demographicsGraphViewCollectionObject.transform).transform;
-		BalloonView balloon = (BalloonView)(object)valueBalloon.AddComponent(typeof(BalloonView));
+		valueBalloon.transform.position = dataPointObjects[index].transform.position;
+		valueBalloon.transform.parent = demographicsGraphViewCollectionObject.transform;
+		BalloonView balloon = (BalloonView)valueBalloon.AddComponent(typeof(BalloonView));
 		balloon.text = string.Empty + dataPoints[dataPoints.Length - dataPointObjects.Length + index];
 		balloon.arrowPrefab = balloonArrowPrefab;
 		balloon.UpdateView();
@@ -277,7 +277,7 @@ public class DemographicsGraphView : MonoBehaviour
 
 	public virtual void RemoveValueBalloon()
 	{
-		Object.Destroy((Object)valueBalloon);
+		Object.Destroy(valueBalloon);
 	}
 
 	public virtual void UpdateScopeLabel(int scope)
