@@ -59,22 +59,20 @@ public class DemographicsGraphViewTests : TestCollectionObject
 	public virtual bool PerformGraphPrecalculationsSetsValuesCorrectly()
 	{
 		DemographicsGraphView demographicsGraphView = CreateDemographicsGraphView();
-		DemographicsGraphViewTests demographicsGraphViewTests = this;
 		bool flag = Mathf.Approximately(demographicsGraphView.horizontalDistanceBetweenDataPoints, 8.421053f);
 		if (flag)
 		{
 			flag = demographicsGraphView.startingPositionForGraph == new Vector3(20f, 20f, 0f);
 		}
-		return demographicsGraphViewTests.AssertAndComplete(flag, MethodBase.GetCurrentMethod());
+		return AssertAndComplete(flag, MethodBase.GetCurrentMethod());
 	}
 
 	public virtual bool DrawGraphCreatesDotsAndLinesInTheCorrectPosition()
 	{
 		DemographicsGraphView demographicsGraphView = CreateDemographicsGraphView();
 		demographicsGraphView.DrawGraph(new int[6] { 1, 2, 3, 40, 50, 60 });
-		GameObject gameObject = ((Component)demographicsGraphView.dataPointObjects[1]).gameObject;
-		GameObject gameObject2 = ((Component)demographicsGraphView.dataPointObjects[4]).gameObject;
-		DemographicsGraphViewTests demographicsGraphViewTests = this;
+		GameObject gameObject = demographicsGraphView.dataPointObjects[1].gameObject;
+		GameObject gameObject2 = demographicsGraphView.dataPointObjects[4].gameObject;
 		bool flag = Vector3.Distance(gameObject.transform.position, new Vector3(146.3f, 25.3f)) < 0.1f;
 		if (flag)
 		{
@@ -82,9 +80,9 @@ public class DemographicsGraphViewTests : TestCollectionObject
 		}
 		if (flag)
 		{
-			flag = ((CollectionBase)demographicsGraphView.lines).Count == 5;
+			flag = demographicsGraphView.lines.Count == 5;
 		}
-		return demographicsGraphViewTests.AssertAndComplete(flag, MethodBase.GetCurrentMethod());
+		return AssertAndComplete(flag, MethodBase.GetCurrentMethod());
 	}
 
 	public virtual bool UpdateScopeLabelResultsInTheCorrectString()
@@ -100,7 +98,6 @@ public class DemographicsGraphViewTests : TestCollectionObject
 		string text4 = demographicsGraphView.yearsAgoLabel.GetComponent<Text>().text;
 		demographicsGraphView.UpdateScopeLabel(2500);
 		string text5 = demographicsGraphView.yearsAgoLabel.GetComponent<Text>().text;
-		DemographicsGraphViewTests demographicsGraphViewTests = this;
 		bool flag = text == " ago";
 		if (flag)
 		{
@@ -118,6 +115,6 @@ public class DemographicsGraphViewTests : TestCollectionObject
 		{
 			flag = text5 == "2 millenia500 years ago";
 		}
-		return demographicsGraphViewTests.AssertAndComplete(flag, MethodBase.GetCurrentMethod());
+		return AssertAndComplete(flag, MethodBase.GetCurrentMethod());
 	}
 }
