@@ -60,7 +60,7 @@ public class CellMeetsRequirementsPanelView : MonoBehaviour
 
 	public virtual void UpdateView(float temperature, bool temperatureOkay, float windStrength, bool windStrengthOkay, float groundWater, bool groundWaterOkay, float softness, bool softnessOkay)
 	{
-		temperatureVisualization.text = (object)UnityBuiltins.parseInt(temperature) + " °C";
+		temperatureVisualization.text = UnityBuiltins.parseInt(temperature) + " °C";
 		windVisualization.amount = windStrength;
 		windVisualization.UpdateView();
 		groundWaterVisualization.amount = groundWater;
