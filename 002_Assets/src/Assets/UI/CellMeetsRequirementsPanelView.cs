@@ -102,12 +102,12 @@ public class CellMeetsRequirementsPanelView : MonoBehaviour
 		if (temperatureOkay && windStrengthOkay && groundWaterOkay && softnessOkay)
 		{
 			survivalText.text = willSurviveHereText;
-			((Graphic)this.survivalText).color = willSurviveHereColor;
+			this.survivalText.color = willSurviveHereColor;
 		}
 		else
 		{
 			survivalText.text = willNotSurviveHereText;
-			((Graphic)this.survivalText).color = willNotSurviveHereColor;
+			this.survivalText.color = willNotSurviveHereColor;
 		}
 	}
 
