@@ -205,7 +205,7 @@ public class AnimationSpecializer {
 				for (int i = 0, c = paths.Length; i < c; i++)
 				{
 				bone = armature.parent.Find(paths[i]);
-				pathRotation = boneRotations[(object) paths[i]] != null ? (Quaternion) boneRotations[(object) paths[i]] : Quaternion.identity;
+				pathRotation = boneRotations[paths[i]] != null ? (Quaternion) boneRotations[paths[i]] : Quaternion.identity;
 				firstAddedPosition = pathRotation * firstLocalPosition + bone.localPosition;
 				secondAddedPosition = pathRotation * secondLocalPosition + bone.localPosition;
 				
