@@ -262,9 +262,8 @@ public class ScenarioDefinition
 			}
 		}
 		objectiveDefinition.requiredNumber = UnityScript.Lang.UnityBuiltins.parseInt((string)parsedJson["requiredNumber"]);
-		string text = (string)parsedJson["objectiveType"];
-		string text2 = text;
-		switch (text2)
+		string objectiveType = (string)parsedJson["objectiveType"];
+		switch (objectiveType)
 		{
 		case "NumberOfSpeciesThatAreACenturyOld":
 		{
