@@ -197,10 +197,10 @@ public class AnimalMeshBuilder : OrganismMeshBuilder {
 		if (centerMeshes) {
 			Vector3 cubeCenterOffset = -baseMesh.CalculateCenter();
 			
-			foreach (QuadMesh torsoPart in allMeshes) {
-				torsoPart.Move(cubeCenterOffset);
-				if (torsoPart.submeshes != null) {
-					foreach (QuadMesh submesh in torsoPart.submeshes) {
+			foreach (QuadMesh mesh in allMeshes) {
+				mesh.Move(cubeCenterOffset);
+				if (mesh.submeshes != null) {
+					foreach (QuadMesh submesh in mesh.submeshes) {
 						submesh.Move(cubeCenterOffset);
 					}
 				}
