@@ -44,8 +44,7 @@ public class NotificatorTests : TestCollectionObject{
         var subPartDef2 = new BranchPartDefinition(15, Vector2.zero, 0.7f);
         var plantDef = new PlantDefinition(5);
         plantDef.stem = new BranchPartDefinition[] { partDef, subPartDef, subPartDef2 };
-        var spec = new SpeciesDefinition(plantDef, name, 0);
-        return spec;
+        return new SpeciesDefinition(plantDef, name, 0);
     }
 
     public virtual bool CorrectBirthAndDeathNotificationsAreReturned() {
