@@ -31,8 +31,8 @@ public class AnimalEditorControllerTests: TestCollectionObject {
 	}
 
 	virtual public AnimalDefinition CreateSimpleAnimalWithLegs() {
-		AnimalDefinition sut = new AnimalDefinition();
-		sut.torso = new TorsoPartDefinition[] {
+		AnimalDefinition animal = new AnimalDefinition();
+		animal.torso = new TorsoPartDefinition[] {
 			new TorsoPartDefinition(0, 2),
 			new TorsoPartDefinition(0, 2),
 			new TorsoPartDefinition(0, 2),
@@ -41,15 +41,15 @@ public class AnimalEditorControllerTests: TestCollectionObject {
 			new TorsoPartDefinition(0, 2),
 			new TorsoPartDefinition(0, 2)
 		};
-		sut.torso[0].children[TorsoPartSide.Side] = new LimbDefinition(0, "basiclimb");
-		sut.torso[0].children[TorsoPartSide.Top] = new MouthDefinition(0, "teeth");
-		sut.torso[1].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
-		sut.torso[1].children[TorsoPartSide.Top] = new MouthDefinition(0, "teeth");
-		sut.torso[2].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
-		sut.torso[5].children[TorsoPartSide.Top] = new MouthDefinition(0, "hole");
-		sut.torso[6].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
-		sut.torso[6].children[TorsoPartSide.Top] = new MouthDefinition(0, "hole");																					
-		return sut;
+		animal.torso[0].children[TorsoPartSide.Side] = new LimbDefinition(0, "basiclimb");
+		animal.torso[0].children[TorsoPartSide.Top] = new MouthDefinition(0, "teeth");
+		animal.torso[1].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
+		animal.torso[1].children[TorsoPartSide.Top] = new MouthDefinition(0, "teeth");
+		animal.torso[2].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
+		animal.torso[5].children[TorsoPartSide.Top] = new MouthDefinition(0, "hole");
+		animal.torso[6].children[TorsoPartSide.Side] = new MouthDefinition(0, "hole");
+		animal.torso[6].children[TorsoPartSide.Top] = new MouthDefinition(0, "hole");																					
+		return animal;
 	}	
 
 	virtual public bool RemovedTorsoPartsAreRememberedUntilYouLeaveTheMouseButton() {
