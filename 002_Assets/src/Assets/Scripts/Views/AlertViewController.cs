@@ -96,13 +96,13 @@ public class AlertViewController : MonoBehaviour {
         AssetBundle assetBundle = null;
         foreach (var current in currentShapeNames) {
             assetBundle = (this.bodyPartBundles[current] as AssetBundle);
-            currentShapeNamesIcons[index] = (assetBundle.LoadAsset<Sprite>("icon.png") as Sprite);
+            currentShapeNamesIcons[index] = assetBundle.LoadAsset<Sprite>("icon.png");
             ++index;
         }
         index = 0;
         foreach (var current_0 in newShapeNames) {
             assetBundle = (this.bodyPartBundles[current_0] as AssetBundle);
-            newShapeNamesIcons[index] = (assetBundle.LoadAsset<Sprite>("icon.png") as Sprite);
+            newShapeNamesIcons[index] = assetBundle.LoadAsset<Sprite>("icon.png");
             ++index;
         }
         unlockedShapeNamesAlert = this.CreateAlert();
