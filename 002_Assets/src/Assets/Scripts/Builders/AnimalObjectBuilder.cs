@@ -96,7 +96,7 @@ public class AnimalObjectBuilder : OrganismObjectBuilder
 		material.SetFloat("_Glossiness", (float)(1));
 		material.SetFloat("_Shininess", (float)(1));
 		AssetBundle assetBundle = animalMeshBuilder.organismObjectFileImporter.bodyPartBundles[shapeName.ToLower()] as AssetBundle;
-		Texture texture = assetBundle.LoadAsset<Texture>("texture.png") as Texture;
+		Texture texture = assetBundle.LoadAsset<Texture>("texture.png");
 		if ( texture != null )
 		{
 			material.SetTexture("_MainTex", texture);
