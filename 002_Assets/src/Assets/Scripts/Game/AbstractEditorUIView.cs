@@ -184,7 +184,7 @@ using Array = UnityScript.Lang.Array;
 			float xpos=topLeftOffset+screenWidth*(buttonAreaRelativeLeft + column * horizontalDistanceBetweenBodyPartShapeButtons);
 			float ypos=screenHeight*buttonAreaRelativeTop - row * 2 * verticalDistanceBetweenBodyPartShapeButtons * screenHeight;					
 			Vector3 buttonPosition=new Vector3(xpos,ypos,0);
-			button = (GameObject)Instantiate(bodyPartShapeButtonPrefab,buttonPosition, Quaternion.identity);
+			button = Instantiate(bodyPartShapeButtonPrefab,buttonPosition, Quaternion.identity);
 			if (sideBarCollectionObject != null)
 				button.transform.parent = sideBarCollectionObject.transform;
 
@@ -198,7 +198,7 @@ using Array = UnityScript.Lang.Array;
 				if(!availabilities[shape_num]){
 					image.color = new Color(1,1,1,opacityOfBodyPartShapeNotAvailable);
 					if (lockPrefab != null && sideBarCollectionObject != null) {
-						lockIcon = (Image)Instantiate(lockPrefab, buttonPosition, Quaternion.identity);
+						lockIcon = Instantiate(lockPrefab, buttonPosition, Quaternion.identity);
 						lockIcon.transform.SetParent(sideBarCollectionObject.transform, true);
 						lockIcons.Push(lockIcon);
 					}
@@ -247,7 +247,7 @@ using Array = UnityScript.Lang.Array;
 	}	
 
 	public virtual Image GenerateShadowForImage(Image image){
-		GameObject shadow= (GameObject) Instantiate(image.gameObject);
+		GameObject shadow= Instantiate(image.gameObject);
 		shadow.name="Shadow";
 		shadow.transform.SetParent(image.gameObject.transform.parent,false);
 		shadow.transform.position=image.gameObject.transform.position+shadowDirection;
