@@ -123,9 +123,9 @@ public class OrganismView
     public virtual GameObject GetCopyOfDetailedGameObject (bool youngVersion) {
         GameObject copy = null;
         if (youngVersion == true)
-            copy = (GameObject)MonoBehaviour.Instantiate(gameObjectYoungVersion);
+            copy = MonoBehaviour.Instantiate(gameObjectYoungVersion);
         else 
-            copy = (GameObject)MonoBehaviour.Instantiate(gameObjectOldVersion);
+            copy = MonoBehaviour.Instantiate(gameObjectOldVersion);
         copy.SetActive(false);
         SkinnedMeshRenderer meshRenderer = copy.GetComponent<SkinnedMeshRenderer>();
         if (abstractedForm == true)
