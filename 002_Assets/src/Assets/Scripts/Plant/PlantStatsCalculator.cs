@@ -471,14 +471,14 @@ public class PlantStatsCalculator
 
     public virtual float CalculateWaterAvailableAtRootDepth(int depth)
     {
-        float num = Mathf.Round((this.maximumRootDepth - this.minimumRootDepth) / 3f);
-        float num2 = this.minimumRootDepth + num;
-        float num3 = this.minimumRootDepth + num * 2f;
-        if ((float)depth < num2)
+        float thirdOfRootDepthRange = Mathf.Round((this.maximumRootDepth - this.minimumRootDepth) / 3f);
+        float shallowDepthLimit = this.minimumRootDepth + thirdOfRootDepthRange;
+        float deepDepthLimit = this.minimumRootDepth + thirdOfRootDepthRange * 2f;
+        if ((float)depth < shallowDepthLimit)
         {
             return this.shallowGroundWater * this.maximumWaterAvailableInCell;
         }
-        if ((float)depth > num3)
+        if ((float)depth > deepDepthLimit)
         {
             return this.deepGroundWater * this.maximumWaterAvailableInCell;
         }
