@@ -487,7 +487,7 @@ public class PlantStatsCalculator
 
     public virtual bool PlantCanSurviveAtGroundSoftness(PlantDefinition plant, float softness)
     {
-        float num = ((float)plant.rootCoverage - this.minimumRootCoverage) / (this.maximumRootCoverage - this.minimumRootCoverage);
-        return num <= softness;
+        float minimumSoftnessRequired = ((float)plant.rootCoverage - this.minimumRootCoverage) / (this.maximumRootCoverage - this.minimumRootCoverage);
+        return minimumSoftnessRequired <= softness;
     }
 }
