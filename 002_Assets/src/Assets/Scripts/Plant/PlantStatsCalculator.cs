@@ -332,8 +332,8 @@ public class PlantStatsCalculator
             int index = (int)Mathf.Round((float)(this.bodyPartHeights.Count / 2));
             this.bodyPartHeights.Sort();
             this.medianBodyPartHeight = this.bodyPartHeights[index];
-            float num = this.bodyPartHeights[0];
-            this.lowestEdibleBodyPart = plant.stem.Length > 1 ? (num - 1f) / (float)(plant.stem.Length - 1) : 0f;
+            float lowestBodyPartHeight = this.bodyPartHeights[0];
+            this.lowestEdibleBodyPart = plant.stem.Length > 1 ? (lowestBodyPartHeight - 1f) / (float)(plant.stem.Length - 1) : 0f;
         }
         else
         {
