@@ -351,7 +351,7 @@ public class PlantStatsCalculator
     public virtual void ProcessStatsOfBranch(BranchDefinition branch)
     {
         this.numberOfBranches++;
-        int num = 1;
+        int branchPartNumber = 1;
         if (RuntimeServices.EqualityOperator(this.ovuleSizes, null))
         {
             this.ovuleSizes = new List<float>();
@@ -419,8 +419,8 @@ public class PlantStatsCalculator
                     this.stigmaSizes.Add(stigmaDefinition.scale);
                 }
             }
-            this.energyUsedPerDay += this.amountOfEnergyABranchUsesPerDay * (float)num;
-            num++;
+            this.energyUsedPerDay += this.amountOfEnergyABranchUsesPerDay * (float)branchPartNumber;
+            branchPartNumber++;
         }
     }
 
