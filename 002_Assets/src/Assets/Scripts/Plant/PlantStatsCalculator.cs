@@ -433,8 +433,8 @@ public class PlantStatsCalculator
         this.leafCapacities.Add(leaf.sunLightCaught);
         if (this.useWindStrength)
         {
-            float num = leaf.windResistance / 5f;
-            if (!(this.windStrength - 0.01f <= num))
+            float windStrengthLeafCanHandle = leaf.windResistance / 5f;
+            if (!(this.windStrength - 0.01f <= windStrengthLeafCanHandle))
             {
                 this.damagePerDay += (float)this.damageDoneByLeafThatCannotHandleTheWindStrength;
                 this.damageByWind = true;
