@@ -14,41 +14,40 @@ public class ScenarioImporter
 	{
 		UnityScript.Lang.Array list = new UnityScript.Lang.Array();
 		ScenarioDefinition scenarioDefinition = null;
-		int num = 0;
+		int scenarioIndex = 0;
 		ProgressController controller = new ProgressController();
-		int num2;
+		int indexOfHighestLevelPassed;
 		if (useProgressFile)
 		{
-			num2 = controller.GetIndexOfHighestLevelPassed();
+			indexOfHighestLevelPassed = controller.GetIndexOfHighestLevelPassed();
 		}
 		else
 		{
-			num2 = -1;
+			indexOfHighestLevelPassed = -1;
 		}
-		int num3 = num2;
 		foreach (AssetBundle asset in bundles)
 		{
 			scenarioDefinition = ScenarioDefinition.ParsedJsonToScenario(JSON.Parse(asset.LoadAsset<TextAsset>("config.json").text) as JSONClass);
-			scenarioDefinition.index = num;
+			scenarioDefinition.index = scenarioIndex;
 			scenarioDefinition.milestones = ObjectiveDefinition.LoadAllMilestones("MILESTONES_KEY_PLACEHOLDER");
-			int num4 = 0;
+			int milestoneIndex = 0;
 			MilestoneDefinition[] array = scenarioDefinition.milestones;
 			int i = 0;
 			while (i < array.Length)
 			{
-				if (num4 < scenarioDefinition.indexOfFirstMilestoneAvailable)
+				if (milestoneIndex < scenarioDefinition.indexOfFirstMilestoneAvailable)
 				{
 					array[i].completed = true;
 				}
-				num4++;
+				milestoneIndex++;
 				i++;
 			}
-			if (num <= num3 + 1)
+			if (scenarioIndex <= indexOfHighestLevelPassed + 1)
 			{
 				scenarioDefinition.unlocked = true;
 			}
 			list.Push(scenarioDefinition);
-			num++;
+			scenarioIndex++;
 		}
 		if (scenarioDefinition != null)
 		{
