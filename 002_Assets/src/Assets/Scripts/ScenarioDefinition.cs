@@ -76,26 +76,26 @@ public class ScenarioDefinition
 	}
 	public virtual int GetIndexOfFirstNonCompletedMilestone()
 	{
-		int num = 0;
+		int milestoneIndex = 0;
 		MilestoneDefinition[] array = this.milestones;
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (!array[i].completed)
 			{
-				return num;
+				return milestoneIndex;
 			}
-			if (num == this.indexOfLastMilestoneAvailable)
+			if (milestoneIndex == this.indexOfLastMilestoneAvailable)
 			{
 				return -1;
 			}
-			num++;
+			milestoneIndex++;
 		}
 		return -1;
 	}
 	public virtual ObjectiveDefinition GetObjectiveToFocusOn()
 	{
-		int num = this.GetIndexOfFirstNonCompletedMilestone();
-		return (num != -1 && num <= this.indexOfLastMilestoneAvailable) ? this.milestones[num].objectives[0] : this.objective;
+		int indexOfFirstNonCompletedMilestone = this.GetIndexOfFirstNonCompletedMilestone();
+		return (indexOfFirstNonCompletedMilestone != -1 && indexOfFirstNonCompletedMilestone <= this.indexOfLastMilestoneAvailable) ? this.milestones[indexOfFirstNonCompletedMilestone].objectives[0] : this.objective;
 	}
 	public virtual float[] CloneListOfFloats(float[] l)
 	{
