@@ -96,13 +96,13 @@ public class InstinctView : MonoBehaviour
 		{
 			if (num > 0)
 			{
-				int num3 = num + 1;
+				int instinctNumber = num + 1;
 				Transform transform2 = this.instinctTemplate.gameObject.transform.GetChild(0);
 				Transform transform3 = UnityEngine.Object.Instantiate<Transform>(transform2);
-				transform3.GetComponent<Text>().text = string.Empty + num3;
+				transform3.GetComponent<Text>().text = string.Empty + instinctNumber;
 				transform3.SetParent(this.instinctListItems[num], false);
 			}
-			int num4 = (int)array2[j].conditionSense;
+			int conditionSenseIndex = (int)array2[j].conditionSense;
 			Transform transform4;
 			if (num > 0)
 			{
@@ -115,7 +115,7 @@ public class InstinctView : MonoBehaviour
 			}
 			if (this.orderedTriggerIcons != null)
 			{
-				transform4.GetComponent<Image>().sprite = this.orderedTriggerIcons[num4];
+				transform4.GetComponent<Image>().sprite = this.orderedTriggerIcons[conditionSenseIndex];
 			}
 			transform4.SetParent(this.instinctListItems[num], false);
 			if (num > 0)
@@ -124,7 +124,7 @@ public class InstinctView : MonoBehaviour
 				Transform transform7 = UnityEngine.Object.Instantiate<Transform>(transform6);
 				transform7.SetParent(this.instinctListItems[num], false);
 			}
-			int num5 = (int)array2[j].action;
+			int actionIndex = (int)array2[j].action;
 			Transform transform8;
 			if (num > 0)
 			{
@@ -137,7 +137,7 @@ public class InstinctView : MonoBehaviour
 			}
 			if (this.orderedResultActionIcons != null)
 			{
-				transform8.GetComponent<Image>().sprite = this.orderedResultActionIcons[num5];
+				transform8.GetComponent<Image>().sprite = this.orderedResultActionIcons[actionIndex];
 			}
 			transform8.SetParent(this.instinctListItems[num], false);
 			Transform transform10;
@@ -226,13 +226,13 @@ public class InstinctView : MonoBehaviour
 	
 	public virtual void UpdateInstinctComposer(InstinctDefinition instinct)
 	{
-		int num = (int)instinct.conditionSense;
-		int num2 = 0;
+		int conditionSenseIndex = (int)instinct.conditionSense;
+		int buttonIndex = 0;
 		HoverToDelegate[] array = this.orderedConditionSenseButtons;
 		for (int i = 0; i < array.Length; i++)
 		{
-			this.SetButtonSelected(array[i], num2 == num);
-			num2++;
+			this.SetButtonSelected(array[i], buttonIndex == conditionSenseIndex);
+			buttonIndex++;
 		}
 		if (instinct.conditionSense == InstinctConditionSense.See)
 		{
@@ -265,26 +265,26 @@ public class InstinctView : MonoBehaviour
 				this.existingSpeciesColorButton.gameObject.SetActive(false);
 			}
 		}
-		num2 = 0;
-		int num3 = (int)instinct.action;
+		buttonIndex = 0;
+		int actionIndex = (int)instinct.action;
 		array = this.orderedActionButtons;
 		for (int j = 0; j < array.Length; j++)
 		{
-			this.SetButtonSelected(array[j], num2 == num3);
-			num2++;
+			this.SetButtonSelected(array[j], buttonIndex == actionIndex);
+			buttonIndex++;
 		}
 	}
 	
 	public virtual void SetButtonSelected(HoverToDelegate button, bool selected)
 	{
-		float num = 1f;
+		float opacity = 1f;
 		if (!selected)
 		{
-			num = this.opacityOfDeselectedItems;
+			opacity = this.opacityOfDeselectedItems;
 		}
-		Image component = button.gameObject.transform.GetChild(0).gameObject.GetComponent<Image>();
-		Text component2 = button.gameObject.transform.GetChild(1).gameObject.GetComponent<Text>();
-		component.color = new Color(1f, 1f, 1f, num);
-		component2.color = new Color(1f, 1f, 1f, num);
+		Image icon = button.gameObject.transform.GetChild(0).gameObject.GetComponent<Image>();
+		Text label = button.gameObject.transform.GetChild(1).gameObject.GetComponent<Text>();
+		icon.color = new Color(1f, 1f, 1f, opacity);
+		label.color = new Color(1f, 1f, 1f, opacity);
 	}
 }
