@@ -926,33 +926,33 @@ public class WorldUIView : MonoBehaviour
         cameraPresetButtonSpritesNormal = new Sprite[positions.Length];
         cameraPresetButtonSpritesHovered = new Sprite[positions.Length];
         cameraPresetButtonSpritesSelected = new Sprite[positions.Length];
-        var num = 0;
+        var presetIndex = 0;
         GameObject gameObject = null;
         var assetBundle = scenarioBundles[scenarioIndex];
         var array = positions;
         var length = array.Length;
         for (var i = 0; i < length; i++)
         {
-            cameraPresetButtonSpritesNormal[num] =
-                assetBundle.LoadAsset<Sprite>(RuntimeServices.op_Addition("preset", num));
-            cameraPresetButtonSpritesHovered[num] =
+            cameraPresetButtonSpritesNormal[presetIndex] =
+                assetBundle.LoadAsset<Sprite>(RuntimeServices.op_Addition("preset", presetIndex));
+            cameraPresetButtonSpritesHovered[presetIndex] =
                 assetBundle.LoadAsset<Sprite>(RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition("preset", num), "_hovered"));
-            cameraPresetButtonSpritesSelected[num] =
+                    RuntimeServices.op_Addition("preset", presetIndex), "_hovered"));
+            cameraPresetButtonSpritesSelected[presetIndex] =
                 assetBundle.LoadAsset<Sprite>(RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition("preset", num), "_selected"));
+                    RuntimeServices.op_Addition("preset", presetIndex), "_selected"));
             gameObject = new GameObject("CameraPresetButton");
             gameObject.transform.SetParent(cameraPresetPlaceHolder);
-            (gameObject.AddComponent(typeof(Image)) as Image).sprite = cameraPresetButtonSpritesNormal[num];
+            (gameObject.AddComponent(typeof(Image)) as Image).sprite = cameraPresetButtonSpritesNormal[presetIndex];
             var component = gameObject.GetComponent<RectTransform>();
             component.localPosition = new Vector3(array[i].x, array[i].y, 0);
-            component.sizeDelta = sizes[num];
+            component.sizeDelta = sizes[presetIndex];
             component.anchorMin = new Vector2(1, 1);
             component.anchorMax = new Vector2(1, 1);
             component.pivot = new Vector2(1, 1);
-            cameraPresetButtons[num] =
+            cameraPresetButtons[presetIndex] =
                 (gameObject.AddComponent(typeof(HoverToDelegate)) as HoverToDelegate);
-            num++;
+            presetIndex++;
         }
     }
 
@@ -969,29 +969,29 @@ public class WorldUIView : MonoBehaviour
 
     public void HoverCameraPresetButton(HoverToDelegate button)
     {
-        var num = 0;
+        var presetIndex = 0;
         var i = 0;
         HoverToDelegate[] buttons = cameraPresetButtons;
         for (var count = buttons.Length; i < count; i++)
         {
             var presetButton = buttons[i];
-            if (num == indexOfSelectedCameraPresetButton)
+            if (presetIndex == indexOfSelectedCameraPresetButton)
             {
-                num++;
+                presetIndex++;
                 continue;
             }
 
             if (button == presetButton)
-                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesHovered[num];
+                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesHovered[presetIndex];
             else
-                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesNormal[num];
-            num++;
+                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesNormal[presetIndex];
+            presetIndex++;
         }
     }
 
     public void SelectCameraPresetButton(HoverToDelegate button)
     {
-        var num = 0;
+        var presetIndex = 0;
         var i = 0;
         HoverToDelegate[] buttons = cameraPresetButtons;
         for (var count = buttons.Length; i < count; i++)
@@ -999,15 +999,15 @@ public class WorldUIView : MonoBehaviour
             var presetButton = buttons[i];
             if (button == presetButton)
             {
-                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesSelected[num];
-                indexOfSelectedCameraPresetButton = num;
+                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesSelected[presetIndex];
+                indexOfSelectedCameraPresetButton = presetIndex;
             }
             else
             {
-                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesNormal[num];
+                presetButton.gameObject.GetComponent<Image>().sprite = cameraPresetButtonSpritesNormal[presetIndex];
             }
 
-            num++;
+            presetIndex++;
         }
     }
 
