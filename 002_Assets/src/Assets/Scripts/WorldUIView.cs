@@ -831,10 +831,10 @@ public class WorldUIView : MonoBehaviour
     {
         var activeSelf = legend.gameObject.activeSelf;
         legend.gameObject.SetActive(true);
-        var num = 100;
-        var texture2D = new Texture2D(num, 1, TextureFormat.ARGB32, false);
-        for (var i = 0; i < num; i++)
-            texture2D.SetPixel(i, 0, gradient.Evaluate(1f * i / (1f * num)));
+        var textureWidth = 100;
+        var texture2D = new Texture2D(textureWidth, 1, TextureFormat.ARGB32, false);
+        for (var i = 0; i < textureWidth; i++)
+            texture2D.SetPixel(i, 0, gradient.Evaluate(1f * i / (1f * textureWidth)));
         texture2D.Apply();
         legend.sprite = Sprite.Create(texture2D,
             new Rect(0, 0, texture2D.width, texture2D.height),
