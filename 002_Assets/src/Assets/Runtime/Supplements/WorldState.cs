@@ -117,7 +117,7 @@ public class WorldState{
 		int i = 0;
 		int j;
 		SpeciesDefinition definition;
-		UnityScript.Lang.Array cellIndices, clonedIndices;
+		UnityScript.Lang.Array speciesIndices, clonedIndices;
 		foreach (WorldArea worldArea in areas){
 			clone.areas[i] = worldArea.Clone();
 			i++;
@@ -137,10 +137,10 @@ public class WorldState{
 		}
 		foreach (object obj2 in allIndicesOfSpeciesPerArea){
 			DictionaryEntry entry = (DictionaryEntry)obj2;
-			cellIndices = entry.Value as UnityScript.Lang.Array;
+			speciesIndices = entry.Value as UnityScript.Lang.Array;
 			clonedIndices = new UnityScript.Lang.Array();
-			foreach (object objj in cellIndices){
-				j = Convert.ToInt32(objj);
+			foreach (object speciesIndex in speciesIndices){
+				j = Convert.ToInt32(speciesIndex);
 				clonedIndices.Push(j);
 			}
 			clone.allIndicesOfSpeciesPerArea[entry.Key] = clonedIndices;
