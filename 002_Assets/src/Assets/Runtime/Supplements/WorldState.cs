@@ -145,18 +145,18 @@ public class WorldState{
 			}
 			clone.allIndicesOfSpeciesPerArea[entry.Key] = clonedIndices;
 		}
-		Hashtable ht1, ht2;
+		Hashtable bySource, clonedBySource;
 		Travel travel;
 		foreach (int climateIndex in new int[]{0, 1, 2}){
-			ht1 = travelsPerAreaBySource[climateIndex] as Hashtable;
-			ht2 = new Hashtable();
+			bySource = travelsPerAreaBySource[climateIndex] as Hashtable;
+			clonedBySource = new Hashtable();
 			Hashtable byGoal = new Hashtable();
-			foreach (int key in ht1.Keys){
-				travel = ht1[key] as Travel;
-				ht2[key] = travel;
+			foreach (int key in bySource.Keys){
+				travel = bySource[key] as Travel;
+				clonedBySource[key] = travel;
 				byGoal[travel.goalCellIndex] = travel;
 			}
-			clone.travelsPerAreaBySource[climateIndex] = ht2;
+			clone.travelsPerAreaBySource[climateIndex] = clonedBySource;
 			clone.travelsPerAreaByGoal[climateIndex] = byGoal;
 		}
 		return clone;
