@@ -124,14 +124,14 @@ public class ObjectiveDefinitionTests : TestCollectionObject
 		objectiveDefinition.currentlyMet = false;
 		MilestoneDefinition milestoneDefinition = new MilestoneDefinition();
 		milestoneDefinition.objectives = new ObjectiveDefinition[]{objectiveDefinition};
-		bool flag = milestoneDefinition.UpdateWhetherCompleted();
+		bool newlyCompletedWhileObjectiveNotMet = milestoneDefinition.UpdateWhetherCompleted();
 		objectiveDefinition.currentlyMet = true;
-		bool flag2 = milestoneDefinition.UpdateWhetherCompleted();
-		bool flag3 = milestoneDefinition.UpdateWhetherCompleted();
+		bool newlyCompletedOnceObjectiveMet = milestoneDefinition.UpdateWhetherCompleted();
+		bool newlyCompletedAgain = milestoneDefinition.UpdateWhetherCompleted();
 		bool condition;
-		if (!flag && flag2)
+		if (!newlyCompletedWhileObjectiveNotMet && newlyCompletedOnceObjectiveMet)
 		{
-			condition = !flag3;
+			condition = !newlyCompletedAgain;
 		}
 		else
 		{
