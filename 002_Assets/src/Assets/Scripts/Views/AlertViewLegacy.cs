@@ -183,8 +183,8 @@ public class AlertViewLegacy : MonoBehaviour {
 
     public virtual HoverToDelegate AddButton(Vector3 position, float alpha) {
         HoverToDelegate button = (HoverToDelegate) (new GameObject("Button").AddComponent(typeof(HoverToDelegate)));
-        Image temp = (Image) button.gameObject.AddComponent(typeof(Image));
-        temp.color = new Color(topBarColor.r, topBarColor.g, topBarColor.b, alpha);
+        Image buttonImage = (Image) button.gameObject.AddComponent(typeof(Image));
+        buttonImage.color = new Color(topBarColor.r, topBarColor.g, topBarColor.b, alpha);
         button.gameObject.transform.parent = transform;
         RectTransform tempRT = button.gameObject.GetComponent<RectTransform>();
         tempRT.sizeDelta = buttonSize;
