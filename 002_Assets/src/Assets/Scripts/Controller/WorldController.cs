@@ -1448,14 +1448,14 @@ public class WorldController : MonoBehaviour {
 		DeactivateAllDropDowns();
 		this.speciesListView.selectSpeciesModus = selectSpeciesModus;
 		if (speciesToShow == null) speciesToShow = this.timeLine.today.GetAllSpecies();
-		bool[] optionsDimmed = new bool[0];
+		bool[] speciesAvailabilities = new bool[0];
 		if (selectSpeciesModus) {
 			
-			optionsDimmed = new bool[speciesToShow.Length];
+			speciesAvailabilities = new bool[speciesToShow.Length];
 			int index = 0;
 			foreach (SpeciesDefinition species in speciesToShow) {
 				species.numberOfNaturallyOccurringOrganisms = this.timeLine.today.GetNaturallyOccurringOrganisms(species.isAnimal, species.name, this.naturalSpeciesAgeThreshold).Length; 
-				optionsDimmed[index] = species.numberOfNaturallyOccurringOrganisms > 0;
+				speciesAvailabilities[index] = species.numberOfNaturallyOccurringOrganisms > 0;
 				index++;
 			}
 		}
@@ -1474,7 +1474,7 @@ public class WorldController : MonoBehaviour {
 			this.speciesListView.ActivityToggle(
 				activityToggle,
 				speciesToShow,
-				optionsDimmed
+				speciesAvailabilities
 			);	
 		}
 		
