@@ -2,8 +2,7 @@
 // controller) and its sample animals with their rigs and a looping animation (another controller) at Start.
 // `print` shows them; number keys 0-6 switch the animals' animation (Idle, Walk, Eat, Cry, Wiggle, Jump, Tap).
 // Its inspector values as the scene would set them: the body-part bundles come from an AssetBundleController
-// started before the controllers; focusOnAnimalWithIndex is -1, all the samples (its default 8 is out of range, and
-// the focused mode keeps no speeds nor rest poses for the animal it shows, which Update and the number keys read).
+// started before the controllers; focusOnAnimalWithIndex is -1, all the samples (its default shows one of them).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -33,7 +33,7 @@ public class BuilderTestController : MonoBehaviour
     public int indexOfCurrentAnimation;
     public float distanceBetweenOrganisms = 25;
     public int distanceBetweenAnimals = 25;
-    public int focusOnAnimalWithIndex = 8;
+    public int focusOnAnimalWithIndex = 4;
     public bool mutationsInsteadOfSuggestedAnimals;
     public bool addYoungVersion;
     public List<GameObject> organismGameObjects;
