@@ -81,8 +81,8 @@ public class Bones : MonoBehaviour
 			new Keyframe(5f, 10f, 0f, 0f)
 		};
 		AnimationClip clip = new AnimationClip();
-		clip.SetCurve("Lower", typeof(Transform), "m_LocalPosition.z", curve);
 		clip.legacy = true;
+		clip.SetCurve("Lower", typeof(Transform), "m_LocalPosition.z", curve);
 		animation.AddClip(clip, "test");
 		animation.Play("test");
 	}
