@@ -35,7 +35,8 @@ public partial class SpeciesListViewTests : TestCollectionObject
 			new TestCallable(UpdateClickableAreaSizeResultsInTheCorrectSize),
 			new TestCallable(HighlightingClickableAreasWorks),
 			new TestCallable(SpeciesOptionButtonsAreCreatedOnTheCorrectLocations),
-			new TestCallable(WhenGoingToANewPagePreviousClickableAreasAreDestroyed)
+			new TestCallable(WhenGoingToANewPagePreviousClickableAreasAreDestroyed),
+			new TestCallable(ActivatingTheListAgainShowsItsFirstPage)
 		};
 	}
 	
@@ -272,5 +273,16 @@ public partial class SpeciesListViewTests : TestCollectionObject
 		speciesListView.GoToNextPage();
 		this.assetBundleController.CloseAllBundles();
 		return AssertAndComplete(speciesListView.clickableAreas[0] != firstClickableAreaBeforeMove, MethodBase.GetCurrentMethod());
+	}
+	
+	public virtual bool ActivatingTheListAgainShowsItsFirstPage()
+	{
+		var speciesListView = CreateSpeciesListViewReadyForShowingPlants();
+		var basicTestPlantDefinition = CreateSimplePlantDefinition();
+		var speciesA = new SpeciesDefinition(basicTestPlantDefinition, "A", 0);
+		var speciesB = new SpeciesDefinition(basicTestPlantDefinition, "B", 0);
+		speciesListView.Activate(false, new SpeciesDefinition[] {speciesA, speciesB}, new bool[0]);
+		this.assetBundleController.CloseAllBundles();
+		return AssertAndComplete(speciesListView.page == 0 && speciesListView.indicesOfShownSpecies[0] == 0 && speciesListView.indicesOfShownSpecies[1] == 1, MethodBase.GetCurrentMethod());
 	}
 }

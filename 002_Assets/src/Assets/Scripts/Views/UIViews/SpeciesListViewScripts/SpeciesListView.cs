@@ -447,8 +447,8 @@ public class SpeciesListView : MonoBehaviour, IUIView
          foreach (Transform tr in organismModelsCanvas.transform)
             tr.gameObject.SetActive(true);
       }
-      ShowSpecies(allSpecies, availabilities);
       page = 0;
+      ShowSpecies(allSpecies, availabilities);
       UpdateArrowButtonsAndPageIndicator();
 
       if (animated) FadeInTransparentBackGround();
