@@ -68,6 +68,8 @@ public class AlertView : MonoBehaviour {
     }
 
     public virtual void Dismiss() {
+        foreach (Transform icon in shapeIconArea) Destroy(icon.gameObject);
+        foreach (Transform icon in extraSectionShapeIconArea) Destroy(icon.gameObject);
         collectionObject.SetActive(false);
         Destroy(this.gameObject);
     }
